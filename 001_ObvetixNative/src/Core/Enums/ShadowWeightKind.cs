@@ -1,0 +1,10 @@
+namespace Obvetix.Native.Core.Enums
+{
+    public enum ShadowWeightKind
+    {
+        Unknown,
+        DarkmodeXLight,
+        DarkmodeLight,
+        DarkmodeDark,
+    }
+}

@@ -1,0 +1,6 @@
+namespace Obvetix.Native.Modals.Challenges;
+
+public interface IPillModalVisual
+{
+	void ApplyChanges();
+}

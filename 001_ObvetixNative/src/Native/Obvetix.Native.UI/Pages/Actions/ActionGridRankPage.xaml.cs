@@ -1,0 +1,14 @@
+using Obvetix.Native.Analytics;
+using Obvetix.Native.Core.Elements;
+using Obvetix.Native.Data.Models.Enums;
+using Obvetix.Native.Data.Models.UI.ActionItems.Grid;
+using Obvetix.Native.ViewModels.Actions;
+using Microsoft.Maui.Controls.Shapes;
+using Microsoft.Maui.Layouts;
+
+namespace Obvetix.Native.Pages.Actions;
+
+public partial class ActionGridRankPage : BaseContentPage<ActionGridRankViewModel>
+{
+    
+}

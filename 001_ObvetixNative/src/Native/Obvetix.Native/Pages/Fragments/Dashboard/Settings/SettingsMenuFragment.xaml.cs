@@ -1,0 +1,60 @@
+using Obvetix.Native.Controls.Menu;
+using Obvetix.Native.Core.Enums;
+using Obvetix.Native.Pages.Auth;
+using Obvetix.Native.ViewModels;
+using Obvetix.Native.ViewModels.Fragments;
+using Obvetix.Native.ViewModels.Menu;
+
+namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
+
+public partial class SettingsMenuFragment : SettingsDashboardFragment
+{
+	public MenuViewModel ViewModel { get; set; }
+
+	public SettingsMenuFragment(MenuViewModelKind viewModelKind, SettingsDashboardViewModel settingsDashboardViewModel) : base(settingsDashboardViewModel, "SettingsMenuFragment")
+	{
+		InitializeComponent();
+
+		switch (viewModelKind)
+		{
+			case MenuViewModelKind.About:
+				ViewModel = new AboutViewModel(Navigation, settingsDashboardViewModel);
+				TrackPrefix = "AboutMenuPage";
+				break;
+			case MenuViewModelKind.Permissions:
+				ViewModel = new PermissionsViewModel(Navigation, settingsDashboardViewModel);
+				TrackPrefix = "PermissionsMenuPage";
+				break;
+			case MenuViewModelKind.Notifications:
+				ViewModel = new NotificationsViewModel(Navigation, settingsDashboardViewModel);
+				TrackPrefix = "NotificationsMenuPage";
+				break;
+			case MenuViewModelKind.AccountManagement:
+				ViewModel = new AccountManagementViewModel(Navigation, settingsDashboardViewModel);
+				TrackPrefix = "AccountManagementPage";
+				break;
+			case MenuViewModelKind.DeleteAccount:
+				ViewModel = new DeleteAccountViewModel(Navigation, settingsDashboardViewModel);
+				TrackPrefix = "DeleteAccountPage";
+				break;
+			default:
+				ViewModel = new SettingsViewModel(Navigation, settingsDashboardViewModel);
+				TrackPrefix = "SettingsMenuPage";
+				break;
+		}
+
+		BindingContext = ViewModel;
+	}
+
+	public override Task OnAppearingAsync() => ExecuteMethodAsync(nameof(OnAppearingAsync), async () =>
+	{
+		await base.OnAppearingAsync();
+		ViewModel.OnAppearing();
+	});
+
+	public override Task OnDisappearingAsync() => ExecuteMethodAsync(nameof(OnDisappearingAsync), async () =>
+	{
+		await base.OnDisappearingAsync();
+		ViewModel.OnDisappearing();
+	});
+}

@@ -1,0 +1,9 @@
+using Obvetix.Native.Shared;
+
+namespace Obvetix.Native.Core.Parameters
+{
+    public class EmailVerificationStatusParameters
+    {
+        public EmailVerification EmailVerification { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+using CommunityToolkit.Mvvm.Input;
+
+namespace Obvetix.Native.Core.Parameters;
+public class GetVerifiedParameters
+{
+    public IAsyncRelayCommand AfterClosedCommand { get; set; }
+}

@@ -1,0 +1,11 @@
+namespace Obvetix.Native.Data.Models.UI
+{
+	public enum ViewLinkDisplayTypeOption
+	{
+		None,
+		Link,
+		Image,
+		Text,
+		Video
+	}
+}

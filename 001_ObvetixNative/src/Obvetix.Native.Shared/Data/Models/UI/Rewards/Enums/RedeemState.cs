@@ -1,0 +1,9 @@
+namespace Obvetix.Native.Data.Models.UI.Rewards;
+
+public enum RedeemState
+{
+	ChooseReward,
+	VerifyPhone,
+	VerifyCode,
+	Complete
+}

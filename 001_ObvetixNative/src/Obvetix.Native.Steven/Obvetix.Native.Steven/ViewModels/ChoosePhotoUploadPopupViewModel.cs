@@ -1,0 +1,7 @@
+using Obvetix.Native.Core.Parameters;
+
+namespace Obvetix.Native.ViewModels;
+
+public class ChoosePhotoUploadPopupViewModel : BaseViewModel<ChoosePhotoUploadParameters>
+{
+}

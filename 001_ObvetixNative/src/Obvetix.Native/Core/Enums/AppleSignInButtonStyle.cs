@@ -1,0 +1,9 @@
+namespace Obvetix.Native.Core.Enums
+{
+    public enum AppleSignInButtonStyle
+    {
+        Black,
+        White,
+        WhiteOutline,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Obvetix.Native.Core.Enums
+{
+    public enum CameraCaptureMode
+    {
+        Default,
+        Photo,
+        Video
+    }
+}

@@ -1,0 +1,10 @@
+namespace Obvetix.Native.Core.Enums
+{
+    public enum CameraFlashMode
+    {
+        Off,
+        On,
+        Auto,
+        Torch
+    }
+}

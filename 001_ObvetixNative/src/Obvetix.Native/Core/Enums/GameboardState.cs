@@ -1,0 +1,10 @@
+namespace Obvetix.Native.Core.Enums
+{
+    public enum GameboardState
+    {
+        Tiles,
+        GameboardCleared_V1,
+        SummerThemeBoardCleared,
+        FallThemeBoardCleared
+    }
+}

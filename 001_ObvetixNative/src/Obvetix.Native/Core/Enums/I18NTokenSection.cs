@@ -1,0 +1,32 @@
+namespace Obvetix.Native.Core.Enums;
+
+public enum I18NTokenSection
+{
+    na,
+    dashboard,
+    register,
+    onboarding,
+    mission,
+    verification,
+    login,
+    about,
+    account,
+    profile,
+    permissions,
+    notifications,
+    redeem,
+    menu,
+    preroll,
+    date_editor,
+    credits,
+    general,
+    signup,
+    review,
+    resume,
+    image_picker,
+    entry,
+    accesscode,
+    referral,
+    rewards,
+    rewardstatus,
+}

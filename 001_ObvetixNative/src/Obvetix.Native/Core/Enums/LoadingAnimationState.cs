@@ -1,0 +1,10 @@
+namespace Obvetix.Native.Core.Enums;
+
+public enum LoadingAnimationState
+{
+    none,
+    start,
+    stop,
+    error,
+    success,
+}

@@ -1,0 +1,8 @@
+namespace Obvetix.Native.Core.Enums;
+
+public enum VerificationOrigination
+{
+    Dashboard,
+    ToDo,
+    Redeem,
+}

@@ -1,0 +1,8 @@
+namespace Obvetix.Native.Core.MessageData
+{
+	public class FriendReferralMessage
+	{
+		public bool IsSuccess { get; set; }
+		public string Url { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Obvetix.Native.Core.MessageData
+{
+	public class MissionFlaggedMessage
+	{
+		public FlaggedResponseType FlaggedResponseType { get; set; }
+	}
+}

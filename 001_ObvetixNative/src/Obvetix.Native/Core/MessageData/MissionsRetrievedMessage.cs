@@ -1,0 +1,6 @@
+namespace Obvetix.Native.Core.MessageData
+{
+	public class MissionsRetrievedMessage
+	{
+	}
+}

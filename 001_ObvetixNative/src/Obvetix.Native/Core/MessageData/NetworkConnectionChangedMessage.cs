@@ -1,0 +1,7 @@
+namespace Obvetix.Native.Core.MessageData
+{
+	public class NetworkConnectionChangedMessage
+	{
+		public bool IsConnected { get; set; }
+	}
+}

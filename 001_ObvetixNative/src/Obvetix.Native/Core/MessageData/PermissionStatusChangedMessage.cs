@@ -1,0 +1,7 @@
+namespace Obvetix.Native.Core.MessageData
+{
+    public class PermissionStatusChangedMessage
+    {
+        public bool IsGranted { get; set; }
+    }
+}

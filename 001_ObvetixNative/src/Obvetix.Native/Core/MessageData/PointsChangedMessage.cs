@@ -1,0 +1,7 @@
+namespace Obvetix.Native.Core.MessageData
+{
+    public class PointsChangedMessage
+    {
+        public int Points { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvetix.Native.Core.MessageData
+{
+	public class PushNotificationStatusMessage
+	{
+		public bool IsGranted { get; set; }
+	}
+}

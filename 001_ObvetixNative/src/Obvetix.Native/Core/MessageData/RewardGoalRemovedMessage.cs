@@ -1,0 +1,8 @@
+using Obvetix.Native.Core.Helpers;
+
+namespace Obvetix.Native.Core.MessageData
+{
+	public class RewardGoalRemovedMessage
+	{
+	}
+}

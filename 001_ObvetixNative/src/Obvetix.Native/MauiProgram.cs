@@ -1,0 +1,110 @@
+using Obvetix.Native.Controls;
+using Obvetix.Native.Core.Elements;
+using Obvetix.Native.Effects;
+using Obvetix.Native.Handlers;
+using Obvetix.Native.Handlers.Camera;
+using Obvetix.Native.Handlers.HybridWebView;
+using Obvetix.Native.Startup;
+using Microsoft.Extensions.Logging;
+using Microsoft.Maui.Controls.Handlers.Items;
+using Microsoft.Maui.Handlers;
+using Microsoft.Maui.Platform;
+using Obvetix.Native.Core.Interfaces;
+using Obvetix.Native.Core.Utilities;
+
+
+namespace Obvetix.Native;
+
+public static class MauiProgram
+{
+    static void ModifyDefaultHandlers()
+    {
+        ScrollViewHandler.Mapper.AppendToMapping(
+            "Bounceless", (handler, view) =>
+            {
+                CoreUtility.ExecuteMethod("MauiProgram.ScrollViewHandler", () =>
+                {
+                }, false);
+            });
+
+        CollectionViewHandler.Mapper.AppendToMapping(
+            "Bounceless", (handler, view) =>
+            {
+                CoreUtility.ExecuteMethod("MauiProgram.CollectionViewHandler", () =>
+                {
+                }, false);
+            });
+
+        // EntryTextRemoveUnderline
+        EntryHandler.Mapper.AppendToMapping(
+            "BorderlessEntry", (handler, view) =>
+            {
+                CoreUtility.ExecuteMethod("MauiProgram.EntryHandler", () =>
+                {
+                    handler.PlatformView.Background = null;
+                    handler.PlatformView.SetPadding(0, 0, 0, 0);
+                }, false);
+            });
+
+        EditorHandler.Mapper.AppendToMapping(
+            "BorderlessEditor", (handler, view) =>
+            {
+                CoreUtility.ExecuteMethod("MauiProgram.EditorHandler", () =>
+                {
+                    handler.PlatformView.Background = null;
+                    handler.PlatformView.SetPadding(0, 0, 0, 0);
+                }, false);
+            });
+
+        PickerHandler.Mapper.AppendToMapping(
+            "BorderlessPicker", (handler, view) =>
+            {
+                CoreUtility.ExecuteMethod("MauiProgram.PickerHandler", () =>
+                {
+                    handler.PlatformView.Background = null;
+                }, false);
+            });
+
+        // apply the title color to the placeholder text of the Picker control
+        PickerHandler.Mapper.AppendToMapping(
+            "PlaceholderColor", (handler, view) =>
+            {
+                CoreUtility.ExecuteMethod("MauiProgram.PickerHandler", () =>
+                {
+                    handler.PlatformView.SetHintTextColor(
+                                handler.VirtualView.TitleColor.ToPlatform());
+                }, false);
+            });
+
+        WebViewHandler.Mapper.AppendToMapping("ClearBackground", (handler, view) =>
+        {
+            CoreUtility.ExecuteMethod("MauiProgram.WebViewHandler", () =>
+            {
+                handler.PlatformView.Settings.SetSupportZoom(true);
+                handler.PlatformView.Settings.BuiltInZoomControls = true;
+            }, false);
+        });
+    }
+
+    private static void DefaultExceptionHandler(Exception ex)
+    {
+        CoreUtility.ExecuteMethod("MauiProgram.DefaultExceptionHandler", () =>
+        {
+
+            var crashReportingService = Core.ServiceHelper.GetService<Core.Interfaces.IObvetixCrashReporting>();
+            crashReportingService?.TrackError(ex);
+
+        }, false);
+
+    }
+
+    #region Lifecycle events
+
+    internal static bool Lifecycle(string eventName, string type = null)
+    {
+        Core.ServiceHelper.GetService<Core.Interfaces.ILogger>()?.LogDebug($"Lifecycle event: {eventName}{(type is null ? string.Empty : $" ({type})")}", "CreateMauiApp");
+        return true;
+    }
+
+    #endregion
+}

@@ -1,0 +1,16 @@
+using _Ctap = Obvetix.Native.Core;
+
+namespace Obvetix.Native.Platforms.Android
+{
+    public class CameraAudioPermission : Microsoft.Maui.ApplicationModel.Permissions.BasePlatformPermission
+    {
+        public override (string androidPermission, bool isRuntime)[] RequiredPermissions
+        {
+            get => new List<(string androidPermission, bool isRuntime)>
+            {
+                (global::Android.Manifest.Permission.Camera, true),
+                (global::Android.Manifest.Permission.RecordAudio, true)
+            }.ToArray();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Obvetix.Native.Behaviors;
+using Obvetix.Native.Constants.Navigation;
+using Obvetix.Native.Controls;
+using Obvetix.Native.Core.Controls;
+using Obvetix.Native.Core.Elements;
+using Obvetix.Native.Data;
+using Obvetix.Native.Data.Arguments;
+using Obvetix.Native.Data.Exceptions;
+using Obvetix.Native.Data.Models;
+using Obvetix.Native.Data.Models.UI;
+using Obvetix.Native.Data.Models.UI.Interfaces;
+using Obvetix.Native.Data.Models.UI.Rewards;
+using Obvetix.Native.Device;
+using Obvetix.Native.Modals;
+using Obvetix.Native.Modals.Challenges;
+using Obvetix.Native.Modals.RewardGoal;
+using Obvetix.Native.Models.UI;
+using Obvetix.Native.Pages.ObvetixSuzy;
+using Obvetix.Native.Pages.Fragments;
+using Obvetix.Native.Pages.Fragments.Dashboard;
+using Obvetix.Native.Pages.Fragments.Dashboard.Mission;
+using Obvetix.Native.Pages.Fragments.Dashboard.Mission.Feedback;
+using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
+using Obvetix.Native.Pages.Modals.Survey;
+using Obvetix.Native.UITests.Data;
+using Obvetix.Native.Utility;
+using Obvetix.Native.ViewModels;
+using Obvetix.Native.ViewModels.Interfaces;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls.Shapes;
+using System.Linq.Expressions;
+using System.Text.Json;
+
+namespace Obvetix.Native.Pages;
+
+public partial class DashboardPage : BaseContentPage<DashboardViewModel>, IDashboardVisual
+{
+    public DashboardPage(DashboardViewModel viewModel) : base(viewModel)
+    {
+        ViewModel.Visual = this;
+        InitializeComponent();
+    }
+
+    void CarouselView_OnChildAdded(object? sender, ElementEventArgs e)
+    {
+        if (e.Element is View view)
+        {
+            view.BindingContext = ViewModel.CurrentPage;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Obvetix.Native.Data;
+using Obvetix.Native.Data.Interfaces;
+using Obvetix.Native.Data.Models;
+using Obvetix.Native.Data.Models.Api;
+using Obvetix.Native.Data.Models.UI;
+using Obvetix.Native.Data.Tools;
+using Obvetix.Native.Effects;
+using Obvetix.Native.Enums;
+using Obvetix.Native.Extensions;
+using Obvetix.Native.Helpers;
+using Obvetix.Native.Pages.Common;
+using Obvetix.Native.Pages.Profile.Fragments;
+using Obvetix.Native.Shared.SecureStorage;
+using Obvetix.Native.ViewModels.Authentication;
+using Obvetix.Native.ViewModels.Interfaces;
+using Obvetix.Native.ViewModels.Profile;
+using Obvetix.Native.Views.PhoneNumberInputView.Interfaces;
+using ObvetixResources;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Color = Microsoft.Maui.Graphics.Color;
+
+
+namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
+{
+    public partial class SettingsProfileFormShellFragment : SettingsDashboardFragment, IProfileFormShellVisual
+    {
+        public SettingsProfileFormShellFragment()
+        {
+            this.InitializeComponent();
+            SetupMVVM();
+            SetupView();
+        }
+
+        public bool IsChildOfStackNavigation() => true;
+
+        private static DataTemplate CreateAddressFragmentTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var addressFragment = new AddressFragment();
+                addressFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.AddressViewModel));
+
+                return new ContentView
+                {
+                    Margin = new Thickness(0, 20, 0, 0),
+                    Content = addressFragment
+                };
+            });
+        }
+    }
+}

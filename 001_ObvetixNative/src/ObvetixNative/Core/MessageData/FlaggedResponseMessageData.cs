@@ -1,0 +1,10 @@
+namespace Obvetix.Native.Core.MessageData
+{
+
+    public enum FlaggedResponseType
+    {
+        None,
+        Skip,
+        Close
+    }
+}

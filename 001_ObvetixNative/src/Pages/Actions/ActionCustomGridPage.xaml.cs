@@ -1,0 +1,38 @@
+namespace Obvetix.Native.Pages.Actions;
+
+using Core.Controls;
+using Core.Elements;
+using Core.Utilities;
+using Obvetix.Native.Utilities;
+using Mopups.Interfaces;
+using Routing;
+using ViewModels.Actions;
+using ViewModels.Page;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class ActionCustomGridPage : BaseContentPage<ActionCustomGridViewModel>
+{
+	private Item _selectedItem = null;
+}
+
+public class CustomGridOptionDataTemplateSelector : DataTemplateSelector
+{
+	public DataTemplate MultiSelectTemplate { get; set; }
+	public DataTemplate SingleSelectTemplate { get; set; }
+	public DataTemplate NextButtonTemplate { get; set; }
+	protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+		=> CoreUtility.ExecuteFunction($"{nameof(CustomGridOptionDataTemplateSelector)}.{nameof(OnSelectTemplate)}",
+			() =>
+			{
+                if (item is Data.Models.UI.ActionCustomGridItem viewModel)
+                {
+                    if (viewModel.IsMultiSelect)
+                        return MultiSelectTemplate;
+                    else if (viewModel.ShowNextButton)
+                        return NextButtonTemplate;
+                    else
+                        return SingleSelectTemplate;
+                }
+                return SingleSelectTemplate;
+            });
+}

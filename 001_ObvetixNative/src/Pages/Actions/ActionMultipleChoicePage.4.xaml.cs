@@ -1,0 +1,11 @@
+using Obvetix.Native.Controls;
+using Obvetix.Native.Controls.ProgressBars;
+using Obvetix.Native.Core.Elements;
+using Obvetix.Native.ViewModels.Actions;
+using Obvetix.Native.ViewModels.Interfaces;
+
+namespace Obvetix.Native.Pages.Actions;
+
+public partial class ActionMultipleChoicePage : BaseContentPage<ActionMultipleChoiceViewModel>, IImageChoiceVisual
+{
+}

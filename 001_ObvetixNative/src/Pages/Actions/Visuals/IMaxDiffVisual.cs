@@ -1,0 +1,7 @@
+namespace Obvetix.Native.Pages.Actions.Visuals;
+
+public interface IMaxDiffVisual
+{
+	void StartSubmitButtonAnimation();
+	void EndSubmitButtonAnimation();
+}

@@ -1,0 +1,35 @@
+using Obvetix.Native.Data.Enums;
+using Obvetix.Native.Data.Models.Settings;
+using Obvetix.Native.Data.Models.UI;
+using Obvetix.Native.Data.Models.Update;
+using Obvetix.Native.Helpers;
+using Obvetix.Native.Pages.Profile.Fragments;
+using Obvetix.Native.Styles;
+using Obvetix.Native.Styles.Fontello;
+using Obvetix.Native.ViewModels.Dashboard.Settings;
+using Obvetix.Native.ViewModels.Interfaces;
+using Obvetix.Native.ViewModels.Profile;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
+
+[XamlFilePath("Pages/Fragments/Dashboard/Settings/SettingsProfileFormShellFragment.xaml")]
+public partial class SettingsProfileFormShellFragment : SettingsDashboardFragment, IProfileFormShellVisual
+{
+    private static DataTemplate CreateEmploymentTemplate()
+    {
+        return new DataTemplate(() =>
+        {
+            var employmentFragment = new EmploymentFragment();
+            employmentFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.EmploymentViewModel));
+
+            return new ContentView
+            {
+                Margin = new Thickness(0, 20, 0, 0),
+                Content = employmentFragment
+            };
+        });
+    }
+}

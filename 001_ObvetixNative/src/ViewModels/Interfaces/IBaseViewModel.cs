@@ -1,0 +1,7 @@
+namespace Obvetix.Native.ViewModels.Interfaces;
+
+public interface IBaseViewModel
+{
+	void OnAppearing();
+	void OnDisappearing();
+}

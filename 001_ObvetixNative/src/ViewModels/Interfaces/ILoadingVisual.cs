@@ -1,0 +1,6 @@
+namespace Obvetix.Native.ViewModels.Interfaces;
+
+public interface ILoadingVisual
+{
+	Task AnimateLoadingCompleteAsync();
+}

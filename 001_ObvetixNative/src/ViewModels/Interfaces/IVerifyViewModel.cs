@@ -1,0 +1,8 @@
+namespace Obvetix.Native.ViewModels.Interfaces;
+
+public interface IVerifyViewModel
+{
+	Task VerifyAccountAsync();
+
+	Task ReverifyAccountAsync();
+}

@@ -1,0 +1,8 @@
+namespace Obvetix.Native.ViewModels.Interfaces;
+
+public interface IVideoPlayback
+{
+	void PlayVideo();
+	void PauseVideo();
+	void StopVideo();
+}

@@ -1,0 +1,10 @@
+using Obvetix.Native.ViewModels.Interfaces;
+using Obvetix.Native.ViewModels.Profile;
+
+namespace Obvetix.Native.Pages.Profile.Fragments;
+
+public partial class AddressFragment : IProfileFragment
+{
+    public AddressFragment() : base(nameof(AddressFragment)) => InitializeComponent();
+    public IProfileContentViewModel ViewModel => (ProfileAddressViewModel)BindingContext;
+}

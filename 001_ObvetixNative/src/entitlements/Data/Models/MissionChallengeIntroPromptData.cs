@@ -1,0 +1,8 @@
+namespace Obvetix.Native.Data.Models;
+
+public class MissionChallengeIntroPromptData
+{
+    public DateTime? NextPromptDate { get; set; }
+    public Guid TrackChallengeID { get; set; }
+    public int PromptedCount { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Obvetix.Native.Data.Models;
+
+public class MissionChallengeMilestoneCompletePromptData
+{
+    public Guid UserTrackChallengeID { get; set; }
+}

@@ -1,0 +1,10 @@
+namespace Obvetix.Native.Data.Models.UI;
+
+public enum SpecialMissionTileType
+{
+    None,
+    Birthday,
+    Profile,
+    Sparkle,
+    DollarSignCircle
+}

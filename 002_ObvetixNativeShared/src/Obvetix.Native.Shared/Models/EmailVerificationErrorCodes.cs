@@ -1,0 +1,11 @@
+namespace Obvetix.Native.Shared
+{
+    public enum RespondProtocolErrorCodes
+    {
+        mission_closed  = 401,
+        already_skipped = 402,
+        cannot_skip = 405,
+        already_completed = 409,
+        missing_or_disabled = 404
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvetix.Native.UITests.Data;
+
+public class UITestMissionDeeplinkData
+{
+    public string? MissionID { get; set; }
+    public string? BrandID { get; set; }
+}
