@@ -3,7 +3,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Parameters;
-using Obvetix.Native.Core.ViewModels;
 using Suzy.SDK.Models;
 
 namespace Obvetix.Native.ViewModels;

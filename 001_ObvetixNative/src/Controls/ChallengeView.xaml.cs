@@ -1,13 +1,10 @@
 using Obvetix.Native.Behaviors;
-using Obvetix.Native.Core.Adapters;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Handlers;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Data.Models.UI.Interfaces;
 using CommunityToolkit.Maui.Behaviors;
-using Obvetix.Native.Style;
 using Obvetix.Native.UITests.Data;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Layouts;

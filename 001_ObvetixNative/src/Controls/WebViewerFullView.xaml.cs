@@ -1,6 +1,5 @@
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Views.Main;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using static Microsoft.Maui.Controls.BindableProperty;

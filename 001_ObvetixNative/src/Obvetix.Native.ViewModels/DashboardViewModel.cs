@@ -6,8 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.API;
-using Obvetix.Native.API.Exceptions;
-using Obvetix.Native.API.Services.AppFeature;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core._SDKOverloads.UserTrackChallengeUpgrades;
 using Obvetix.Native.Core.AppPreferences;
@@ -31,7 +29,7 @@ using Obvetix.Native.ViewModels.Interfaces;
 using DynamicData;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Norrotec.SDK.Models;
+using Suzy.SDK.Models;
 using GestureElement = Microsoft.Maui.Controls.GestureElement;
 using InputView = Microsoft.Maui.Controls.InputView;
 using ReCaptchaParameters = Obvetix.Native.Core.Parameters.ReCaptchaParameters;
@@ -1462,7 +1460,7 @@ namespace Obvetix.Native.ViewModels
             });
         }
 
-        private Task EditRewardGoalAsync(Norrotec.SDK.Models.UserTrackRewardGoal rewardGoal)
+        private Task EditRewardGoalAsync(Suzy.SDK.Models.UserTrackRewardGoal rewardGoal)
         {
             return ExecuteMethodAsync(nameof(EditRewardGoalAsync), async () =>
             {

@@ -12,12 +12,9 @@ using Microsoft.Maui.Controls.PlatformConfiguration;
 using Suzy.SDK;
 
 using Obvetix.Native.Core;
-using Obvetix.Native.Core.Client.Api.Models;
 using Obvetix.Native.Core.Collections;
 using Obvetix.Native.Core.Collections.Observables;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Core.EventData;
-using Obvetix.Native.Core.Exceptions;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Core.Parameters;
@@ -25,12 +22,9 @@ using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Data.Interfaces;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Services.HelperServices;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.Modals;
-using Obvetix.Native.Helpers.Extensions;
 using PancakeView;
-using Obvetix.Native.Services.FeatureFlag;
 
 using SkiaSharp.Extended.UI.Controls;
 

@@ -1,6 +1,5 @@
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Extensions;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
 using Microsoft.Extensions.Logging;

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
-using Obvetix.Native.Core.BaseClasses;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Core.Utilities;

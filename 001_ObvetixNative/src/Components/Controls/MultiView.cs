@@ -4,7 +4,6 @@ using System.Reactive;
 using System.Runtime.CompilerServices;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.RelayCommands;
 using Obvetix.Native.Data.Models.UI;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;

@@ -1,5 +1,4 @@
 using CommunityToolkit.Maui.Converters;
-using Obvetix.Native.Helpers;
 using Obvetix.Native.ViewModels;
 using Microsoft.Maui.Controls;
 

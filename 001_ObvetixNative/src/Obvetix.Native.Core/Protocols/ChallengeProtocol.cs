@@ -1,7 +1,6 @@
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.MessageData;
-using Obvetix.Native.Core.Messaging;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Data.Models.UI.Interfaces;

@@ -4,13 +4,12 @@ using Obvetix.Native.Data;
 using Obvetix.Native.Data.Interfaces;
 using Obvetix.Native.Platforms.Android.Core;
 using Obvetix.Native.Shared;
-using Obvetix.Native.ViewModels.Base;
 using Mopups.Interfaces;
 using Mopups.Services;
 using Sentry;
 using Sentry.Maui;
 using Sentry.Protocol;
-using Norrotec.SDK.Exceptions;
+using Suzy.SDK.Exceptions;
 using System.Reflection;
 
 namespace Obvetix.Native.Core

@@ -2,8 +2,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Interfaces;
 using Obvetix.Native.Data.Models.Database;
-using Obvetix.Native.Data.Models.Entities;
-using Obvetix.Native.Presentation.Controls.Photo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,13 +13,11 @@ using Suzy.SDK.Models.Responses;
 using static Suzy.SDK.SuzySDK;
 using Obvetix.Native.Core.Enums;
 using static CommunityToolkit.Maui.ViewExtensions;
-using Obvetix.Native.Data.Models.Parameters;
 using System.Net;
 using Suzy.SDK.Http;
 using static System.Net.WebRequestMethods;
 using System.Security;
 using System.Runtime.CompilerServices;
-using Obvetix.Native.Core.DeviceAuth;
 using Microsoft.Maui;
 
 namespace Obvetix.Native.Data

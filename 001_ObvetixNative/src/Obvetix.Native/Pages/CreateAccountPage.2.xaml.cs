@@ -1,6 +1,5 @@
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Utilities;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
 

@@ -1,7 +1,6 @@
 using Obvetix.Native.Controls.Editors;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Resources.Strings;
-using Obvetix.Native.Services;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
 

@@ -1,25 +1,13 @@
-using Obvetix.Native.Business;
-using Obvetix.Native.Business.Interfaces;
 using Obvetix.Native.Controls;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Constants;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.LocalStorage;
-using Obvetix.Native.Core.Logging;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Data.Analytics;
-using Obvetix.Native.Data.Constants;
-using Obvetix.Native.Data.Managers.Interfaces;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Data.Networks.YieldMo;
-using Obvetix.Native.Data.Providers.Interfaces;
-using Obvetix.Native.Data.Realm.Interfaces;
-using Obvetix.Native.Data.Services.Interfaces;
 using Obvetix.Native.Pages.Fragments.Dashboard;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
-using Obvetix.Native.ViewModels.ViewCell;
 using Microsoft.Extensions.DependencyInjection;
 using Suzy.Sdk.Dependency;
 

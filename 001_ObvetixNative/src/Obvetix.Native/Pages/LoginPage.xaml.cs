@@ -1,5 +1,4 @@
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Device.Interfaces;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
 

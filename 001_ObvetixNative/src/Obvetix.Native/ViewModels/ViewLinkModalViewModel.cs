@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Parameters;
-using Obvetix.Native.Pages.Popup;
 
 using Suzy.SDK.Models;
 

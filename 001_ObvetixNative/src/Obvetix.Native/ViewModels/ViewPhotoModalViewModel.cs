@@ -5,7 +5,6 @@ using Microsoft.Maui.Controls;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Parameters;
-using Obvetix.Native.Pages.Popup;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
 

@@ -3,7 +3,6 @@ using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Parameters;
-using Obvetix.Native.Pages.Popup;
 using Obvetix.Native.ViewModels.Interfaces;
 
 namespace Obvetix.Native.ViewModels;

@@ -1,5 +1,4 @@
 using Obvetix.Native.Core;
-using Obvetix.Native.Core.DeviceAuth;
 using Obvetix.Native.Data.Interfaces;
 using Obvetix.Native.Data.Models.Database;
 using Realms;

@@ -1,13 +1,9 @@
 namespace Obvetix.Native.Pages.Actions;
 
-using Core.Controls;
 using Core.Elements;
 using Core.Utilities;
-using Obvetix.Native.Utilities;
 using Mopups.Interfaces;
-using Routing;
 using ViewModels.Actions;
-using ViewModels.Page;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class ActionCustomGridPage : BaseContentPage<ActionCustomGridViewModel>

@@ -3,7 +3,6 @@ using Obvetix.Native.Controls;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Resources;
-using Obvetix.Native.Resources.AppTheme;
 using Obvetix.Native.UITests.Data;
 using Obvetix.Native.ViewModels.Actions;
 using Obvetix.Native.ViewModels.Interfaces;

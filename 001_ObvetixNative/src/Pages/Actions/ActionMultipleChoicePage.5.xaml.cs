@@ -1,6 +1,5 @@
 using Controls.UserDialogs.Maui;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Pages.Info;
 using Obvetix.Native.ViewModels.Actions;
 using Obvetix.Native.ViewModels.Interfaces;
 using DynamicData;

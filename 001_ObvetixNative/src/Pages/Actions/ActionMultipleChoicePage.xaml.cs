@@ -2,7 +2,6 @@ using ObveTix.Native.Core.Localization;
 using Obvetix.Native.Controls.Animations;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Data.Enums;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.UITests.Data;
 using Obvetix.Native.ViewModels.Actions;

@@ -1,6 +1,5 @@
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Services.InformationPopups;
 using Obvetix.Native.ViewModels.Actions;
 using CommunityToolkit.Maui.Views;
 

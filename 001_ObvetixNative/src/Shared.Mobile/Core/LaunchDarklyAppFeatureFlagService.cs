@@ -7,7 +7,7 @@ using LaunchDarkly.Sdk.Client;
 using LaunchDarkly.Sdk.Client.Integrations;
 using LaunchDarkly.Sdk.Client.Interfaces;
 using Newtonsoft.Json;
-using Norrotec.SDK.Models;
+using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Core
 {

@@ -1,7 +1,5 @@
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Pages.Cells.Profile;
 using Obvetix.Native.Pages.Profile.Fragments;
-using Obvetix.Native.Utils.Extensions;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
 using Microsoft.Maui;

@@ -1,23 +1,18 @@
 using Microsoft.Maui.Graphics;
 using CommunityToolkit.Mvvm.Input;
-using Norrotec.SDK;
+using Suzy.SDK;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Core.AppPreferences;
-using Obvetix.Native.Core.DependencyInjection;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Override;
-using Obvetix.Native.Extensions;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Shared;
-using Norrotec.SDK.Models;
-using Obvetix.Native.Core.Models.Validation;
+using Suzy.SDK.Models;
 using Mopups.Pages;
 using Obvetix.Native.Modals;
 using Obvetix.Native.Pages;
-using Obvetix.Native.Core.Models.Analytics.Sent;
 using Microsoft.Maui.Controls;
 
 namespace Obvetix.Native.ViewModels;

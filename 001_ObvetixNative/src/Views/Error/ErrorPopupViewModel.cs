@@ -5,10 +5,7 @@ using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Core.AppPreferences;
-using Obvetix.Native.Core.DependencyInjection;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Override;
-using Obvetix.Native.Extensions;
 
 namespace Obvetix.Native.ViewModels;
 

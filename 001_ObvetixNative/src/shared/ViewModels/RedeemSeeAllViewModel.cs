@@ -1,13 +1,12 @@
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Core.Models;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Pages;
 using Obvetix.Native.Pages.Verify;
 using Obvetix.Native.ViewModels.Interfaces;
-using Norrotec.SDK.Models;
+using Suzy.SDK.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

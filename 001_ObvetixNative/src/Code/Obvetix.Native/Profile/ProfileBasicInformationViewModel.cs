@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Pages.Fragments.Dashboard.Settings.Forms;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
 using Suzy.SDK.Public;

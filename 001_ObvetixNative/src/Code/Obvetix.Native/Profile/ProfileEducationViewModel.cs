@@ -1,6 +1,5 @@
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Pages.Fragments.Dashboard.Settings.Forms;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
 using System.Collections;

@@ -1,7 +1,6 @@
 using Obvetix.Native.ViewModels.Menu;
 using Microsoft.Maui.Controls;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Helpers;
 using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 
 namespace Obvetix.Native.Pages.Referrals;

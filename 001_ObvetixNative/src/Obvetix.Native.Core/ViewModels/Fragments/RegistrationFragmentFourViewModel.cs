@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Data.Interfaces.API;
-using Obvetix.Native.Data.Models.API.Authentication;
-using Obvetix.Native.Data.Models.API.Language;
-using Obvetix.Native.Data.Models.API.Miscellaneous;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Interfaces;
-using Obvetix.Native.Views.Registration;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 

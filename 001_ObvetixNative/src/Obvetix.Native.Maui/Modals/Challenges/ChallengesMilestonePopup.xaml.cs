@@ -1,12 +1,5 @@
-using Obvetix.Native.Core.Actions;
-using Obvetix.Native.Core.Analytics;
-using Obvetix.Native.Core.Controls;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Services;
-using Obvetix.Native.Core.Services.Firebase;
-using Obvetix.Native.Core.ViewModels;
 using Obvetix.Native.Data.Models.UI.Interfaces;
-using Obvetix.Native.Services.Interfaces;
 using Obvetix.Native.ViewModels;
 using IDispatcherTimer = Obvetix.Native.Core.Services.IDispatcherTimer;
 

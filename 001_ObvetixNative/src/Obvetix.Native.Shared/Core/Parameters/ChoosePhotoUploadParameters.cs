@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using Obvetix.Native.Data.Models.UI.Api;
 
 namespace Obvetix.Native.Core.Parameters;
 

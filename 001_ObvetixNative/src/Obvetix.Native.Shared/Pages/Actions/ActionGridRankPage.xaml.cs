@@ -5,15 +5,9 @@ using System.Threading.Tasks;
 using Android.Content.Res;
 using Android.Views;
 using Obvetix.Native.Core;
-using Obvetix.Native.Core.Managers;
-using Obvetix.Native.Core.Managers.Interfaces;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.ProXamarin;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Pages.Cells.UGC;
-using Obvetix.Native.Pages.Controls;
-using Obvetix.Native.Pages.Controls.UGC;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Actions;
 using Microsoft.Maui;
@@ -28,7 +22,6 @@ using Controls.UserDialogs.Maui;
 using UIKit;
 #endif
 using Obvetix.Native.Resources;
-using Obvetix.Native.Utility;
 
 namespace Obvetix.Native.Pages.Actions
 {

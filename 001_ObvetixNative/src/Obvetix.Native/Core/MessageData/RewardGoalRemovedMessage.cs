@@ -1,4 +1,3 @@
-using Obvetix.Native.Core.Helpers;
 
 namespace Obvetix.Native.Core.MessageData
 {

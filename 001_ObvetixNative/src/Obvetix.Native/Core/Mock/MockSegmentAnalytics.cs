@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Obvetix.Native.Core.Constants;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Core.Helpers;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;

@@ -10,7 +10,6 @@ using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Data.SQLite.Repositories;
 
 using Segment.Analytics;
 using Suzy.SDK.Models;

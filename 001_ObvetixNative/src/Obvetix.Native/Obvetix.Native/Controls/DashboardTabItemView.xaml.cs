@@ -1,6 +1,5 @@
 using Obvetix.Native.Controls.Fabs;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Globals;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Resources;
 

@@ -1,11 +1,9 @@
-using Obvetix.Native.Controls.Micros;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Pages.Dashboard;
 using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 using Obvetix.Native.Pages.Verify;
 using Obvetix.Native.ViewModels.Fragments;

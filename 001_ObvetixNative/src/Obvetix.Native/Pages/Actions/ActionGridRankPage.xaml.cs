@@ -1,5 +1,4 @@
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Services;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Actions;
 using Microsoft.Maui;

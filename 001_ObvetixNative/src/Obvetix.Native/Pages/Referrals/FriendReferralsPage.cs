@@ -1,7 +1,5 @@
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Resources.Localization;
-using Obvetix.Native.Resources.Styles;
 using Obvetix.Native.ViewModels.Menu;
 
 namespace Obvetix.Native.Pages.Referrals;

@@ -1,7 +1,5 @@
-using Obvetix.Native.Controls.ContentView;
 using Obvetix.Native.Core.Constants;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Extensions;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Menu;
 

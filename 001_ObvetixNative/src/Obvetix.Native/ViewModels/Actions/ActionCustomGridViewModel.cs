@@ -3,7 +3,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.DI;
 using Obvetix.Native.Pages.Actions.Visuals;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;

@@ -19,7 +19,6 @@ using Suzy.SDK.Models.Requests.Components;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Modals;
-using Obvetix.Native.Modals.Clean;
 using Obvetix.Native.Pages;
 using Mopups.Pages;
 using Suzy.SDK;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Maui.Controls;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Core.Models;
 using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Menu;
 using Obvetix.Native.Shared;

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Input;
 using Suzy.SDK.Models;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Interfaces;
-using Obvetix.Native.ViewModels.Modal;
 
 namespace Obvetix.Native.ViewModels.Profile;
 

@@ -4,10 +4,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Data.Models.Api.SuzyCore;
 using Obvetix.Native.Data.Models.UI;
 using Microsoft.Maui.Controls;
-using Obvetix.Native.ViewModels.Navigation;
 using Obvetix.Native.ViewModels.Interfaces;
 
 namespace Obvetix.Native.ViewModels.Profile;

@@ -7,7 +7,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.MessageData;
-using Obvetix.Native.Core.Models;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Pages.Fragments.Dashboard.Settings;

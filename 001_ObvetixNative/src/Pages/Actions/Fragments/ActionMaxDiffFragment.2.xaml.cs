@@ -4,7 +4,6 @@ using Obvetix.Native.Core.Constants;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Actions;
-using Obvetix.Native.ViewModels.MessageBus.Events;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Layouts;

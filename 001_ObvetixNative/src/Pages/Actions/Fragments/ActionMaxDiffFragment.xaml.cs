@@ -1,12 +1,7 @@
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core;
-using Obvetix.Native.Data.Models.UI.InputData;
-using Obvetix.Native.Shared.Data;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Obvetix.Native.Shared;
-using Obvetix.Native.Data.Services;
-using Obvetix.Native.Data.Managers;
-using Obvetix.Native.Data.Models.API.Action;
 using Obvetix.Native.Data.Models.UI;
 
 namespace Obvetix.Native.Pages.Actions.Fragments

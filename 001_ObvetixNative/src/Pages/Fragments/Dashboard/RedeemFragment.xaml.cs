@@ -1,9 +1,7 @@
 using System.CodeDom.Compiler;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using Obvetix.Native.Controls.DataTemplates;
 using Obvetix.Native.Core;
-using Obvetix.Native.Core.Extensions.System;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Data.Models.UI.Rewards;
 using Obvetix.Native.UITests.Data;

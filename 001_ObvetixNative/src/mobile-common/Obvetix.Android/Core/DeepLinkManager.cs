@@ -1,9 +1,7 @@
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Core.Extensions;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Parameters;
-using Obvetix.Native.Core.Rest;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.DeepLinkRoutes;

@@ -1,9 +1,7 @@
 using CommunityToolkit.Maui.Extensions;
 using Obvetix.Native.Constants;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Data.Models.Tapjoy;
 using Obvetix.Native.Data.Models.UI.Rewards;
-using Obvetix.Native.Enums;
 using Obvetix.Native.ViewModels;
 
 namespace Obvetix.Native.Modals;

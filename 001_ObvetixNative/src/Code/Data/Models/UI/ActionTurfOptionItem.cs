@@ -7,8 +7,6 @@ using Microsoft.Maui.Graphics.Text;
 using Suzy.SDK;
 using Obvetix.Native.Utils.Static;
 using Obvetix.Native.Core.Utilities.Static;
-using Obvetix.Native.Page;
-using Obvetix.Native.Page.ContentPages;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.ViewModels.Actions;
 

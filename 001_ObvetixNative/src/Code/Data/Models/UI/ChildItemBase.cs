@@ -8,8 +8,6 @@ using Suzy.SDK;
 using Obvetix.Native.Utils.Static;
 using Microsoft.Maui.Controls;
 using Obvetix.Native.Core.Utilities.Static;
-using Obvetix.Native.Page;
-using Obvetix.Native.Page.ContentPages;
 using Obvetix.Native.Core.Enums;
 
 namespace Obvetix.Native.Data.Models.UI;

@@ -3,8 +3,6 @@ using Obvetix.Native.Core.Enums;
 using Microsoft.Maui.Platform;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Core.Utilities.Static;
-using Obvetix.Native.Page;
-using Obvetix.Native.Page.ContentPages;
 using System.Windows.Input;
 
 namespace Obvetix.Native.Data.Models.UI;

@@ -2,7 +2,6 @@ using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.DeepLinkRoutes;
 using Obvetix.Native.Shared;
-using Obvetix.Native.Utilities;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
 

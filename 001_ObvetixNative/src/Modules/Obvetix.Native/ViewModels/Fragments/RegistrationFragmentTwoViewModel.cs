@@ -5,7 +5,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Models;
 using Obvetix.Native.Modals;
 using Obvetix.Native.ViewModels.Interfaces;
 using Microsoft.Maui.Controls;

@@ -2,7 +2,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Parameters;
-using Obvetix.Native.Core.TypeExtensions;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Modals;

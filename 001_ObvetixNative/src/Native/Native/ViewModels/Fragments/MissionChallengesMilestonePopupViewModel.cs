@@ -7,7 +7,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Core.Utilities.Debug;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

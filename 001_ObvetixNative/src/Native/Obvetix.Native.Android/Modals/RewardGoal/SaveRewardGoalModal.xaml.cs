@@ -1,5 +1,4 @@
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Factories;
 using Obvetix.Native.ViewModels;
 
 namespace Obvetix.Native.Modals.RewardGoal;

@@ -1,7 +1,4 @@
-using Obvetix.Native.Analytics;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Data.Models.Enums;
-using Obvetix.Native.Data.Models.UI.ActionItems.Grid;
 using Obvetix.Native.ViewModels.Actions;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Layouts;

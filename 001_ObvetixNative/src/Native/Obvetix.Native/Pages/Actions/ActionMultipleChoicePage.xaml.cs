@@ -1,18 +1,10 @@
 using Obvetix.Native.Core.Elements;
 using CommunityHelpers;
-using Obvetix.Native.Helpers.Events;
-using Obvetix.Native.Helpers.Extensions;
-using Obvetix.Native.Services.Extensions;
 using Obvetix.Native.ViewModels.Actions;
 using Obvetix.Native.ViewModels.Interfaces;
 using Microsoft.Maui.Graphics;
-using Obvetix.Native.Utilities;
-using Obvetix.Native.Data.Extensions;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Helpers.Services;
-using Obvetix.Native.BusinessLogic.UI.Views;
 using Microsoft.Maui.Layouts;
-using Obvetix.Native.Services.Interfaces.Events;
 using Sentry;
 
 namespace Obvetix.Native.Pages.Actions;

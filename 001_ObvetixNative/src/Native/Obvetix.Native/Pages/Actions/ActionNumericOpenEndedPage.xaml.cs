@@ -1,10 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Localization.Actions;
-using Obvetix.Native.Services;
-using Obvetix.Native.Services.Localization;
-using Obvetix.Native.Shared.Extensions;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Actions;
 using CommunityToolkit.Maui.Views;

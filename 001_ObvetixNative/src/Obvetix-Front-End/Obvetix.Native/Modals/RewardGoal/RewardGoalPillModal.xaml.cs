@@ -6,7 +6,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
-using Norrotec.SDK.Models;
+using Suzy.SDK.Models;
 
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;

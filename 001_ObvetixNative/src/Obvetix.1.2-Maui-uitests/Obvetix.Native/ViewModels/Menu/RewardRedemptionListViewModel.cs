@@ -4,7 +4,6 @@ using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Models;
-using Obvetix.Native.Data.Models.Static;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 using Obvetix.Native.ViewModels.Fragments;

@@ -5,8 +5,6 @@ using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Data.Requests.MDP.Surveys;
-using Obvetix.Native.Services.Analytics.AnalyticsTrackers.Interfaces;
 using Obvetix.Native.ViewModels.Actions;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

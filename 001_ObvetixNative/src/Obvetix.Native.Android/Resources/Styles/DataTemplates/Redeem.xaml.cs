@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Microsoft.Maui.Controls;
-using Obvetix.Native.Pages.Fragments.Redeem;
 
 namespace __XamlGeneratedCode__
 {

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.MessageData;
-using Obvetix.Native.Core.Operations;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Data.Models.Database;
 using Obvetix.Native.Shared;

@@ -2,7 +2,6 @@ using SkiaSharp;
 using SkiaSharp.Extended.UI.Controls;
 
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Extensions;
 using Obvetix.Native.ViewModels.Actions;
 using Obvetix.Native.ViewModels.Interfaces;
 

@@ -1,12 +1,10 @@
 #nullable enable
-using Norrotec.SDK.Models;
-using Norrotec.SDK.Models.Requests;
+using Suzy.SDK.Models;
+using Suzy.SDK.Models.Requests;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
-using Obvetix.Native.Core.ScreenParameters;
 using Obvetix.Native.Modals;
 using Obvetix.Native.Pages.Actions;
-using Obvetix.Native.UI.Views;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Core.Enums;
 using Microsoft.Maui.ApplicationModel;

@@ -1,10 +1,7 @@
 using CommunityToolkit.Mvvm.Input;
-using Obvetix.Native.API.Interfaces;
-using Obvetix.Native.Charts;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Core.Extensions;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Core.Utilities;

@@ -1,11 +1,8 @@
 using Obvetix.Native.Controls.Cards;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Services;
 using Obvetix.Native.UITests.Data;
 using Obvetix.Native.ViewModels;
-using Obvetix.Native.ViewModels.BalanceDeposit;
-using Obvetix.Native.ViewModels.Modal;
 using Microsoft.Maui.Controls;
 
 namespace Obvetix.Native.Modals.RewardGoal;

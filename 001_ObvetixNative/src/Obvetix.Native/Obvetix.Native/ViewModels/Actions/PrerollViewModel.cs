@@ -6,7 +6,6 @@ using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Data.Models.Logging.Survey;
 using Obvetix.Native.Data.Models.UI;
 
 namespace Obvetix.Native.ViewModels.Actions

@@ -6,7 +6,6 @@ using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Parameters;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Modals;
-using Obvetix.Native.Pages.Dashboard;
 using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 using Obvetix.Native.Shared;
 using Microsoft.Maui.Controls;

@@ -3,7 +3,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Core.Parameters;
-using Obvetix.Native.Core.UITestComponents;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Modals;
 using Obvetix.Native.Pages.Verify;

@@ -1,5 +1,4 @@
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Enums;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
 

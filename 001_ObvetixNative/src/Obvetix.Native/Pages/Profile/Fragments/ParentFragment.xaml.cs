@@ -1,8 +1,6 @@
 using System;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Extensions;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Pages.Profile.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;

@@ -3,14 +3,6 @@ using Obvetix.Native.ViewModels.Actions;
 
 namespace Obvetix.Native.Core.Parameters
 {
-    public enum ParentActionFragmentType
-    {
-        None=0,
-        ReceiptBarcode=1,
-        SendReceiptPage=2,
-        NativeStandardForm=3,
-        ReturnPolicies
-    }
     public class ParentActionPageParameters
     {
         public ActionViewModel<ActionRouteInfo> ActionViewModel { get; set; }

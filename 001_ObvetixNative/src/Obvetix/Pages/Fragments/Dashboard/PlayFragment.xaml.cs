@@ -1,6 +1,5 @@
 using Obvetix.Native.Constants;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Data.Models.Server;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;

@@ -1,5 +1,4 @@
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Pages.Fragments.Dashboard.Rewards;
 
 namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 

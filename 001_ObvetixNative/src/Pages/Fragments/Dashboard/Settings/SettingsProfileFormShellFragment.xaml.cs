@@ -1,12 +1,5 @@
-using Obvetix.Native.Data.Enums;
-using Obvetix.Native.Data.Models.Settings;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Data.Models.Update;
-using Obvetix.Native.Helpers;
 using Obvetix.Native.Pages.Profile.Fragments;
-using Obvetix.Native.Styles;
-using Obvetix.Native.Styles.Fontello;
-using Obvetix.Native.ViewModels.Dashboard.Settings;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
 using Microsoft.Maui;

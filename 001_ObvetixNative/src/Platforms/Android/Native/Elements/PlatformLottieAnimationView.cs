@@ -1,8 +1,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Util;
-using Obvetix.Platforms.Android.Common.Extensions;
-using Obvetix.Platforms.Android.Common.Lifecycles;
 
 namespace Obvetix.Native.Core.Elements;
 

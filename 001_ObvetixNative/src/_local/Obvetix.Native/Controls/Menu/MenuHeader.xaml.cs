@@ -1,7 +1,5 @@
-using Obvetix.Native.Core.Views;
 using CommunityToolkit.Maui.Layouts;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Resources.Styles;
 using Microsoft.Maui.Controls.Shapes;
 using System.Runtime.CompilerServices;
 namespace Obvetix.Native.Controls.Menu;

@@ -1,8 +1,5 @@
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Core.Mvvm;
-using Obvetix.Native.Core.Utils;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Data.Services.Layout;
 using Obvetix.Native.Resources.Strings;
 
 namespace Obvetix.Native.Pages.Profile.Fragments;

@@ -9,15 +9,14 @@ using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Data.Interfaces;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Shared.Models.Caching;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Norrotec.SDK;
-using Norrotec.SDK.Models;
-using Norrotec.SDK.Models.Responses;
+using Suzy.SDK;
+using Suzy.SDK.Models;
+using Suzy.SDK.Models.Responses;
 using Task = System.Threading.Tasks.Task;
 
 namespace Obvetix.Native.Core;

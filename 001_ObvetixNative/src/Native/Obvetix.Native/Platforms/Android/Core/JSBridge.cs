@@ -1,6 +1,5 @@
 using Android.Webkit;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Handlers.HybridWebView;
 using Java.Interop;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;

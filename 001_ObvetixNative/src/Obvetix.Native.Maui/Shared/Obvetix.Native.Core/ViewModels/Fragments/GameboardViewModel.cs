@@ -17,7 +17,7 @@ using Obvetix.Native.Shared;
 using Obvetix.Native.ViewModels.Actions;
 using Obvetix.Native.ViewModels.Interfaces;
 using DynamicData;
-using Norrotec.SDK.Models;
+using Suzy.SDK.Models;
 
 namespace Obvetix.Native.ViewModels.Fragments;
 
@@ -65,7 +65,7 @@ public class GameboardViewModel : BaseViewModel
 
     protected override string AnalyticsPageName => "Dashboard";
 
-    public Norrotec.SDK.Models.AppConfig UIConfig => API.Application.AppConfig;
+    public Suzy.SDK.Models.AppConfig UIConfig => API.Application.AppConfig;
     public ITileProtocol TileProtocol => API.Application.TileProtocol;
     public IMissionProtocol MissionProtocol => API.Application.MissionProtocol;
 

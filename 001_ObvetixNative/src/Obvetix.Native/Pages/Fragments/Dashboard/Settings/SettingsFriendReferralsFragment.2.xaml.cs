@@ -1,8 +1,6 @@
 using Obvetix.Native.Controls;
 using Obvetix.Native.Controls.Fabs;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.ViewModels.Base;
-using Obvetix.Native.ViewModels.Dashboard;
 using Obvetix.Native.ViewModels.Menu;
 using Microsoft.Maui.Controls.Shapes;
 using SkiaSharp.Extended.UI.Controls;

@@ -4,7 +4,6 @@ using Microsoft.Maui.Layouts;
 using SkiaSharp;
 using SkiaSharp.Extended.UI.Controls;
 using System.Timers;
-using Obvetix.Native.Pages.Controls;
 
 namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 {

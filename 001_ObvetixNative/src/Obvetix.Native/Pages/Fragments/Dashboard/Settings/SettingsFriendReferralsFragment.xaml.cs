@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Pages.Fragments;
-using Obvetix.Native.Pages.Templates;
 using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Menu;
 using Microsoft.Maui.Controls;

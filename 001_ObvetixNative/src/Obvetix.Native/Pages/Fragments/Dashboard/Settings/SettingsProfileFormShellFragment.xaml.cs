@@ -1,20 +1,14 @@
 using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Core.Extensions;
-using Obvetix.Native.CSharpExtensions;
-using Obvetix.Native.Models.Enums.Survey;
 using Obvetix.Native.Pages.Profile.Fragments;
 using Obvetix.Native.Resources;
 using Obvetix.Native.Utils;
 using Obvetix.Native.ViewModels.Interfaces;
-using Obvetix.Native.Models.UI.Profile;
 using Obvetix.Native.ViewModels.Profile;
-using Obvetix.Native.Managers.Profile;
 using Obvetix.Native.Data.Models.UI;
 using InAppReviews;
 using Microsoft.Maui;
 using Microsoft.Maui.Layouts;
-using Obvetix.Native.Managers.Messages;
-using Obvetix.Native.Pages.Modals.Profile;
 using Microsoft.Maui.Controls.Internals;
 using System.Runtime.CompilerServices;
 using Microsoft.Maui.Controls;
@@ -22,8 +16,6 @@ using Microsoft.Maui.Graphics;
 using Button = Microsoft.Maui.Controls.Button;
 using ScrollView = Microsoft.Maui.Controls.ScrollView;
 using CheckBox = Microsoft.Maui.Controls.CheckBox;
-using Obvetix.Native.Data.Models.UGC.Messages.MessageTypes;
-using Obvetix.Native.Services.Profile;
 
 namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 

@@ -11,10 +11,6 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
-using Obvetix.Native.Resources.Components.Toasts;
-using Obvetix.Native.Resources.Components.Dialogs;
-using Obvetix.Native.Data.Models.Menu;
-using Obvetix.Native.Data.Models.LoginRewardDetail;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Controls.Animations;
 

@@ -1,13 +1,8 @@
 using Obvetix.Native.Controls;
-using Obvetix.Native.Data.Models.API;
-using Obvetix.Native.Data.Models.Data;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Resources.Strings;
-using Obvetix.Native.Utilities;
-using Obvetix.Native.Utilities.Extensions;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
-using Obvetix.Native.Pages._Shared;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;

@@ -1,16 +1,11 @@
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Data.Models.Extensions;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Data.Models.Web;
 using Obvetix.Native.UITests.Data;
 using Obvetix.Native.ViewModels.Actions;
-using Obvetix.Native.ViewModels.Activity.Rewards;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
-using Obvetix.Native.Services;
 using Obvetix.Native.ViewModels;
-using Obvetix.Native.ViewModels.Actions.MaxDiffData;
 using SkiaSharp;
 using MaterialColors = Obvetix.Native.Core.MaterialColors;
 

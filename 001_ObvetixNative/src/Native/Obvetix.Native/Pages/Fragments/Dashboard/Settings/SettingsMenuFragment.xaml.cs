@@ -1,6 +1,5 @@
 using Obvetix.Native.Controls.Menu;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Pages.Auth;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Menu;

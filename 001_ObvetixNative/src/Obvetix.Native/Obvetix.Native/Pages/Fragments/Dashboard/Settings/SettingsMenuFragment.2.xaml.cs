@@ -1,5 +1,4 @@
 using Obvetix.Native.Controls.Menu;
-using Obvetix.Native.Controls.Pages.Fragments.Dashboard.Settings.JediSettings;
 using Microsoft.Maui.Controls;
 using UIMenuItem = Obvetix.Native.Data.Models.UI.MenuItem;
 

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
-using Obvetix.Native.Core.Mediator;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Extensions;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
 

@@ -10,7 +10,7 @@ public class ChallengesMilestonePopupViewModel : BaseViewModel
 {
     #region Private Variables
 
-    Norrotec.SDK.Models.UserTrackChallenge _userTrackChallenge;
+    Suzy.SDK.Models.UserTrackChallenge _userTrackChallenge;
 
     bool _shouldContinueTimer;
 
@@ -20,7 +20,7 @@ public class ChallengesMilestonePopupViewModel : BaseViewModel
 
     #region Public Properties
 
-    public ChallengesMilestonePopupViewModel(Microsoft.Maui.Controls.INavigation navigation, Norrotec.SDK.Models.UserTrackChallenge userTrackChallenge, bool isInModal = false) : base(nameof(ChallengesMilestonePopupViewModel), navigation, true)
+    public ChallengesMilestonePopupViewModel(Microsoft.Maui.Controls.INavigation navigation, Suzy.SDK.Models.UserTrackChallenge userTrackChallenge, bool isInModal = false) : base(nameof(ChallengesMilestonePopupViewModel), navigation, true)
     {
         _userTrackChallenge = userTrackChallenge;
         _shouldContinueTimer = true;
@@ -180,7 +180,7 @@ public class ChallengesMilestonePopupViewModel : BaseViewModel
 
     #region Private Methods
 
-    public void ApplyChallengeProgress(Norrotec.SDK.Models.UserTrackChallenge userTrackChallenge = null)
+    public void ApplyChallengeProgress(Suzy.SDK.Models.UserTrackChallenge userTrackChallenge = null)
     {
         ExecuteBeginMethodOnUI(nameof(ApplyChallengeProgress), () =>
         {
@@ -253,11 +253,11 @@ public class ChallengesMilestonePopupViewModel : BaseViewModel
             DateTime? resetDateTime;
             switch (_userTrackChallenge.track_challenge.challenge_period)
             {
-                case Norrotec.SDK.Models.ChallengePeriod.monthly:
+                case Suzy.SDK.Models.ChallengePeriod.monthly:
                     resetDateTime = new DateTime(DateTime.UtcNow.AddMonths(1).Year, DateTime.UtcNow.AddMonths(1).Month, 1, 0, 0, 0, DateTimeKind.Utc);
                     break;
 
-                case Norrotec.SDK.Models.ChallengePeriod.weekly:
+                case Suzy.SDK.Models.ChallengePeriod.weekly:
                     resetDateTime = DateTime.UtcNow.AddDays(7).GetStartOfWeek();
                     break;
 

@@ -17,7 +17,7 @@ public class MissionChallengesIntroPopupViewModel : BaseViewModel<Core.Parameter
 
     #region Private Variables
 
-    Norrotec.SDK.Models.TrackChallenge _trackChallenge;
+    Suzy.SDK.Models.TrackChallenge _trackChallenge;
 
     string _title;
     public string Title

@@ -4,14 +4,13 @@ using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Localization;
 using Obvetix.Native.Pages;
 using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Menu;
 using CommunityToolkit.Mvvm.Input;
-using Norrotec.SDK.Models;
+using Suzy.SDK.Models;
 
 namespace Obvetix.Native.ViewModels.Profile
 {

@@ -1,16 +1,8 @@
 using Obvetix.Native.Constants;
 using Obvetix.Native.Controls;
-using Obvetix.Native.Data.Enums;
-using Obvetix.Native.Data.Models.Enums.Profile;
-using Obvetix.Native.Data.Models.Profile;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Extensions;
-using Obvetix.Native.GlobalServices;
-using Obvetix.Native.Interfaces;
-using Obvetix.Native.Pages.Profile.BottomSheets;
 using Obvetix.Native.Pages.Profile.Fragments;
 using Obvetix.Native.ViewModels.Profile;
-using Obvetix.Native.ViewModels.Settings;
 using CommunityToolkit.Mvvm.Input;
 using System.Collections.Generic;
 using Map = System.Collections.Generic.Dictionary<string, string>;

@@ -1,15 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
-using Obvetix.Native.Instrumentation;
 using Obvetix.Native.Controls.Buttons;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Models;
-using Obvetix.Native.Pages.Fragments.Dashboard.Settings.Profile.About;
-using Obvetix.Native.Pages.Fragments.Dashboard.Settings.Profile.DateOfBirth;
-using Obvetix.Native.Pages.Fragments.Dashboard.Settings.Profile.Logout;
-using Obvetix.Native.Pages.Fragments.Dashboard.Settings.Profile.PersonalInformation;
-using Obvetix.Native.Pages.Fragments.Dashboard.UI_V2;
-using Obvetix.Native.Pages.Fragments.Dashboard.Settings.Notifications;
-using Obvetix.Native.Services;
 using Obvetix.Native.Shared;
 using Mopups.Pages;
 using Mopups.Services;
