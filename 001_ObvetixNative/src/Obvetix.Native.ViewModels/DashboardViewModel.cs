@@ -34,6 +34,7 @@ using GestureElement = Microsoft.Maui.Controls.GestureElement;
 using InputView = Microsoft.Maui.Controls.InputView;
 using ReCaptchaParameters = Obvetix.Native.Core.Parameters.ReCaptchaParameters;
 using TapGestureRecognizer = Microsoft.Maui.Controls.TapGestureRecognizer;
+using ChallengeType = Obvetix.Native.Data.Models.UI.ChallengeType;
 
 namespace Obvetix.Native.ViewModels
 {

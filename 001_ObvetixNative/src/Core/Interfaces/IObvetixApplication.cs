@@ -6,6 +6,7 @@ using Obvetix.Native.Data.Models.UI;
 using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Responses;
+using State = Obvetix.Native.Data.Models.UI.State;
 
 namespace Obvetix.Native.Core.Interfaces;
 

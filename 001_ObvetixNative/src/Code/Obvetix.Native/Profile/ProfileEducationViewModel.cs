@@ -3,6 +3,7 @@ using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
 using System.Collections;
+using Education = Obvetix.Native.Data.Models.UI.Education;
 
 namespace Obvetix.Native.ViewModels.Profile
 {

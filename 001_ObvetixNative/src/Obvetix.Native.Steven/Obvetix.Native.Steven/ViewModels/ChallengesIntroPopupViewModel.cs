@@ -8,6 +8,7 @@ using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Data.Models.UI.Interfaces;
 using Suzy.SDK;
 using Suzy.SDK.Models;
+using ChallengeType = Obvetix.Native.Data.Models.UI.ChallengeType;
 
 namespace Obvetix.Native.ViewModels;
 

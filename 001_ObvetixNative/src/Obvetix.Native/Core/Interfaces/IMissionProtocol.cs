@@ -4,6 +4,7 @@ using Obvetix.Native.Data.Models.UI;
 using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
+using SpecialTileInfo = Obvetix.Native.Data.Models.UI.SpecialTileInfo;
 
 namespace Obvetix.Native.Core.Interfaces;
 

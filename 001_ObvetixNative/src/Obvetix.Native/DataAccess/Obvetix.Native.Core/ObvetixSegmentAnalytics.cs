@@ -15,6 +15,7 @@ using Segment.Analytics;
 using Suzy.SDK.Models;
 
 using Action = Suzy.SDK.Models.Action;
+using ChallengeType = Suzy.SDK.Models.ChallengeType;
 
 namespace Obvetix.Native.Core {
     public class ObvetixSegmentAnalytics : BaseClass, IObvetixSegmentAnalytics {

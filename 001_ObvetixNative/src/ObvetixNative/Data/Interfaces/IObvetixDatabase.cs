@@ -7,6 +7,7 @@ using Suzy.SDK.Models;
 using Tile = Obvetix.Native.Data.Models.Database.Tile;
 using TrackReward = Obvetix.Native.Data.Models.Database.TrackReward;
 using RewardGroupInfo = Obvetix.Native.Data.Models.Database.RewardGroupInfo;
+using State = Obvetix.Native.Data.Models.Database.State;
 
 namespace Obvetix.Native.Data.Interfaces
 {

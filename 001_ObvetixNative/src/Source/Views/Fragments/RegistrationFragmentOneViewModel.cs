@@ -1,3 +1,4 @@
+using Suzy.SDK.Models.Requests;
 namespace Obvetix.Native.ViewModels.Fragments;
 
 /// <summary>

@@ -18,6 +18,7 @@ using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Responses;
 using Task = System.Threading.Tasks.Task;
+using State = Obvetix.Native.Data.Models.UI.State;
 
 namespace Obvetix.Native.Core;
 

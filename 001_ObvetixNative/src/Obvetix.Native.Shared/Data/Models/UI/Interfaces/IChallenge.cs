@@ -1,3 +1,4 @@
+using Suzy.SDK;
 using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Data.Models.UI.Interfaces;

@@ -5,6 +5,14 @@ using Suzy.SDK;
 using Suzy.SDK.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Country = Obvetix.Native.Data.Models.UI.Country;
+using Relationship = Obvetix.Native.Data.Models.UI.Relationship;
+using Ethnicity = Obvetix.Native.Data.Models.UI.Ethnicity;
+using Parenting = Obvetix.Native.Data.Models.UI.Parenting;
+using Education = Obvetix.Native.Data.Models.UI.Education;
+using Household = Obvetix.Native.Data.Models.UI.Household;
+using IncomeLevel = Obvetix.Native.Data.Models.UI.IncomeLevel;
+using Employment = Obvetix.Native.Data.Models.UI.Employment;
 
 namespace Obvetix.Native.Core.Protocols
 {

@@ -6,6 +6,7 @@ using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
+using Parenting = Obvetix.Native.Data.Models.UI.Parenting;
 
 namespace Obvetix.Native.ViewModels.Profile;
 
