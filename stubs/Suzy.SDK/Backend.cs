@@ -20,10 +20,11 @@ namespace Suzy.SDK.Backend
     // Who makes a call: the client's key/secret pair and headers.
     public class Caller
     {
-        public Caller(string key, string secret, HeaderCollection headers) { Key = key; Secret = secret; Headers = headers.ToList(); }
+        public Caller(string key, string secret, HeaderCollection headers)
+        { Key = key; Secret = secret; Version = headers.LastOrDefault(x => x.Key == "x-device-version").Value; }
         public string Key { get; }
         public string Secret { get; }
-        public List<KeyValuePair<string, string>> Headers { get; }
+        public string Version { get; }
     }
 
     // A refusal with an HTTP status (and, where the app reads one, an error code) instead of a 2xx body.
@@ -160,12 +161,15 @@ namespace Suzy.SDK.Backend
 
         public Member FindMember(string email) => Members.FirstOrDefault(x => string.Equals(x.User.email, email?.Trim(), StringComparison.OrdinalIgnoreCase));
 
-        internal (HttpStatusCode, object) Handle(Caller caller, Func<SuzyBackend, Caller, object> operation)
+        internal (HttpStatusCode, object) Handle(Caller caller, Func<SuzyBackend, Caller, object> operation, bool versionCheck)
         {
             lock (_sync)
             {
                 try
                 {
+                    // An app older than the minimum version is refused (426) on every call but the update check.
+                    if (versionCheck && Version.TryParse(caller.Version, out var v) && v < Version.Parse(Seed.minimum_version))
+                        throw new BackendException(HttpStatusCode.UpgradeRequired, "This version of the app is no longer supported. Please update the app.");
                     return (HttpStatusCode.OK, operation(this, caller));
                 }
                 catch (BackendException e)
@@ -679,14 +683,14 @@ namespace Suzy.SDK.Backend
             return kinds.Any(k => string.Equals(k, x.mission_kind.ToString(), StringComparison.OrdinalIgnoreCase) || k == ((int)x.mission_kind).ToString());
         }
 
-        internal ItemResult<MissionAvailableResponse, string, InteractionResultDetail> GetAllAvailable(Caller c, int skip, int take, string missionKinds, string actionKindVariants)
+        internal ItemResult<MissionAvailableResponse, string, InteractionResultDetail> GetAllAvailable(Caller c, int max, string missionKinds)
         {
             var m = RequireMember(c);
             var missions = OpenMissions(m).Where(x => KindMatches(x, missionKinds)).OrderBy(x => x.weight).Select(x => ToWire(m, x, false)).ToList();
             return new ItemResult<MissionAvailableResponse, string, InteractionResultDetail>
             {
                 success = true,
-                item = new MissionAvailableResponse { available = Page(missions, 0, Math.Max(1, Math.Min(take, Math.Max(missions.Count, 1)))) },
+                item = new MissionAvailableResponse { available = Page(missions, 0, Math.Max(1, max)) },
                 detail = Detail(m)
             };
         }
@@ -885,7 +889,10 @@ namespace Suzy.SDK.Backend
             {
                 m.User.tutorial_points += points;
                 if (Seed.tutorial_missions.All(x => m.CompletedMissions.Contains(x.mission_id)))
+                {
                     m.User.tutorial_status = TutorialStatus.complete;
+                    m.User.onboarding_status = OnboardingStatus.complete;
+                }
                 return;
             }
             var specialTile = external.Value<string>("special_tile_id") != null;
@@ -1183,7 +1190,7 @@ namespace Suzy.SDK.Backend
             var program = new IncentiveProgramSlim
             {
                 incentive_program_id = Seed.incentive_program_id, enabled = true, can_invite = m.User.status == UserStatus.Active,
-                program_user = new IncentiveProgramUserSlim { incentive_program_user_id = m.ProgramUserId, code = m.ReferralCode }
+                program_user = new IncentiveProgramUserSlim { code = m.ReferralCode }
             };
             return Page(new List<IncentiveProgramSlim> { program }, 0, 1);
         }

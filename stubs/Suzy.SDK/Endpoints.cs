@@ -13,7 +13,7 @@ namespace Suzy.SDK
     {
         protected Endpoint(SuzySDK sdk) { Sdk = sdk; }
         protected SuzySDK Sdk { get; }
-        protected Task<T> Send<T>(Func<Backend.SuzyBackend, Backend.Caller, object> operation) => Sdk.SendAsync<T>(operation);
+        protected Task<T> Send<T>(Func<Backend.SuzyBackend, Backend.Caller, object> operation, bool versionCheck = true) => Sdk.SendAsync<T>(operation, versionCheck);
     }
 
     public class ServerEndpoint : Endpoint
@@ -22,7 +22,7 @@ namespace Suzy.SDK
         public Task<Dictionary<string, string>> GetLocalizationAsync(string cultureName, string platform, bool includeHistory) =>
             Send<Dictionary<string, string>>((b, c) => b.GetLocalization(cultureName));
         public Task<ItemResult<UpdateRequiredInfo>> GetIsUpdateRequiredAsync(string platform, string version) =>
-            Send<ItemResult<UpdateRequiredInfo>>((b, c) => b.GetIsUpdateRequired(platform, version));
+            Send<ItemResult<UpdateRequiredInfo>>((b, c) => b.GetIsUpdateRequired(platform, version), versionCheck: false);
     }
 
     public class IncentiveProgramEndpoint : Endpoint
@@ -70,8 +70,8 @@ namespace Suzy.SDK
     public class RespondProtocol : Endpoint
     {
         public RespondProtocol(SuzySDK sdk) : base(sdk) { }
-        public Task<ItemResult<MissionAvailableResponse, string, InteractionResultDetail>> GetAllAvailableAsync(int skip, int take, string missionKinds, string actionKindVariants) =>
-            Send<ItemResult<MissionAvailableResponse, string, InteractionResultDetail>>((b, c) => b.GetAllAvailable(c, skip, take, missionKinds, actionKindVariants));
+        public Task<ItemResult<MissionAvailableResponse, string, InteractionResultDetail>> GetAllAvailableAsync(int pageSize, int max, string missionKinds, string actionKindVariants) =>
+            Send<ItemResult<MissionAvailableResponse, string, InteractionResultDetail>>((b, c) => b.GetAllAvailable(c, max, missionKinds));
         public Task<ListResult<MissionSlim, UserSelf, InteractionResultDetail>> GetAvailableAsync(int skip, int take, bool relevantToSelf, MissionKind? missionKind,
             ActionKind? actionKind, Guid? brand_id, Guid? respondent_id, string continuation, string searchText, Guid? mission_id,
             ActionStructureMultipleChoiceKind? ActionStructureMultipleChoiceKind) =>

@@ -54,7 +54,7 @@ namespace Suzy.SDK.Models
         Newly_Entered_Civilian_Labor_Force_Percentage = 14
     }
 
-    public enum ActionStructureGridKind { rating = 0, Rating = 0, Rank = 1, custom = 2 }
+    public enum ActionStructureGridKind { rating = 0, Rating = 0, Rank = 1 }
 
     public enum ActionStructureOpenEndedKind { text = 0, numeric = 1, Numeric = 1 }
 

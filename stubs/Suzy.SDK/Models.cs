@@ -163,11 +163,7 @@ namespace Suzy.SDK.Models
         public Guid? monadic_variant_id { get; set; }
     }
 
-    public class UINotificationMessage
-    {
-        public string title { get; set; }
-        public string message { get; set; }
-    }
+    public class UINotificationMessage { }
 
     public class AppConfig
     {
@@ -196,7 +192,6 @@ namespace Suzy.SDK.Models
 
     public class IncentiveProgramUserSlim
     {
-        public Guid incentive_program_user_id { get; set; }
         public string code { get; set; }
     }
 
@@ -650,10 +645,7 @@ namespace Suzy.SDK.Models
         public UserRewardGoalStatus user_reward_goal_status { get; set; }
     }
 
-    public class UserOperationOfferSlim
-    {
-        public Guid operation_offer_id { get; set; }
-    }
+    public class UserOperationOfferSlim { }
 }
 
 namespace Suzy.SDK.Models.Responses

@@ -71,12 +71,12 @@ namespace Suzy.SDK
 
         // Runs the operation on the backend of this client's URL, as the caller the key/secret name, and hands the
         // JSON response through ValidateResponse before it is read as T.
-        internal Task<T> SendAsync<T>(Func<SuzyBackend, Caller, object> operation)
+        internal Task<T> SendAsync<T>(Func<SuzyBackend, Caller, object> operation, bool versionCheck = true)
         {
             var backend = SuzyBackend.For(BaseUrl);
             if (backend.Unreachable)
                 throw new EndpointTimeoutException();
-            var (status, body) = backend.Handle(new Caller(ApplicationKey, ApplicationSecret, CustomHeaders), operation);
+            var (status, body) = backend.Handle(new Caller(ApplicationKey, ApplicationSecret, CustomHeaders), operation, versionCheck);
             var content = JsonConvert.SerializeObject(body);
             var response = new RestResponse
             {
@@ -94,7 +94,6 @@ namespace Suzy.SDK
     public class HeaderCollection : List<KeyValuePair<string, string>>
     {
         public void Remove(string name) => RemoveAll(x => string.Equals(x.Key, name, StringComparison.OrdinalIgnoreCase));
-        public string this[string name] => this.LastOrDefault(x => string.Equals(x.Key, name, StringComparison.OrdinalIgnoreCase)).Value;
     }
 
     public class ActionResult
