@@ -1,11 +1,67 @@
 // Stands in for the phone's renderer and touch screen (DESIGN.md §2 "The device"): it starts a MauiApp on a
-// single main thread, prints what is shown and taps, types and goes back as a member would.
+// single main thread (with a SynchronizationContext), prints what is shown and taps, types and goes back as a
+// member would, waiting after each command until the main thread is idle.
+using System.Text;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls.Shapes;
+using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Hosting;
+using Microsoft.Maui.Networking;
+
 namespace Microsoft.Maui
 {
-    public sealed partial class TextDevice
+    public sealed class TextDevice : IDisposable
     {
         static readonly List<string> _printed = new();
         static TextDevice? _running;
+        readonly MainLoop _loop;
+        readonly List<Exception> _crashes = new();
+        TextWriter? _output;
+
+        /// <summary>How long the main thread must stay without work to count as idle after a command.</summary>
+        public TimeSpan Settle { get; set; } = TimeSpan.FromMilliseconds(100);
+        public TimeSpan Limit { get; set; } = TimeSpan.FromSeconds(15);
+        public MauiApp App { get; }
+        public Application Application { get; private set; } = null!;
+        public Window Window { get; private set; } = null!;
+
+        /// <summary>Starts the app: creates its Application from the services, its window and first page, calls OnStart.</summary>
+        public TextDevice(MauiApp app)
+        {
+            App = app;
+            _loop = new MainLoop();
+            _loop.UnhandledException += ex => { lock (_crashes) _crashes.Add(ex); Print("[crash] " + Describe(ex)); };
+            _running = this;
+            _loop.Invoke(() =>
+            {
+                Application = (Application)app.Services.GetRequiredService<IApplication>();
+                Application.Current = Application;
+                Window = Application.SendStart();
+            });
+            WaitIdle();
+        }
+
+        static string Describe(Exception ex) => ex is AggregateException { InnerException: { } i } ? Describe(i) : $"{ex.GetType().Name}: {ex.Message}";
+
+        /// <summary>The exceptions the app's main thread did not handle.</summary>
+        public IReadOnlyList<Exception> Crashes { get { lock (_crashes) return _crashes.ToList(); } }
+
+        public void WaitIdle() => _loop.WaitIdle(Settle, Limit);
+
+        T OnMain<T>(Func<T> f)
+        {
+            T result = default!;
+            _loop.Invoke(() => result = f());
+            return result;
+        }
+
+        void Do(Action a)
+        {
+            _loop.Invoke(a);
+            WaitIdle();
+        }
+
+        // ---- printing ------------------------------------------------------------------------------------
 
         /// <summary>Prints a line through the running device (other stand-ins use it: "[browser] URL", "[sms] ...").</summary>
         public static void Print(string line)
@@ -21,6 +77,309 @@ namespace Microsoft.Maui
             lock (_printed) { var r = _printed.ToList(); _printed.Clear(); return r; }
         }
 
-        TextWriter? _output;
+        /// <summary>Shows an alert with buttons (the first is the cancel button) and waits for a tap on one (null: dismissed).</summary>
+        public static Task<string?> ShowAlert(string? title, string? message, params string[] buttons) => Alerts.Show(title, message, buttons);
+
+        /// <summary>Shows a prompt with a text field; the answer is the text, or null when cancelled.</summary>
+        public static Task<string?> ShowPrompt(string? title, string? message, string accept, string cancel, string? placeholder = null, string initialValue = "")
+            => Alerts.Prompt(title, message, accept, cancel, placeholder, initialValue);
+
+        static readonly List<string> _loading = new();
+        /// <summary>A loading indicator over the screen (shown as "(loading) text" until hidden).</summary>
+        public static void ShowLoading(string? text) { lock (_loading) _loading.Add(text ?? ""); }
+        public static void HideLoading() { lock (_loading) _loading.Clear(); }
+
+        static Window AppWindow => Application.Current?.Windows.FirstOrDefault() ?? throw new InvalidOperationException("The app has no window.");
+
+        /// <summary>Shows a page over the current one (a popup); it appears, and the device shows it on top.</summary>
+        public static void ShowPopup(Page popup) => AppWindow.ShowPopup(popup);
+        public static void HidePopup(Page popup) => AppWindow.HidePopup(popup);
+        public static IReadOnlyList<Page> Popups => Application.Current?.Windows.FirstOrDefault()?.Popups.ToList() ?? new List<Page>();
+
+        // ---- the screen ----------------------------------------------------------------------------------
+
+        /// <summary>What is shown, top-most first: alerts, loading, popups, then the top modal page or the current page.</summary>
+        public string Screen() => OnMain(() =>
+        {
+            var sb = new StringBuilder();
+            foreach (var a in Alerts.Open.AsEnumerable().Reverse())
+            {
+                sb.AppendLine("[alert] " + string.Join(" - ", new[] { a.Title, a.Message }.Where(t => !string.IsNullOrEmpty(t))));
+                if (a.IsPrompt) sb.AppendLine("  [" + (a.Text.Length > 0 ? a.Text : a.Placeholder ?? "") + "]");
+                foreach (var b in a.Buttons) sb.AppendLine("  [" + b + "]");
+            }
+            lock (_loading) foreach (var l in _loading) sb.AppendLine("(loading) " + l);
+            foreach (var layer in Layers()) sb.Append(Render(layer));
+            return sb.ToString();
+        });
+
+        List<Page> Layers()
+        {
+            var layers = Window.Popups.AsEnumerable().Reverse().ToList();
+            var under = Window.ModalStack.LastOrDefault() ?? Window.Page;
+            if (under != null) layers.Add(Leaf(under));
+            return layers;
+        }
+
+        static Page Leaf(Page p) => p switch
+        {
+            NavigationPage np when np.CurrentPage != null => Leaf(np.CurrentPage),
+            Shell sh when sh.CurrentPage != null => Leaf(sh.CurrentPage),
+            TabbedPage tp when (tp.CurrentPage ?? tp.Children.FirstOrDefault()) is { } c => Leaf(c),
+            _ => p
+        };
+
+        /// <summary>Prints an element and what it shows, one line per visible element with text, indented by depth.</summary>
+        public static string Render(Element root)
+        {
+            var sb = new StringBuilder();
+            if (root is Page page) sb.AppendLine("== " + (string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title) + " ==");
+            Walk(root, 0, sb);
+            return sb.ToString();
+        }
+
+        static void Walk(Element e, int depth, StringBuilder sb)
+        {
+            if (e is VisualElement ve && (!ve.IsVisible || ve.Opacity <= 0)) return;
+            var line = Describe(e);
+            if (line != null)
+            {
+                sb.Append(' ', depth * 2).Append(line);
+                if (!string.IsNullOrEmpty(e.AutomationId)) sb.Append(" #").Append(e.AutomationId);
+                sb.AppendLine();
+                depth++;
+            }
+            else if (!string.IsNullOrEmpty(e.AutomationId) && e is View v && v.GestureRecognizers.Count > 0)
+            {
+                sb.Append(' ', depth * 2).Append('#').AppendLine(e.AutomationId);
+                depth++;
+            }
+            foreach (var c in Shown(e)) Walk(c, depth, sb);
+        }
+
+        /// <summary>The children an element shows, in reading order.</summary>
+        static IEnumerable<Element> Shown(Element e)
+        {
+            switch (e)
+            {
+                case Label: case Button: case InputView: case Picker: case Image: case WebView: return Enumerable.Empty<Element>();
+                case CarouselView cv: return cv.CurrentView is { } cur ? new[] { cur } : Enumerable.Empty<Element>();
+                case ContentPresenter cp: return cp.Presented is { } pv ? new[] { pv } : Enumerable.Empty<Element>();
+                case ContentView cv2 when cv2.ControlTemplate != null && cv2.TemplateRoot != null: return new[] { cv2.TemplateRoot };
+                case NavigationPage np: return np.CurrentPage is { } c ? new[] { c } : Enumerable.Empty<Element>();
+                case Shell sh: return sh.CurrentPage is { } c2 ? new[] { c2 } : Enumerable.Empty<Element>();
+                case Grid: return e.LogicalChildren.OfType<VisualElement>().Select((c, i) => (c, i)).OrderBy(x => Grid.GetRow(x.c)).ThenBy(x => Grid.GetColumn(x.c)).ThenBy(x => x.i).Select(x => x.c);
+            }
+            return e.LogicalChildren.OfType<VisualElement>();
+        }
+
+        static string? Describe(Element e)
+        {
+            switch (e)
+            {
+                case Label l:
+                    var text = l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
+                    return string.IsNullOrEmpty(text) ? null : text;
+                case Button b: return "[" + (b.Text ?? "") + "]";
+                case Entry en: return "[" + (string.IsNullOrEmpty(en.Text) ? "_" + (en.Placeholder ?? "") + "_" : en.IsPassword ? new string('•', en.Text.Length) : en.Text) + "]";
+                case InputView iv: return "[" + (string.IsNullOrEmpty(iv.Text) ? "_" + (iv.Placeholder ?? "") + "_" : iv.Text) + "]";
+                case Switch sw: return sw.IsToggled ? "[on]" : "[off]";
+                case CheckBox cb: return cb.IsChecked ? "[x]" : "[ ]";
+                case RadioButton rb: return (rb.IsChecked ? "(o) " : "( ) ") + rb.Content;
+                case Picker p: return "[" + (p.SelectedItem != null ? p.Display(p.SelectedItem) : p.Title ?? "") + " v]";
+                case DatePicker dp: return "[" + dp.Date.ToString(dp.Format) + "]";
+                case Slider s: return $"[slider {s.Value:0.##} of {s.Minimum:0.##}..{s.Maximum:0.##}]";
+                case ProgressBar pb: return $"[progress {pb.Progress:P0}]";
+                case ActivityIndicator ai: return ai.IsRunning ? "(loading)" : null;
+                case Image i: return i.Source == null || i.Source.IsEmpty ? null : "<" + i.Source.Describe() + ">";
+                case WebView w: return "<web " + (w.Source is HtmlWebViewSource h ? StripTags(h.Html) : w.ShownUrl ?? (w.Source as UrlWebViewSource)?.Url) + ">";
+            }
+            return null;
+        }
+
+        static string StripTags(string? html) => System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]+>", " ").Trim();
+
+        // ---- touch ---------------------------------------------------------------------------------------
+
+        IEnumerable<Element> Searchable()
+        {
+            foreach (var layer in Layers())
+                foreach (var e in Visible(layer)) yield return e;
+        }
+
+        static IEnumerable<Element> Visible(Element e)
+        {
+            if (e is VisualElement ve && (!ve.IsVisible || ve.Opacity <= 0)) yield break;
+            yield return e;
+            foreach (var c in Shown(e))
+                foreach (var d in Visible(c)) yield return d;
+        }
+
+        static string? ShownText(Element e) => Describe(e) is { } d ? d.Trim('[', ']', '_', ' ') : null;
+
+        Element Find(string target, Func<Element, bool>? kind = null)
+        {
+            var all = Searchable().Where(e => kind == null || kind(e)).ToList();
+            return all.FirstOrDefault(e => e.AutomationId == target)
+                ?? all.FirstOrDefault(e => ShownText(e) == target)
+                ?? all.FirstOrDefault(e => e is Label l && l.FormattedText?.Spans.Any(s => s.Text == target) == true)
+                ?? all.FirstOrDefault(e => ShownText(e)?.Contains(target, StringComparison.OrdinalIgnoreCase) == true)
+                ?? throw new InvalidOperationException($"Nothing shown as \"{target}\"");
+        }
+
+        /// <summary>Taps what is shown as target (an AutomationId or shown text): alert button, button, gesture, item, check box, switch...</summary>
+        public void Tap(string target) => Do(() =>
+        {
+            if (Alerts.Open.LastOrDefault() is { } alert)
+            {
+                var button = alert.Buttons.FirstOrDefault(b => b == target) ?? alert.Buttons.FirstOrDefault(b => b.Equals(target, StringComparison.OrdinalIgnoreCase))
+                    ?? throw new InvalidOperationException($"The alert has no button \"{target}\"");
+                alert.Close(button);
+                return;
+            }
+            var e = Find(target);
+            // a span with its own gesture
+            if (e is Label label && label.FormattedText?.Spans.FirstOrDefault(s => s.Text == target && s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is { } span)
+            {
+                foreach (var g in span.GestureRecognizers.OfType<TapGestureRecognizer>()) g.SendTapped(label);
+                return;
+            }
+            for (Element? x = e; x != null; x = x.Parent)
+            {
+                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) throw new InvalidOperationException($"\"{target}\" is disabled");
+                switch (x)
+                {
+                    case Button b: b.SendClicked(); return;
+                    case CheckBox cb: cb.IsChecked = !cb.IsChecked; return;
+                    case Switch sw: sw.IsToggled = !sw.IsToggled; return;
+                    case RadioButton rb: rb.IsChecked = true; return;
+                    case InputView iv: iv.Focus(); return;
+                    case View v when v.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                        foreach (var g in v.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(v);
+                        return;
+                }
+                if (x.Parent is SelectableItemsView items && items.Realized.FirstOrDefault(r => r.view == x) is { view: not null } hit)
+                {
+                    items.SelectByTap(hit.item);
+                    return;
+                }
+                if (x is Page) break;
+            }
+            throw new InvalidOperationException($"\"{target}\" can not be tapped");
+        });
+
+        /// <summary>Types text into the entry, editor or prompt shown as target (AutomationId, placeholder or text); picks a picker's item.</summary>
+        public void Type(string target, string text) => Do(() =>
+        {
+            if (Alerts.Open.LastOrDefault() is { IsPrompt: true } prompt) { prompt.Text = text; return; }
+            var e = Find(target, x => x is InputView or Picker || (!string.IsNullOrEmpty(x.AutomationId) && x.AutomationId == target));
+            var input = e as InputView ?? (e as Element)?.Descendants(true).OfType<InputView>().FirstOrDefault();
+            if (input != null)
+            {
+                input.Focus();
+                input.Text = text;
+                return;
+            }
+            if ((e as Picker ?? e.Descendants(true).OfType<Picker>().FirstOrDefault()) is { } picker)
+            {
+                var options = picker.Options.Cast<object>().ToList();
+                var item = options.FirstOrDefault(o => picker.Display(o) == text) ?? throw new InvalidOperationException($"The picker has no item \"{text}\"");
+                picker.SelectedIndex = options.IndexOf(item);
+                return;
+            }
+            throw new InvalidOperationException($"\"{target}\" does not take text");
+        });
+
+        /// <summary>The system back button: closes the alert, else asks the top page, else pops the popup, modal or navigation stack.</summary>
+        public void Back() => Do(() =>
+        {
+            if (Alerts.Open.LastOrDefault() is { } alert) { alert.Close(alert.Buttons.FirstOrDefault()); return; }
+            if (Window.Popups.LastOrDefault() is { } popup)
+            {
+                if (!popup.SendBackButtonPressed()) HidePopup(popup);
+                return;
+            }
+            if (Window.ModalStack.LastOrDefault() is { } modal)
+            {
+                if (!modal.SendBackButtonPressed()) Window.PopModal();
+                return;
+            }
+            if (Window.Page?.SendBackButtonPressed() != true) Print("[device] the app went to the background");
+        });
+
+        /// <summary>Lets time pass (timers, delays) and waits until the main thread is idle.</summary>
+        public void Wait(TimeSpan time)
+        {
+            Thread.Sleep(time);
+            WaitIdle();
+        }
+
+        public void Network(bool on) => Do(() => Connectivity.SetNetworkAccess(on ? NetworkAccess.Internet : NetworkAccess.None));
+
+        /// <summary>A deep link delivered by the host.</summary>
+        public void Open(string url) => Do(() => Application.SendOnAppLinkRequestReceived(new Uri(url)));
+
+        public void Sleep() => Do(() => Application.SendSleep());
+        public void Resume() => Do(() => Application.SendResume());
+
+        // ---- typed commands ------------------------------------------------------------------------------
+
+        /// <summary>Reads commands (screen, tap X, type X text, back, wait SECONDS, network on|off, open URL, quit) and prints the results.</summary>
+        public void Run(TextReader input, TextWriter output)
+        {
+            _output = output;
+            output.WriteLine("commands: screen | tap X | type X text | back | wait SECONDS | network on|off | open URL | quit");
+            output.Write(Screen());
+            string? line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0) continue;
+                var (cmd, rest) = Split(line);
+                try
+                {
+                    switch (cmd)
+                    {
+                        case "quit": case "exit": return;
+                        case "screen": break;
+                        case "tap": Tap(Unquote(rest)); break;
+                        case "type":
+                            var (what, text) = Split(rest);
+                            Type(Unquote(what), text);
+                            break;
+                        case "back": Back(); break;
+                        case "wait": Wait(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture))); break;
+                        case "network": Network(rest.Trim() == "on"); break;
+                        case "open": Open(rest.Trim()); break;
+                        default: output.WriteLine($"! unknown command \"{cmd}\""); continue;
+                    }
+                    output.Write(Screen());
+                }
+                catch (Exception ex) { output.WriteLine("! " + Describe(ex)); }
+            }
+        }
+
+        /// <summary>First word (or "quoted words") and the rest.</summary>
+        static (string first, string rest) Split(string s)
+        {
+            s = s.Trim();
+            if (s.StartsWith("\""))
+            {
+                int end = s.IndexOf('"', 1);
+                if (end > 0) return (s[..(end + 1)], s[(end + 1)..].Trim());
+            }
+            int sp = s.IndexOf(' ');
+            return sp < 0 ? (s, "") : (s[..sp], s[(sp + 1)..].Trim());
+        }
+
+        static string Unquote(string s) => s.Length >= 2 && s[0] == '"' && s[^1] == '"' ? s[1..^1] : s;
+
+        public void Dispose()
+        {
+            if (_running == this) _running = null;
+            Alerts.Reset();
+            HideLoading();
+            _loop.Dispose();
+        }
     }
 }

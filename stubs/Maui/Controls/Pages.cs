@@ -134,7 +134,7 @@ namespace Microsoft.Maui.Controls
     public class NavigatedFromEventArgs : EventArgs { public NavigatedFromEventArgs(Page? destinationPage) { DestinationPage = destinationPage; } public Page? DestinationPage { get; } }
 
     /// <summary>Alerts, action sheets and prompts waiting for a tap; the TextDevice shows the top one.</summary>
-    public static class Alerts
+    internal static class Alerts
     {
         public sealed class Alert
         {
@@ -154,7 +154,7 @@ namespace Microsoft.Maui.Controls
         }
 
         static readonly List<Alert> _open = new();
-        public static IReadOnlyList<Alert> Open { get { lock (_open) return _open.ToList(); } }
+        internal static IReadOnlyList<Alert> Open { get { lock (_open) return _open.ToList(); } }
 
         /// <summary>Shows an alert with its buttons (the first is the cancel button) and waits for a tap.</summary>
         public static Task<string?> Show(string? title, string? message, params string[] buttons)
