@@ -598,10 +598,12 @@ namespace Microsoft.Maui.Controls
     [ContentProperty(nameof(Color))]
     public sealed class GradientStop : Element
     {
+        public static readonly BindableProperty ColorProperty = BindableProperty.Create(nameof(Color), typeof(Color), typeof(GradientStop), null);
+        public static readonly BindableProperty OffsetProperty = BindableProperty.Create(nameof(Offset), typeof(float), typeof(GradientStop), 0f);
         public GradientStop() { }
         public GradientStop(Color color, float offset) { Color = color; Offset = offset; }
-        public Color? Color { get; set; }
-        public float Offset { get; set; }
+        public Color? Color { get => (Color?)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
+        public float Offset { get => (float)GetValue(OffsetProperty)!; set => SetValue(OffsetProperty, value); }
     }
 
     public sealed class GradientStopCollection : ObservableCollection<GradientStop> { }
@@ -609,7 +611,18 @@ namespace Microsoft.Maui.Controls
     [ContentProperty(nameof(GradientStops))]
     public abstract class GradientBrush : Brush
     {
-        public GradientStopCollection GradientStops { get; set; } = new();
+        GradientStopCollection _stops = null!;
+        protected GradientBrush() { GradientStops = new GradientStopCollection(); }
+        public GradientStopCollection GradientStops
+        {
+            get => _stops;
+            set
+            {
+                _stops = value;
+                foreach (var s in value) AddLogicalChild(s);
+                value.CollectionChanged += (o, e) => { foreach (GradientStop s in e.NewItems ?? Array.Empty<GradientStop>()) AddLogicalChild(s); };
+            }
+        }
     }
 
     public class LinearGradientBrush : GradientBrush

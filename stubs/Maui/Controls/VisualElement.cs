@@ -49,7 +49,8 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(VisualElement), true);
         public static readonly BindableProperty OpacityProperty = BindableProperty.Create(nameof(Opacity), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create(nameof(BackgroundColor), typeof(Color), typeof(VisualElement), null);
-        public static readonly BindableProperty BackgroundProperty = BindableProperty.Create(nameof(Background), typeof(Brush), typeof(VisualElement), null);
+        public static readonly BindableProperty BackgroundProperty = BindableProperty.Create(nameof(Background), typeof(Brush), typeof(VisualElement), null,
+            propertyChanged: (b, o, n) => ((VisualElement)b).Adopt(o as Element, n as Element));
         public static readonly BindableProperty WidthRequestProperty = BindableProperty.Create(nameof(WidthRequest), typeof(double), typeof(VisualElement), -1d,
             propertyChanged: (b, o, n) => ((VisualElement)b).SizeMaybeChanged());
         public static readonly BindableProperty HeightRequestProperty = BindableProperty.Create(nameof(HeightRequest), typeof(double), typeof(VisualElement), -1d,
@@ -71,7 +72,8 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty AnchorXProperty = BindableProperty.Create(nameof(AnchorX), typeof(double), typeof(VisualElement), .5d);
         public static readonly BindableProperty AnchorYProperty = BindableProperty.Create(nameof(AnchorY), typeof(double), typeof(VisualElement), .5d);
         public static readonly BindableProperty InputTransparentProperty = BindableProperty.Create(nameof(InputTransparent), typeof(bool), typeof(VisualElement), false);
-        public static readonly BindableProperty ShadowProperty = BindableProperty.Create(nameof(Shadow), typeof(Shadow), typeof(VisualElement), null);
+        public static readonly BindableProperty ShadowProperty = BindableProperty.Create(nameof(Shadow), typeof(Shadow), typeof(VisualElement), null,
+            propertyChanged: (b, o, n) => ((VisualElement)b).Adopt(o as Element, n as Element));
         public static readonly BindableProperty ClipProperty = BindableProperty.Create(nameof(Clip), typeof(Microsoft.Maui.Controls.Shapes.Geometry), typeof(VisualElement), null);
         public static readonly BindableProperty FlowDirectionProperty = BindableProperty.Create(nameof(FlowDirection), typeof(FlowDirection), typeof(VisualElement), FlowDirection.MatchParent);
         public static readonly BindableProperty ZIndexProperty = BindableProperty.Create(nameof(ZIndex), typeof(int), typeof(VisualElement), 0);
@@ -131,6 +133,13 @@ namespace Microsoft.Maui.Controls
         {
             Triggers = new ObservingCollection<TriggerBase>(t => t.AttachTo(this), t => t.DetachFrom(this));
             Behaviors = new ObservingCollection<Behavior>(b => b.AttachTo(this), b => b.DetachFrom(this));
+        }
+
+        /// <summary>Brushes and shadows take the element's binding context.</summary>
+        internal void Adopt(Element? old, Element? now)
+        {
+            if (old != null) RemoveLogicalChild(old);
+            if (now != null) AddLogicalChild(now);
         }
 
         void SizeMaybeChanged()

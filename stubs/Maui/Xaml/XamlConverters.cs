@@ -87,7 +87,7 @@ namespace Microsoft.Maui.Controls.Xaml
                 result = f.GetValue(null);
                 return true;
             }
-            if (t == typeof(Rect)) { var n = Numbers(v); result = new Rect(n[0], n[1], n[2], n[3]); return true; }
+            if (t == typeof(Rect)) { var n = Numbers(v); result = n.Length == 2 ? new Rect(n[0], n[1], -1, -1) : new Rect(n[0], n[1], n[2], n[3]); return true; }
             if (t == typeof(Point)) { var n = Numbers(v); result = n.Length == 0 ? new Point() : new Point(n[0], n[1]); return true; }
             if (t == typeof(Size)) { var n = Numbers(v); result = new Size(n[0], n.Length > 1 ? n[1] : n[0]); return true; }
             if (t == typeof(TimeSpan)) { result = TimeSpan.Parse(v, Inv); return true; }

@@ -336,7 +336,8 @@ namespace Microsoft.Maui.Controls.Xaml
                 {
                     if (el.Attribute(XName.Get("Name", XNs)) is { } xname)
                     {
-                        try { _scope.RegisterName(xname.Value, obj); }
+                        if (obj is VisualState or VisualStateGroup) { }
+                        else try { _scope.RegisterName(xname.Value, obj); }
                         catch (ArgumentException e) { throw Error(xname, e.Message); }
                         if (obj is Element e2 && e2.StyleId == null) e2.StyleId = xname.Value;
                         if (obj is VisualState vs) vs.Name = xname.Value;
@@ -401,7 +402,7 @@ namespace Microsoft.Maui.Controls.Xaml
                     _deferred.Add(() => Resolve(_scope.FindByName(name)?.GetType() ?? typeof(VisualElement)));
                     return;
                 }
-                var owner = _stack.AsEnumerable().Reverse().Select(o => o switch { Style s => s.TargetType, TriggerBase t => t.TargetType, _ => null })
+                var owner = _stack.AsEnumerable().Reverse().Select(o => o switch { Style s => s.TargetType, TriggerBase t => t.TargetType, VisualElement v => v.GetType(), _ => null })
                     .FirstOrDefault(t => t != null) ?? typeof(VisualElement);
                 Resolve(owner);
             }
@@ -683,6 +684,7 @@ namespace Microsoft.Maui.Controls.Xaml
                                 case "FallbackValue": b.FallbackValue = Value(v, el, node); break;
                                 case "TargetNullValue": b.TargetNullValue = Value(v, el, node); break;
                                 case "UpdateSourceEventName": b.UpdateSourceEventName = v; break;
+                                case "x:DataType": break;
                                 case "Source":
                                     var sm = v.TrimStart().StartsWith("{") ? Markup.Parse(v.Trim(), node, this) : null;
                                     if (sm != null && IsReference(sm.Name)) deferredSource = sm.Positional ?? sm.Named["Name"];
