@@ -1,3 +1,4 @@
+using Microsoft.Maui.Controls.Shapes;
 using Obvetix.Native.Core.Utilities;
 
 namespace Obvetix.Native.Behaviors;
