@@ -329,6 +329,7 @@ namespace Microsoft.Maui
         {
             _output = output;
             output.WriteLine("commands: screen | tap X | type X text | back | wait SECONDS | network on|off | open URL | quit");
+            lock (_printed) foreach (var l in _printed) output.WriteLine(l);
             output.Write(Screen());
             string? line;
             while ((line = input.ReadLine()) != null)

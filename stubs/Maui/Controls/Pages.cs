@@ -419,7 +419,7 @@ namespace Microsoft.Maui.Controls
         }
     }
 
-    public class Application : Element, IResourcesProvider
+    public class Application : Element, IResourcesProvider, IApplication
     {
         static Application? _current;
         public static Application? Current { get => _current; set => _current = value; }
