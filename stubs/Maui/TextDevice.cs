@@ -217,15 +217,20 @@ namespace Microsoft.Maui
 
         static string? ShownText(Element e) => Describe(e) is { } d ? d.Trim('[', ']', '_', ' ') : null;
 
-        Element Find(string target, Func<Element, bool>? kind = null)
+        /// <summary>What is shown as target, best matches first: AutomationId, exact text, a span's text, then text containing it.</summary>
+        List<Element> Candidates(string target, Func<Element, bool>? kind = null)
         {
             var all = Searchable().Where(e => kind == null || kind(e)).ToList();
-            return all.FirstOrDefault(e => e.AutomationId == target)
-                ?? all.FirstOrDefault(e => ShownText(e) == target)
-                ?? all.FirstOrDefault(e => e is Label l && l.FormattedText?.Spans.Any(s => s.Text == target) == true)
-                ?? all.FirstOrDefault(e => ShownText(e)?.Contains(target, StringComparison.OrdinalIgnoreCase) == true)
-                ?? throw new InvalidOperationException($"Nothing shown as \"{target}\"");
+            var found = all.Where(e => e.AutomationId == target)
+                .Concat(all.Where(e => ShownText(e) == target))
+                .Concat(all.Where(e => e is Label l && l.FormattedText?.Spans.Any(s => s.Text == target) == true))
+                .Concat(all.Where(e => ShownText(e)?.Contains(target, StringComparison.OrdinalIgnoreCase) == true))
+                .Distinct().ToList();
+            if (found.Count == 0) throw new InvalidOperationException($"Nothing shown as \"{target}\"");
+            return found;
         }
+
+        Element Find(string target, Func<Element, bool>? kind = null) => Candidates(target, kind)[0];
 
         /// <summary>Taps what is shown as target (an AutomationId or shown text): alert button, button, gesture, item, check box, switch...</summary>
         public void Tap(string target) => Do(() =>
@@ -237,36 +242,48 @@ namespace Microsoft.Maui
                 alert.Close(button);
                 return;
             }
-            var e = Find(target);
+            string? refusal = null;
+            foreach (var e in Candidates(target))
+            {
+                var r = TryTap(e, target);
+                if (r == null) return;
+                refusal ??= r;
+            }
+            throw new InvalidOperationException(refusal);
+        });
+
+        /// <summary>Taps one element (or the nearest tappable element holding it); null when done, else why not.</summary>
+        static string? TryTap(Element e, string target)
+        {
             // a span with its own gesture
             if (e is Label label && label.FormattedText?.Spans.FirstOrDefault(s => s.Text == target && s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is { } span)
             {
                 foreach (var g in span.GestureRecognizers.OfType<TapGestureRecognizer>()) g.SendTapped(label);
-                return;
+                return null;
             }
             for (Element? x = e; x != null; x = x.Parent)
             {
-                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) throw new InvalidOperationException($"\"{target}\" is disabled");
+                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) return $"\"{target}\" is disabled";
                 switch (x)
                 {
-                    case Button b: b.SendClicked(); return;
-                    case CheckBox cb: cb.IsChecked = !cb.IsChecked; return;
-                    case Switch sw: sw.IsToggled = !sw.IsToggled; return;
-                    case RadioButton rb: rb.IsChecked = true; return;
-                    case InputView iv: iv.Focus(); return;
+                    case Button b: b.SendClicked(); return null;
+                    case CheckBox cb: cb.IsChecked = !cb.IsChecked; return null;
+                    case Switch sw: sw.IsToggled = !sw.IsToggled; return null;
+                    case RadioButton rb: rb.IsChecked = true; return null;
+                    case InputView iv: iv.Focus(); return null;
                     case View v when v.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                         foreach (var g in v.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(v);
-                        return;
+                        return null;
                 }
                 if (x.Parent is SelectableItemsView items && items.Realized.FirstOrDefault(r => r.view == x) is { view: not null } hit)
                 {
                     items.SelectByTap(hit.item);
-                    return;
+                    return null;
                 }
                 if (x is Page) break;
             }
-            throw new InvalidOperationException($"\"{target}\" can not be tapped");
-        });
+            return $"\"{target}\" can not be tapped";
+        }
 
         /// <summary>Types text into the entry, editor or prompt shown as target (AutomationId, placeholder or text); picks a picker's item.</summary>
         public void Type(string target, string text) => Do(() =>
