@@ -345,3 +345,25 @@ namespace Microsoft.Maui.Controls
         public Microsoft.Maui.Graphics.Color? SelectedIndicatorColor { get; set; }
     }
 }
+
+namespace Microsoft.Maui.Controls
+{
+    /// <summary>A value per platform; the app runs as on Android.</summary>
+    [ContentProperty(nameof(Platforms))]
+    public class OnPlatform<T>
+    {
+        public IList<On> Platforms { get; } = new List<On>();
+        public T Default { get; set; } = default!;
+        public static implicit operator T(OnPlatform<T> onPlatform)
+        {
+            var on = onPlatform.Platforms.FirstOrDefault(p => p.Platform?.Contains("Android") == true);
+            return on == null ? onPlatform.Default : (T)TypeConversion.ConvertTo(on.Value, typeof(T))!;
+        }
+    }
+
+    public class On
+    {
+        public IList<string>? Platform { get; set; }
+        public object? Value { get; set; }
+    }
+}

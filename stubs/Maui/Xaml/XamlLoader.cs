@@ -229,9 +229,8 @@ namespace Microsoft.Maui.Controls.Xaml
                     }
                     throw Error(el, $"x:{el.Name.LocalName} is not supported");
                 }
+                if (el.Name.LocalName == "OnPlatform" && el.Name.NamespaceName == MauiNs) return OnPlatformElement(el);
                 var type = ResolveType(el.Name, el);
-                if (type.IsGenericTypeDefinition && type.Name.StartsWith("OnPlatform") || type.Name == "OnPlatform`1") return OnPlatformElement(el);
-                if (type == typeof(OnPlatformMarker) || el.Name.LocalName == "OnPlatform") return OnPlatformElement(el);
                 if (typeof(ElementTemplate).IsAssignableFrom(type)) return Template(type, el);
 
                 object? obj;
@@ -283,8 +282,6 @@ namespace Microsoft.Maui.Controls.Xaml
                 if (value.StartsWith("{")) return (Type)EvaluateMarkup(value, el, null, null, el)!;
                 return ResolveTypeName(value, el, el);
             }
-
-            sealed class OnPlatformMarker { }
 
             object? OnPlatformElement(XElement el)
             {
