@@ -588,6 +588,7 @@ namespace Microsoft.Maui.Controls.Xaml
             void SetAttributeNamed(object obj, string name, string raw, XAttribute a, XElement el)
             {
                 var type = obj.GetType();
+                if (obj is ResourceDictionary sourced && name == "Source") { LoadSource(sourced, raw, a); return; }
                 var ev = type.GetEvent(name, BindingFlags.Public | BindingFlags.Instance);
                 if (ev != null && !raw.TrimStart().StartsWith("{")) { HookEvent(obj, ev, raw, a); return; }
                 var bp = FindBindable(type, name);
@@ -623,6 +624,31 @@ namespace Microsoft.Maui.Controls.Xaml
                     return;
                 }
                 Assign(obj, bp, clr, ConvertString(raw, propType, bp?.PropertyName ?? clr!.Name, a), a);
+            }
+
+            /// <summary>ResourceDictionary Source="X.xaml": the embedded .xaml at that path (relative to this one) merged in.</summary>
+            void LoadSource(ResourceDictionary rd, string source, XObject node)
+            {
+                var asm = _root.GetType().Assembly;
+                var dir = _file.Contains('/') ? _file[.._file.LastIndexOf('/')] : "";
+                var parts = new List<string>(source.StartsWith("/") ? new string[0] : dir.Split('/', StringSplitOptions.RemoveEmptyEntries));
+                foreach (var seg in source.Split('/', StringSplitOptions.RemoveEmptyEntries))
+                    if (seg == "..") { if (parts.Count > 0) parts.RemoveAt(parts.Count - 1); } else if (seg != ".") parts.Add(seg);
+                var path = string.Join("/", parts);
+                var name = asm.GetManifestResourceNames().FirstOrDefault(n => n == path)
+                    ?? asm.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("/" + source.TrimStart('/')) || n == source.TrimStart('/'))
+                    ?? throw Error(node, $"Resource \"{source}\" not found");
+                ResourceDictionary loaded;
+                var cls = ResourcesOf(asm).FirstOrDefault(kv => kv.Value == name).Key;
+                if (cls != null && asm.GetType(cls) is { } t && typeof(ResourceDictionary).IsAssignableFrom(t)) loaded = (ResourceDictionary)Activator.CreateInstance(t)!;
+                else
+                {
+                    loaded = new ResourceDictionary();
+                    using var reader = new StreamReader(asm.GetManifestResourceStream(name)!);
+                    LoadText(loaded, reader.ReadToEnd(), name);
+                }
+                rd.Source = new Uri(source, UriKind.Relative);
+                rd.MergedDictionaries.Add(loaded);
             }
 
             static bool IsReference(string kind) => kind is "x:Reference" or "Reference";
