@@ -237,6 +237,13 @@ namespace Microsoft.Maui.Controls
                 if (s.Binding != null && (!contextOnly || s.Binding.UsesContext) && p != BindingContextProperty) s.Binding.Apply();
         }
 
+        /// <summary>Re-evaluates the bindings that look up the element tree (RelativeSource), after the tree changed.</summary>
+        internal void ApplyRelativeBindings()
+        {
+            foreach (var (p, s) in _slots.ToArray())
+                if (s.Binding?.Binding is Binding { Source: RelativeBindingSource } && p != BindingContextProperty) s.Binding.Apply();
+        }
+
         internal void SetInheritedBindingContext(object? context)
         {
             var s = GetSlot(BindingContextProperty);

@@ -94,7 +94,12 @@ namespace Microsoft.Maui.Controls
         {
             if (_parent != null) SetInheritedBindingContext(_parent.BindingContext);
             ApplyBindings(contextOnly: false);
-            foreach (var e in Descendants(true)) { e.ApplyDynamicResources(); (e as VisualElement)?.ApplyImplicitStyle(); }
+            foreach (var e in Descendants(true))
+            {
+                e.ApplyDynamicResources();
+                if (e != this) e.ApplyRelativeBindings();
+                (e as VisualElement)?.ApplyImplicitStyle();
+            }
         }
 
         internal IEnumerable<Element> Descendants(bool self)
