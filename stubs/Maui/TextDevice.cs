@@ -29,6 +29,10 @@ namespace Microsoft.Maui
         public TextDevice(MauiApp app)
         {
             App = app;
+            lock (_printed) _printed.Clear();
+            Alerts.Reset();
+            HideLoading();
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             _loop = new MainLoop();
             _loop.UnhandledException += ex => { lock (_crashes) _crashes.Add(ex); Print("[crash] " + Describe(ex)); };
             _running = this;
