@@ -318,7 +318,6 @@ namespace Microsoft.Maui.Controls.Xaml
                     ctx.RunDeferred();
                     return content;
                 };
-                foreach (var pe in el.Elements().Where(e => e.Name.LocalName.Contains('.'))) { }
                 return template;
             }
 
@@ -478,8 +477,13 @@ namespace Microsoft.Maui.Controls.Xaml
                 var ownerType = TryResolveType(pe.Name.Namespace + ownerName, pe);
                 if (ownerType != null && !ownerType.IsInstanceOfType(obj) && FindBindable(ownerType, prop) is { } attached && obj is BindableObject bo)
                 {
-                    var value = nodes.Count == 1 && nodes[0] is XElement e1 ? CreateObject(e1) : ConvertString(string.Concat(nodes.OfType<XText>().Select(t => t.Value)).Trim(), attached.ReturnType, prop, pe);
-                    bo.SetValue(attached, value);
+                    var elements = nodes.OfType<XElement>().ToList();
+                    if (elements.Count == 0) { bo.SetValue(attached, ConvertString(string.Concat(nodes.OfType<XText>().Select(t => t.Value)).Trim(), attached.ReturnType, prop, pe)); return; }
+                    var values = elements.Select(CreateObject).ToList();
+                    if (values.Count == 1 && (values[0] == null || attached.ReturnType.IsInstanceOfType(values[0]))) { bo.SetValue(attached, values[0]); return; }
+                    // several children (or one of the item type) go into the collection the property holds
+                    var collection = bo.GetValue(attached) ?? throw Error(pe, $"{local} holds no collection to add to");
+                    for (int i = 0; i < values.Count; i++) AddToCollection(collection, values[i], elements[i]);
                     return;
                 }
                 SetPropertyFromNodes(obj, prop, nodes, pe);
