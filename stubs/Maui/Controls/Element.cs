@@ -247,6 +247,7 @@ namespace Microsoft.Maui.Controls
             if (t == null) return;
             if (Value is DynamicResourceValue dr) { t.SetDynamicResource(Property, dr.Key); return; }
             if (Value is BindingBase binding) { t.SetBinding(Property, binding); return; }
+            if (Value is VisualStateGroupList groups) { t.SetValueCore(Property, groups.CloneFor(), flags); return; }
             t.SetValueCore(Property, Value, flags);
         }
     }
@@ -459,7 +460,21 @@ namespace Microsoft.Maui.Controls
         public VisualState? CurrentState { get; internal set; }
     }
 
-    public class VisualStateGroupList : List<VisualStateGroup> { }
+    public class VisualStateGroupList : List<VisualStateGroup>
+    {
+        /// <summary>Each element a style reaches gets its own groups (each keeps its own current state).</summary>
+        internal VisualStateGroupList CloneFor()
+        {
+            var copy = new VisualStateGroupList();
+            foreach (var g in this)
+            {
+                var cg = new VisualStateGroup { Name = g.Name };
+                foreach (var st in g.States) cg.States.Add(st);
+                copy.Add(cg);
+            }
+            return copy;
+        }
+    }
 
     public static class VisualStateManager
     {
