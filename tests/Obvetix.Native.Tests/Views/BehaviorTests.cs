@@ -3,6 +3,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using Obvetix.Native.Behaviors;
+using Obvetix.Native.Core.Triggers;
 
 namespace Obvetix.Native.Tests.Views;
 
@@ -46,5 +47,21 @@ public class BehaviorTests
         var clip = Assert.IsType<RoundRectangleGeometry>(grid.Clip);
         Assert.Equal(new CornerRadius(8), clip.CornerRadius);
         Assert.Equal(new Rect(0, 0, 100, 40), clip.Rect);
+    }
+
+    [Fact]
+    public void An_arrow_turns_to_its_angle_when_its_trigger_enters()
+    {
+        var state = new Switch();
+        var arrow = new Label { BindingContext = state };
+        var trigger = new DataTrigger(typeof(Label)) { Binding = new Binding(nameof(Switch.IsToggled)), Value = true };
+        trigger.EnterActions.Add(new RotationAnimationTrigger { DegreePostion = 180 });
+        trigger.ExitActions.Add(new RotationAnimationTrigger { DegreePostion = 0 });
+        arrow.Triggers.Add(trigger);
+        Assert.Equal(0, arrow.Rotation);
+        state.IsToggled = true;
+        Assert.Equal(180, arrow.Rotation);
+        state.IsToggled = false;
+        Assert.Equal(0, arrow.Rotation);
     }
 }
