@@ -182,7 +182,7 @@ namespace Microsoft.Maui
             switch (e)
             {
                 case Label l:
-                    var text = l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
+                    var text = l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.TextType == TextType.Html ? StripTags(l.Text) : l.Text;
                     return string.IsNullOrEmpty(text) ? null : text;
                 case Button b: return "[" + (b.Text ?? "") + "]";
                 case Entry en: return "[" + (string.IsNullOrEmpty(en.Text) ? "_" + (en.Placeholder ?? "") + "_" : en.IsPassword ? new string('•', en.Text.Length) : en.Text) + "]";
