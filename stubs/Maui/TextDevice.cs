@@ -201,7 +201,8 @@ namespace Microsoft.Maui
             return null;
         }
 
-        static string StripTags(string? html) => System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]+>", " ").Trim();
+        static string StripTags(string? html)
+            => System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]+>", " "), @"\s+", " ")).Trim();
 
         // ---- touch ---------------------------------------------------------------------------------------
 
