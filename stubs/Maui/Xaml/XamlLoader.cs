@@ -533,6 +533,9 @@ namespace Microsoft.Maui.Controls.Xaml
 
             void AddToCollection(object collection, object? item, XElement e)
             {
+                // items converted to the collection's item type where MAUI does it (a ShellContent in Shell.Items...)
+                var itemType = collection.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICollection<>))?.GetGenericArguments()[0];
+                if (itemType != null && item != null && !itemType.IsInstanceOfType(item)) item = TypeConversion.ConvertTo(item, itemType);
                 if (collection is IList list) { list.Add(item); return; }
                 var add = collection.GetType().GetMethods().FirstOrDefault(m => m.Name == "Add" && m.GetParameters().Length == 1 && (item == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(item)))
                     ?? throw Error(e, $"Cannot add {item?.GetType().Name} to {collection.GetType().Name}");
@@ -755,6 +758,8 @@ namespace Microsoft.Maui.Controls.Xaml
                         return m.Named.TryGetValue("Phone", out var pv) ? Value(pv, el, node) : m.Named.TryGetValue("Default", out var d2) ? Value(d2, el, node) : null;
                     case "AppThemeBinding":
                         return m.Named.TryGetValue("Light", out var lt) ? Value(lt, el, node) : m.Named.TryGetValue("Default", out var d3) ? Value(d3, el, node) : null;
+                    case "DataTemplate":
+                        return new DataTemplate(ResolveTypeName(m.Positional ?? m.Named["TypeName"], el, node));
                     case "TemplateBinding":
                         return new Binding(m.Positional ?? m.Named["Path"], source: RelativeBindingSource.TemplatedParent);
                 }
