@@ -143,12 +143,30 @@ namespace Microsoft.Maui.Controls.Xaml
 
             static readonly ConcurrentDictionary<string, Type?> _typeCache = new();
 
-            static IEnumerable<Assembly> Assemblies() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic);
+            /// <summary>The loaded assemblies, with MAUI's own and those the app references (loaded here when not yet).</summary>
+            static IEnumerable<Assembly> Assemblies()
+            {
+                var known = new List<Assembly> { typeof(Label).Assembly, typeof(Microsoft.Maui.Graphics.Color).Assembly };
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                {
+                    if (!known.Contains(a)) known.Add(a);
+                    foreach (var r in a.GetReferencedAssemblies())
+                    {
+                        if (r.Name == null || r.Name.StartsWith("System") || r.Name.StartsWith("Microsoft.Extensions") || known.Any(k => k.GetName().Name == r.Name)) continue;
+                        try { known.Add(Assembly.Load(r)); } catch (Exception) { }
+                    }
+                }
+                return known;
+            }
 
             static Type? FindType(IEnumerable<string> namespaces, string name, string? assembly)
             {
                 var key = string.Join(";", namespaces) + "|" + name + "|" + assembly;
-                return _typeCache.GetOrAdd(key, _ =>
+                if (_typeCache.TryGetValue(key, out var cached)) return cached;
+                var found = Find();
+                if (found != null) _typeCache[key] = found;
+                return found;
+                Type? Find()
                 {
                     IEnumerable<Assembly> asms = Assemblies();
                     if (assembly != null)
@@ -164,7 +182,7 @@ namespace Microsoft.Maui.Controls.Xaml
                             if (t != null) return t;
                         }
                     return null;
-                });
+                }
             }
 
             static (string[] namespaces, string? assembly) Namespaces(string xmlns)
