@@ -26,6 +26,9 @@ namespace Microsoft.Maui.Controls
             _children.CollectionChanged += (s, e) => { if (e.Action == NotifyCollectionChangedAction.Move) OnChildrenReordered(); };
         }
 
+        protected virtual void LayoutChildren(double x, double y, double width, double height) { }
+        protected virtual void InvalidateLayout() => InvalidateMeasure();
+
         public void RaiseChild(View view)
         {
             int i = _children.IndexOf(view);
