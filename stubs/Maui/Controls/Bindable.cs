@@ -593,6 +593,7 @@ namespace Microsoft.Maui.Controls
                 value = _binding.Converter.ConvertBack(value, _path.LeafType() ?? typeof(object), _binding.ConverterParameter, CultureInfo.CurrentUICulture);
             _applying = true;
             try { _path.TryWrite(value); }
+            catch (ArgumentException) { } // a value the source can not take is dropped, as MAUI does
             finally { _applying = false; }
         }
 
