@@ -24,7 +24,7 @@ using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.Modals;
-using PancakeView;
+using Maui.PancakeView;
 
 using SkiaSharp.Extended.UI.Controls;
 

@@ -15,7 +15,7 @@ using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Pages.Actions;
 
-using PancakeView;
+using Maui.PancakeView;
 
 using Obvetix.Native.Resources;
 using System.Resources;
