@@ -19,8 +19,10 @@ namespace Obvetix.Native.Core
     {
         #region Shell Navigation
 
-        public static async Task GoToAsync<TPageType>(this INavigation navigation, bool animate = true, bool clearNavStack = false)
+        public static async Task GoToAsync<TPageType>(this INavigation navigation, bool animated = true, bool clearNavStack = false, bool popCurrent = false, bool clearParents = false, bool replace = false)
         {
+            clearNavStack |= clearParents;
+            var current = Shell.Current?.CurrentPage;
             string pageName = typeof(TPageType).Name;
             IDictionary<string, object> parameters = new Dictionary<string, object>()
             {
@@ -35,7 +37,10 @@ namespace Obvetix.Native.Core
 
             await MainThread.InvokeOnMainThreadAsync(async () =>
             {
-                await Shell.Current.GoToAsync(route, animate, parameters);
+                await Shell.Current.GoToAsync(route, animated, parameters);
+
+                if ((popCurrent || replace) && !clearNavStack && current != null)
+                    Shell.Current.Navigation.RemovePage(current);
 
                 if (clearNavStack)
                 {
@@ -49,8 +54,10 @@ namespace Obvetix.Native.Core
             });
         }
 
-        public static async Task GoToAsync<TPageType, TParameter>(this INavigation navigation, TParameter parameter, bool animate = true, bool clearNavStack = false)
+        public static async Task GoToAsync<TPageType, TParameter>(this INavigation navigation, TParameter parameter, bool animated = true, bool clearNavStack = false, bool popCurrent = false, bool clearParents = false, bool replace = false)
         {
+            clearNavStack |= clearParents;
+            var current = Shell.Current?.CurrentPage;
             string pageName = typeof(TPageType).Name;
             IDictionary<string, object> parameters = new Dictionary<string, object>()
             {
@@ -76,7 +83,10 @@ namespace Obvetix.Native.Core
                     }
                 }
 
-                await Shell.Current.GoToAsync(route, animate, parameters);
+                await Shell.Current.GoToAsync(route, animated, parameters);
+
+                if ((popCurrent || replace) && !clearNavStack && current != null)
+                    Shell.Current.Navigation.RemovePage(current);
             });
         }
 
@@ -102,7 +112,7 @@ namespace Obvetix.Native.Core
 
         private readonly static Queue<PopupPage> _modalQueue = new Queue<PopupPage>();
 
-        public static async Task ShowModalAsync<TPopupPage>(this INavigation navigation, bool animate = true, bool isFullScreen = false)
+        public static async Task ShowModalAsync<TPopupPage>(this INavigation navigation, bool animate = true, bool isFullScreen = false, bool noHistory = false, bool shellNavigationEnabled = true)
             where TPopupPage : PopupPage
         {
             string pageName = typeof(TPopupPage).Name;
@@ -116,10 +126,10 @@ namespace Obvetix.Native.Core
                 viewModel.OnInit();
             }
 
-            await navigation.ShowModalAsync(modalPage, animate, isFullScreen);
+            await navigation.ShowModalAsync(modalPage, animate, isFullScreen || noHistory);
         }
 
-        public static async Task ShowModalAsync<TPopupPage, TPopupPageParameter>(this INavigation navigation, TPopupPageParameter parameter, bool animate = true, bool isFullScreen = false)
+        public static async Task ShowModalAsync<TPopupPage, TPopupPageParameter>(this INavigation navigation, TPopupPageParameter parameter, bool animate = true, bool isFullScreen = false, bool noHistory = false, bool shellNavigationEnabled = true)
             where TPopupPage : PopupPage
             where TPopupPageParameter : class
         {
@@ -135,7 +145,7 @@ namespace Obvetix.Native.Core
                 viewModel.OnInit();
             }
 
-            await navigation.ShowModalAsync(modalPage, animate, isFullScreen);
+            await navigation.ShowModalAsync(modalPage, animate, isFullScreen || noHistory);
         }
 
         public static async Task ShowModalAsync(this INavigation navigation, PopupPage modalPage, bool animate = true, bool isFullScreen = false)

@@ -1,0 +1,93 @@
+using System.Runtime.CompilerServices;
+using Obvetix.Native.Core.Interfaces;
+using Obvetix.Native.Core.Utilities;
+
+namespace Obvetix.Native.Core.Elements
+{
+    /// <summary>
+    /// Base of the app's views (controls and fragments): the Execute* wrappers of <see cref="BaseClass"/>
+    /// (an exception is logged under "TrackPrefix.method" and kept from the caller) and property notification.
+    /// </summary>
+    public abstract class BaseContentView : ContentView
+    {
+        private readonly HashSet<string> _runningMethods = new HashSet<string>();
+
+        protected BaseContentView(string trackPrefix)
+        {
+            TrackPrefix = trackPrefix;
+        }
+
+        public string TrackPrefix { get; set; }
+
+        public IObvetixAPI API => global::Obvetix.Native.Core.API.Current;
+
+        /// <summary>
+        /// Called by the page that shows this view when it appears.
+        /// </summary>
+        public virtual void OnAppearing()
+        {
+        }
+
+        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = "")
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+                return false;
+
+            field = value;
+            OnPropertyChanged(propertyName);
+            return true;
+        }
+
+        #region Execute
+
+        public void ExecuteMethod(string method, Action action, Action<Exception>? onError = null, bool rethrow = false) =>
+            CoreUtility.ExecuteMethod(TrackName(method), action, rethrow, onError);
+
+        public void ExecuteMethod(Action action, [CallerMemberName] string method = "") =>
+            CoreUtility.ExecuteMethod(TrackName(method), action);
+
+        public T ExecuteFunction<T>(string method, Func<T> function, Action<Exception>? onError = null, bool rethrow = false) =>
+            CoreUtility.ExecuteFunction(TrackName(method), function, rethrow, onError);
+
+        public T ExecuteFunction<T>(Func<T> function, [CallerMemberName] string method = "") =>
+            CoreUtility.ExecuteFunction(TrackName(method), function);
+
+        public Task ExecuteMethodAsync(string method, Func<Task> action, Action<Exception>? onError = null, bool rethrow = false) =>
+            CoreUtility.ExecuteMethodAsync(TrackName(method), action, rethrow, onError);
+
+        public void ExecuteMethodOnMainThread(string method, Action action, Action<Exception>? onError = null) =>
+            MainThread.BeginInvokeOnMainThread(() => CoreUtility.ExecuteMethod(TrackName(method), action, onError: onError));
+
+        public Task ExecuteMethodOnMainThreadAsync(string method, Func<Task> action, Action<Exception>? onError = null) =>
+            MainThread.InvokeOnMainThreadAsync(() => CoreUtility.ExecuteMethodAsync(TrackName(method), action, onError: onError));
+
+        /// <summary>
+        /// Runs the method on the main thread unless a call of it is still running.
+        /// </summary>
+        public void ExecuteMethodOnMainThreadOrSkip(string method, Action action)
+        {
+            lock (_runningMethods)
+            {
+                if (!_runningMethods.Add(method))
+                    return;
+            }
+
+            MainThread.BeginInvokeOnMainThread(() =>
+            {
+                try
+                {
+                    CoreUtility.ExecuteMethod(TrackName(method), action);
+                }
+                finally
+                {
+                    lock (_runningMethods)
+                        _runningMethods.Remove(method);
+                }
+            });
+        }
+
+        private string TrackName(string method) => string.IsNullOrEmpty(TrackPrefix) ? method : $"{TrackPrefix}.{method}";
+
+        #endregion
+    }
+}

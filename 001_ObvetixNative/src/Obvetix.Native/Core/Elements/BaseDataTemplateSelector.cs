@@ -1,0 +1,13 @@
+using Obvetix.Native.Core.Utilities;
+
+namespace Obvetix.Native.Core.Elements
+{
+    /// <summary>
+    /// Base of the app's template selectors: a selection that fails is logged and gives no template.
+    /// </summary>
+    public abstract class BaseDataTemplateSelector : DataTemplateSelector
+    {
+        public T ExecuteFunction<T>(string method, Func<T> function) =>
+            CoreUtility.ExecuteFunction($"{GetType().Name}.{method}", function);
+    }
+}
