@@ -42,10 +42,13 @@ namespace Obvetix.Native.Core.Elements
         {
             ExecuteMethod(nameof(CloseKeyboard), () =>
             {
-                foreach (var input in this.GetVisualTreeDescendants().OfType<InputView>().Where(i => i.IsFocused))
+                foreach (var input in Descendants(this).OfType<InputView>().Where(i => i.IsFocused))
                     input.Unfocus();
             });
         }
+
+        private static IEnumerable<Element> Descendants(Element element) =>
+            element.LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
 
         #region Execute
 
