@@ -233,14 +233,14 @@ public class RewardProtocol : BaseProtocol, IRewardProtocol
 						{
 							foreach (var suzyModel in rewardGroup.track_rewards)
 							{
-								var trackReward = _AppMapping.ToAppModel<Suzy.SDK.Models.TrackReward, Obvetix.Native.Data.Models.Database.TrackReward>(suzyModel, null);
+								var trackReward = _AppMapping.ToAppModel(suzyModel, (Obvetix.Native.Data.Models.Database.TrackReward)null);
 								trackReward.reward_group_id = rewardGroup.reward_group_id;
 
 								appTrackRewards.Add(trackReward);
 							}
 						}
 
-						appRewardGroups.AddRange(_AppMapping.ToAppModels<Suzy.SDK.Models.RewardGroup, Obvetix.Native.Data.Models.Database.RewardGroupInfo>(filteredRewardGroups));
+						appRewardGroups.AddRange(_AppMapping.ToAppModels(filteredRewardGroups));
 					}
 
 					foreach (var rewardGroup in appRewardGroups)
@@ -472,7 +472,7 @@ public class RewardProtocol : BaseProtocol, IRewardProtocol
 								return emptyResponse;
 							}
 
-							var trackReward = _AppMapping.ToAppModel<Suzy.SDK.Models.TrackReward, Obvetix.Native.Data.Models.Database.TrackReward>(track, null);
+							var trackReward = _AppMapping.ToAppModel(track, (Obvetix.Native.Data.Models.Database.TrackReward)null);
 							trackReward.reward_group_id = rewardGroup.reward_group_id;
 
 							appTrackRewards.Add(trackReward);
@@ -480,7 +480,7 @@ public class RewardProtocol : BaseProtocol, IRewardProtocol
 					}
 
 					// Process reward groups
-					appRewardGroups.AddRange(_AppMapping.ToAppModels<Suzy.SDK.Models.RewardGroup, Obvetix.Native.Data.Models.Database.RewardGroupInfo>(rewards));
+					appRewardGroups.AddRange(_AppMapping.ToAppModels(rewards));
 				}
 
 				if (cancellationToken.IsCancellationRequested)
@@ -665,7 +665,7 @@ public class RewardProtocol : BaseProtocol, IRewardProtocol
 			});
 	}
 
-	private void FilterDisabledRewardsIfNecessary(List<Data.Models.Database.RewardGroupInfo> rewardGroups)
+	private void FilterDisabledRewardsIfNecessary(List<RewardGroup> rewardGroups)
 	{
 		ExecuteMethod(nameof(FilterDisabledRewardsIfNecessary),
 			() =>

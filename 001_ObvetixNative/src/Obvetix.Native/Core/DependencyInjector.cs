@@ -4,6 +4,7 @@ using Obvetix.Native.Data;
 using Obvetix.Native.Data.Interfaces;
 using Obvetix.Native.Platforms.Android.Core;
 using Obvetix.Native.Shared;
+using Controls.UserDialogs.Maui;
 using Mopups.Interfaces;
 using Mopups.Services;
 using Sentry;
@@ -36,6 +37,7 @@ namespace Obvetix.Native.Core
                 builder.Services.AddSingleton<IObvetixSDK, ObvetixSDK>();
                 builder.Services.AddSingleton<IDeepLinkManager, DeepLinkManager>();
                 builder.Services.AddSingleton<IPopupNavigation>(MopupService.Instance);
+                builder.Services.AddSingleton<IUserDialogs>(UserDialogs.Instance);
                 RegisterDataServices(builder.Services);
                 RegisterProtocols(builder.Services);
                 RegisterViewModels(builder.Services);

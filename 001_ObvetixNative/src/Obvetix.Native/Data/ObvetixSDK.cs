@@ -10,6 +10,7 @@ using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Responses;
+using TrackReward = Suzy.SDK.Models.TrackReward;
 using static Suzy.SDK.SuzySDK;
 using Obvetix.Native.Core.Enums;
 using static CommunityToolkit.Maui.ViewExtensions;

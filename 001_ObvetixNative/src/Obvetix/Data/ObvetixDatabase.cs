@@ -12,6 +12,8 @@ using System.Threading.Tasks;
 using Country = Obvetix.Native.Data.Models.Database.Country;
 using State = Obvetix.Native.Data.Models.Database.State;
 using Tile = Obvetix.Native.Data.Models.Database.Tile;
+using TrackReward = Obvetix.Native.Data.Models.Database.TrackReward;
+using Ethnicity = Obvetix.Native.Data.Models.Database.Ethnicity;
 
 namespace Obvetix.Native.Data
 {

@@ -5,6 +5,7 @@ using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Responses;
 using Suzy.SDK.Network;
 using Database = Obvetix.Native.Data.Models.Database;
+using TrackReward = Suzy.SDK.Models.TrackReward;
 
 namespace Obvetix.Native.Data.Interfaces
 {

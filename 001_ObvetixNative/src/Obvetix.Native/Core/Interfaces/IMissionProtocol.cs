@@ -14,7 +14,7 @@ public interface IMissionProtocol
 
     List<SpecialTileInfo> SpecialTileInfos { get; }
 
-    Task<List<MissionSlimEx>> FetchAllMissionsAsync(bool isSilent, bool shouldForceRefresh = false);
+    Task<List<MissionSlimEx>> FetchAllMissionsAsync(bool isSilent, bool forceRefresh = false);
 
     Task<List<MissionSlimEx>> FetchInProgressMissionsAsync(bool allowStale);
 

@@ -33,7 +33,7 @@ namespace Obvetix.Native.Data.Interfaces
         DataCache UpdateDataCacheDate(string cacheType, DateTimeOffset dateTime);
         void Add<TModel>(TModel model) where TModel : RealmObject;
         Config EnsureAppConfig();
-        void EnsureDefaultData(bool force);
+        void EnsureDefaultData(bool force = false);
         void SetAppConfigDate(DateTimeOffset checked_utc);
         Config ReplaceAppConfig(AppConfig config);
 

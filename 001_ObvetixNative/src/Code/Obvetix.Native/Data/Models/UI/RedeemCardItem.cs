@@ -6,6 +6,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Suzy.SDK.Models;
 using Obvetix.Native.Core;
+using TrackReward = Obvetix.Native.Data.Models.UI.Rewards.TrackReward;
 
 namespace Obvetix.Native.Data.Models.UI
 {

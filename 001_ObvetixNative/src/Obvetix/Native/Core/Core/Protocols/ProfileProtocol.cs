@@ -13,6 +13,7 @@ using Education = Obvetix.Native.Data.Models.UI.Education;
 using Household = Obvetix.Native.Data.Models.UI.Household;
 using IncomeLevel = Obvetix.Native.Data.Models.UI.IncomeLevel;
 using Employment = Obvetix.Native.Data.Models.UI.Employment;
+using CountryCode = Obvetix.Native.Data.Models.UI.CountryCode;
 
 namespace Obvetix.Native.Core.Protocols
 {

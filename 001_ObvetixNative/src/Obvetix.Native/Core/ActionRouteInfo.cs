@@ -1,0 +1,21 @@
+using Obvetix.Native.Data.Models.UI;
+
+namespace Obvetix.Native.Core
+{
+    /// <summary>
+    /// What an action page needs to know about the mission it answers, the tile it was opened from
+    /// and what to do when the member finishes, skips, cancels or meets an error.
+    /// </summary>
+    public class ActionRouteInfo
+    {
+        public MissionSlimEx Mission { get; set; }
+        public Tile Tile { get; set; }
+        public Color ActionColor { get; set; }
+        public Func<MissionSlimEx, Task> TileOutroAction { get; set; }
+        public Func<ActionRouteInfo, Task> OnContinueAction { get; set; }
+        public Func<ActionRouteInfo, Task> OnCompleteAction { get; set; }
+        public Func<ActionRouteInfo, Task> OnSkipAction { get; set; }
+        public Func<ActionRouteInfo, Task> OnCancelAction { get; set; }
+        public Func<ActionRouteInfo, Task> OnErrorAction { get; set; }
+    }
+}
