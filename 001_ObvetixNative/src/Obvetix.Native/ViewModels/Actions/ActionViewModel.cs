@@ -466,7 +466,7 @@ public abstract class ActionViewModel<TRoute> : BaseViewModel<ActionPageParamete
             }
             catch (Exception ex)
             {
-                await MissionProtocol.FetchAllMissionsAsync(shouldSyncCompleted: false, isAfterMissionCompletion: true);
+                await MissionProtocol.FetchAllMissionsAsync(false, forceRefresh: true);
 
                 API.Dialogs.Alert(Text_Generic_Error, Text_Generic_Error, Text_Generic_Okay);
 
