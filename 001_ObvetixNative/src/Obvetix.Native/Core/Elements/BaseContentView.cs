@@ -15,6 +15,8 @@ namespace Obvetix.Native.Core.Elements
         protected BaseContentView(string trackPrefix)
         {
             TrackPrefix = trackPrefix;
+            Loaded += (_, _) => ExecuteMethod(nameof(OnAppearing), OnAppearing);
+            Unloaded += (_, _) => ExecuteMethod(nameof(OnDisappearing), OnDisappearing);
         }
 
         public string TrackPrefix { get; set; }
@@ -22,9 +24,16 @@ namespace Obvetix.Native.Core.Elements
         public IObvetixAPI API => global::Obvetix.Native.Core.API.Current;
 
         /// <summary>
-        /// Called by the page that shows this view when it appears.
+        /// Called when the view is put on the screen.
         /// </summary>
-        public virtual void OnAppearing()
+        protected virtual void OnAppearing()
+        {
+        }
+
+        /// <summary>
+        /// Called when the view is taken off the screen.
+        /// </summary>
+        protected virtual void OnDisappearing()
         {
         }
 
@@ -54,6 +63,9 @@ namespace Obvetix.Native.Core.Elements
 
         public Task ExecuteMethodAsync(string method, Func<Task> action, Action<Exception>? onError = null, bool rethrow = false) =>
             CoreUtility.ExecuteMethodAsync(TrackName(method), action, rethrow, onError);
+
+        public Task ExecuteMethodAsync(Func<Task> action, [CallerMemberName] string method = "") =>
+            CoreUtility.ExecuteMethodAsync(TrackName(method), action);
 
         public void ExecuteMethodOnMainThread(string method, Action action, Action<Exception>? onError = null) =>
             MainThread.BeginInvokeOnMainThread(() => CoreUtility.ExecuteMethod(TrackName(method), action, onError: onError));
