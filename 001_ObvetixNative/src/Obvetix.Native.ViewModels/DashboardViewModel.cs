@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
-using Obvetix.Native.API;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core._SDKOverloads.UserTrackChallengeUpgrades;
 using Obvetix.Native.Core.AppPreferences;

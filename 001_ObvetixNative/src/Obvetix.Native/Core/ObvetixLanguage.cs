@@ -1,4 +1,3 @@
-using Obvetix.Native.API;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Utilities;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
-using Obvetix.Native.API;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Enums;

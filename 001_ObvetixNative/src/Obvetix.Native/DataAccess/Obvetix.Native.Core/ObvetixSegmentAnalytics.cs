@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 
 using RestSharp;
 
-using Obvetix.Native.API;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Data.Models;

@@ -2,7 +2,6 @@ using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
-using API.Localization.Core;
 using System.Collections.ObjectModel;
 using Microsoft.Maui.Controls.Shapes;
 using Obvetix.Native.Data.Models.UI;
@@ -14,7 +13,6 @@ using Obvetix.Native.Core.Constants;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core.Parameters;
 using Suzy.SDK.Exceptions;
-using API.Core;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Pages;
 

@@ -5,7 +5,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.UITests.Data;
-using Obvetix.Native.Utils;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
 using Mopups.Pages;

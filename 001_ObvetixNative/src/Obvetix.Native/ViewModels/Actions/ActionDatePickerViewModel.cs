@@ -100,7 +100,7 @@ public class ActionDatePickerViewModel : ActionViewModel<ActionRouteInfo>
                 DateMin = DateTime.Now.AddYears(-AppAssumptions.MAX_YEARS_FOR_BIRTHDAY);
                 CustomErrorMessage = Text_Birthday_MinAge_ErrorMessage;
             }
-            QuestionText = TextProcessor.ParseMarkDown(20, Action.open_ended.question, Utilities.ResourcesUtility.GetStyleResource("Header2Medium"));
+            QuestionText = TextProcessor.ParseMarkDown(20, Action.open_ended.question, Core.Utilities.ResourcesUtility.GetStyleResource("Header2Medium"));
             
         });
     }

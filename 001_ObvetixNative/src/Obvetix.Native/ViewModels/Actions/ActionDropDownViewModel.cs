@@ -82,7 +82,7 @@ public class ActionDropDownViewModel : ActionViewModel<ActionRouteInfo>
         {
             
             base.OnInit();
-            QuestionText = TextProcessor.ParseMarkDown(20, Action.open_ended.question, Utilities.ResourcesUtility.GetStyleResource("Header2Medium"));
+            QuestionText = TextProcessor.ParseMarkDown(20, Action.open_ended.question, Core.Utilities.ResourcesUtility.GetStyleResource("Header2Medium"));
             
             if (Route.Mission.tutorial_map_kind == TutorialMapKind.State)
             {

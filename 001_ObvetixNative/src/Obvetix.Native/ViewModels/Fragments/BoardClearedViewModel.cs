@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using Obvetix.Native.API;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Models.UI;

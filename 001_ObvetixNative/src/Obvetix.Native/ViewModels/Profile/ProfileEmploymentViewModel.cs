@@ -4,7 +4,6 @@ using Obvetix.Native.Data.Models;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
-using static Obvetix.Native.API;
 using Employment = Obvetix.Native.Data.Models.UI.Employment;
 
 namespace Obvetix.Native.ViewModels.Profile

@@ -3,7 +3,6 @@ using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK.Models;
-using static Obvetix.Native.API;
 using Ethnicity = Obvetix.Native.Data.Models.UI.Ethnicity;
 
 namespace Obvetix.Native.ViewModels.Profile

@@ -8,7 +8,6 @@ using Obvetix.Native.ViewModels.Menu;
 using Suzy.SDK.Models;
 using System.Collections.ObjectModel;
 using Microsoft.Maui.Controls.Shapes;
-using static Obvetix.Native.API;
 
 namespace Obvetix.Native.ViewModels.Profile
 {

@@ -1,6 +1,5 @@
 #nullable enable
 
-using API;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Utilities;
 using Suzy.SDK;
@@ -8,7 +7,7 @@ using Suzy.SDK.Exceptions;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Responses;
-using static API.Assumptions;
+using static Obvetix.Native.Core.AppAssumptions;
 
 namespace Obvetix.Native.Core.Protocols
 {

@@ -1,4 +1,3 @@
-using API;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Data.Interfaces;
 

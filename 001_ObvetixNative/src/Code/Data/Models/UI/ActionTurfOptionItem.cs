@@ -2,11 +2,8 @@ using Suzy.SDK.Models;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Core;
-using Obvetix.Native.Utils;
 using Microsoft.Maui.Graphics.Text;
 using Suzy.SDK;
-using Obvetix.Native.Utils.Static;
-using Obvetix.Native.Core.Utilities.Static;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.ViewModels.Actions;
 

@@ -4,7 +4,6 @@ using Suzy.SDK;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Models.UI.Interfaces;
-using Obvetix.Native.Utils;
 using Microsoft.Maui.Graphics.Text;
 
 namespace Obvetix.Native.Data.Models.UI;

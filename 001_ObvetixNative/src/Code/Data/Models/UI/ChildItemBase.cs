@@ -2,12 +2,9 @@ using Suzy.SDK.Models;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Core;
-using Obvetix.Native.Utils;
 using Microsoft.Maui.Graphics.Text;
 using Suzy.SDK;
-using Obvetix.Native.Utils.Static;
 using Microsoft.Maui.Controls;
-using Obvetix.Native.Core.Utilities.Static;
 using Obvetix.Native.Core.Enums;
 
 namespace Obvetix.Native.Data.Models.UI;

@@ -1,13 +1,11 @@
 using Obvetix.Native.Core;
 using Microsoft.Maui.Platform;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Core.Utilities.Static;
 using System.Windows.Input;
 using Suzy.SDK.Models;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Fragments;
-using Obvetix.Native.Utils;
 
 namespace Obvetix.Native.Data.Models.UI;
 

@@ -1,7 +1,6 @@
 using Microsoft.AppCenter.Crashes;
 using Obvetix.Native.Core;
 using Obvetix.Native.Data.Models.UI.Interfaces;
-using Obvetix.Native.Utils;
 
 namespace Obvetix.Native.Data.Models.UI;
 

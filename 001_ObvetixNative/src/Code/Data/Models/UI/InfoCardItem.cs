@@ -2,7 +2,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Microsoft.Maui.Platform;
 using Obvetix.Native.Core.Utilities;
-using Obvetix.Native.Core.Utilities.Static;
 using System.Windows.Input;
 
 namespace Obvetix.Native.Data.Models.UI;

@@ -12,7 +12,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Graphics.Text;
 using Suzy.SDK.Models;
-using API = Obvetix.Native.Managers.ManagerProvider;
+using API = Obvetix.Native.Core.API;
 
 namespace Obvetix.Native.ViewModels.Fragments
 {

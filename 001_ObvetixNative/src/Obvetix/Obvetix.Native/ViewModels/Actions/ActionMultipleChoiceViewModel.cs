@@ -258,7 +258,7 @@ namespace Obvetix.Native.ViewModels.Actions
 
                 if (action.action_kind == ActionKind.turf)
                 {
-                    QuestionText = TextProcessor.ParseMarkDown(20, action.turf.question, Utilities.ResourcesUtility.GetStyleResource("Header2Medium"))!;
+                    QuestionText = TextProcessor.ParseMarkDown(20, action.turf.question, Core.Utilities.ResourcesUtility.GetStyleResource("Header2Medium"))!;
                     InstructionText = GeneratePrompt(this.Action.turf.min_choices, this.Action.turf.max_choices);
                     ContentFlexWrap = FlexWrap.NoWrap;
                     ContentFlexDirection = FlexDirection.Row;
@@ -333,7 +333,7 @@ namespace Obvetix.Native.ViewModels.Actions
                     return;
                 }
 
-                this.QuestionText = TextProcessor.ParseMarkDown(20, action.multiple_choice.question, Utilities.ResourcesUtility.GetStyleResource("Header2Medium"))!;
+                this.QuestionText = TextProcessor.ParseMarkDown(20, action.multiple_choice.question, Core.Utilities.ResourcesUtility.GetStyleResource("Header2Medium"))!;
 
                 this.InstructionText = GeneratePrompt(this.Action.multiple_choice.min_choices, this.Action.multiple_choice.max_choices);
 

@@ -2,7 +2,6 @@ using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Core.Extensions;
 using Obvetix.Native.Pages.Profile.Fragments;
 using Obvetix.Native.Resources;
-using Obvetix.Native.Utils;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
 using Obvetix.Native.Data.Models.UI;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Obvetix.Native.Data;
 using Obvetix.Native.Data.Models.UI;
-using Obvetix.Native.Utils;
 using Microsoft.Maui.Controls.Xaml;
 using SkiaSharp.Extended.UI.Controls;
 using MenuLabelItemView = Obvetix.Native.Controls.Menu.MenuListLabelItem;
