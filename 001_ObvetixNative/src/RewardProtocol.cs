@@ -665,7 +665,7 @@ public class RewardProtocol : BaseProtocol, IRewardProtocol
 			});
 	}
 
-	private void FilterDisabledRewardsIfNecessary(List<RewardGroup> rewardGroups)
+	private void FilterDisabledRewardsIfNecessary(List<Data.Models.Database.RewardGroupInfo> rewardGroups)
 	{
 		ExecuteMethod(nameof(FilterDisabledRewardsIfNecessary),
 			() =>

@@ -10,5 +10,11 @@ namespace Obvetix.Native.Data.Models.Database
         public int max_points { get; set; }
         public string photo_url { get; set; }
         public int reward_category { get; set; }
+
+        public bool IsVisaRewardGroup() => reward_group_name?.Contains("visa", StringComparison.OrdinalIgnoreCase) == true;
+
+        public bool IsVenmoOrPaypalRewardGroup() =>
+            reward_group_name?.Contains("venmo", StringComparison.OrdinalIgnoreCase) == true
+            || reward_group_name?.Contains("paypal", StringComparison.OrdinalIgnoreCase) == true;
     }
 }
