@@ -1,7 +1,6 @@
 using Obvetix.Native.Controls;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
-using Obvetix.Native.Core.Constants;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models.UI;

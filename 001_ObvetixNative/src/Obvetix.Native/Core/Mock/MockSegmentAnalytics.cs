@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Obvetix.Native.Core.Constants;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Data.Models;

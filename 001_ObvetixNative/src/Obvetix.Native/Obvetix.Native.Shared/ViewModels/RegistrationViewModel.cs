@@ -9,7 +9,6 @@ using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.AppPreferences;
-using Obvetix.Native.Core.Constants;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core.Parameters;
 using Suzy.SDK.Exceptions;

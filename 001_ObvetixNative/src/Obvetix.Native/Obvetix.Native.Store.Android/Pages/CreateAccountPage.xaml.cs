@@ -1,6 +1,5 @@
 using AppsFlyerSDK;
 using Obvetix.Native.Behaviors;
-using Obvetix.Native.Constants;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core.Enums;

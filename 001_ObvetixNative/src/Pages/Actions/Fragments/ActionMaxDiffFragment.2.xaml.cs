@@ -1,6 +1,5 @@
 using System;
 using Obvetix.Native.Controls;
-using Obvetix.Native.Core.Constants;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Actions;

@@ -1,4 +1,3 @@
-using Obvetix.Native.Constants;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels;

@@ -1,4 +1,3 @@
-using Obvetix.Native.Constants;
 using Obvetix.Native.Controls;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Pages.Profile.Fragments;
