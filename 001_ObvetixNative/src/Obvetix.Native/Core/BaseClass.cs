@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using Controls.UserDialogs.Maui;
 using Mopups.Interfaces;
+using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Utilities;
 
@@ -70,6 +71,16 @@ namespace Obvetix.Native.Core
         {
             return CoreUtility.ExecuteFunction(GetTrackName(method, currentPlacement), function, measure: measure);
         }
+
+        /// <summary>
+        /// The language sections a view model loads, given as a collection expression or target-typed new
+        /// (which give the generic overloads no type to infer).
+        /// </summary>
+        public List<I18NTokenSection> ExecuteFunction(string method, Func<List<I18NTokenSection>> function, Action<Exception>? onError = null, bool rethrow = false, List<I18NTokenSection> defaultReturn = null) =>
+            ExecuteFunction<List<I18NTokenSection>>(method, function, onError, rethrow, defaultReturn);
+
+        public List<I18NTokenSection> ExecuteFunction(Func<List<I18NTokenSection>> function, string? currentPlacement = null, bool measure = false, [CallerMemberName] string method = "") =>
+            ExecuteFunction<List<I18NTokenSection>>(function, currentPlacement, measure, method);
 
         public Task ExecuteMethodAsync(string method, Func<Task> action, Action<Exception>? onError = null, bool rethrow = false, bool forceSynchronous = false, bool showLoadingHud = false)
         {

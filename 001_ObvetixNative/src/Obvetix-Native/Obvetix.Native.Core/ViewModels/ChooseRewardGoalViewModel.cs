@@ -97,12 +97,12 @@ public class ChooseRewardGoalViewModel : BaseSearchViewModel<RedeemCardItem>
 
                 await GetAllRewardsAsync();
 
-                var currentPoints = Obvetix.Native.API.Application.UserProtocol.CurrentUser.total_points;
-                Obvetix.Native.API.SegmentAnalytics.TrackRewardGoalNamesViewed(currentPoints);
+                var currentPoints = Obvetix.Native.Core.API.Application.UserProtocol.CurrentUser.total_points;
+                Obvetix.Native.Core.API.SegmentAnalytics.TrackRewardGoalNamesViewed(currentPoints);
             }
             catch (Exception ex)
             {
-                Obvetix.Native.API.Logger.LogError($"{TrackPrefix}.{nameof(OnAppearing)}", ex);
+                Obvetix.Native.Core.API.Logger.LogError($"{TrackPrefix}.{nameof(OnAppearing)}", ex);
             }
             finally
             {

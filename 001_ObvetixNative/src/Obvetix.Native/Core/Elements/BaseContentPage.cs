@@ -11,13 +11,16 @@ namespace Obvetix.Native.Core.Elements
     /// </summary>
     public abstract class BaseContentPage<TViewModel> : ContentPage where TViewModel : class
     {
+        protected BaseContentPage()
+        {
+        }
+
         protected BaseContentPage(TViewModel viewModel)
         {
-            ViewModel = viewModel;
             BindingContext = viewModel;
         }
 
-        public TViewModel ViewModel { get; }
+        public TViewModel ViewModel => BindingContext as TViewModel;
 
         public string TrackPrefix => GetType().Name;
 
@@ -54,6 +57,12 @@ namespace Obvetix.Native.Core.Elements
 
         public void ExecuteMethod(string method, Action action, Action<Exception>? onError = null, bool rethrow = false) =>
             CoreUtility.ExecuteMethod(TrackName(method), action, rethrow, onError);
+
+        public void ExecuteMethod(Action action, [CallerMemberName] string method = "") =>
+            ExecuteMethod(method, action);
+
+        public Task ExecuteMethodAsync(Func<Task> action, [CallerMemberName] string method = "") =>
+            ExecuteMethodAsync(method, action);
 
         public T ExecuteFunction<T>(string method, Func<T> function, Action<Exception>? onError = null, bool rethrow = false) =>
             CoreUtility.ExecuteFunction(TrackName(method), function, rethrow, onError);

@@ -12,9 +12,13 @@ namespace Obvetix.Native.Core.Elements
     {
         private readonly HashSet<string> _runningMethods = new HashSet<string>();
 
+        protected BaseContentView() : this(null)
+        {
+        }
+
         protected BaseContentView(string trackPrefix)
         {
-            TrackPrefix = trackPrefix;
+            TrackPrefix = trackPrefix ?? GetType().Name;
             Loaded += (_, _) => ExecuteMethod(nameof(OnAppearing), OnAppearing);
             Unloaded += (_, _) => ExecuteMethod(nameof(OnDisappearing), OnDisappearing);
         }
@@ -49,8 +53,8 @@ namespace Obvetix.Native.Core.Elements
 
         #region Execute
 
-        public void ExecuteMethod(string method, Action action, Action<Exception>? onError = null, bool rethrow = false) =>
-            CoreUtility.ExecuteMethod(TrackName(method), action, rethrow, onError);
+        public void ExecuteMethod(string method, Action executable, Action<Exception>? onError = null, bool rethrow = false) =>
+            CoreUtility.ExecuteMethod(TrackName(method), executable, rethrow, onError);
 
         public void ExecuteMethod(Action action, [CallerMemberName] string method = "") =>
             CoreUtility.ExecuteMethod(TrackName(method), action);
@@ -61,8 +65,14 @@ namespace Obvetix.Native.Core.Elements
         public T ExecuteFunction<T>(Func<T> function, [CallerMemberName] string method = "") =>
             CoreUtility.ExecuteFunction(TrackName(method), function);
 
-        public Task ExecuteMethodAsync(string method, Func<Task> action, Action<Exception>? onError = null, bool rethrow = false) =>
-            CoreUtility.ExecuteMethodAsync(TrackName(method), action, rethrow, onError);
+        public Task ExecuteMethodAsync(string method, Func<Task> action, Action<Exception>? onError = null, bool rethrow = false, bool forceSynchronous = false)
+        {
+            if (!forceSynchronous)
+                return CoreUtility.ExecuteMethodAsync(TrackName(method), action, rethrow, onError);
+
+            CoreUtility.ExecuteMethod(TrackName(method), () => action().GetAwaiter().GetResult(), rethrow, onError);
+            return Task.CompletedTask;
+        }
 
         public Task ExecuteMethodAsync(Func<Task> action, [CallerMemberName] string method = "") =>
             CoreUtility.ExecuteMethodAsync(TrackName(method), action);

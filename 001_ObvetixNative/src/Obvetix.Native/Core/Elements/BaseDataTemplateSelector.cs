@@ -7,7 +7,7 @@ namespace Obvetix.Native.Core.Elements
     /// </summary>
     public abstract class BaseDataTemplateSelector : DataTemplateSelector
     {
-        public T ExecuteFunction<T>(string method, Func<T> function) =>
-            CoreUtility.ExecuteFunction($"{GetType().Name}.{method}", function);
+        public T ExecuteFunction<T>(string method, Func<T> function, Action<Exception>? onError = null, bool rethrow = false) =>
+            CoreUtility.ExecuteFunction($"{GetType().Name}.{method}", function, rethrow, onError);
     }
 }

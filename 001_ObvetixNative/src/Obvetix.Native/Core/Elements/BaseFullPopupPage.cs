@@ -5,6 +5,10 @@ namespace Obvetix.Native.Core.Elements
     /// </summary>
     public abstract class BaseFullPopupPage<TViewModel> : BasePopupPage<TViewModel> where TViewModel : class
     {
+        protected BaseFullPopupPage()
+        {
+        }
+
         protected BaseFullPopupPage(TViewModel viewModel) : base(viewModel)
         {
         }

@@ -52,13 +52,16 @@ namespace Obvetix.Native.Core.Elements
     /// </summary>
     public abstract class BasePopupPage<TViewModel> : BasePopupPage where TViewModel : class
     {
+        protected BasePopupPage()
+        {
+        }
+
         protected BasePopupPage(TViewModel viewModel)
         {
-            ViewModel = viewModel;
             BindingContext = viewModel;
         }
 
-        public TViewModel ViewModel { get; }
+        public TViewModel ViewModel => BindingContext as TViewModel;
 
         protected override void OnAppearing()
         {

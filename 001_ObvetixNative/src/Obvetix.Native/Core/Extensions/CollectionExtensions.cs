@@ -1,7 +1,17 @@
+using System.Collections;
+
 namespace Obvetix.Native.Core
 {
     public static class CollectionExtensions
     {
+        /// <summary>
+        /// The items of any sequence as a list (to find an item's position).
+        /// </summary>
+        public static List<object> GetList(this IEnumerable items)
+        {
+            return items?.Cast<object>().ToList() ?? new List<object>();
+        }
+
         /// <summary>
         /// A randomly chosen item of the list (the default when it is empty).
         /// </summary>
