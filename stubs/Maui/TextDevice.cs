@@ -29,6 +29,10 @@ namespace Microsoft.Maui
         public TextDevice(MauiApp app)
         {
             App = app;
+            lock (_printed) _printed.Clear();
+            Alerts.Reset();
+            HideLoading();
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             _loop = new MainLoop();
             _loop.UnhandledException += ex => { lock (_crashes) _crashes.Add(ex); Print("[crash] " + Describe(ex)); };
             _running = this;
@@ -178,7 +182,7 @@ namespace Microsoft.Maui
             switch (e)
             {
                 case Label l:
-                    var text = l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
+                    var text = l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.TextType == TextType.Html ? StripTags(l.Text) : l.Text;
                     return string.IsNullOrEmpty(text) ? null : text;
                 case Button b: return "[" + (b.Text ?? "") + "]";
                 case Entry en: return "[" + (string.IsNullOrEmpty(en.Text) ? "_" + (en.Placeholder ?? "") + "_" : en.IsPassword ? new string('•', en.Text.Length) : en.Text) + "]";
@@ -197,7 +201,8 @@ namespace Microsoft.Maui
             return null;
         }
 
-        static string StripTags(string? html) => System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]+>", " ").Trim();
+        static string StripTags(string? html)
+            => System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]+>", " "), @"\s+", " ")).Trim();
 
         // ---- touch ---------------------------------------------------------------------------------------
 
