@@ -130,7 +130,7 @@ namespace Obvetix.Native.ViewModels
 					TrackReward = trackReward
 				};
 
-				var allRewardGroups = Application.RewardProtocol.GetAllRewardGroupsFromLocal();
+				var allRewardGroups = API.Application.RewardProtocol.GetAllRewardGroupsFromLocal();
 
 				RewardGroupInfo rewardGroup = null;
 				if (allRewardGroups.Count > 0)
@@ -140,7 +140,7 @@ namespace Obvetix.Native.ViewModels
 				}
 				else
 				{
-					rewardGroup = await Application.RewardProtocol.GetRewardGroupAsync(cardItem.Brand);
+					rewardGroup = await API.Application.RewardProtocol.GetRewardGroupAsync(cardItem.Brand);
 				}
 
 				if (rewardGroup is not null)

@@ -47,7 +47,7 @@ namespace Obvetix.Native.ViewModels.Profile
                 },
             };
 
-            List<StateProvience> fetchedStates = await Application.ProfileProtocol.FetchStatesAsync(true);
+            List<StateProvience> fetchedStates = await API.Application.ProfileProtocol.FetchStatesAsync(true);
 
             states.AddRange(fetchedStates);
 

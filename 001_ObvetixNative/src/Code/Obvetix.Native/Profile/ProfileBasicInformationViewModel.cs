@@ -115,7 +115,7 @@ namespace Obvetix.Native.ViewModels.Profile
 
         private Task NavigateToSupportAsync() => ExecuteMethodAsync(async () =>
         {
-            await NavigateToWebAsync(Application.AppConfig.feedback_url!, "Support Page", null, false);
+            await NavigateToWebAsync(API.Application.AppConfig.feedback_url!, "Support Page", null, false);
         });
         #endregion
         #endregion

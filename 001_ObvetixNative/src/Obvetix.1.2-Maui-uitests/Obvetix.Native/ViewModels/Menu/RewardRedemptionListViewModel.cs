@@ -10,7 +10,6 @@ using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Interfaces;
 using Suzy.SDK;
 using Suzy.SDK.Models;
-using static API;
 #nullable enable
 namespace Obvetix.Native.ViewModels.Menu;
 
@@ -144,7 +143,7 @@ public class RewardRedemptionListViewModel : BaseRedeemStatusCardViewModel
     public Task LoadDataAsync() => ExecuteMethodAsync(async () =>
     {
         var redeemCards = new List<RedeemStatusCard>();
-        var result = await Application.RewardProtocol.GetRedeemCardStatusesAsync();
+        var result = await API.Application.RewardProtocol.GetRedeemCardStatusesAsync();
 
         if (result.IsSuccessResult())
         {
@@ -157,11 +156,11 @@ public class RewardRedemptionListViewModel : BaseRedeemStatusCardViewModel
                 redeemCards.Add(redeemStatusCard);
             }
 
-            Application.RewardProtocol.ReplaceRedeemStatusCardsLocally(redeemCards);
+            API.Application.RewardProtocol.ReplaceRedeemStatusCardsLocally(redeemCards);
         }
         else
         {
-            redeemCards = Application.RewardProtocol.GetRedeemStatusCardsLocally();
+            redeemCards = API.Application.RewardProtocol.GetRedeemStatusCardsLocally();
             if (redeemCards != null)
             {
                 foreach (var item in redeemCards)
