@@ -143,12 +143,30 @@ namespace Microsoft.Maui.Controls.Xaml
 
             static readonly ConcurrentDictionary<string, Type?> _typeCache = new();
 
-            static IEnumerable<Assembly> Assemblies() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic);
+            /// <summary>The loaded assemblies, with MAUI's own and those the app references (loaded here when not yet).</summary>
+            static IEnumerable<Assembly> Assemblies()
+            {
+                var known = new List<Assembly> { typeof(Label).Assembly, typeof(Microsoft.Maui.Graphics.Color).Assembly };
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                {
+                    if (!known.Contains(a)) known.Add(a);
+                    foreach (var r in a.GetReferencedAssemblies())
+                    {
+                        if (r.Name == null || r.Name.StartsWith("System") || r.Name.StartsWith("Microsoft.Extensions") || known.Any(k => k.GetName().Name == r.Name)) continue;
+                        try { known.Add(Assembly.Load(r)); } catch (Exception) { }
+                    }
+                }
+                return known;
+            }
 
             static Type? FindType(IEnumerable<string> namespaces, string name, string? assembly)
             {
                 var key = string.Join(";", namespaces) + "|" + name + "|" + assembly;
-                return _typeCache.GetOrAdd(key, _ =>
+                if (_typeCache.TryGetValue(key, out var cached)) return cached;
+                var found = Find();
+                if (found != null) _typeCache[key] = found;
+                return found;
+                Type? Find()
                 {
                     IEnumerable<Assembly> asms = Assemblies();
                     if (assembly != null)
@@ -164,7 +182,7 @@ namespace Microsoft.Maui.Controls.Xaml
                             if (t != null) return t;
                         }
                     return null;
-                });
+                }
             }
 
             static (string[] namespaces, string? assembly) Namespaces(string xmlns)
@@ -533,6 +551,9 @@ namespace Microsoft.Maui.Controls.Xaml
 
             void AddToCollection(object collection, object? item, XElement e)
             {
+                // items converted to the collection's item type where MAUI does it (a ShellContent in Shell.Items...)
+                var itemType = collection.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICollection<>))?.GetGenericArguments()[0];
+                if (itemType != null && item != null && !itemType.IsInstanceOfType(item)) item = TypeConversion.ConvertTo(item, itemType);
                 if (collection is IList list) { list.Add(item); return; }
                 var add = collection.GetType().GetMethods().FirstOrDefault(m => m.Name == "Add" && m.GetParameters().Length == 1 && (item == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(item)))
                     ?? throw Error(e, $"Cannot add {item?.GetType().Name} to {collection.GetType().Name}");
@@ -755,6 +776,8 @@ namespace Microsoft.Maui.Controls.Xaml
                         return m.Named.TryGetValue("Phone", out var pv) ? Value(pv, el, node) : m.Named.TryGetValue("Default", out var d2) ? Value(d2, el, node) : null;
                     case "AppThemeBinding":
                         return m.Named.TryGetValue("Light", out var lt) ? Value(lt, el, node) : m.Named.TryGetValue("Default", out var d3) ? Value(d3, el, node) : null;
+                    case "DataTemplate":
+                        return new DataTemplate(ResolveTypeName(m.Positional ?? m.Named["TypeName"], el, node));
                     case "TemplateBinding":
                         return new Binding(m.Positional ?? m.Named["Path"], source: RelativeBindingSource.TemplatedParent);
                 }
