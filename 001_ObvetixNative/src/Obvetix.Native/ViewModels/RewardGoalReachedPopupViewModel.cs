@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
-using Obvetix.Native.API;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Parameters;
@@ -131,7 +130,7 @@ namespace Obvetix.Native.ViewModels
 					TrackReward = trackReward
 				};
 
-				var allRewardGroups = Application.RewardProtocol.GetAllRewardGroupsFromLocal();
+				var allRewardGroups = API.Application.RewardProtocol.GetAllRewardGroupsFromLocal();
 
 				RewardGroupInfo rewardGroup = null;
 				if (allRewardGroups.Count > 0)
@@ -141,7 +140,7 @@ namespace Obvetix.Native.ViewModels
 				}
 				else
 				{
-					rewardGroup = await Application.RewardProtocol.GetRewardGroupAsync(cardItem.Brand);
+					rewardGroup = await API.Application.RewardProtocol.GetRewardGroupAsync(cardItem.Brand);
 				}
 
 				if (rewardGroup is not null)

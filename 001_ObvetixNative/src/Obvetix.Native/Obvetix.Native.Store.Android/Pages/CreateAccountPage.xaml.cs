@@ -1,11 +1,9 @@
 using AppsFlyerSDK;
 using Obvetix.Native.Behaviors;
-using Obvetix.Native.Constants;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.UITests.Data;
-using Obvetix.Native.Utils;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
 using Mopups.Pages;
