@@ -12,8 +12,6 @@ using Microsoft.Maui.Controls.PlatformConfiguration;
 using Suzy.SDK;
 
 using Obvetix.Native.Core;
-using Obvetix.Native.Core.Collections;
-using Obvetix.Native.Core.Collections.Observables;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.MessageData;

@@ -25,10 +25,12 @@ public abstract class DeepLinkRoute
 	/// Waits until the dashboard's tiles are loaded; false when they are not after
 	/// <see cref="AppAssumptions.MAX_DEEPLINK_DASHBOARD_LOAD_WAIT_IN_SECONDS"/>.
 	/// </summary>
-	public async Task<bool> WaitForDashboardToCompleteLoadingAsync(DashboardViewModel dashboardViewModel)
+	/// (The dashboard is read late-bound so that the routes, and the services that know them, build without it.)
+	public async Task<bool> WaitForDashboardToCompleteLoadingAsync(BaseViewModel dashboardViewModel)
 	{
+		dynamic dashboard = dashboardViewModel;
 		DateTime giveUpTime = DateTime.Now.AddSeconds(AppAssumptions.MAX_DEEPLINK_DASHBOARD_LOAD_WAIT_IN_SECONDS);
-		while (dashboardViewModel.GameboardViewModel?.TilesInitialized != true)
+		while (dashboard.GameboardViewModel?.TilesInitialized != true)
 		{
 			if (DateTime.Now > giveUpTime)
 				return false;
@@ -40,15 +42,12 @@ public abstract class DeepLinkRoute
 	}
 
 	/// <summary>
-	/// Brings the member back to the dashboard (closing popups and pages above it) unless it is shown.
+	/// Brings the member back to the dashboard, the root page, closing the popups and pages above it.
 	/// </summary>
 	protected async Task NavigateToDashboardIfNecessaryAsync(BaseViewModel currentViewModel)
 	{
-		if (currentViewModel is DashboardViewModel)
-			return;
-
 		await API.PopupNavigation.PopAllIfNecessaryAsync();
-		if (currentViewModel?.Navigation != null)
+		if (currentViewModel?.Navigation?.NavigationStack.Count > 1)
 			await currentViewModel.Navigation.PopToRootPageAsync();
 	}
 }

@@ -1,0 +1,8 @@
+namespace Obvetix.Native.Core.Interfaces;
+
+/// <summary>
+/// Marks the parameters a page is navigated to with.
+/// </summary>
+public interface IPageParameters
+{
+}
