@@ -18,7 +18,6 @@ public class SnackbarPopup : BasePopupPage
     public SnackbarPopup()
     {
         CloseWhenBackgroundIsClicked = true;
-        BackgroundInputTransparent = true;
         Content = new VerticalStackLayout
         {
             VerticalOptions = LayoutOptions.End,
@@ -68,14 +67,17 @@ public class SnackbarPopup : BasePopupPage
     }
 
     /// <summary>
-    /// Closes the snackbar if it is still shown.
+    /// Closes the snackbar if it is still the popup on top.
     /// </summary>
     public void Close()
     {
         ExecuteMethod(nameof(Close), () =>
         {
-            if (API.PopupNavigation.PopupStack.Contains(this))
-                MainThread.BeginInvokeOnMainThread(() => API.PopupNavigation.RemovePageAsync(this, true));
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                if (API.PopupNavigation.PopupStack.LastOrDefault() == this)
+                    await API.PopupNavigation.PopAsync(true);
+            });
         });
     }
 

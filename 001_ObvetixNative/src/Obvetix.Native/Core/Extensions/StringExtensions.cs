@@ -1,0 +1,15 @@
+using System.Net;
+
+namespace Obvetix.Native.Core
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// A web page that shows the image at the URL, as wide as the view.
+        /// </summary>
+        public static string ToHtmlImageSource(this string url)
+        {
+            return $"<html><body style=\"margin:0\"><img src=\"{WebUtility.HtmlEncode(url)}\" style=\"width:100%\"/></body></html>";
+        }
+    }
+}
