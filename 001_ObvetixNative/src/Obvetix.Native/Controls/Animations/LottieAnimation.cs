@@ -1,0 +1,40 @@
+using SkiaSharp.Extended.UI.Controls;
+
+namespace Obvetix.Native.Controls.Animations;
+
+/// <summary>
+/// A Lottie animation (SKLottieView) that tells when it has played: shown with a source and a finite
+/// RepeatCount, it plays (at once: there is no renderer) and raises AnimationCompleted once the caller's
+/// work on the main thread is done. RepeatCount -1 repeats for ever and never completes.
+/// </summary>
+public class LottieAnimation : SKLottieView
+{
+	bool _playing;
+
+	public event EventHandler AnimationCompleted;
+
+	public bool IsComplete { get; private set; }
+
+	protected override void OnPropertyChanged(string propertyName = null)
+	{
+		base.OnPropertyChanged(propertyName);
+		if (propertyName == nameof(IsVisible) || propertyName == nameof(Source) || propertyName == nameof(RepeatCount))
+		{
+			IsComplete = false;
+			PlayAsync();
+		}
+	}
+
+	async void PlayAsync()
+	{
+		if (_playing || !IsVisible || Source == null || RepeatCount < 0)
+			return;
+		_playing = true;
+		await Task.Yield();
+		_playing = false;
+		if (!IsVisible || Source == null || RepeatCount < 0 || IsComplete)
+			return;
+		IsComplete = true;
+		AnimationCompleted?.Invoke(this, EventArgs.Empty);
+	}
+}
