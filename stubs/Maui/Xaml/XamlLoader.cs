@@ -542,7 +542,7 @@ namespace Microsoft.Maui.Controls.Xaml
             {
                 try
                 {
-                    if (value is BindingBase binding && !(bp?.ReturnType ?? clr!.PropertyType).IsAssignableFrom(typeof(BindingBase)))
+                    if (value is BindingBase binding && (bp != null || !clr!.PropertyType.IsAssignableFrom(typeof(BindingBase))))
                     {
                         if (bp != null && obj is BindableObject bb) { bb.SetBinding(bp, binding); return; }
                         throw Error(node, $"Cannot assign a binding to {clr!.Name}: it is not a BindableProperty");
