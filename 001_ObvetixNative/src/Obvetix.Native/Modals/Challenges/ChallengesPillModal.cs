@@ -1,0 +1,28 @@
+using System.Collections;
+using Obvetix.Native.Controls;
+
+namespace Obvetix.Native.Modals.Challenges;
+
+/// <summary>
+/// The panel the challenges pill opens on the dashboard: one ChallengeView per current challenge.
+/// </summary>
+public class ChallengesPillModal : ContentView
+{
+	public static readonly BindableProperty ChallengesProperty = BindableProperty.Create(nameof(Challenges), typeof(IEnumerable), typeof(ChallengesPillModal), null,
+		propertyChanged: (b, o, n) => BindableLayout.SetItemsSource(((ChallengesPillModal)b)._list, (IEnumerable)n));
+
+	readonly VerticalStackLayout _list = new();
+
+	public ChallengesPillModal()
+	{
+		BindableLayout.SetItemTemplate(_list, new DataTemplate(() =>
+		{
+			var view = new ChallengeView();
+			view.SetBinding(ChallengeView.ChallengeProperty, ".");
+			return view;
+		}));
+		Content = _list;
+	}
+
+	public IEnumerable Challenges { get => (IEnumerable)GetValue(ChallengesProperty); set => SetValue(ChallengesProperty, value); }
+}
