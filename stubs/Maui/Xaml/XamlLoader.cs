@@ -143,12 +143,30 @@ namespace Microsoft.Maui.Controls.Xaml
 
             static readonly ConcurrentDictionary<string, Type?> _typeCache = new();
 
-            static IEnumerable<Assembly> Assemblies() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic);
+            /// <summary>The loaded assemblies, with MAUI's own and those the app references (loaded here when not yet).</summary>
+            static IEnumerable<Assembly> Assemblies()
+            {
+                var known = new List<Assembly> { typeof(Label).Assembly, typeof(Microsoft.Maui.Graphics.Color).Assembly };
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                {
+                    if (!known.Contains(a)) known.Add(a);
+                    foreach (var r in a.GetReferencedAssemblies())
+                    {
+                        if (r.Name == null || r.Name.StartsWith("System") || r.Name.StartsWith("Microsoft.Extensions") || known.Any(k => k.GetName().Name == r.Name)) continue;
+                        try { known.Add(Assembly.Load(r)); } catch (Exception) { }
+                    }
+                }
+                return known;
+            }
 
             static Type? FindType(IEnumerable<string> namespaces, string name, string? assembly)
             {
                 var key = string.Join(";", namespaces) + "|" + name + "|" + assembly;
-                return _typeCache.GetOrAdd(key, _ =>
+                if (_typeCache.TryGetValue(key, out var cached)) return cached;
+                var found = Find();
+                if (found != null) _typeCache[key] = found;
+                return found;
+                Type? Find()
                 {
                     IEnumerable<Assembly> asms = Assemblies();
                     if (assembly != null)
@@ -164,7 +182,7 @@ namespace Microsoft.Maui.Controls.Xaml
                             if (t != null) return t;
                         }
                     return null;
-                });
+                }
             }
 
             static (string[] namespaces, string? assembly) Namespaces(string xmlns)
@@ -229,9 +247,8 @@ namespace Microsoft.Maui.Controls.Xaml
                     }
                     throw Error(el, $"x:{el.Name.LocalName} is not supported");
                 }
+                if (el.Name.LocalName == "OnPlatform" && el.Name.NamespaceName == MauiNs) return OnPlatformElement(el);
                 var type = ResolveType(el.Name, el);
-                if (type.IsGenericTypeDefinition && type.Name.StartsWith("OnPlatform") || type.Name == "OnPlatform`1") return OnPlatformElement(el);
-                if (type == typeof(OnPlatformMarker) || el.Name.LocalName == "OnPlatform") return OnPlatformElement(el);
                 if (typeof(ElementTemplate).IsAssignableFrom(type)) return Template(type, el);
 
                 object? obj;
@@ -284,8 +301,6 @@ namespace Microsoft.Maui.Controls.Xaml
                 return ResolveTypeName(value, el, el);
             }
 
-            sealed class OnPlatformMarker { }
-
             object? OnPlatformElement(XElement el)
             {
                 var targs = (string?)el.Attribute(XName.Get("TypeArguments", XNs));
@@ -321,7 +336,6 @@ namespace Microsoft.Maui.Controls.Xaml
                     ctx.RunDeferred();
                     return content;
                 };
-                foreach (var pe in el.Elements().Where(e => e.Name.LocalName.Contains('.'))) { }
                 return template;
             }
 
@@ -481,8 +495,13 @@ namespace Microsoft.Maui.Controls.Xaml
                 var ownerType = TryResolveType(pe.Name.Namespace + ownerName, pe);
                 if (ownerType != null && !ownerType.IsInstanceOfType(obj) && FindBindable(ownerType, prop) is { } attached && obj is BindableObject bo)
                 {
-                    var value = nodes.Count == 1 && nodes[0] is XElement e1 ? CreateObject(e1) : ConvertString(string.Concat(nodes.OfType<XText>().Select(t => t.Value)).Trim(), attached.ReturnType, prop, pe);
-                    bo.SetValue(attached, value);
+                    var elements = nodes.OfType<XElement>().ToList();
+                    if (elements.Count == 0) { bo.SetValue(attached, ConvertString(string.Concat(nodes.OfType<XText>().Select(t => t.Value)).Trim(), attached.ReturnType, prop, pe)); return; }
+                    var values = elements.Select(CreateObject).ToList();
+                    if (values.Count == 1 && (values[0] == null || attached.ReturnType.IsInstanceOfType(values[0]))) { bo.SetValue(attached, values[0]); return; }
+                    // several children (or one of the item type) go into the collection the property holds
+                    var collection = bo.GetValue(attached) ?? throw Error(pe, $"{local} holds no collection to add to");
+                    for (int i = 0; i < values.Count; i++) AddToCollection(collection, values[i], elements[i]);
                     return;
                 }
                 SetPropertyFromNodes(obj, prop, nodes, pe);
@@ -532,6 +551,9 @@ namespace Microsoft.Maui.Controls.Xaml
 
             void AddToCollection(object collection, object? item, XElement e)
             {
+                // items converted to the collection's item type where MAUI does it (a ShellContent in Shell.Items...)
+                var itemType = collection.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICollection<>))?.GetGenericArguments()[0];
+                if (itemType != null && item != null && !itemType.IsInstanceOfType(item)) item = TypeConversion.ConvertTo(item, itemType);
                 if (collection is IList list) { list.Add(item); return; }
                 var add = collection.GetType().GetMethods().FirstOrDefault(m => m.Name == "Add" && m.GetParameters().Length == 1 && (item == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(item)))
                     ?? throw Error(e, $"Cannot add {item?.GetType().Name} to {collection.GetType().Name}");
@@ -591,6 +613,7 @@ namespace Microsoft.Maui.Controls.Xaml
             void SetAttributeNamed(object obj, string name, string raw, XAttribute a, XElement el)
             {
                 var type = obj.GetType();
+                if (obj is ResourceDictionary sourced && name == "Source") { LoadSource(sourced, raw, a); return; }
                 var ev = type.GetEvent(name, BindingFlags.Public | BindingFlags.Instance);
                 if (ev != null && !raw.TrimStart().StartsWith("{")) { HookEvent(obj, ev, raw, a); return; }
                 var bp = FindBindable(type, name);
@@ -626,6 +649,31 @@ namespace Microsoft.Maui.Controls.Xaml
                     return;
                 }
                 Assign(obj, bp, clr, ConvertString(raw, propType, bp?.PropertyName ?? clr!.Name, a), a);
+            }
+
+            /// <summary>ResourceDictionary Source="X.xaml": the embedded .xaml at that path (relative to this one) merged in.</summary>
+            void LoadSource(ResourceDictionary rd, string source, XObject node)
+            {
+                var asm = _root.GetType().Assembly;
+                var dir = _file.Contains('/') ? _file[.._file.LastIndexOf('/')] : "";
+                var parts = new List<string>(source.StartsWith("/") ? new string[0] : dir.Split('/', StringSplitOptions.RemoveEmptyEntries));
+                foreach (var seg in source.Split('/', StringSplitOptions.RemoveEmptyEntries))
+                    if (seg == "..") { if (parts.Count > 0) parts.RemoveAt(parts.Count - 1); } else if (seg != ".") parts.Add(seg);
+                var path = string.Join("/", parts);
+                var name = asm.GetManifestResourceNames().FirstOrDefault(n => n == path)
+                    ?? asm.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("/" + source.TrimStart('/')) || n == source.TrimStart('/'))
+                    ?? throw Error(node, $"Resource \"{source}\" not found");
+                ResourceDictionary loaded;
+                var cls = ResourcesOf(asm).FirstOrDefault(kv => kv.Value == name).Key;
+                if (cls != null && asm.GetType(cls) is { } t && typeof(ResourceDictionary).IsAssignableFrom(t)) loaded = (ResourceDictionary)Activator.CreateInstance(t)!;
+                else
+                {
+                    loaded = new ResourceDictionary();
+                    using var reader = new StreamReader(asm.GetManifestResourceStream(name)!);
+                    LoadText(loaded, reader.ReadToEnd(), name);
+                }
+                rd.Source = new Uri(source, UriKind.Relative);
+                rd.MergedDictionaries.Add(loaded);
             }
 
             static bool IsReference(string kind) => kind is "x:Reference" or "Reference";
@@ -728,6 +776,8 @@ namespace Microsoft.Maui.Controls.Xaml
                         return m.Named.TryGetValue("Phone", out var pv) ? Value(pv, el, node) : m.Named.TryGetValue("Default", out var d2) ? Value(d2, el, node) : null;
                     case "AppThemeBinding":
                         return m.Named.TryGetValue("Light", out var lt) ? Value(lt, el, node) : m.Named.TryGetValue("Default", out var d3) ? Value(d3, el, node) : null;
+                    case "DataTemplate":
+                        return new DataTemplate(ResolveTypeName(m.Positional ?? m.Named["TypeName"], el, node));
                     case "TemplateBinding":
                         return new Binding(m.Positional ?? m.Named["Path"], source: RelativeBindingSource.TemplatedParent);
                 }
