@@ -6,7 +6,7 @@ namespace Obvetix.Native.Controls.Cards;
 
 /// <summary>
 /// The profile card that can be locked: three lines of text and a button that runs OnTappedCommand;
-/// while ProfileLockState is locked (or loading) the button is off and a lock shows.
+/// while ProfileLockState is locked the button is off and a lock shows.
 /// </summary>
 public class LockableCard : ContentView
 {
@@ -56,6 +56,6 @@ public class LockableCard : ContentView
 		_third.Text = ThirdLabelText;
 		_button.Text = ButtonText;
 		_button.Command = OnTappedCommand;
-		_button.IsEnabled = ProfileLockState == ProfileLockStatus.unlocked;
+		_button.IsEnabled = ProfileLockState != ProfileLockStatus.locked;
 	}
 }

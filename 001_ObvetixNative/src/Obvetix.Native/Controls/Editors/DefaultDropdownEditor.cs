@@ -28,12 +28,13 @@ public class DefaultDropdownEditor : ContentView
 	readonly Label _label = new();
 	readonly Picker _picker = new();
 	readonly Label _error = new() { IsVisible = false };
+	bool _settingItems;
 
 	public DefaultDropdownEditor()
 	{
 		_picker.SelectedIndexChanged += (s, e) =>
 		{
-			if (!Equals(SelectedItem, _picker.SelectedItem))
+			if (!_settingItems && !Equals(SelectedItem, _picker.SelectedItem))
 				SelectedItem = _picker.SelectedItem;
 		};
 		Content = new VerticalStackLayout { Children = { _label, _picker, _error } };
@@ -51,10 +52,13 @@ public class DefaultDropdownEditor : ContentView
 	public Color DropDownBackgroundColor { get => (Color)GetValue(DropDownBackgroundColorProperty); set => SetValue(DropDownBackgroundColorProperty, value); }
 	public Color ItemSelectedTextColor { get => (Color)GetValue(ItemSelectedTextColorProperty); set => SetValue(ItemSelectedTextColorProperty, value); }
 
+	// A new list keeps the view model's selection (the picker alone would clear it).
 	void ItemsChanged()
 	{
+		_settingItems = true;
 		_picker.ItemDisplayBinding = ItemDisplayBinding;
 		_picker.ItemsSource = ItemSource;
+		_settingItems = false;
 		Apply();
 	}
 
