@@ -47,8 +47,8 @@ public class RewardProtocol : BaseProtocol, IRewardProtocol
 
 	// Feature Flags
 
-	public bool IsVisaRewardEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.VisaReward);
-	public bool IsVenmoAndPayPalRewardEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.VenmoAndPaypalReward);
+	public bool IsVisaRewardEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.VisaRewards);
+	public bool IsVenmoAndPayPalRewardEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.VenmoAndPayPalRewards);
 
 
 

@@ -504,7 +504,7 @@ namespace Obvetix.Native.ViewModels
 
         public bool IsChallengeMissionsEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.ChallengeMissions);
 
-        public bool IsChallengeStreaksEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.ChallengeStreaks);
+        public bool IsChallengeStreaksEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.StreakChallenges);
 
         #endregion
 
@@ -1958,7 +1958,7 @@ namespace Obvetix.Native.ViewModels
                         RaisePropertyChanged(nameof(IsSpringThemeEnabled));
                         break;
                     case AppFeature.ChallengeMissions:
-                    case AppFeature.ChallengeStreaks:
+                    case AppFeature.StreakChallenges:
                         GetChallengeDataAsync().SafeFireAndForget();
                         ApplyChallengesPillProgressAsync().SafeFireAndForget();
                         break;

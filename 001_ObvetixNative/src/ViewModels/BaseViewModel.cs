@@ -180,23 +180,23 @@ namespace Obvetix.Native.ViewModels
 
         public string Text_Generic_ErrorProcessing => API.Language.Localize(I18NTokenSection.general, I18NToken.Generic_ErrorProcessing, "Error Processing Request");
 
-        public bool IsSmsPriorToProfileEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.AccountSettingsEnabled, false);
+        public bool IsSmsPriorToProfileEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.SmsPriorToProfileScreens, false);
 
         public bool IsAutoLaunchMissionEnabled => !IsTileTooltipEnabled;
 
-        public bool IsTileTooltipEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.TileTooltipEnabled, false);
+        public bool IsTileTooltipEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.TileTooltip, false);
 
-        public bool IsShowTimeOnTileEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ShowTimeOnTileEnabled, false);
+        public bool IsShowTimeOnTileEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ShowTimeOnTiles, false);
 
-        public bool IsEmailVerificationEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.EmailVerificationEnabled, false);
+        public bool IsEmailVerificationEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.EmailVerification, false);
 
-        public bool IsShowPointsOnTilesEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ShowPointsOnTilesEnabled, false);
+        public bool IsShowPointsOnTilesEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ShowPointsOnTiles, false);
  
-        public bool IsReskinActionsEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ReskinActionsEnabled, false);
+        public bool IsReskinActionsEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ReskinActions, false);
 
-        public bool IsInstantRedemptionEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.InstantRedemptionEnabled, false);
+        public bool IsInstantRedemptionEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.InstantRedemptionChallenge, false);
 
-        public bool IsShowSMSPromptEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ShowSMSPromptEnabled, false);
+        public bool IsShowSMSPromptEnabled => API.AppFeatureFlagService.IsFeatureEnabled(Shared.AppFeature.ShowSMSPrompt, false);
 
         #endregion
 

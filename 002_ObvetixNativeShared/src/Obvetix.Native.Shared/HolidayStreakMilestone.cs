@@ -13,4 +13,6 @@ public enum HolidayType
 {
     Thanksgiving = 1,
     Christmas = 2,
+    NewYears2025 = 3,
+    ValentinesDay2025 = 4,
 }

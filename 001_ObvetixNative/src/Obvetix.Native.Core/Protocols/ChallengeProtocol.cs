@@ -27,9 +27,9 @@ namespace Obvetix.Native.Core.Protocols
         }
 
         #region IChallengeProtocol Implementation
-        public bool IsMissionChallengesEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.MissionTileChallenges, false);
-        public bool IsStreakChallengesEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.NewStreakExperience, false);
-        public bool IsInstantRedemptionEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.InstantRedemption, false);
+        public bool IsMissionChallengesEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.ChallengeMissions, false);
+        public bool IsStreakChallengesEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.StreakChallenges, false);
+        public bool IsInstantRedemptionEnabled => API.AppFeatureFlagService.IsFeatureEnabled(AppFeature.InstantRedemptionChallenge, false);
 
         public Task<List<IChallenge>> GetChallengeMilestonesIfNecessaryAsync()
         {
@@ -608,7 +608,7 @@ namespace Obvetix.Native.Core.Protocols
             {
                 var introModalChallenges = new List<IChallenge>();
 
-                var holidayMilestones = API.AppFeatureFlagService.GetJsonVariation<List<HolidayStreakMilestone>>(AppFeature.WinterStreak)?.Where((t) => t.Enabled).ToList();
+                var holidayMilestones = API.AppFeatureFlagService.GetJsonVariation<List<HolidayStreakMilestone>>(AppFeature.HolidayStreakMilestones)?.Where((t) => t.Enabled).ToList();
                 if (holidayMilestones is null || holidayMilestones.Count == 0)
                 {
                     return null;

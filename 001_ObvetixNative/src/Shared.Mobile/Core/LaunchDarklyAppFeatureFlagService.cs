@@ -162,7 +162,7 @@ public class LaunchDarklyAppFeatureFlagService : BaseClass, IAppFeatureFlagServi
         {
             if (e.NewValue.Type == LdValueType.Bool)
             {
-                var flagChanged = AppFeature.All_Aggregated_Feed;
+                var flagChanged = AppFeature.Unknown;
                 foreach (AppFeature feature in Enum.GetValues<AppFeature>())
                 {
                     AppFeatureLaunchDarklyAttribute attribute = typeof(AppFeature).GetField(feature.ToString())

@@ -48,7 +48,7 @@ public abstract class BaseProfileMenuViewModel : MenuViewModel
 	#endregion	
 
 	#region Helper Properties
-	public int ProfileBonusPoints => API.AppFeatureFlagService.GetIntVariation(AppFeature.PROFILE_BONUS_POINTS);
+	public int ProfileBonusPoints => API.AppFeatureFlagService.GetIntVariation(AppFeature.UpdateProfilePointsBanner);
 	#endregion
 
 	#region Base Implementations
