@@ -18,6 +18,7 @@ using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Requests.Components;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.MessageData;
+using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.Modals;
 using Obvetix.Native.Pages;
 using Mopups.Pages;

@@ -12,7 +12,7 @@ using MaterialColors = Obvetix.Native.Core.MaterialColors;
 namespace Obvetix.Native.Pages.Actions.Fragments;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
-public partial class ActionMaxDiffFragment : BaseActionContentView, IReusableActionContentView, IShuffleContentView
+public partial class ActionMaxDiffFragment : BaseActionContentView
 {
 	private DataTemplate CreateRowTemplate()
 	{
