@@ -6,6 +6,7 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Data.Interfaces;
 using Obvetix.Native.Shared;
+using RewardGroupInfo = Obvetix.Native.Data.Models.UI.Rewards.RewardGroupInfo;
 using Obvetix.Native.UITests.Data.Data;
 using Suzy.SDK;
 using Suzy.SDK.Models;
