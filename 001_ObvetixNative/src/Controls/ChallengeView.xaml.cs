@@ -10,7 +10,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Layouts;
 using Mopups.Services;
 using Color = Microsoft.Maui.Graphics.Color;
-using Style = Obvetix.Native.Style.Style;
 
 namespace Obvetix.Native.Controls;
 

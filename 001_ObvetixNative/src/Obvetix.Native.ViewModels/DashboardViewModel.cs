@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
-using Obvetix.Native.Core._SDKOverloads.UserTrackChallengeUpgrades;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Interfaces;

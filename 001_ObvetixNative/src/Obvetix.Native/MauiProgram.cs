@@ -1,7 +1,6 @@
 using Obvetix.Native.Controls;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Effects;
-using Obvetix.Native.Handlers;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Controls.Handlers.Items;
 using Microsoft.Maui.Handlers;

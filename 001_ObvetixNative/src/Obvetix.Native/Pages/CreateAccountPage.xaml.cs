@@ -1,6 +1,5 @@
 using Obvetix.Native.Controls.Editors;
 using Obvetix.Native.Core.Elements;
-using Obvetix.Native.Resources.Strings;
 using Obvetix.Native.ViewModels;
 using Obvetix.Native.ViewModels.Interfaces;
 

@@ -7,8 +7,6 @@ using Obvetix.Native.Pages.Fragments;
 using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.UITests.Data;
-using static Obvetix.Native.Core.HelpFunctions.AnalyticsHelper;
-using static Obvetix.Native.Core.HelpFunctions.AppVersionHelper;
 using Suzy.SDK.Models;
 using Microsoft.Maui;
 using Microsoft.Maui.Storage;

@@ -11,6 +11,7 @@ using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Responses;
+using RewardGroupInfo = Obvetix.Native.Data.Models.UI.Rewards.RewardGroupInfo;
 
 namespace Obvetix.Native.Data
 {
@@ -1340,6 +1341,96 @@ namespace Obvetix.Native.Data
 		public void SetSpecialTileDataType(MockSpecialTileDataType specialTileDataType)
 		{
 			this._specialTileDataType = specialTileDataType;
+		}
+
+		public Task<ItemResult<AppleAuthInfo>> LoginAppleExchangeAuthAsync(AppleAuthData data)
+		{
+			//the mock's apple account is the member of the successful login
+			var user = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<UserSlim, string, InteractionResultDetail>>(MockLoginData.SUCCESS_USER_LOGIN_JSON).item;
+			return Task.FromResult(new ItemResult<AppleAuthInfo>()
+			{
+				item = new AppleAuthInfo() { apple_id = data?.user, email = user.email, first_name = user.first_name, last_name = user.last_name },
+				success = !string.IsNullOrEmpty(data?.id_token)
+			});
+		}
+
+		public async Task<ItemResult<UserSlim, AppleAuthInfo, InteractionResultDetail>> LoginAppleAuthAsync(AppleAuthData data)
+		{
+			var login = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<UserSlim, string, InteractionResultDetail>>(MockLoginData.SUCCESS_USER_LOGIN_JSON);
+			var appleInfo = await LoginAppleExchangeAuthAsync(data);
+			return new ItemResult<UserSlim, AppleAuthInfo, InteractionResultDetail>()
+			{
+				item = appleInfo.success ? login.item : null,
+				meta = appleInfo.item,
+				detail = login.detail,
+				success = appleInfo.success
+			};
+		}
+
+		public Task<ItemResult<string>> GetLoginTokenAsync()
+		{
+			var user = API.Application.Data.Database.GetUser()?.ToSDKModel();
+			return Task.FromResult(user == null ? new ItemResult<string>() : new ItemResult<string>(Guid.NewGuid().ToString("N"), null));
+		}
+
+		public Task<ItemResult<VisionInputResponse, UserSlim, InteractionResultDetail>> VerifyFaceAsync(VisionVerificationKind faceKind, byte[] imageBytes)
+		{
+			var hasImage = imageBytes != null && imageBytes.Length > 0;
+			return Task.FromResult(new ItemResult<VisionInputResponse, UserSlim, InteractionResultDetail>()
+			{
+				item = hasImage ? new VisionInputResponse() { vision_verification_id = Guid.NewGuid() } : null,
+				meta = API.Application.Data.Database.GetUser()?.ToSDKModel(),
+				success = hasImage
+			});
+		}
+
+		public Task<ActionResult> VerifyFaceCompleteAsync(VisionVerificationCompleteInput input)
+		{
+			return Task.FromResult(new ActionResult(input?.vision_verification_ids?.Length > 0));
+		}
+
+		public async Task<ItemResult<UserTrackRewardSlim>> VerifyRedeemStartAsync(Guid userTrackRewardID)
+		{
+			await Task.Delay(200);
+			var result = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<UserTrackRewardSlim>>(MockRedeemCardStatusData.REDEEM_CARD_STATUS);
+			result.item.user_track_reward_id = userTrackRewardID;
+			result.item.reward_status = RewardStatus.PendingVerification;
+			result.item.verification_sent_utc = DateTime.UtcNow;
+			return result;
+		}
+
+		public async Task<ItemResult<UserSlim, string, InteractionResultDetail>> VerifyRedeemCompleteAsync(Guid userTrackRewardID, string verificationCode)
+		{
+			await Task.Delay(200);
+			//same rule as the sms code: six characters
+			if (string.IsNullOrEmpty(verificationCode) || verificationCode.Length != 6)
+			{
+				return Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<UserSlim, string, InteractionResultDetail>>(MockSMSVerificationData.SMS_VERIFICATION_CODE_ERROR);
+			}
+
+			var reward = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<UserTrackRewardSlim>>(MockRedeemCardStatusData.REDEEM_CARD_STATUS).item;
+			reward.user_track_reward_id = userTrackRewardID;
+			reward.reward_status = RewardStatus.Pending;
+			reward.verification_completed_utc = DateTime.UtcNow;
+			_redeemVerificationRequired = false;
+
+			return new ItemResult<UserSlim, string, InteractionResultDetail>()
+			{
+				item = API.Application.Data.Database.GetUser().ToSDKModel(),
+				detail = new InteractionResultDetail() { user_track_reward = reward },
+				success = true
+			};
+		}
+
+		public Task<ItemResult<PreSignedUrl>> GetUploadInfoForActionAsync(MissionSlim mission, Guid actionID, string fileName, AssetType assetType, AssetPurpose purpose)
+		{
+			return GetAssetUploadInfoAsync(fileName, actionID, assetType, purpose);
+		}
+
+		public Task<ItemResult<PreSignedUrl>> GetAssetUploadInfoAsync(string fileName, Guid entityId, AssetType assetType, AssetPurpose purpose = default)
+		{
+			//the mock data holds no upload address, so uploads answer as the backend does when it refuses one
+			return Task.FromResult(new ItemResult<PreSignedUrl>() { success = false, message = "Uploads are not available with mock data" });
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Controls.UserDialogs.Maui;
-using Coroutine;
 using CommunityToolkit.Mvvm.Input;
 using System.Linq;
 using System;

@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
+using Obvetix.Native.Data.Models.UI;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

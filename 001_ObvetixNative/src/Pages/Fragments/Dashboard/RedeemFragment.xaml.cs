@@ -9,7 +9,6 @@ using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Interfaces;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Layouts;
-using ILoggingService = Obvetix.Native.Services.Interfaces.ILoggingService;
 
 namespace Obvetix.Native.Pages.Fragments.Dashboard;
 

@@ -1,4 +1,8 @@
 using Suzy.SDK.Models.Requests;
+using CommunityToolkit.Mvvm.Input;
+using Obvetix.Native.Core.Enums;
+using Obvetix.Native.ViewModels.Interfaces;
+
 namespace Obvetix.Native.ViewModels.Fragments;
 
 /// <summary>

@@ -1,3 +1,7 @@
+using Obvetix.Native.Core.Enums;
+using Obvetix.Native.Data.Models.UI;
+using Obvetix.Native.ViewModels.Interfaces;
+
 namespace Obvetix.Native.ViewModels.Fragments;
 
 /// <summary>

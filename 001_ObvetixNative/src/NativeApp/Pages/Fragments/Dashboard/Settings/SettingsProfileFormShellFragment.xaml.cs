@@ -4,7 +4,6 @@ using Obvetix.Native.Core;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Pages.Profile;
 using Obvetix.Native.Pages.Profile.Fragments;
-using Obvetix.Native.Resources.Strings;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
 using Microsoft.Maui;

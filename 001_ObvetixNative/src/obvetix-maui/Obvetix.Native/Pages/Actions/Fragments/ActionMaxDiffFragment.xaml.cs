@@ -7,7 +7,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Obvetix.Native.ViewModels;
 using SkiaSharp;
-using MaterialColors = Obvetix.Native.Core.MaterialColors;
 
 namespace Obvetix.Native.Pages.Actions.Fragments;
 

@@ -1,0 +1,5 @@
+namespace Obvetix.Native.ViewModels.Interfaces;
+
+public interface IProfileOverviewVisual : ILoadingVisual
+{
+}
