@@ -9,6 +9,7 @@ using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 using CommunityToolkit.Mvvm.Input;
 using Obvetix.Native.ViewModels.Interfaces;
+using Obvetix.Native.Events;
 
 namespace Obvetix.Native.ViewModels.Actions
 {

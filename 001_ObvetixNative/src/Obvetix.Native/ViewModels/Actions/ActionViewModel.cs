@@ -16,6 +16,8 @@ using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Requests.Components;
 using Obvetix.Native.Core.Enums;
+using Obvetix.Native.Core.Interfaces;
+using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.Core.MessageData;
 using Obvetix.Native.Modals;
 using Obvetix.Native.Pages;

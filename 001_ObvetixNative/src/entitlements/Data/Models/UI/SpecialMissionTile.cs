@@ -1,3 +1,5 @@
+using Obvetix.Native.Shared;
+
 namespace Obvetix.Native.Data.Models.UI;
 
 public class SpecialMissionTile
