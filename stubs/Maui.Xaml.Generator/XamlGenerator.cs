@@ -1,7 +1,8 @@
 // Stands in for MAUI's XAML source generator: for each .xaml (AdditionalFiles) whose x:Class names a partial class
 // of the compilation, it emits that class's x:Name fields (typed by their elements, resolved from xmlns) and an
 // InitializeComponent() that runs the stand-in's runtime loader and fills the fields. Names the code-behind already
-// declares get no second field (they are filled when writable); no base list is emitted.
+// declares get no second field (they are filled when writable). A class whose code-behind names no base gets the
+// root element's type (with x:TypeArguments) as base, as MAUI's generator gives it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +32,9 @@ namespace Maui.Xaml.Generator
         {
             public string Path;
             public string ClassName;
+            public string RootXmlns;
+            public string RootName;
+            public List<(string Xmlns, string Name)> TypeArguments = new List<(string, string)>();
             public List<NamedElement> Names = new List<NamedElement>();
         }
 
@@ -51,7 +55,15 @@ namespace Maui.Xaml.Generator
             catch (Exception) { return null; }
             var cls = (string)doc.Root.Attribute(XName.Get("Class", XNs));
             if (cls == null) return null;
-            var file = new XamlFile { Path = path, ClassName = cls };
+            var file = new XamlFile { Path = path, ClassName = cls, RootXmlns = doc.Root.Name.NamespaceName, RootName = doc.Root.Name.LocalName };
+            var typeArgs = (string)doc.Root.Attribute(XName.Get("TypeArguments", XNs));
+            if (typeArgs != null)
+                foreach (var arg in typeArgs.Split(',').Select(a => a.Trim()))
+                {
+                    var parts = arg.Split(':');
+                    var prefix = parts.Length == 2 ? doc.Root.GetNamespaceOfPrefix(parts[0]) : doc.Root.GetDefaultNamespace();
+                    file.TypeArguments.Add((prefix?.NamespaceName ?? "", parts[parts.Length - 1]));
+                }
             foreach (var el in doc.Root.Descendants())
             {
                 var name = (string)el.Attribute(XName.Get("Name", XNs));
@@ -98,7 +110,16 @@ namespace Maui.Xaml.Generator
             sb.AppendLine("#nullable disable");
             var ns = cls.ContainingNamespace.IsGlobalNamespace ? null : cls.ContainingNamespace.ToDisplayString();
             if (ns != null) sb.AppendLine("namespace " + ns + "\n{");
-            sb.AppendLine("    partial class " + cls.Name + "\n    {");
+            string baseList = "";
+            if (cls.BaseType == null || cls.BaseType.SpecialType == SpecialType.System_Object)
+            {
+                var n = file.TypeArguments.Count;
+                var root = Candidates(file.RootXmlns, n > 0 ? file.RootName + "`" + n : file.RootName).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null);
+                var args = file.TypeArguments.Select(a => Candidates(a.Xmlns, a.Name).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null)).ToList();
+                if (root != null && args.All(a => a != null))
+                    baseList = " : " + (n > 0 ? root.Construct(args.ToArray()) : root).ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat);
+            }
+            sb.AppendLine("    partial class " + cls.Name + baseList + "\n    {");
             var fills = new List<string>();
             foreach (var n in file.Names)
             {

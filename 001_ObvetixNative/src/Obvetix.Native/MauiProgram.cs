@@ -7,12 +7,49 @@ using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Platform;
 using Obvetix.Native.Core.Interfaces;
 using Obvetix.Native.Core.Utilities;
+using Obvetix.Native.Core;
+using CommunityToolkit.Maui;
+using Controls.UserDialogs.Maui;
+using Mopups.Hosting;
+using SkiaSharp.Views.Maui.Controls.Hosting;
 
 
 namespace Obvetix.Native;
 
 public static class MauiProgram
 {
+    public static MauiApp CreateMauiApp()
+    {
+        var builder = MauiApp.CreateBuilder();
+        builder
+            .UseMauiApp<MainApp>()
+            .UseMauiCommunityToolkit()
+            .UseSkiaSharp()
+            .ConfigureMopups()
+            .UseUserDialogs()
+            .ConfigureFonts(fonts =>
+            {
+                fonts.AddFont("Quicksand-Regular.ttf", "QuicksandRegular");
+                fonts.AddFont("Quicksand-Medium.ttf", "QuicksandMedium");
+                fonts.AddFont("Quicksand-SemiBold.ttf", "QuicksandSemiBold");
+                fonts.AddFont("Quicksand-Bold.ttf", "QuicksandBold");
+                fonts.AddFont("Barlow-Regular.ttf", "BarlowRegular");
+                fonts.AddFont("Barlow-Medium.ttf", "BarlowMedium");
+                fonts.AddFont("Barlow-Bold.ttf", "BarlowBold");
+                fonts.AddFont("ObveTixIcon.ttf", "ObveTixIcon");
+            })
+            .InjectObvetix()
+            .BuildSentry();
+
+        ModifyDefaultHandlers();
+        AppDomain.CurrentDomain.UnhandledException += (sender, args) => DefaultExceptionHandler(args.ExceptionObject as Exception);
+        TaskScheduler.UnobservedTaskException += (sender, args) => DefaultExceptionHandler(args.Exception);
+
+        var app = builder.Build();
+        Core.ServiceHelper.Current = app.Services;
+        return app;
+    }
+
     static void ModifyDefaultHandlers()
     {
         ScrollViewHandler.Mapper.AppendToMapping(

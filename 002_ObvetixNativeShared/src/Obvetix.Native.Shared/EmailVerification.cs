@@ -11,7 +11,7 @@ namespace Obvetix.Native.Shared
 
     public enum EmailVerificationStatus
     {
-        NotVerified,
+        Unverified,
         Verified,
         Expired
     }

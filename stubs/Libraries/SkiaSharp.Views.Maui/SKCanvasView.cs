@@ -48,3 +48,12 @@ namespace SkiaSharp.Views.Maui.Controls
         }
     }
 }
+
+namespace SkiaSharp.Views.Maui.Controls.Hosting
+{
+    public static class AppHostBuilderExtensions
+    {
+        /// <summary>Sets SkiaSharp's views up: they draw through the real SkiaSharp, nothing to register.</summary>
+        public static Microsoft.Maui.Hosting.MauiAppBuilder UseSkiaSharp(this Microsoft.Maui.Hosting.MauiAppBuilder builder) => builder;
+    }
+}

@@ -68,3 +68,12 @@ namespace Controls.UserDialogs.Maui
             => TextDevice.Print("[toast] " + string.Join(" - ", new[] { title, description }.Where(t => !string.IsNullOrEmpty(t))));
     }
 }
+
+namespace Controls.UserDialogs.Maui
+{
+    public static class MauiAppBuilderExtensions
+    {
+        /// <summary>Sets the dialogs up: the device shows them, nothing to configure.</summary>
+        public static Microsoft.Maui.Hosting.MauiAppBuilder UseUserDialogs(this Microsoft.Maui.Hosting.MauiAppBuilder builder) => builder;
+    }
+}

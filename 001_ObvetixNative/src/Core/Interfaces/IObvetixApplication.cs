@@ -42,7 +42,7 @@ public interface IObvetixApplication
 
     public bool WasLoggedOutAutomatically { get; set; }
 
-    void Outdated(string reason);
+    void Outdated(string reason = "");
 
     void OnStart();
 

@@ -348,7 +348,7 @@ public class LoginViewModel : BaseViewModel<LoginPageParameters>
                             {
 	                            Email = Email,
 	                            LastSent = result.item.email_confirm_utc.Value.ToLocalTime(),
-	                            VerificationStatus = EmailVerificationStatus.Incomplete
+	                            VerificationStatus = EmailVerificationStatus.Unverified
                             };
 							
 	                        AppPreferencesUtility.SetEmailVerificationData(emailVerificationData);

@@ -190,7 +190,7 @@ namespace Obvetix.Native.Core
                                 dashboardViewModel.SettingsDashboardViewModel.CurrentSettingsDashboardFragment is SettingsProfileFormShellFragment))
                             {
                                 API.Logger.LogDebug("Prompting user to leave their current page", nameof(ProcessDeepLinkAsync));
-                                var popup = new ConfirmationPopup(
+                                var popup = new GenericConfirmationPopup(
                                     Text_LeavePageTitle,
                                     Text_LeavePageBody,
                                     Text_LeavePageConfirmButtonText,

@@ -254,7 +254,7 @@ public class RegistrationFragmentTwoViewModel : BaseViewModel, IRegistrationVali
 
             if (EthnicityItemSource == null || EthnicityItemSource.Count < 2)
             {
-                var ethnicityList = await ProfileProtocol.FetchEthnicitiesAsync();
+                var ethnicityList = await ProfileProtocol.FetchEthnicitiesAsync(true);
                 if (ethnicityList != null)
                 {
                     var emptyEthnicity = new Ethnicity()
@@ -271,7 +271,7 @@ public class RegistrationFragmentTwoViewModel : BaseViewModel, IRegistrationVali
             EducationDisplayItem = new Binding("education_name");
             if (EducationItemsSource == null || EducationItemsSource.Count == 0)
             {
-                EducationItemsSource = await ProfileProtocol.FetchEducationLevelsAsync();
+                EducationItemsSource = await ProfileProtocol.FetchEducationLevelsAsync(true);
             }
 
             // No need to fetch anything since its local.

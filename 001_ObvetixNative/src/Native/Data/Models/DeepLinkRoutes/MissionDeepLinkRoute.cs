@@ -162,8 +162,8 @@ public class MissionDeepLinkRoute : DeepLinkRoute
 								//then open the tile and everything should be fine(?)
 								await dashViewModel.GameboardViewModel.OpenTileAsync(
 									tile,
-									animateOpen: tileFragment.AnimateBackIn,
-									animateClosed: tileFragment.AnimateOut);
+									tileFragment.AnimateBackIn,
+									tileFragment.AnimateOut);
 							}
 						}
 

@@ -19,6 +19,8 @@ public abstract class DeepLinkRoute
 
 	public bool HasDeferredProcessing { get; set; }
 
+	protected MainApp MainApp => Application.Current as MainApp;
+
 	public abstract Task ProcessRouteAsync(string data, BaseViewModel currentViewModel);
 
 	/// <summary>

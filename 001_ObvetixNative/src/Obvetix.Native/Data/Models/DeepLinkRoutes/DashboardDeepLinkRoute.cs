@@ -1,0 +1,26 @@
+using Obvetix.Native.Core;
+using Obvetix.Native.Core.Utilities;
+using Obvetix.Native.Data.Models.UI;
+using Obvetix.Native.ViewModels;
+
+namespace Obvetix.Native.Data.Models.DeepLinkRoutes;
+
+/// <summary>
+/// obvetix://dashboard: the gameboard.
+/// </summary>
+public class DashboardDeepLinkRoute : DeepLinkRoute
+{
+	public override Task ProcessRouteAsync(string data, BaseViewModel currentViewModel)
+	{
+		return CoreUtility.ExecuteMethodOnUIAsync("DashboardDeepLinkRoute.ProcessRouteAsync", async () =>
+		{
+			await NavigateToDashboardIfNecessaryAsync(currentViewModel);
+
+			var dashboardViewModel = ((MainApp)Application.Current).GetDashboardViewModel();
+			if (dashboardViewModel is null)
+				return;
+
+			dashboardViewModel.SwitchTab(DashboardItemKind.Gameboard);
+		});
+	}
+}
