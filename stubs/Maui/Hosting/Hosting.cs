@@ -125,7 +125,7 @@ namespace Microsoft.Maui.Handlers
 
     public class CommandMapper<TVirtualView, TViewHandler> { }
 
-    public abstract class ViewHandler : IViewHandler
+    public abstract partial class ViewHandler : IViewHandler
     {
         public static readonly PropertyMapper<IView, IViewHandler> ViewMapper = new();
         public static readonly CommandMapper<IView, IViewHandler> ViewCommandMapper = new();
