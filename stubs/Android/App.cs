@@ -14,8 +14,8 @@ namespace Android.App
         public Application() { }
         protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        /// <summary>The application's context: the Application object the host created last.</summary>
-        public static Context Context => _context ?? throw new InvalidOperationException("No Android application was created by the host.");
+        /// <summary>The application's context: the Application object the host created last (null before).</summary>
+        public static Context Context => _context!;
 
         public virtual void OnCreate() { _context = this; }
     }
@@ -28,6 +28,8 @@ namespace Android.App
         /// <summary>The intent that started the activity (or the last one set).</summary>
         public virtual Intent? Intent { get; set; }
         public Android.Views.Window? Window { get; } = new Android.Views.Window();
+        /// <summary>The view that has the focus (View.RequestFocus), null when none.</summary>
+        public Android.Views.View? CurrentFocus { get; internal set; }
         public bool IsFinishing { get; private set; }
 
         protected internal virtual void OnCreate(Bundle? savedInstanceState) { }

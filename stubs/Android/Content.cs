@@ -65,6 +65,12 @@ namespace Android.Content.PM
     public enum ConfigChanges { Orientation = 0x80, ScreenLayout = 0x100, UiMode = 0x200, ScreenSize = 0x400, SmallestScreenSize = 0x800, Density = 0x1000 }
 }
 
+namespace Android.Content.Res
+{
+    // The app's resources; the platform code imports the namespace and calls nothing in it.
+    public class Resources : Java.Lang.Object { }
+}
+
 namespace Android.Net
 {
     /// <summary>An immutable URI reference (scheme, host, path, query parameters).</summary>

@@ -1,6 +1,6 @@
-// Stands in for Android.Views, Android.Widget, Android.Text, Android.Util and Android.Graphics (Mono.Android):
-// the window flags and the views the app's handlers and behaviors touch. Nothing is drawn: a view keeps the
-// values set on it.
+// Stands in for Android.Views, Android.Views.InputMethods, Android.Widget, Android.Text, Android.Util,
+// Android.Graphics, Android.Media and Android.Webkit (Mono.Android): the window flags and the views the app's
+// handlers and behaviors touch. Nothing is drawn and no page is loaded: a view keeps the values set on it.
 namespace Android.Views
 {
     using Android.Content;
@@ -28,8 +28,66 @@ namespace Android.Views
         public int PaddingBottom { get; private set; }
         public bool IsFocused { get; private set; }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
-        public bool RequestFocus() => IsFocused = true;
-        public void ClearFocus() => IsFocused = false;
+        /// <summary>Takes the focus in its activity (Activity.CurrentFocus).</summary>
+        public bool RequestFocus()
+        {
+            if (Context is Android.App.Activity activity) activity.CurrentFocus = this;
+            return IsFocused = true;
+        }
+        public void ClearFocus()
+        {
+            if (Context is Android.App.Activity activity && activity.CurrentFocus == this) activity.CurrentFocus = null;
+            IsFocused = false;
+        }
+    }
+}
+
+namespace Android.Views.InputMethods
+{
+    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+}
+
+namespace Android.Util
+{
+    public interface IAttributeSet { }
+}
+
+namespace Android.Widget
+{
+    using Android.Content;
+
+    public class TextView : Android.Views.View
+    {
+        public TextView(Context? context) : base(context) { }
+        public bool IncludeFontPadding { get; private set; } = true;
+        public int MinHeight { get; private set; } = -1;
+        public int MaxHeight { get; private set; } = -1;
+        public void SetIncludeFontPadding(bool includepad) => IncludeFontPadding = includepad;
+        public void SetMinHeight(int minPixels) => MinHeight = minPixels;
+        public void SetMaxHeight(int maxPixels) => MaxHeight = maxPixels;
+    }
+
+    /// <summary>An editable text view: setting Text raises AfterTextChanged, as typing does.</summary>
+    public class EditText : TextView
+    {
+        string _text = "";
+        public EditText(Context? context) : base(context) { }
+        public event EventHandler<Android.Text.AfterTextChangedEventArgs>? AfterTextChanged;
+        public string Text
+        {
+            get => _text;
+            set { _text = value ?? ""; AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(new Android.Text.Editable(_text))); }
+        }
+    }
+
+    public class ImageView : Android.Views.View
+    {
+        public ImageView(Context? context) : base(context) { }
+    }
+
+    public class ScrollView : Android.Views.View
+    {
+        public ScrollView(Context? context) : base(context) { }
     }
 }
 
@@ -59,8 +117,91 @@ namespace Android.Graphics.Drawables
 
 namespace Android.Text
 {
-    public interface IEditable
+    public interface IEditable { }
+
+    public sealed class Editable : IEditable
     {
-        string ToString();
+        readonly string _text;
+        public Editable(string text) { _text = text; }
+        public override string ToString() => _text;
+    }
+
+    public class AfterTextChangedEventArgs : EventArgs
+    {
+        public AfterTextChangedEventArgs(IEditable? editable) { Editable = editable; }
+        public IEditable? Editable { get; }
+    }
+}
+
+namespace Android.Media
+{
+    /// <summary>A camera frame: its planes' bytes.</summary>
+    public class Image : Java.Lang.Object
+    {
+        readonly Plane[] _planes;
+        public Image(params byte[][] planes) { _planes = planes.Select(p => new Plane(new Java.Nio.ByteBuffer(p))).ToArray(); }
+        public bool IsClosed { get; private set; }
+        public Plane[] GetPlanes() => _planes;
+        public void Close() => IsClosed = true;
+
+        public class Plane : Java.Lang.Object
+        {
+            public Plane(Java.Nio.ByteBuffer buffer) { Buffer = buffer; }
+            public Java.Nio.ByteBuffer Buffer { get; }
+        }
+    }
+
+    /// <summary>Receives camera frames: each queued image is announced to the listener and acquired once.</summary>
+    public class ImageReader : Java.Lang.Object
+    {
+        readonly Queue<Image> _images = new();
+        IOnImageAvailableListener? _listener;
+
+        public void SetOnImageAvailableListener(IOnImageAvailableListener? listener, Android.OS.Handler? handler) => _listener = listener;
+        public Image? AcquireNextImage() => _images.Count > 0 ? _images.Dequeue() : null;
+        public void QueueImage(Image image) { _images.Enqueue(image); _listener?.OnImageAvailable(this); }
+
+        public interface IOnImageAvailableListener
+        {
+            void OnImageAvailable(ImageReader reader);
+        }
+    }
+}
+
+namespace Android.Webkit
+{
+    using Android.Content;
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class JavascriptInterfaceAttribute : Attribute { }
+
+    public interface IValueCallback
+    {
+        void OnReceiveValue(Java.Lang.Object? value);
+    }
+
+    public class WebSettings : Java.Lang.Object
+    {
+        public bool SupportZoom { get; private set; }
+        public bool BuiltInZoomControls { get; set; }
+        public void SetSupportZoom(bool support) => SupportZoom = support;
+    }
+
+    /// <summary>A web view without a browser engine: it keeps its settings, client and the scripts it is asked to run.</summary>
+    public class WebView : Android.Views.View
+    {
+        readonly List<string> _scripts = new();
+        public WebView(Context? context) : base(context) { }
+        public WebSettings Settings { get; } = new();
+        public IReadOnlyList<string> EvaluatedScripts => _scripts;
+        public void EvaluateJavascript(string script, IValueCallback? resultCallback) => _scripts.Add(script);
+    }
+
+    public class WebViewClient : Java.Lang.Object
+    {
+        public WebViewClient() { }
+        protected WebViewClient(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual void OnPageStarted(WebView? view, string? url, Android.Graphics.Bitmap? favicon) { }
+        public virtual void OnPageFinished(WebView? view, string? url) { }
     }
 }

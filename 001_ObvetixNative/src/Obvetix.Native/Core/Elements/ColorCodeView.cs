@@ -1,3 +1,5 @@
+using Maui.PancakeView;
+
 namespace Obvetix.Native.Core.Elements;
 
 public class ColorCodeView: PancakeView

@@ -27,7 +27,7 @@ public class LottieView : Microsoft.Maui.Controls.View
 
 public partial class LottieViewHandler : ViewHandler<Microsoft.Maui.Controls.View, PlatformLottieAnimationView>
 {
-    public static PropertyMapper<Microsoft.Maui.Controls.View, LottieViewHandler> LottieViewMapper => new PropertyMapper<Microsoft.Maui.Controls.View, LottieViewHandler>(Mapper)
+    public static PropertyMapper<Microsoft.Maui.Controls.View, LottieViewHandler> LottieViewMapper => new PropertyMapper<Microsoft.Maui.Controls.View, LottieViewHandler>(ViewMapper)
     {
         [nameof(LottieView.Reload)] = (handler, view) => handler.MapReload(view),
         [nameof(LottieView.FilePath)] = (handler, view) => handler.MapFilePath(view)

@@ -1,4 +1,5 @@
 using Android.Content;
+using Android.App;
 using Android.Graphics;
 using Android.Util;
 

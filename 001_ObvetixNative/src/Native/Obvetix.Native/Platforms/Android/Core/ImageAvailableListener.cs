@@ -1,5 +1,6 @@
 using Android.Media;
 using Obvetix.Native.Core.Utilities;
+using Image = Android.Media.Image;
 
 namespace Obvetix.Native.Platforms.Android.Core;
 

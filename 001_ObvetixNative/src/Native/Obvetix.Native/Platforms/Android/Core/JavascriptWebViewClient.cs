@@ -4,6 +4,7 @@ using Android.Runtime;
 using Android.Webkit;
 using Obvetix.Native.Core.Utilities;
 using Application = Android.App.Application;
+using WebView = Android.Webkit.WebView;
 
 namespace Obvetix.Native.Platforms.Android.Core;
 

@@ -1,0 +1,82 @@
+// Stands in for the AppsFlyer Android SDK binding (Com.Appsflyer, not served) and the Org.Json.JSONObject it hands
+// back. Nothing is sent. PerformOnAppAttribution resolves a OneLink the way the SDK does for a long link: its query
+// parameters (deep_link_value, deep_link_sub1..., c = campaign, pid = media source, any other) become the deep link's
+// click event, handed to the listener subscribed with SubscribeForDeepLink.
+namespace Org.Json
+{
+    public class JSONObject : Java.Lang.Object
+    {
+        readonly Dictionary<string, string> _values = new();
+        public JSONObject Put(string name, string value) { _values[name] = value; return this; }
+        public bool Has(string name) => _values.ContainsKey(name);
+        /// <summary>The value of the name, "" when there is none.</summary>
+        public string OptString(string name) => _values.TryGetValue(name, out var value) ? value : "";
+    }
+}
+
+namespace Com.Appsflyer.Deeplink
+{
+    public class DeepLink : Java.Lang.Object
+    {
+        public DeepLink(Org.Json.JSONObject clickEvent) { ClickEvent = clickEvent; }
+        public Org.Json.JSONObject ClickEvent { get; }
+        public string? DeepLinkValue => Value("deep_link_value");
+        public string? Campaign => Value("c");
+        public string? MediaSource => Value("pid");
+        string? Value(string name) => ClickEvent.Has(name) ? ClickEvent.OptString(name) : null;
+    }
+
+    public class DeepLinkResult : Java.Lang.Object
+    {
+        public enum StatusEnum { Found, NotFound, Error }
+
+        public DeepLinkResult(DeepLink? deepLink, StatusEnum status) { DeepLink = deepLink; Status = status; }
+        public DeepLink? DeepLink { get; }
+        public StatusEnum Status { get; }
+    }
+
+    public interface IDeepLinkListener
+    {
+        void OnDeepLinking(DeepLinkResult result);
+    }
+}
+
+namespace Com.Appsflyer.Share
+{
+    // The namespace of AppsFlyer's invite links; the app imports it and calls nothing in it.
+    public static class ShareInviteHelper { }
+}
+
+namespace Com.Appsflyer
+{
+    using Com.Appsflyer.Deeplink;
+
+    public class AppsFlyerLib : Java.Lang.Object
+    {
+        IDeepLinkListener? _deepLinkListener;
+        readonly List<string> _attributed = new();
+
+        public static AppsFlyerLib Instance { get; } = new();
+
+        /// <summary>The links handed to PerformOnAppAttribution, oldest first.</summary>
+        public IReadOnlyList<string> AttributedLinks { get { lock (_attributed) return _attributed.ToList(); } }
+
+        public void SubscribeForDeepLink(IDeepLinkListener listener) => _deepLinkListener = listener;
+
+        public void PerformOnAppAttribution(Android.Content.Context? context, Java.Net.URI uri)
+        {
+            string link = uri.ToString();
+            lock (_attributed) _attributed.Add(link);
+
+            var clickEvent = new Org.Json.JSONObject().Put("link", link);
+            var parsed = Android.Net.Uri.Parse(link);
+            foreach (string name in parsed.QueryParameterNames)
+                clickEvent.Put(name, parsed.GetQueryParameter(name) ?? "");
+
+            var result = clickEvent.Has("deep_link_value")
+                ? new DeepLinkResult(new DeepLink(clickEvent), DeepLinkResult.StatusEnum.Found)
+                : new DeepLinkResult(null, DeepLinkResult.StatusEnum.NotFound);
+            _deepLinkListener?.OnDeepLinking(result);
+        }
+    }
+}
