@@ -41,8 +41,6 @@ namespace Microsoft.Maui
             base.OnCreate(savedInstanceState);
             Microsoft.Maui.ApplicationModel.Platform.Init(this, savedInstanceState);
         }
-
-        protected override void OnNewIntent(Intent? intent) => base.OnNewIntent(intent);
     }
 }
 
