@@ -24,4 +24,6 @@ public interface IChallengeProtocol
     Task<UserTrackChallenge> AwardStreakInfiniteChallengeIfNecessary();
 
     Task<List<IChallenge>> GetStreakInfiniteModalsIfNecessaryAsync(UserTrackChallenge userTrackChallenge, bool refreshPointsIfNecessary = false);
+
+    void SaveMissionChallengeMilestoneCompletePromptData(UserTrackChallenge userTrackChallenge);
 }

@@ -270,4 +270,12 @@ public partial class ChallengesIntroPopup : BasePopupPage<ChallengesIntroPopupVi
 
         Content = frame;
     }
+
+    // The row of the multiple-challenges list: a challenge as the intro shows it.
+    private object LoadDataTemplate()
+    {
+        var challengeView = new ChallengeView { IsIntro = true };
+        challengeView.SetBinding(ChallengeView.ChallengeProperty, ".");
+        return challengeView;
+    }
 }

@@ -301,6 +301,19 @@ namespace Obvetix.Native.Core.Protocols
             });
         }
 
+        /// <summary>
+        /// Remembers the mission challenge whose completion prompt was shown, so the next milestone check records it as shown.
+        /// </summary>
+        public void SaveMissionChallengeMilestoneCompletePromptData(UserTrackChallenge userTrackChallenge)
+        {
+            ExecuteMethod(() =>
+            {
+                var milestoneCompletePromptData = AppPreferencesUtility.GetChallengeMilestoneCompletePromptData() ?? new ChallengeMilestoneCompletePromptData();
+                milestoneCompletePromptData.UserTrackChallengeID = userTrackChallenge.user_track_challenge_id;
+                AppPreferencesUtility.SetChallengeMilestoneCompletePromptData(milestoneCompletePromptData);
+            });
+        }
+
         public Task<UserTrackChallenge> AwardStreakInfiniteChallengeIfNecessary()
         {
             return ExecuteFunctionAsync(async () =>

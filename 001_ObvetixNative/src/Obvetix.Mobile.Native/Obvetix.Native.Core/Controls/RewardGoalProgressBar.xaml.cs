@@ -1,5 +1,6 @@
 using Microsoft.Maui.Controls;
 using Obvetix.Native.Core.Utilities;
+using SkiaSharp;
 using SkiaSharp.Views.Maui;
 using SkiaSharp.Views.Maui.Controls;
 using Microsoft.Maui.Graphics;

@@ -11,6 +11,7 @@ using Obvetix.Native.ViewModels.Fragments;
 using Suzy.SDK;
 
 using CommunityToolkit.Mvvm.Input;
+using Microsoft.Maui.ApplicationModel.DataTransfer;
 using static Obvetix.Native.Core.AppAssumptions;
 
 namespace Obvetix.Native.ViewModels.Menu

@@ -10,7 +10,7 @@ public class ChallengesPillModalViewModel : BaseViewModel
     private ObservableCollection<IChallenge> _challenges;
 
     public ChallengesPillModalViewModel(INavigation navigation)
-        : base(nameof(ChallengesPillModalViewModel), navigation, useDelayedLoad: true)
+        : base(nameof(ChallengesPillModalViewModel), navigation, callOnInit: false)
     {
     }
 

@@ -4,9 +4,9 @@ using Obvetix.Native.Controls;
 namespace Obvetix.Native.Modals.Challenges;
 
 /// <summary>
-/// The panel the challenges pill opens on the dashboard: one ChallengeView per current challenge.
+/// The panel the challenges pill opens on the dashboard: one ChallengeView per current challenge; ApplyChanges shows the list again.
 /// </summary>
-public class ChallengesPillModal : ContentView
+public class ChallengesPillModal : ContentView, IPillModalVisual
 {
 	public static readonly BindableProperty ChallengesProperty = BindableProperty.Create(nameof(Challenges), typeof(IEnumerable), typeof(ChallengesPillModal), null,
 		propertyChanged: (b, o, n) => BindableLayout.SetItemsSource(((ChallengesPillModal)b)._list, (IEnumerable)n));
@@ -25,4 +25,11 @@ public class ChallengesPillModal : ContentView
 	}
 
 	public IEnumerable Challenges { get => (IEnumerable)GetValue(ChallengesProperty); set => SetValue(ChallengesProperty, value); }
+
+	// The view model applied the challenges' progress: show the current list again.
+	public void ApplyChanges()
+	{
+		BindableLayout.SetItemsSource(_list, null);
+		BindableLayout.SetItemsSource(_list, Challenges);
+	}
 }

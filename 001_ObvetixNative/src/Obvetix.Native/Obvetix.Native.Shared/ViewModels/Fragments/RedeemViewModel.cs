@@ -1136,7 +1136,7 @@ public sealed class RedeemViewModel : BaseSearchViewModel<RedeemCardItemGroup>, 
                 Messaging.Register<RewardGoalRemovedMessage>(
                     this,
                     async (_) => { await LoadRewardGoalCardAsync(); },
-                    isOneTime: true);
+                    shouldAutoUnregister: true);
 
                 DeleteRewardGoalParameters parameters = new() { RewardGoal = rewardGoal };
                 return Navigation.ShowModalAsync<DeleteRewardGoalModal, DeleteRewardGoalParameters>(parameters);
@@ -1358,7 +1358,7 @@ public sealed class RedeemViewModel : BaseSearchViewModel<RedeemCardItemGroup>, 
 
                     ScrollVisual?.EnsureScrolledToTop();
 
-                    Messaging.Register<VerificationCompletedMessage>(this, OnInstantVerificationCompleted, isOneTime: true);
+                    Messaging.Register<VerificationCompletedMessage>(this, OnInstantVerificationCompleted, shouldAutoUnregister: true);
                 }
             });
     }

@@ -59,6 +59,13 @@ namespace Obvetix.Native.Data.Models.UI.Rewards
         public string ProgressPointsText { get; set; }
         public string DollarAmountText { get; set; }
         public FormattedString FormattedBottomText { get; set; }
+        public string Text_Claim_Reward_Button_Text { get; set; }
+        public string Text_Update_Gift_Card_Goal { get; set; }
+        public string Text_Reward_No_Longer_Available { get; set; }
+        public string Text_Edit { get; set; }
+        public string Text_Remove { get; set; }
+        public string Text_Completed { get; set; }
+        public string Text_Goal_Points_Format { get; set; }
 
         public Func<Task> SetGoalTapped { get; set; }
         public Func<UserTrackRewardGoal, Task> EditTapped { get; set; }

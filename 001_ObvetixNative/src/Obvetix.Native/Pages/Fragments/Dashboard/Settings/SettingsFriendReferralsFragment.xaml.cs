@@ -33,6 +33,8 @@ public partial class SettingsFriendReferralsFragment : SettingsDashboardFragment
 	public SettingsFriendReferralsFragment(SettingsDashboardViewModel settingsDashboardViewModel) : base(settingsDashboardViewModel, nameof(SettingsFriendReferralsFragment))
 	{
 		InitializeComponent();
+		((DataTemplate)Resources["tableRow"]).LoadTemplate = LoadDataTemplate;
+		((DataTemplate)Resources["lastTableRow"]).LoadTemplate = LoadDataTemplate;
 		ViewModel = new FriendReferralsViewModel(Navigation, settingsDashboardViewModel);
 		BindingContext = ViewModel;
 

@@ -120,7 +120,7 @@ namespace Obvetix.Native.Modals.RewardGoal {
             xFlexLayout.JustifyContent = FlexJustify.Center;
             xFlexLayout.SetBinding(BindableLayout.ItemsSourceProperty, "RewardOptions");
             xFlexLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("HasSavedRewardGoal", converter: (IValueConverter)FindStaticResource("NegateBoolConverter")));
-            BindableLayout.SetItemTemplate(xFlexLayout, new DataTemplate(CreateRewardOptionView));
+            BindableLayout.SetItemTemplate(xFlexLayout, CreateRewardItemTemplate());
             xPopupStackLayout.Children.Add(xFlexLayout);
 
             var xRedeemAmountTextLabel = new Label();

@@ -121,7 +121,7 @@ public class MissionChallengesIntroPopupViewModel : BaseViewModel<Core.Parameter
 
                     if (startResult.error_code != null)
                     {
-                        var errorMessageFormat = GetConnectionErrorTextFromCode(startResult.error_code);
+                        var errorMessageFormat = GetErrorTextFromResult(startResult);
                         await DisplaySnackbarAsync(errorMessageFormat).ConfigureAwait(false);
                     }
                     else

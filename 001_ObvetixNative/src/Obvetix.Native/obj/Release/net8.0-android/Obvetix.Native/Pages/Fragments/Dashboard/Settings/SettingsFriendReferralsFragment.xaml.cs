@@ -58,7 +58,7 @@ public partial class SettingsFriendReferralsFragment : SettingsDashboardFragment
 		joinedLabel.SetBinding(VisualElement.IsVisibleProperty, "DetailInfo.HasJoined");
 
 		var joinedSpan = new Span();
-		joinedSpan.SetBinding(Span.TextProperty, new Binding("ViewModel.Joined", source: referralsPage));
+		joinedSpan.SetBinding(Span.TextProperty, new Binding("ViewModel.Joined", source: this));
 		var rewardedDateSpan = new Span();
 		rewardedDateSpan.SetBinding(Span.TextProperty, new Binding("DetailInfo.FormattedRewardedDate", stringFormat: " {0}"));
 
