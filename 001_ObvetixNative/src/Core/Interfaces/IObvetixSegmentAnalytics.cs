@@ -29,7 +29,7 @@ public interface IObvetixSegmentAnalytics
     void TrackSignedUp(string userId);
     void TrackSignInAndIdentify(string userId, AuthProvider authProvider, string email);
     void TrackSignInError(AuthProvider authProvider, ErrorSource errorSource, string errorMessage = null, string errorUiMessage = null);
-    void TrackSignUpError(AuthProvider authProvider, ErrorSource errorSource, string errorMessage = null, string errorUiMessage = null);
+    void TrackSignUpError(AuthProvider method, ErrorSource errorSource, string errorMessage = null, string errorUIMessage = null);
 
     #region Missions
 
@@ -197,7 +197,7 @@ public interface IObvetixSegmentAnalytics
     void TrackSmsVerificationUponRedemptionCodeSubmissionTapped(RedeemCardItem redeemCardItem,
         UserTrackRewardSlim userTrackReward, string phoneNumber);
 
-    void TrackModalViewed(string type, string uiMessage, bool dismissed);
+    void TrackModalViewed(string type, string uiMessage, bool dismissed = false);
 
     void TrackMissionFlagged(MissionSlimEx mission, Tile tile, string flagReason);
 

@@ -165,6 +165,11 @@ namespace Obvetix.Native.Core
             return MainThread.InvokeOnMainThreadAsync(() => ExecuteMethodOrSkipAsync(method, action));
         }
 
+        public void BeginInvokeOnMainThread(Action action)
+        {
+            MainThread.BeginInvokeOnMainThread(action);
+        }
+
         #endregion
 
         /// <summary>

@@ -627,7 +627,7 @@ public class SMSVerificationViewModel : BaseViewModel<SMSVerificationPageParamet
         ExecuteMethod(nameof(OnSmsOptInTapped), () =>
         {
             ShouldAttemptSmsOptIn = !ShouldAttemptSmsOptIn;
-            SmsOptInCheckboxState = ShouldAttemptSmsOptIn ? CheckBoxState.on_normal : CheckBoxState.off_enabled;
+            SmsOptInCheckboxState = ShouldAttemptSmsOptIn ? CheckBoxState.on_enabled : CheckBoxState.off_enabled;
         });
     }
 

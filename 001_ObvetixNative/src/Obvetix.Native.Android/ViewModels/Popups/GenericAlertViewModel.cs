@@ -1,4 +1,5 @@
 using CommunityToolkit.Mvvm.Input;
+using Obvetix.Native.Core;
 using Obvetix.Native.Core.Parameters;
 using Microsoft.Maui.Graphics;
 using System;

@@ -62,7 +62,7 @@ public class PushNotificationPermissionModalViewModel : BaseViewModel
 		Messaging.Register<PushNotificationStatusMessage>(this, async (m) =>
 		{
 			await CloseAsync();
-		}, fireAndForget: true);
+		}, shouldAutoUnregister: true);
 
 		API.ViewPlatform.RegisterForPushNotifications();
 	});

@@ -51,6 +51,14 @@ namespace Obvetix.Native.Core.Elements
             return true;
         }
 
+        /// <summary>
+        /// Logs a trace of the view's behaviour under its track prefix.
+        /// </summary>
+        protected void LogTrace(string message)
+        {
+            API.Logger.LogDebug(message, TrackPrefix);
+        }
+
         #region Execute
 
         public void ExecuteMethod(string method, Action executable, Action<Exception>? onError = null, bool rethrow = false) =>

@@ -35,7 +35,7 @@ namespace Obvetix.Native.Core.Utilities
             return string.Empty;
         }
 
-        public static bool IsSignificantlyEqualTo(double value, double other) => Math.Abs(value - other) < 0.001;
+        public static bool IsSignificantlyEqualTo(this double value, double other) => Math.Abs(value - other) < 0.001;
 
         public static bool IsValidEmail(string text) =>
             !string.IsNullOrWhiteSpace(text) && Regex.IsMatch(text.Trim(), @"^[^@\s]+@[^@\s]+\.[^@\s]+$");

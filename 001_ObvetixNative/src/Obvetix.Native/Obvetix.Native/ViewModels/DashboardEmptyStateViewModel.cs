@@ -42,7 +42,7 @@ namespace Obvetix.Native.ViewModels
 		private Command _showInProgressCommand;
 
 		public DashboardEmptyStateViewModel(Microsoft.Maui.Controls.INavigation navigation, DashboardViewModel dashboardViewModel)
-		: base(nameof(DashboardEmptyStateViewModel), navigation, enableTracing: true)
+		: base(nameof(DashboardEmptyStateViewModel), navigation)
 		{
 			DashboardViewModel = dashboardViewModel;
 			GameboardViewModel = DashboardViewModel.GameboardViewModel;

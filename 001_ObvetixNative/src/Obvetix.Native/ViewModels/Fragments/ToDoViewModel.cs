@@ -105,7 +105,7 @@ public class ToDoViewModel : BaseViewModel
                 Cell = cell,
                 ToDoViewModel = this
             };
-            await Navigation.ShowModalAsync<SurveyResumePage, SurveyResumeParameters>(parameters);
+            await Navigation.GoToAsync<SurveyResumePage, SurveyResumeParameters>(parameters);
         });
     }
 

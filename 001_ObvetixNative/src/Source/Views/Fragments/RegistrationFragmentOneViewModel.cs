@@ -1,6 +1,8 @@
 using Suzy.SDK.Models.Requests;
 using CommunityToolkit.Mvvm.Input;
+using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
+using Obvetix.Native.Modals;
 using Obvetix.Native.ViewModels.Interfaces;
 
 namespace Obvetix.Native.ViewModels.Fragments;

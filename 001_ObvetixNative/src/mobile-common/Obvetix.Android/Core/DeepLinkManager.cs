@@ -198,12 +198,12 @@ namespace Obvetix.Native.Core
                                     {
                                         if (currentViewModel is ActionViewModel<PrerollRouteInfo> prerollActionRoute)
                                         {
-                                            await prerollActionRoute.CancelAsync(intentional: true);
+                                            await prerollActionRoute.CancelAsync(alreadyConfirmedCancel: true);
                                             await Task.Delay(500);
                                         }
                                         else if (currentViewModel is ActionViewModel<ActionRouteInfo> actionRoute)
                                         {
-                                            await actionRoute.CancelAsync(intentional: true);
+                                            await actionRoute.CancelAsync(alreadyConfirmedCancel: true);
                                             await Task.Delay(500);
                                         }
                                         else
