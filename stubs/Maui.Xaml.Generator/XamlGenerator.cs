@@ -31,6 +31,7 @@ namespace Maui.Xaml.Generator
         {
             public string Path;
             public string ClassName;
+            public string RootName;
             public List<NamedElement> Names = new List<NamedElement>();
         }
 
@@ -51,7 +52,7 @@ namespace Maui.Xaml.Generator
             catch (Exception) { return null; }
             var cls = (string)doc.Root.Attribute(XName.Get("Class", XNs));
             if (cls == null) return null;
-            var file = new XamlFile { Path = path, ClassName = cls };
+            var file = new XamlFile { Path = path, ClassName = cls, RootName = (string)doc.Root.Attribute(XName.Get("Name", XNs)) };
             foreach (var el in doc.Root.Descendants())
             {
                 var name = (string)el.Attribute(XName.Get("Name", XNs));
@@ -120,6 +121,14 @@ namespace Maui.Xaml.Generator
                 sb.AppendLine($"        private {tn} {id};");
                 fills.Add($"            {id} = global::Microsoft.Maui.Controls.Xaml.XamlLoader.FindName<{tn}>(this, \"{n.Name}\");");
                 declared.Add(n.Name);
+            }
+            // the root's x:Name names the instance itself
+            var root = file.RootName;
+            if (root != null && SyntaxFacts.IsValidIdentifier(root) && SyntaxFacts.GetKeywordKind(root) == SyntaxKind.None && !declared.Contains(root) && root != cls.Name)
+            {
+                sb.AppendLine($"        private {cls.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat)} {root};");
+                fills.Add($"            {root} = this;");
+                declared.Add(root);
             }
             if (!declared.Contains("InitializeComponent"))
             {

@@ -445,6 +445,7 @@ namespace Suzy.SDK.Models
         public bool is_other { get; set; }
         public Asset asset { get; set; }
         public UploadedFile asset_upload { get; set; }
+        public string external_identifier { get; set; }
     }
 
     public class ActionStructureTurf

@@ -129,7 +129,7 @@ public partial class CircularProgressBar : BaseContentView
         {
             if (Progress != _lastProgressValue)
             {
-                StartTimer(_drawInterval, () =>
+                Dispatcher.StartTimer(_drawInterval, () =>
                 {
                     canvas.InvalidateSurface();
                     return false;

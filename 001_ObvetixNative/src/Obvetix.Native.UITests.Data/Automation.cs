@@ -1,6 +1,6 @@
 namespace Obvetix.Native.UITests.Data;
 
-public static class Automation
+public static partial class Automation
 {
     public static string VerificationBanner_Fragment => nameof(VerificationBanner_Fragment);
     public static string InProgressFragment_GetVerifiedButton => nameof(InProgressFragment_GetVerifiedButton);

@@ -30,6 +30,13 @@ namespace Microsoft.Maui.Controls.Internals
         public static INameScope? GetNameScope(BindableObject bindable) => (INameScope?)bindable.GetValue(NameScopeProperty);
         public static void SetNameScope(BindableObject bindable, INameScope? value) => bindable.SetValue(NameScopeProperty, value);
     }
+
+    /// <summary>A dynamic resource reference a setter holds in code (Value = new DynamicResource("Key")).</summary>
+    public class DynamicResource
+    {
+        public DynamicResource(string key) { Key = key; }
+        public string Key { get; }
+    }
 }
 
 namespace Microsoft.Maui.Controls
@@ -246,6 +253,7 @@ namespace Microsoft.Maui.Controls
             var t = TargetOf(b);
             if (t == null) return;
             if (Value is DynamicResourceValue dr) { t.SetDynamicResource(Property, dr.Key); return; }
+            if (Value is Internals.DynamicResource d) { t.SetDynamicResource(Property, d.Key); return; }
             if (Value is BindingBase binding) { t.SetBinding(Property, binding); return; }
             if (Value is VisualStateGroupList groups) { t.SetValueCore(Property, groups.CloneFor(), flags); return; }
             t.SetValueCore(Property, Value, flags);

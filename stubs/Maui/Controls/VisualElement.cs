@@ -155,6 +155,8 @@ namespace Microsoft.Maui.Controls
         public void InvalidateMeasure() => MeasureInvalidated?.Invoke(this, EventArgs.Empty);
         protected virtual void InvalidateMeasureOverride() => InvalidateMeasure();
         public virtual SizeRequest Measure(double widthConstraint, double heightConstraint, MeasureFlags flags = MeasureFlags.None)
+            => OnMeasure(widthConstraint, heightConstraint);
+        protected virtual SizeRequest OnMeasure(double widthConstraint, double heightConstraint)
             => new(new Size(Math.Max(WidthRequest, 0), Math.Max(HeightRequest, 0)));
         public void Layout(Rect bounds) { }
         public void BatchBegin() { }

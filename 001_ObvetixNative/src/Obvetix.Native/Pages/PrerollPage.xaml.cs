@@ -10,7 +10,7 @@ using SkiaSharp;
 
 namespace Obvetix.Native.Pages;
 
-public partial class PrerollPage
+public partial class PrerollPage : BaseContentPage<PrerollViewModel>
 {
 	public PrerollPage(PrerollViewModel viewModel) : base(viewModel)
 	{

@@ -7,7 +7,7 @@ using Color = Microsoft.Maui.Graphics.Color;
 
 namespace Obvetix.Native.Controls.Buttons;
 
-public partial class VideoRecordButton
+public partial class VideoRecordButton : Obvetix.Native.Core.Elements.BaseContentView
 {
     private const int MAX_RECORDING_TIME_BEFORE_NOTIFICATION = 105;
     
@@ -143,7 +143,7 @@ public partial class VideoRecordButton
         ExecuteMethod(nameof(StartRecordingTimeTimer), () =>
         {
             ProcessRecordingTimer();
-            StartTimer(TimeSpan.FromSeconds(1), () => ProcessRecordingTimer());
+            Dispatcher.StartTimer(TimeSpan.FromSeconds(1), () => ProcessRecordingTimer());
         });
     }
 

@@ -67,6 +67,9 @@ namespace Obvetix.Native.Core.Elements
         public T ExecuteFunction<T>(string method, Func<T> function, Action<Exception>? onError = null, bool rethrow = false) =>
             CoreUtility.ExecuteFunction(TrackName(method), function, rethrow, onError);
 
+        public T ExecuteFunction<T>(Func<T> function, [CallerMemberName] string method = "") =>
+            ExecuteFunction(method, function);
+
         public Task ExecuteMethodAsync(string method, Func<Task> action, Action<Exception>? onError = null, bool rethrow = false) =>
             CoreUtility.ExecuteMethodAsync(TrackName(method), action, rethrow, onError);
 

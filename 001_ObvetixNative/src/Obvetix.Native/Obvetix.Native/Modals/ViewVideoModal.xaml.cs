@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Obvetix.Native.Modals;
 
-public partial class ViewVideoModal : IVideoPlayback
+public partial class ViewVideoModal : Obvetix.Native.Core.Elements.BasePopupPage<ViewVideoModalViewModel>, IVideoPlayback
 {
     public ViewVideoModal(ViewVideoModalViewModel viewModel) : base(viewModel)
     {

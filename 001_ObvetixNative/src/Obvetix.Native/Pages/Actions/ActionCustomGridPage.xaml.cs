@@ -13,7 +13,7 @@ using CommunityToolkit.Maui.Views;
 
 public partial class ActionCustomGridPage : BaseContentPage<ActionCustomGridViewModel>, ICustomGridVisual
 {
-    private object LoadDataTemplate()
+    private object CreateRowTemplate()
     {
         var rootGrid = new Grid
         {

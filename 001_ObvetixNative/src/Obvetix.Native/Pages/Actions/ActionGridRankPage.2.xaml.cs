@@ -8,7 +8,7 @@ namespace Obvetix.Native.Pages.Actions;
 public partial class ActionGridRankPage
     : Obvetix.Native.Core.Elements.BaseContentPage<ActionGridRankViewModel>
 {
-	public ActionGridRankPage()
+	public ActionGridRankPage(ActionGridRankViewModel viewModel) : base(viewModel)
 	{
 		InitializeComponent();
 	}
@@ -47,7 +47,7 @@ public partial class ActionGridRankPage
 			Margin = new Thickness(2, 2, 2, 2),
 			InputTransparent = true
 		};
-		shadowFrame.SetBinding(Frame.HasShadowProperty,
+		shadowFrame.SetBinding(Microsoft.Maui.Controls.Frame.HasShadowProperty,
 			new Binding(nameof(ActionGridRankValue.Selected), converter: NegateBoolConverter));
 		shadowFrame.SetBinding(VisualElement.IsVisibleProperty,
 			new Binding(nameof(ActionGridRankValue.IsBlank), converter: NegateBoolConverter));
@@ -56,13 +56,13 @@ public partial class ActionGridRankPage
 		{
 			Binding = new Binding(nameof(ActionGridRankValue.Selected)),
 			Value = false,
-			Setters = { new Setter { Property = Frame.BorderColorProperty, Value = Colors.Black } }
+			Setters = { new Setter { Property = Microsoft.Maui.Controls.Frame.BorderColorProperty, Value = Colors.Black } }
 		});
 		shadowFrame.Triggers.Add(new DataTrigger(typeof(Frame))
 		{
 			Binding = new Binding(nameof(ActionGridRankValue.Selected)),
 			Value = true,
-			Setters = { new Setter { Property = Frame.BorderColorProperty, Value = Colors.Transparent } }
+			Setters = { new Setter { Property = Microsoft.Maui.Controls.Frame.BorderColorProperty, Value = Colors.Transparent } }
 		});
 		contentGrid.Children.Add(shadowFrame);
 

@@ -1,4 +1,5 @@
 using Obvetix.Native.Core;
+using Enums = Obvetix.Native.Core.Enums;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
 

@@ -1,4 +1,5 @@
 using Obvetix.Native.Core;
+using Enums = Obvetix.Native.Core.Enums;
 using Obvetix.Native.Core.Utilities;
 using Obvetix.Native.Data.Models.UI;
 using Suzy.SDK.Models;

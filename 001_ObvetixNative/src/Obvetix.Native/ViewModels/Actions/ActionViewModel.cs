@@ -37,7 +37,7 @@ public abstract class ActionViewModel<TRoute> : BaseViewModel<ActionPageParamete
 
     private FormattedString _questionText;
     private FormattedString _instructionText;
-    private ButtonLoadingState _buttonLoadingState = ButtonLoadingState.None;
+    private ButtonLoadingState _buttonLoadingState = ButtonLoadingState.NotLoading;
     private TRoute _route;
     private ActionSlim _action;
     private bool _preRollSeen;
@@ -807,7 +807,7 @@ public abstract class ActionViewModel<TRoute> : BaseViewModel<ActionPageParamete
             IsSubmitting = false;
             API.Dialogs.HideHud();
 
-            var error = GetErrorTextFromResult(result, shouldShowScreenshotErrorMessages: false);
+            var error = GetErrorTextFromResult(result);
 
             var isIgnoredErrorMessage = AppAssumptions.IGNORED_SDK_ERROR_MESSAGES.Contains(error.ToLower());
 

@@ -2,7 +2,7 @@ using Obvetix.Native.UITests.Data;
 
 namespace Obvetix.Native.Controls;
 
-public partial class ProgressComponent
+public partial class ProgressComponent : Obvetix.Native.Core.Elements.BaseContentView
 {
     public static readonly BindableProperty CurrentPointsProperty = BindableProperty.Create(
         nameof(CurrentPoints),

@@ -12,6 +12,8 @@ namespace Obvetix.Native.Pages.Actions.Fragments;
 
 public partial class ActionMaxDiffFragment : BaseActionContentView
 {
+	private object LoadLowColumnTemplate() => new MaxDiffSelectionBoxTemplate(this).LoadDataTemplate();
+
 	private sealed class MaxDiffSelectionBoxTemplate
 	{
 		private readonly ActionMaxDiffFragment maxDiffFragment;

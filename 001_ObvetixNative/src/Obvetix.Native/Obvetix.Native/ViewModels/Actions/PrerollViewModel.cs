@@ -185,7 +185,7 @@ namespace Obvetix.Native.ViewModels.Actions
         public async Task EndPrerollAsync() =>
             await ExecuteMethodAsync(nameof(EndPrerollAsync), async () =>
             {
-                API.ViewPlatform.SetScreenshotPrevention(screenshot: false);
+                API.ViewPlatform.SetScreenshotPrevention(false);
 
                 API.SegmentAnalytics.TrackMediaClosed(Route.Mission, Action);
                 API.SegmentAnalytics.TrackMissionStarted(Route.Mission, Route.Tile);
@@ -217,7 +217,7 @@ namespace Obvetix.Native.ViewModels.Actions
                         break;
                 }
 
-                API.ViewPlatform.SetScreenshotPrevention(screenshot: true);
+                API.ViewPlatform.SetScreenshotPrevention(true);
 
                 TrackPrerollDetail();
                 API.SegmentAnalytics.TrackMediaOpened(Route.Mission, Action, false, ImageAttribution);
@@ -237,7 +237,7 @@ namespace Obvetix.Native.ViewModels.Actions
                 FullPageBackground = PrerollBackgroundColor;
                 HasPhotoViewerBeenNavigatedTo = false;
 
-                API.ViewPlatform.SetScreenshotPrevention(screenshot: false);
+                API.ViewPlatform.SetScreenshotPrevention(false);
             });
         }
 
@@ -254,7 +254,7 @@ namespace Obvetix.Native.ViewModels.Actions
                 FullPageBackground = PrerollBackgroundColor;
                 HasWebBrowserBeenNavigatedTo = false;
 
-                API.ViewPlatform.SetScreenshotPrevention(screenshot: false);
+                API.ViewPlatform.SetScreenshotPrevention(false);
             });
         }
 

@@ -9,18 +9,7 @@ namespace Obvetix.Native.Pages.Actions.Fragments;
 
 public partial class ActionMaxDiffFragment :BaseActionContentView
 {
-    public ActionMaxDiffFragment()
-    {
-        //This constructor is used for ContentTemplate
-        LoadDataTemplate();
-    }
-    
-    private void LoadDataTemplate()
-    {
-        InitializeComponent();
-    }
-
-    private View CreateMaxDiffRowView()
+    private View LoadImageSelectTemplate()
     {
         var rowGrid = new Grid
         {
@@ -50,7 +39,7 @@ public partial class ActionMaxDiffFragment :BaseActionContentView
             WidthRequest = 138,
             IsClippedToBounds = true
         };
-        cardFrame.SetDynamicResource(Frame.BorderColorProperty, "ThemeAccent2");
+        cardFrame.SetDynamicResource(Microsoft.Maui.Controls.Frame.BorderColorProperty, "ThemeAccent2");
         cardFrame.SetDynamicResource(VisualElement.BackgroundColorProperty, "ThemePrimary");
 
         var cardGrid = new Grid
@@ -110,7 +99,7 @@ public partial class ActionMaxDiffFragment :BaseActionContentView
             }
         };
         Grid.SetRow(enlargeFrame, 0);
-        enlargeFrame.SetValue(Frame.BorderColorProperty, FindResource("Black"));
+        enlargeFrame.SetValue(Microsoft.Maui.Controls.Frame.BorderColorProperty, FindResource("Black"));
         enlargeFrame.SetValue(VisualElement.BackgroundColorProperty, FindResource("GreyscaleWhite"));
 
         var enlargeLabel = new Label
@@ -174,18 +163,4 @@ public partial class ActionMaxDiffFragment :BaseActionContentView
         return rowGrid;
     }
 
-    private object FindResource(string key)
-    {
-        if (Resources != null && Resources.TryGetValue(key, out var value))
-        {
-            return value;
-        }
-
-        if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-        {
-            return value;
-        }
-
-        return null;
-    }
 }

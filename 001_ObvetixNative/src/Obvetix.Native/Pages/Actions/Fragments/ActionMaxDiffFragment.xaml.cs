@@ -9,13 +9,11 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Obvetix.Native.Pages.Actions.Fragments
 {
-    [XamlFilePath("Pages/Actions/Fragments/ActionMaxDiffFragment.xaml")]
     public partial class ActionMaxDiffFragment : BaseActionContentView
     {
-        public ActionMaxDiffFragment()
-        {
-            InitializeComponent();
-        }
+        private ActionMaxDiffFragment maxDiffFragment;
+        private StackLayout answers;
+        private StackLayout error;
 
         private void InitializeComponent()
         {

@@ -7,7 +7,7 @@ namespace Obvetix.Native.Pages.Actions.Fragments;
 
 public partial class ActionMaxDiffFragment
 {
-	private object LoadColumnSelectionTemplate()
+	private object LoadHighColumnTemplate()
 	{
 		var selectionBox = new SelectionBox();
 		selectionBox.SetValue(SelectionBox.SelectionBoxKindProperty, SelectionBoxKind.checkmark);

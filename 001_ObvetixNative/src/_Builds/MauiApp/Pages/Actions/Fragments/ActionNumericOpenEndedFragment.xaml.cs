@@ -3,7 +3,7 @@ using Obvetix.Native.ViewModels.Actions;
 
 namespace Obvetix.Native.Pages.Actions.Fragments
 {
-    public partial class ActionNumericOpenEndedFragment
+    public partial class ActionNumericOpenEndedFragment : Obvetix.Native.Core.Elements.BaseActionContentView
     {
         public ActionOpenEndedViewModel OpenEndedViewModel => ViewModel as ActionOpenEndedViewModel;
 

@@ -13,6 +13,8 @@ namespace Obvetix.Native.Pages.Actions.Fragments;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class ActionMaxDiffFragment : BaseActionContentView
 {
+	private object LoadTextSelectTemplate() => CreateRowTemplate().CreateContent();
+
 	private DataTemplate CreateRowTemplate()
 	{
 		return new DataTemplate(() =>
