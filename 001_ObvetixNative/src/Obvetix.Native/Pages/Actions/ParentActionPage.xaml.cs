@@ -17,7 +17,11 @@ public partial class ParentActionPage : BaseContentPage<ParentActionViewModel>, 
 
     public void Initialize()
     {
-        ExecuteMethodOnMainThread(nameof(Initialize), () => fragmentHost.Content = ViewModel.ActionContentFragment);
+        ExecuteMethodOnMainThread(nameof(Initialize), () =>
+        {
+            instructionsHost.Content = ViewModel.ActionContentFragment?.DefaultInstructionsView;
+            fragmentHost.Content = ViewModel.ActionContentFragment;
+        });
     }
 
     protected override void OnAppearing()
