@@ -14,7 +14,9 @@ public partial class ActionMultipleChoicePage : BaseContentPage<ActionMultipleCh
     {
         InitializeComponent();
 
-        ((MultipleChoiceOptionTemplateSelector)optionsList.ItemTemplate).ImageTemplate = new DataTemplate(LoadImageChoiceItemTemplate);
+        var optionTemplates = (MultipleChoiceOptionTemplateSelector)optionsList.ItemTemplate;
+        optionTemplates.StandardTemplate = optionTemplates.OtherTemplate = CreateOptionItemTemplate();
+        optionTemplates.ImageTemplate = new DataTemplate(LoadImageChoiceItemTemplate);
 
         viewModel.ImageChoiceVisual = this;
     }
