@@ -11,6 +11,10 @@ public partial class ActionGridRankPage
 	public ActionGridRankPage(ActionGridRankViewModel viewModel) : base(viewModel)
 	{
 		InitializeComponent();
+
+		((GridRankOptionTemplateSelector)rankItemsList.ItemTemplate).HeaderTemplate = new DataTemplate(LoadQuestionHeaderTemplate);
+		BindableLayout.SetItemTemplate(valuesRow1, RankValueTemplate);
+		BindableLayout.SetItemTemplate(valuesRow2, RankValueTemplate);
 	}
 
 	private DataTemplate RankValueTemplate => new DataTemplate(LoadRankValueTemplate);
