@@ -33,6 +33,7 @@ namespace Maui.Xaml.Generator
             public string Path;
             public string ClassName;
             public string RootXmlns;
+            public string RootTypeName;
             public string RootName;
             public List<(string Xmlns, string Name)> TypeArguments = new List<(string, string)>();
             public List<NamedElement> Names = new List<NamedElement>();
@@ -55,7 +56,7 @@ namespace Maui.Xaml.Generator
             catch (Exception) { return null; }
             var cls = (string)doc.Root.Attribute(XName.Get("Class", XNs));
             if (cls == null) return null;
-            var file = new XamlFile { Path = path, ClassName = cls, RootXmlns = doc.Root.Name.NamespaceName, RootName = doc.Root.Name.LocalName };
+            var file = new XamlFile { Path = path, ClassName = cls, RootXmlns = doc.Root.Name.NamespaceName, RootTypeName = doc.Root.Name.LocalName, RootName = (string)doc.Root.Attribute(XName.Get("Name", XNs)) };
             var typeArgs = (string)doc.Root.Attribute(XName.Get("TypeArguments", XNs));
             if (typeArgs != null)
                 foreach (var arg in typeArgs.Split(',').Select(a => a.Trim()))
@@ -114,7 +115,7 @@ namespace Maui.Xaml.Generator
             if (cls.BaseType == null || cls.BaseType.SpecialType == SpecialType.System_Object)
             {
                 var n = file.TypeArguments.Count;
-                var root = Candidates(file.RootXmlns, n > 0 ? file.RootName + "`" + n : file.RootName).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null);
+                var root = Candidates(file.RootXmlns, n > 0 ? file.RootTypeName + "`" + n : file.RootTypeName).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null);
                 var args = file.TypeArguments.Select(a => Candidates(a.Xmlns, a.Name).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null)).ToList();
                 if (root != null && args.All(a => a != null))
                     baseList = " : " + (n > 0 ? root.Construct(args.ToArray()) : root).ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat);
@@ -141,6 +142,14 @@ namespace Maui.Xaml.Generator
                 sb.AppendLine($"        private {tn} {id};");
                 fills.Add($"            {id} = global::Microsoft.Maui.Controls.Xaml.XamlLoader.FindName<{tn}>(this, \"{n.Name}\");");
                 declared.Add(n.Name);
+            }
+            // the root's x:Name names the instance itself
+            var root = file.RootName;
+            if (root != null && SyntaxFacts.IsValidIdentifier(root) && SyntaxFacts.GetKeywordKind(root) == SyntaxKind.None && !declared.Contains(root) && root != cls.Name)
+            {
+                sb.AppendLine($"        private {cls.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat)} {root};");
+                fills.Add($"            {root} = this;");
+                declared.Add(root);
             }
             if (!declared.Contains("InitializeComponent"))
             {
