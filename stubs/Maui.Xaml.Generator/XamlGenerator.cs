@@ -115,10 +115,10 @@ namespace Maui.Xaml.Generator
             if (cls.BaseType == null || cls.BaseType.SpecialType == SpecialType.System_Object)
             {
                 var n = file.TypeArguments.Count;
-                var root = Candidates(file.RootXmlns, n > 0 ? file.RootTypeName + "`" + n : file.RootTypeName).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null);
+                var rootType = Candidates(file.RootXmlns, n > 0 ? file.RootTypeName + "`" + n : file.RootTypeName).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null);
                 var args = file.TypeArguments.Select(a => Candidates(a.Xmlns, a.Name).Select(compilation.GetTypeByMetadataName).FirstOrDefault(t => t != null)).ToList();
-                if (root != null && args.All(a => a != null))
-                    baseList = " : " + (n > 0 ? root.Construct(args.ToArray()) : root).ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat);
+                if (rootType != null && args.All(a => a != null))
+                    baseList = " : " + (n > 0 ? rootType.Construct(args.ToArray()) : rootType).ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat);
             }
             sb.AppendLine("    partial class " + cls.Name + baseList + "\n    {");
             var fills = new List<string>();
