@@ -52,4 +52,5 @@ public static partial class Automation
     public static string PrerollWebFragment => nameof(PrerollWebFragment);
     public static string ProgressComponent => nameof(ProgressComponent);
     public static string ProgressComponent_GoalReachedLabel => nameof(ProgressComponent_GoalReachedLabel);
+    public static string VideoRecordButton => nameof(VideoRecordButton);
 }
