@@ -278,6 +278,22 @@ namespace Microsoft.Maui.Controls
         public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path, BindingMode mode = BindingMode.Default,
             IValueConverter? converter = null, string? stringFormat = null)
             => self.SetBinding(targetProperty, new Binding(path, mode, converter, stringFormat: stringFormat));
+
+        /// <summary>The typed form (MAUI's source generator turns the getter into a binding): the getter's member chain becomes the path.</summary>
+        public static void SetBinding<TSource, TProperty>(this BindableObject self, BindableProperty targetProperty,
+            System.Linq.Expressions.Expression<Func<TSource, TProperty>> getter, BindingMode mode = BindingMode.Default,
+            IValueConverter? converter = null, object? converterParameter = null, string? stringFormat = null, object? source = null)
+        {
+            var parts = new List<string>();
+            var e = getter.Body;
+            while (true)
+            {
+                if (e is System.Linq.Expressions.UnaryExpression u) e = u.Operand;
+                else if (e is System.Linq.Expressions.MemberExpression m) { parts.Insert(0, m.Member.Name); e = m.Expression; }
+                else break;
+            }
+            self.SetBinding(targetProperty, new Binding(parts.Count == 0 ? "." : string.Join(".", parts), mode, converter, converterParameter, stringFormat, source));
+        }
     }
 
     public interface IValueConverter

@@ -7,7 +7,7 @@ using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace Obvetix.Native.Controls.Menu;
 
-public partial class HeaderCloseButton
+public partial class HeaderCloseButton : Core.Elements.BaseContentView
 {
     public static readonly BindableProperty BackCommandProperty = BindableProperty.Create(nameof(BackCommand), typeof(ICommand), typeof(HeaderCloseButton));
 
@@ -103,7 +103,7 @@ public partial class HeaderCloseButton
         {
             switch (CloseNavigation)
             {
-                case CloseNavigationType.pop:
+                case CloseNavigationType.page:
                     await Navigation.PopAsync();
                     break;
                 case CloseNavigationType.modal:

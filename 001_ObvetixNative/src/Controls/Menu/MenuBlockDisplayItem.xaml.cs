@@ -1,6 +1,6 @@
 namespace Obvetix.Native.Controls.Menu;
 
-public partial class MenuBlockDisplayItem
+public partial class MenuBlockDisplayItem : Core.Elements.BaseContentView
 {
     public static readonly BindableProperty LabelTextProperty = BindableProperty.Create(nameof(LabelText), typeof(FormattedString), typeof(MenuBlockDisplayItem));
 

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace Obvetix.Native.Controls;
 
-public partial class NoScrollBarScrollView
+public partial class NoScrollBarScrollView : Core.Elements.BaseContentView
 {
     public static readonly BindableProperty TopShadowVisibilityOffsetProperty = BindableProperty.Create(
         nameof(TopShadowVisibilityOffset),

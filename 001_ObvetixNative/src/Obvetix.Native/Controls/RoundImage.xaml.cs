@@ -1,6 +1,6 @@
 namespace Obvetix.Native.Controls;
 
-public partial class RoundImage
+public partial class RoundImage : Core.Elements.BaseContentView
 {
     private CornerRadius _radius;
 

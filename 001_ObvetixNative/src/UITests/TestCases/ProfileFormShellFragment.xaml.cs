@@ -14,17 +14,6 @@ public partial class SettingsProfileFormShellFragment: SettingsDashboardFragment
     #endregion
 
     #region Templates
-    private static readonly DataTemplate SaveFragmentTemplate = new DataTemplate(() =>
-    {
-        var saveFragment = new SaveFragment();
-        saveFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.SaveViewModel));
-
-        return new ContentView
-        {
-            Margin = new Thickness(0, 20, 0, 0),
-            Content = saveFragment
-        };
-    });
     #endregion
 
     #region Constructors

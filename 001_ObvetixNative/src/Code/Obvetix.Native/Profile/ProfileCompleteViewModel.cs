@@ -89,7 +89,7 @@ public class ProfileCompleteViewModel : BaseProfileMenuViewModel
         }
 
         SettingsProfileOverviewFragment settingsProfileOverviewFragment = new(SettingsDashboardViewModel);
-        await SettingsDashboardViewModel.SetFragmentAsync(settingsProfileOverviewFragment, animated: false);
+        await SettingsDashboardViewModel.SetFragmentAsync(settingsProfileOverviewFragment, addCurrentToBackStack: false);
     });
     #endregion
     #endregion

@@ -122,7 +122,7 @@ public class AboutViewModel : MenuViewModel
                 async () =>
                 {
                     SettingsCreditsFragment settingsCreditsFragment = new(SettingsDashboardViewModel);
-                    await SettingsDashboardViewModel.SetFragmentAsync(settingsCreditsFragment, allowBackward: true);
+                    await SettingsDashboardViewModel.SetFragmentAsync(settingsCreditsFragment, addCurrentToBackStack: true);
                 });
     }
 

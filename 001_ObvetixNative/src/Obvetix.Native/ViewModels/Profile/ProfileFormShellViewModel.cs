@@ -462,7 +462,7 @@ namespace Obvetix.Native.ViewModels.Profile
         #region Helpers
         private IProfileContentViewModel? GetViewModelAtPosition(int position)
         {
-            return ExecuteFunction(nameof(GetViewModelAtPosition), () =>
+            return ExecuteFunction<IProfileContentViewModel?>(nameof(GetViewModelAtPosition), () =>
             {
                 ProfileShellFragmentInfo fragmentInfo = ProfileInfos[position];
                 switch (fragmentInfo.FragmentKind)

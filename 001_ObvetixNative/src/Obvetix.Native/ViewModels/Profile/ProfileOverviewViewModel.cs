@@ -271,16 +271,16 @@ namespace Obvetix.Native.ViewModels.Profile
 
                     await Task.WhenAll(new List<Task>()
                     {
-                        API.Application.UserProtocol.RefreshUserIfRequiredAsync(allowRequest: true),
-                        ProfileProtocol.FetchEthnicitiesAsync(allowRequest: true),
-                        ProfileProtocol.FetchEmploymentsAsync(allowRequest: true),
-                        ProfileProtocol.FetchRelationshipsAsync(allowRequest: true),
-                        ProfileProtocol.FetchHouseholdsAsync(allowRequest: true),
-                        ProfileProtocol.FetchEducationLevelsAsync(allowRequest: true),
-                        ProfileProtocol.FetchIncomeLevelsAsync(allowRequest: true),
-                        ProfileProtocol.FetchStatesAsync(allowRequest: true),
-                        ProfileProtocol.FetchCountriesAsync(allowRequest: true),
-                        ProfileProtocol.FetchParentingAsync(allowRequest: true)
+                        API.Application.UserProtocol.RefreshUserIfRequiredAsync(),
+                        ProfileProtocol.FetchEthnicitiesAsync(true),
+                        ProfileProtocol.FetchEmploymentsAsync(true),
+                        ProfileProtocol.FetchRelationshipsAsync(true),
+                        ProfileProtocol.FetchHouseholdsAsync(true),
+                        ProfileProtocol.FetchEducationLevelsAsync(true),
+                        ProfileProtocol.FetchIncomeLevelsAsync(true),
+                        ProfileProtocol.FetchStatesAsync(true),
+                        ProfileProtocol.FetchCountriesAsync(true),
+                        ProfileProtocol.FetchParentingAsync(true)
                     });
 
                     UserProfile = CurrentUser.profile;
@@ -296,7 +296,7 @@ namespace Obvetix.Native.ViewModels.Profile
                     else
                     {
                         profileLockedDate = dateTime.GetValueOrDefault();
-                        ProfileLockStatus = (profileLockedDate > DateTime.UtcNow) ? ProfileLockStatus.locked : ProfileLockStatus.editable;
+                        ProfileLockStatus = (profileLockedDate > DateTime.UtcNow) ? ProfileLockStatus.locked : ProfileLockStatus.unlocked;
                     }
 
                     if (ProfileLockStatus == ProfileLockStatus.locked)

@@ -2,12 +2,36 @@ using Obvetix.Native.Controls.Editors;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.UITests.Data;
+using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
 
 namespace Obvetix.Native.Pages.Profile.Fragments
 {
 	public partial class ParentFragment : BaseContentView, IProfileFragment
 	{
+		private ParentFragment profileParentFragment;
+
+		public ParentFragment() : base(nameof(ParentFragment))
+		{
+			InitializeComponent();
+		}
+
+		public IProfileContentViewModel ViewModel => (ProfileParentViewModel)BindingContext;
+
+		private object LoadAddNewChildTemplate()
+		{
+			Label addChildLabel = new Label
+			{
+				Style = (Style)Resources["AddChildLabelStyle"],
+				Margin = new Thickness(0, 15, 0, 0)
+			};
+			addChildLabel.SetBinding(Label.TextProperty, new Binding("BindingContext.Text_Add_Child", source: this));
+			TapGestureRecognizer addChildTap = new TapGestureRecognizer();
+			addChildTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.AddNewChildCommand", source: this));
+			addChildLabel.GestureRecognizers.Add(addChildTap);
+			return addChildLabel;
+		}
+
 		private void InitializeComponent()
 		{
 			profileParentFragment = this;
@@ -42,10 +66,10 @@ namespace Obvetix.Native.Pages.Profile.Fragments
 				}
 			});
 
-			DataTemplate parentChildDataTemplate = new DataTemplate(new ParentChildTemplate { root = this }.LoadDataTemplate);
+			DataTemplate parentChildDataTemplate = new DataTemplate(LoadDataTemplate);
 			Resources.Add("ParentChildDataTemplate", parentChildDataTemplate);
 
-			DataTemplate addNewChildDataTemplate = new DataTemplate(new AddNewChildTemplate { root = this }.LoadDataTemplate);
+			DataTemplate addNewChildDataTemplate = new DataTemplate(LoadAddNewChildTemplate);
 			Resources.Add("AddNewChildDataTemplate", addNewChildDataTemplate);
 
 			ParentDataTemplateSelector parentDataTemplateSelector = new ParentDataTemplateSelector()

@@ -3,7 +3,7 @@ using Obvetix.Native.ViewModels.Profile;
 
 namespace Obvetix.Native.Pages.Profile.Fragments;
 
-public partial class AddressFragment : IProfileFragment
+public partial class AddressFragment : Core.Elements.BaseContentView, IProfileFragment
 {
     public AddressFragment() : base(nameof(AddressFragment)) => InitializeComponent();
     public IProfileContentViewModel ViewModel => (ProfileAddressViewModel)BindingContext;

@@ -13,6 +13,9 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 	/// </summary>
 	public partial class SettingsMenuFragment : SettingsDashboardFragment
 	{
+		private MenuHeader pageHeader;
+		private MenuItemHeader menuItemHeader;
+
 		[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
 		[MemberNotNull("pageHeader")]
 		[MemberNotNull("menuItemHeader")]

@@ -160,7 +160,7 @@ namespace Obvetix.Native.ViewModels.Menu
                 }
                 else
                 {
-                    await DisplaySnackbarAsync(bodyText: Text_Connection_Error_Snackbar);
+                    await DisplaySnackbarAsync(message: Text_Connection_Error_Snackbar);
                 }
             });
         }

@@ -6,9 +6,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 
 public partial class SettingsMenuFragment : SettingsDashboardFragment
 {
-    private static DataTemplate CreateMenuItemTemplate()
+    private static object LoadMenuDisplayItemTemplate()
     {
-        return new DataTemplate(() =>
         {
             MenuDisplayItem menuDisplayItem = new MenuDisplayItem();
             menuDisplayItem.SetBinding(MenuDisplayItem.LabelTextProperty, nameof(MenuItemModel.Title));
@@ -22,6 +21,6 @@ public partial class SettingsMenuFragment : SettingsDashboardFragment
             Grid grid = new Grid();
             grid.Children.Add(menuDisplayItem);
             return grid;
-        });
+        }
     }
 }

@@ -11,9 +11,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 [XamlFilePath("Pages/Fragments/Dashboard/Settings/SettingsProfileFormShellFragment.xaml")]
 public partial class SettingsProfileFormShellFragment : SettingsDashboardFragment, IProfileFormShellVisual
 {
-    private static DataTemplate CreateEmploymentTemplate()
+    private static object LoadEmploymentTemplate()
     {
-        return new DataTemplate(() =>
         {
             var employmentFragment = new EmploymentFragment();
             employmentFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.EmploymentViewModel));
@@ -23,6 +22,6 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
                 Margin = new Thickness(0, 20, 0, 0),
                 Content = employmentFragment
             };
-        });
+        }
     }
 }

@@ -25,7 +25,7 @@ public partial class SettingsProfileCompleteFragment : SettingsDashboardFragment
 
         ViewModel = new ProfileCompleteViewModel(
             wasProfileIncomplete: wasProfileIncomplete,
-            settingsDashboardViewModelInstance: settingsDashboardViewModel);
+            settingsDashboardViewModel: settingsDashboardViewModel);
 
         BindingContext = ViewModel;
     }

@@ -6,9 +6,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 
     public partial class SettingsMenuFragment : SettingsDashboardFragment
     {
-        private sealed class MenuEntryTemplate
-        {
-            internal object LoadDataTemplate()
+            private object LoadMenuListEntryTemplate()
             {
                 var entry = new MenuListEntryItem();
                 entry.SetBinding(MenuListEntryItem.LabelTextProperty, new Binding("Title"));
@@ -20,6 +18,5 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
                 entry.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
                 return entry;
             }
-        }
     }
 }

@@ -21,18 +21,6 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
 		InitializeComponent ();
 	}
 
-	private static DataTemplate CreateProfileShellFragmentTemplate() =>
-		new DataTemplate(() =>
-		{
-			var parentFragment = new ParentFragment();
-			parentFragment.SetBinding(BindingContextProperty, nameof(ProfileShellFragmentInfo.ParentViewModel));
-
-			return new ContentView
-			{
-				Margin = new Thickness(0, 20, 0, 0),
-				Content = parentFragment,
-			};
-		});
 
 	protected override void OnAppearing()
 	{

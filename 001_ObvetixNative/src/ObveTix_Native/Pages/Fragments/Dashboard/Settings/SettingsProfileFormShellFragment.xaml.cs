@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using Obvetix.Native.Core;
+using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.Modals;
+using Obvetix.Native.Pages.Profile.Fragments;
 using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
@@ -75,7 +77,7 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
 
 			try
 			{
-				await Navigation.ShowModalAsync(new LoadingPopup(), removeExisting: true);
+				await Navigation.ShowModalAsync(new LoadingPopup());
 
 				ViewModel.OnAppearing();
 			}
@@ -97,6 +99,49 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
     }
 
     #endregion
+	#endregion
+	#region Templates
+
+	private static object LoadAddressTemplate()
+	{
+		{
+			var addressFragment = new AddressFragment();
+			addressFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.AddressViewModel));
+
+			return new ContentView
+			{
+				Margin = new Thickness(0, 20, 0, 0),
+				Content = addressFragment
+			};
+		}
+	}
+
+	private static object LoadParentTemplate()
+	{
+		{
+			var parentFragment = new ParentFragment();
+			parentFragment.SetBinding(BindingContextProperty, nameof(ProfileShellFragmentInfo.ParentViewModel));
+
+			return new ContentView
+			{
+				Margin = new Thickness(0, 20, 0, 0),
+				Content = parentFragment,
+			};
+		}
+	}
+
+	private static object LoadSaveTemplate()
+	{
+		var saveFragment = new SaveFragment();
+		saveFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.SaveViewModel));
+
+		return new ContentView
+		{
+			Margin = new Thickness(0, 20, 0, 0),
+			Content = saveFragment
+		};
+	}
+
 	#endregion
 	#region Event Handlers
 

@@ -5,8 +5,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings {
 
     public partial class SettingsMenuFragment : SettingsDashboardFragment {
 
-        private static DataTemplate CreateSwitchMenuItemTemplate() {
-            return new DataTemplate(() => {
+        private static object LoadMenuDisplayItemSwitchTemplate() {
+            {
                 var menuDisplayItemSwitch = new MenuDisplayItemSwitch();
                 var componentUiResourcesGrid = new Grid();
 
@@ -19,7 +19,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings {
 
                 componentUiResourcesGrid.Children.Add(menuDisplayItemSwitch);
                 return componentUiResourcesGrid;
-            });
+            }
         }
     }
 }

@@ -7,15 +7,14 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 {
     public partial class SettingsMenuFragment : SettingsDashboardFragment
     {
-        DataTemplate LoadDataTemplate()
+        object LoadMenuBlockDisplayItemTemplate()
         {
-            return new DataTemplate(() =>
             {
                 var block = new MenuBlockDisplayItem();
                 block.SetBinding(MenuBlockDisplayItem.LabelTextProperty, nameof(MenuItem.FormattedText));
                 block.SetBinding(AutomationIdProperty, new Binding(nameof(MenuItem.AutomationId)));
                 return block;
-            });
+            }
         }
     }
 }

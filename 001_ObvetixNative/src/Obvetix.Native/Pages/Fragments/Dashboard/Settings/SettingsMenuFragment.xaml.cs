@@ -6,15 +6,14 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 
 public partial class SettingsMenuFragment
 {
-    private static DataTemplate CreateMenuItemTemplate()
+    private static object LoadMenuLinkItemTemplate()
     {
-        return new DataTemplate(() =>
         {
             var item = new MenuLinkItem();
             item.SetBinding(MenuLinkItem.LabelTextProperty, nameof(MenuItemModel.Title));
             item.SetBinding(MenuLinkItem.OnTappedCommandProperty, nameof(MenuItemModel.OnTappedCommand));
             item.SetBinding(Element.AutomationIdProperty, nameof(MenuItemModel.AutomationId));
             return item;
-        });
+        }
     }
 }

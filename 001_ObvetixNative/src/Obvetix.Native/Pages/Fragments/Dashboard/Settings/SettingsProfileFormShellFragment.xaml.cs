@@ -20,7 +20,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 
 public partial class SettingsProfileFormShellFragment : SettingsDashboardFragment, IProfileFormShellVisual
 {
-    private static DataTemplate CreateEducationTemplate() => new DataTemplate(() =>
+    private static object LoadEducationTemplate()
     {
         var educationFragment = new EducationFragment();
         educationFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.EducationViewModel));
@@ -30,5 +30,5 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
             Margin = new Thickness(0, 20, 0, 0),
             Content = educationFragment
         };
-    });
+    }
 }

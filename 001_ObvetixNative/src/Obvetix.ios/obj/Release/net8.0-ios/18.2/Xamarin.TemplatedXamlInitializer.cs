@@ -9,9 +9,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 {
 	public partial class SettingsProfileFormShellFragment : SettingsDashboardFragment, IProfileFormShellVisual
 	{
-		private static DataTemplate CreateIncomeHouseholdTemplate()
+		private static object LoadIncomeTemplate()
 		{
-			return new DataTemplate(() =>
 			{
 				var incomeHouseholdFragment = new IncomeHouseholdFragment();
 				incomeHouseholdFragment.SetBinding(BindableObject.BindingContextProperty, new Binding(nameof(ProfileShellFragmentInfo.IncomeHouseholdViewModel)));
@@ -22,7 +21,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 					Content = incomeHouseholdFragment
 				};
 				return contentView;
-			});
+			}
 		}
 	}
 }

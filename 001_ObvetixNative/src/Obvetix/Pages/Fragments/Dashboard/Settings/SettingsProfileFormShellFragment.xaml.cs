@@ -28,19 +28,5 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 
         public bool IsChildOfStackNavigation() => true;
 
-        private static DataTemplate CreateAddressFragmentTemplate()
-        {
-            return new DataTemplate(() =>
-            {
-                var addressFragment = new AddressFragment();
-                addressFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.AddressViewModel));
-
-                return new ContentView
-                {
-                    Margin = new Thickness(0, 20, 0, 0),
-                    Content = addressFragment
-                };
-            });
-        }
     }
 }

@@ -56,4 +56,42 @@ public partial class SettingsMenuFragment : SettingsDashboardFragment
 		await base.OnDisappearingAsync();
 		ViewModel.OnDisappearing();
 	});
+
+	/// <summary>
+	/// Creates the template that shows a single menu label item.
+	/// </summary>
+	private static object LoadMenuListLabelItemTemplate()
+	{
+		{
+			var grid = new Grid();
+
+			var labelItem = new MenuListLabelItem();
+			labelItem.SetBinding(MenuListLabelItem.LabelTextProperty, new Binding("Title"));
+			labelItem.SetBinding(View.MarginProperty, new Binding("CustomMargin", BindingMode.OneTime));
+			labelItem.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
+
+			grid.Children.Add(labelItem);
+
+			return grid;
+		}
+	}
+
+	private static object LoadMenuDividerTemplate()
+	{
+		var divider = new BoxView { HeightRequest = 1 };
+		divider.SetDynamicResource(BoxView.ColorProperty, "ThemeDivider");
+		divider.SetBinding(View.MarginProperty, new Binding(nameof(Data.Models.UI.MenuItem.CustomMargin), BindingMode.OneTime));
+		return divider;
+	}
+
+	private static object LoadMenuButtonItemTemplate()
+	{
+		var button = new Button { Margin = new Thickness(16, 0) };
+		button.SetBinding(Button.TextProperty, nameof(Data.Models.UI.MenuItem.Title));
+		button.SetBinding(Button.CommandProperty, nameof(Data.Models.UI.MenuItem.OnTappedCommand));
+		button.SetBinding(Element.AutomationIdProperty, nameof(Data.Models.UI.MenuItem.AutomationId));
+		return button;
+	}
+
+	private static object LoadMenuListHeaderDisplayItemTemplate() => LoadMenuListHeadTemplate();
 }

@@ -9,7 +9,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 {
     public partial class SettingsProfileFormShellFragment : SettingsDashboardFragment, IProfileFormShellVisual
     {
-        private object LoadDataTemplate()
+        private object LoadEthnicityTemplate()
         {
             var view = new EthnicityFragment();
             view.SetBinding(BindableObject.BindingContextProperty, new Binding(nameof(ProfileShellFragmentInfo.EthnicityViewModel)));

@@ -6,9 +6,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 {
     public partial class SettingsMenuFragment : SettingsDashboardFragment
     {
-        private static DataTemplate CreateCheckboxMenuItemTemplate()
+        private static object LoadMenuDisplayItemCheckboxTemplate()
         {
-            return new DataTemplate(() =>
             {
                 var grid = new Grid();
                 var checkbox = new MenuDisplayItemCheckbox();
@@ -21,7 +20,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
                 checkbox.SetBinding(Element.AutomationIdProperty, new Binding(nameof(UIMenuItem.AutomationId)));
                 grid.Children.Add(checkbox);
                 return grid;
-            });
+            }
         }
     }
 }

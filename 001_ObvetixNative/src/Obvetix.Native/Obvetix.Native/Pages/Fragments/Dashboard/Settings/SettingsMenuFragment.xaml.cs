@@ -34,26 +34,6 @@ public partial class SettingsMenuFragment : SettingsDashboardFragment
     }
 
     /// <summary>
-    /// Creates the template that shows a single menu label item.
-    /// </summary>
-    private static DataTemplate CreateMenuLabelItemTemplate()
-    {
-        return new DataTemplate(() =>
-        {
-            var grid = new Grid();
-
-            var labelItem = new MenuLabelItemView();
-            labelItem.SetBinding(MenuLabelItemView.LabelTextProperty, new Binding("Title"));
-            labelItem.SetBinding(View.MarginProperty, new Binding("CustomMargin", BindingMode.OneTime));
-            labelItem.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
-
-            grid.Children.Add(labelItem);
-
-            return grid;
-        });
-    }
-
-    /// <summary>
     /// Checks to determine if the user is to see the activity summary review dialog.
     /// </summary>
     private async void DisplayActivitySummaryReviewDialog(int currentStep, int maxSteps)

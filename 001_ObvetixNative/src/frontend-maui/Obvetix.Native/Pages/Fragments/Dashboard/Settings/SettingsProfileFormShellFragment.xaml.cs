@@ -16,11 +16,6 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
     private Frame progressFrame;
 
     private double _progressBackgroundWidth { get; set; } = -1;
-    public SettingsProfileFormShellFragment()
-    {
-        InitializeComponent();
-    }
-
     private void InitializeComponent()
     {
         Resources.Add("basicInfoTemplate", new DataTemplate(LoadBasicInfoTemplate));
@@ -170,26 +165,5 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
         if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
             return value;
         return null;
-    }
-
-    private void ProgressBackground_OnPropertyChanged(object? sender, PropertyChangedEventArgs e)
-    {
-        if(_progressBackgroundWidth < 0 && e.PropertyName == WidthProperty.PropertyName)
-        {
-            this._progressBackgroundWidth = (sender as Frame).Width;
-            if (BindingContext != null)
-            {
-                var _vmInstance = BindingContext as ProfileFormShellViewModel;
-                _vmInstance.SetCurrentProgressFrame(
-                    carouselView,
-                    (sender as Frame)
-                );
-
-                var _width = (grdFooter.Width / 2) * progressFrame.Width / this._progressBackgroundWidth;
-                progressFrame.WidthRequest = _width >= 0
-                        ? _width
-                        : progressFrame.MinimumWidthRequest;
-            }
-        }
     }
 }

@@ -216,7 +216,7 @@ namespace Obvetix.Native.ViewModels.Profile
                 var updateUserProfileResult = await ProfileProtocol.UploadUserProfileAsync(UserProfile!);
                 if (updateUserProfileResult.IsSuccessResult())
                 {
-                    await UserProtocol.RefreshUserIfRequiredAsync(force: true);
+                    await UserProtocol.RefreshUserIfRequiredAsync(forceRefresh: true);
                     Messaging.Send<ProfileUpdatedMessage>();
                     ButtonLoadingState = ButtonLoadingState.Success;
 
@@ -229,7 +229,7 @@ namespace Obvetix.Native.ViewModels.Profile
                         await AnimationCompletionTask;
                     }
 
-                    await SettingsDashboardViewModel.SetFragmentAsync(settingsProfileCompleteFragment, isForwardDirection: false);
+                    await SettingsDashboardViewModel.SetFragmentAsync(settingsProfileCompleteFragment, addCurrentToBackStack: false);
                 }
                 else
                 {

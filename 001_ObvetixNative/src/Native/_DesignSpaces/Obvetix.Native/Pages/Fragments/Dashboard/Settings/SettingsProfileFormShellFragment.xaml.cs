@@ -13,9 +13,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 {
     public partial class SettingsProfileFormShellFragment : SettingsDashboardFragment, ViewModelInterfaces.IProfileFormShellVisual
     {
-        static DataTemplate CreateProfileFragmentTemplate()
+        static object LoadBasicInfoTemplate()
         {
-            return new DataTemplate(() =>
             {
                 var basicInfoFragment = new BasicInformationFragment();
                 basicInfoFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.BasicInfoViewModel));
@@ -25,7 +24,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
                     Margin = new Thickness(0, 20, 0, 0),
                     Content = basicInfoFragment
                 };
-            });
+            }
         }
 
         void BindProfileFormShell(Button backButton, CarouselView profileCarousel, Label progressBarLabel, Button nextButton)
@@ -36,7 +35,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
             profileCarousel.SetBinding(CarouselView.PositionChangedCommandProperty, nameof(ProfileFormShellViewModel.CarouselPositionChangedCommand));
             profileCarousel.SetBinding(CarouselView.IsScrollAnimatedProperty, nameof(ProfileFormShellViewModel.IsCarouselAnimationEnabled));
             profileCarousel.SetBinding(ItemsView.ItemsSourceProperty, nameof(ProfileFormShellViewModel.ProfileInfos));
-            profileCarousel.ItemTemplate = CreateProfileFragmentTemplate();
+            profileCarousel.ItemTemplate = new DataTemplate(LoadBasicInfoTemplate);
 
             progressBarLabel.SetBinding(Label.TextProperty, nameof(ProfileFormShellViewModel.ProgessBarText));
 

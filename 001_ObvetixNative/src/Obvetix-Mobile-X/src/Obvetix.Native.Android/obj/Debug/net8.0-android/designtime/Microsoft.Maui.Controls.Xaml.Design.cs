@@ -5,9 +5,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 
 public partial class SettingsMenuFragment : SettingsDashboardFragment
 {
-	private static DataTemplate CreateMenuItemTemplate()
+	private static object LoadMenuListHeadTemplate()
 	{
-		return new DataTemplate(() =>
 		{
 			MenuHeadDisplayItem menuHeadDisplayItem = new MenuHeadDisplayItem();
 			menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.LabelTextProperty, new Binding("Title"));
@@ -16,6 +15,6 @@ public partial class SettingsMenuFragment : SettingsDashboardFragment
 			menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.OnTappedCommandProperty, new Binding("OnTappedCommand"));
 			menuHeadDisplayItem.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
 			return menuHeadDisplayItem;
-		});
+		}
 	}
 }

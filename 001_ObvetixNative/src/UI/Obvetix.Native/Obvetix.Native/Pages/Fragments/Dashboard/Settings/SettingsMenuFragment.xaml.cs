@@ -10,9 +10,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
     {
         #region Data Template Loader
 
-        protected override DataTemplate LoadDataTemplate()
+        private object LoadMenuListItemTemplate()
         {
-            return new DataTemplate(() =>
             {
                 // Create a grid to hold the menu list item and give it the corresponding data bindings
                 var grid = new Grid();
@@ -28,7 +27,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
                 grid.Add(menuListItem);
 
                 return grid;
-            });
+            }
         }
 
         #endregion
