@@ -115,13 +115,13 @@ namespace Microsoft.Maui.Controls
         public void Add(IView view, int column = 0, int row = 0)
         {
             if (view is BindableObject b) { SetColumn(b, column); SetRow(b, row); }
-            Add(view);
+            base.Add(view);
         }
 
         public void AddWithSpan(IView view, int row = 0, int column = 0, int rowSpan = 1, int columnSpan = 1)
         {
             if (view is BindableObject b) { SetRow(b, row); SetColumn(b, column); SetRowSpan(b, rowSpan); SetColumnSpan(b, columnSpan); }
-            Add(view);
+            base.Add(view);
         }
     }
 
