@@ -1,6 +1,6 @@
 namespace Obvetix.Native.Controls;
 
-public partial class RoundImage : Core.Elements.BaseContentView
+public partial class RoundImage : Obvetix.Native.Core.Elements.BaseContentView
 {
     private CornerRadius _radius;
 
