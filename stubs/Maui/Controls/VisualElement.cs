@@ -45,6 +45,19 @@ namespace Microsoft.Maui.Controls
 
     public partial class VisualElement : NavigableElement, IAnimatable, IView, IResourcesProvider
     {
+        /// <summary>IsVisible from its XAML words: Visible or True shows, Collapsed, Hidden or False hides.</summary>
+        public sealed class VisibilityConverter : System.ComponentModel.TypeConverter
+        {
+            public override bool CanConvertFrom(System.ComponentModel.ITypeDescriptorContext? context, Type sourceType) => sourceType == typeof(string);
+            public override object? ConvertFrom(System.ComponentModel.ITypeDescriptorContext? context, System.Globalization.CultureInfo? culture, object value)
+                => (value as string)?.Trim().ToLowerInvariant() switch
+                {
+                    "visible" or "true" => true,
+                    "collapsed" or "hidden" or "false" => false,
+                    _ => throw new InvalidOperationException($"Cannot convert \"{value}\" into IsVisible")
+                };
+        }
+
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(VisualElement), true);
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(VisualElement), true);
         public static readonly BindableProperty OpacityProperty = BindableProperty.Create(nameof(Opacity), typeof(double), typeof(VisualElement), 1d);

@@ -25,7 +25,7 @@ public partial class PipEditor : BaseContentView
 	/// <summary>
 	/// Bindable property with propagation off for ActivePip.
 	/// </summary>
-	public static readonly BindableProperty ActivePipProperty = BindableProperty.Create(name: nameof(ActivePip),
+	public static readonly BindableProperty ActivePipProperty = BindableProperty.Create(propertyName: nameof(ActivePip),
 																					   returnType: typeof(int),
 																					   declaringType: typeof(PipEditor),
 																					   defaultValue: null,

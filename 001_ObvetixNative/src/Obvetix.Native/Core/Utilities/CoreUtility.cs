@@ -117,5 +117,13 @@ namespace Obvetix.Native.Core.Utilities
             if (watch != null)
                 Logger?.LogDebug($"{method} took {watch.ElapsedMilliseconds} ms", method);
         }
+
+        /// <summary>
+        /// The number of items of a list of any kind (an item source).
+        /// </summary>
+        public static int EnumberableCount(this System.Collections.IEnumerable source)
+        {
+            return source?.Cast<object>().Count() ?? 0;
+        }
     }
 }

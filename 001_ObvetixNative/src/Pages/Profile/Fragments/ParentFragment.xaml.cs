@@ -4,6 +4,7 @@ using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.UITests.Data;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Profile;
+using App = Obvetix.Native.MainApp;
 
 namespace Obvetix.Native.Pages.Profile.Fragments
 {
