@@ -22,7 +22,7 @@ public class AppPreferencesTests
     [Fact]
     public void A_stored_member_comes_back_until_it_is_reset()
     {
-        AppPreferencesUtility.SetEmailVerificationData(new EmailVerification { Email = "member@obvetix.example", VerificationStatus = EmailVerificationStatus.NotVerified });
+        AppPreferencesUtility.SetEmailVerificationData(new EmailVerification { Email = "member@obvetix.example", VerificationStatus = EmailVerificationStatus.Unverified });
 
         Assert.Equal("member@obvetix.example", AppPreferencesUtility.GetEmailVerificationData()?.Email);
 

@@ -249,7 +249,7 @@ namespace Microsoft.Maui.Controls.Xaml
                 }
                 if (el.Name.LocalName == "OnPlatform" && el.Name.NamespaceName == MauiNs) return OnPlatformElement(el);
                 var type = ResolveType(el.Name, el);
-                if (typeof(ElementTemplate).IsAssignableFrom(type)) return Template(type, el);
+                if (typeof(ElementTemplate).IsAssignableFrom(type) && !typeof(DataTemplateSelector).IsAssignableFrom(type)) return Template(type, el);
 
                 object? obj;
                 var args = el.Elements().FirstOrDefault(e => e.Name.LocalName == "Arguments" && e.Name.NamespaceName == XNs);
