@@ -41,6 +41,7 @@ public partial class MainApp : Application
         CoreUtility.ExecuteMethod("MainApp.OnStart", () =>
         {
             API.CrashReporting.Initialize();
+            API.SegmentAnalytics.Initialize();
             API.DeepLinkManager.RegisterAllRoutes();
             API.DeepLinkManager.SetDeferredRouteDataIfNecessary();
             ObvetixApplication.OnStart();

@@ -12,7 +12,6 @@ using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Responses;
-using RewardGroupInfo = Obvetix.Native.Data.Models.UI.Rewards.RewardGroupInfo;
 
 namespace Obvetix.Native.Data
 {
