@@ -338,8 +338,14 @@ namespace Microsoft.Maui
 
         public void Network(bool on) => Do(() => Connectivity.SetNetworkAccess(on ? NetworkAccess.Internet : NetworkAccess.None));
 
-        /// <summary>A deep link delivered by the host.</summary>
-        public void Open(string url) => Do(() => Application.SendOnAppLinkRequestReceived(new Uri(url)));
+        /// <summary>A deep link delivered by the host: an Intent to the activity in front (OnNewIntent), else to the app.</summary>
+        public void Open(string url) => Do(() =>
+        {
+            if (Microsoft.Maui.ApplicationModel.Platform.CurrentActivity is { } activity)
+                new Android.App.Instrumentation().CallActivityOnNewIntent(activity, new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(url)));
+            else
+                Application.SendOnAppLinkRequestReceived(new Uri(url));
+        });
 
         public void Sleep() => Do(() => Application.SendSleep());
         public void Resume() => Do(() => Application.SendResume());

@@ -9,7 +9,8 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Starts the app as the Android host does (the example's steps) on a fresh backend, preferences and database.
+// Starts the app as the Android host does (the example's steps) on a fresh backend, preferences and database
+// (the app's own sign-out recreates the database).
 internal static class Host
 {
     public static TextDevice Start()
@@ -20,8 +21,11 @@ internal static class Host
         var instrumentation = new Android.App.Instrumentation();
         instrumentation.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
         AppPreferencesUtility.DeleteAppPreferences();
+        Core.API.Application.Data.Database.CreateDatabaseIfNecessary(true)?.Dispose();
 
         var device = new TextDevice(MauiApp.Current!);
+        SuzyBackend.MessageDelivered -= TextDevice.Print;
+        SuzyBackend.MessageDelivered += TextDevice.Print;
         var activity = new MainActivity { Intent = new Intent(Intent.ActionMain) };
         MainThread.InvokeOnMainThreadAsync(() => instrumentation.CallActivityOnCreate(activity, null)).Wait();
         device.WaitIdle();

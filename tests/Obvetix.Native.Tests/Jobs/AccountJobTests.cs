@@ -1,0 +1,75 @@
+using System.Text.RegularExpressions;
+using Microsoft.Maui;
+using Obvetix.Native.Core;
+using Suzy.SDK.Backend;
+
+namespace Obvetix.Native.Tests.Jobs;
+
+// Jobs 3, 4 and 8: create an account and verify its e-mail by the link sent; log in with e-mail and password.
+public class AccountJobTests
+{
+    static void SignUp(TextDevice device, string email)
+    {
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_SignupButton");
+        device.Type("Email", email);
+        device.Type("Password", "Secret123!");
+        device.Type("Your first name", "Ana");
+        device.Type("Your last name", "Lee");
+        device.Tap("CreateAccountPage_AgeConsentCheckbox");
+        device.Tap("CreateAccountPage_TermsAgreementCheckbox");
+        device.Tap("CreateAccountPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+    }
+
+    [Fact]
+    public void A_new_member_creates_an_account_and_verifies_the_email_by_its_link()
+    {
+        using var device = Host.Start();
+        SignUp(device, "ana@obvetix.example");
+
+        var backend = SuzyBackend.For(AppAssumptions.API_URL);
+        Assert.NotNull(backend.FindMember("ana@obvetix.example"));
+        Assert.Contains("== EmailVerificationStatusPage ==", device.Screen());
+        var link = TextDevice.TakePrinted().Select(l => Regex.Match(l, @"^\[email\] to ana@obvetix\.example: .*?(http\S+verify\?token=\S+)")).Last(m => m.Success).Groups[1].Value;
+
+        device.Open(link);
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        Assert.NotNull(backend.FindMember("ana@obvetix.example").User.email_verified_utc);
+        Assert.Contains("== SMSVerificationPage ==", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void An_email_already_taken_is_refused_with_the_backends_message()
+    {
+        using var device = Host.Start();
+        SignUp(device, "demo@obvetix.example");
+
+        Assert.Contains("already exists", device.Screen());
+        Assert.Contains("== CreateAccountPage ==", device.Screen());
+    }
+
+    [Fact]
+    public void The_demo_member_logs_in_to_the_dashboard_and_a_wrong_password_is_refused()
+    {
+        using var device = Host.Start();
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_LoginButton");
+        device.Type("Email", "demo@obvetix.example");
+        device.Type("Password", "wrong-pass");
+        device.Tap("LoginPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Contains("Invalid password/user combination", device.Screen());
+
+        device.Type("LoginPage_PasswordEntryField", "Demo1234!");
+        device.Tap("LoginPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        var screen = device.Screen();
+        Assert.Contains("== DashboardPage ==", screen);
+        Assert.Contains("2500", screen);
+        Assert.Empty(device.Crashes);
+    }
+}
