@@ -17,6 +17,172 @@ using Obvetix.Native.Core.Interfaces;
 
 public partial class DateEditor : BaseContentView, IComposeEntries
 {
+    // Written for this project (the tree held no constructor, view or property wrappers): the control's state
+    // from its code and its callers. Date carries only a date that meets the editor's rules (else null);
+    // IsValid tells the caller whether it does.
+    #region Written for this project
+
+    private bool _isSyncingDate;
+    private bool _isLockVisible;
+
+    public DateEditor() : base(nameof(DateEditor))
+    {
+        InitializeComponent();
+        API.Language.CacheTokenValuesForSections(I18NTokenSection.date_editor, I18NTokenSection.entry);
+    }
+
+    public Color DateTextColor { get => (Color)GetValue(DateTextColorProperty); set => SetValue(DateTextColorProperty, value); }
+    public Color EditorBackgroundColor { get => (Color)GetValue(EditorBackgroundColorProperty); set => SetValue(EditorBackgroundColorProperty, value); }
+    public DateTime? Date { get => (DateTime?)GetValue(DateProperty); set => SetValue(DateProperty, value); }
+    public bool IsValid { get => (bool)GetValue(IsValidProperty); set => SetValue(IsValidProperty, value); }
+    public bool IsDateLocked { get => (bool)GetValue(IsDateLockedProperty); set => SetValue(IsDateLockedProperty, value); }
+    public DateTime? MinDateAllowed { get => (DateTime?)GetValue(MinDateAllowedProperty); set => SetValue(MinDateAllowedProperty, value); }
+    public DateTime? MaxDateAllowed { get => (DateTime?)GetValue(MaxDateAllowedProperty); set => SetValue(MaxDateAllowedProperty, value); }
+    public string LabelText { get => (string)GetValue(LabelTextProperty); set => SetValue(LabelTextProperty, value); }
+    public ReturnType ReturnType { get => (ReturnType)GetValue(ReturnTypeProperty); set => SetValue(ReturnTypeProperty, value); }
+    public System.Windows.Input.ICommand ReturnCommand { get => (System.Windows.Input.ICommand)GetValue(ReturnCommandProperty); set => SetValue(ReturnCommandProperty, value); }
+    public string HintText { get => (string)GetValue(HintTextProperty); set => SetValue(HintTextProperty, value); }
+    public bool HasCustomError { get => (bool)GetValue(HasCustomErrorProperty); set => SetValue(HasCustomErrorProperty, value); }
+    public string CustomErrorMessage { get => (string)GetValue(CustomErrorMessageProperty); set => SetValue(CustomErrorMessageProperty, value); }
+
+    public bool IsLockVisible { get => _isLockVisible; set => SetProperty(ref _isLockVisible, value); }
+
+    public Dictionary<ErrorKind, string> Errors { get; private set; } = [];
+
+    public bool WasMonthTouched { get; set; }
+    public bool WasDayTouched { get; set; }
+    public bool WasYearTouched { get; set; }
+    public bool WasAllTouched => WasMonthTouched && WasDayTouched && WasYearTouched;
+    public bool HasMonthAttempted { get; set; }
+    public bool HasDayAttempted { get; set; }
+    public bool HasYearAttempted { get; set; }
+    public bool HasAllAttempted => HasMonthAttempted && HasDayAttempted && HasYearAttempted;
+
+    /// <summary>
+    /// The date the three fields make (null while they make none).
+    /// </summary>
+    public DateTime? InternalDate
+    {
+        get
+        {
+            if (int.TryParse(editorMonthEntry?.Text, out int month) && int.TryParse(editorDayEntry?.Text, out int day) && int.TryParse(editorYearEntry?.Text, out int year)
+                && year is >= 1 and <= 9999 && month is >= 1 and <= 12 && day >= 1 && day <= DateTime.DaysInMonth(year, month))
+            { return new DateTime(year, month, day); }
+            return null;
+        }
+    }
+
+    public string Text_Month_Placeholder => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Month_Placeholder, "MM");
+    public string Text_Day_Placeholder => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Day_Placeholder, "DD");
+    public string Text_Year_Placeholder => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Year_Placeholder, "YYYY");
+    public string Text_Slash_Placeholder => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Slash_Placeholder, "/");
+    public string Text_Error_Field => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingleLine_Field, "This field");
+    public string Text_Error_Date_Empty => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Empty, "{0} is required");
+    public string Text_Error_Month_Empty => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Month_Empty, "Please enter a month");
+    public string Text_Error_Day_Empty => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Day_Empty, "Please enter a day");
+    public string Text_Error_Year_Empty => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Year_Empty, "Please enter a year");
+    public string Text_Error_Month_Invalid => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Month_Invalid, "Please enter the month as MM");
+    public string Text_Error_Day_Invalid => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Day_Invalid, "Please enter the day as DD");
+    public string Text_Error_Year_Invalid => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_Year_Invalid, "Please enter the year as YYYY");
+    public string Text_Error_Date_Invalid => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_General, "Please enter a valid date");
+    public string Text_Error_Date_Invalid_Min_1 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Min_1, "That date is too far in the past");
+    public string Text_Error_Date_Invalid_Min_2 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Min_2, "Please enter a later date");
+    public string Text_Error_Date_Invalid_Min_3 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Min_3, "That date is too early");
+    public string Text_Error_Date_Invalid_Min_4 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Min_4, "Try a more recent date");
+    public string Text_Error_Date_Invalid_Min_5 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Min_5, "That date is before the earliest allowed");
+    public string Text_Error_Date_Invalid_Max_1 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Max_1, "That date is too far in the future");
+    public string Text_Error_Date_Invalid_Max_2 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Max_2, "Please enter an earlier date");
+    public string Text_Error_Date_Invalid_Max_3 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Max_3, "That date is too late");
+    public string Text_Error_Date_Invalid_Max_4 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Max_4, "Try an earlier date");
+    public string Text_Error_Date_Invalid_Max_5 => API.Language.Localize(I18NTokenSection.date_editor, I18NToken.DateEditor_DateInvalid_Max_5, "That date is after the latest allowed");
+
+    /// <summary>
+    /// Checks the fields, shows the first error (or the hint) and hands the date on when it meets the rules.
+    /// </summary>
+    protected void ApplyErrorsAndVisuals()
+    {
+        this.ExecuteMethod(() =>
+        {
+            if (!WasMonthTouched && !WasDayTouched && !WasYearTouched && InternalDate is null && !HasCustomError)
+            {
+                // nothing typed or given yet: nothing to point out
+                Errors = [];
+                SetErrorText();
+                ApplyVisuals();
+                return;
+            }
+            Errors = ComputeErrors();
+            IsValid = Errors.Count == 0;
+            SetErrorText();
+            ApplyVisuals();
+            if (_isSyncingDate) { return; }
+            _isSyncingDate = true;
+            try { Date = IsValid ? InternalDate : null; }
+            finally { _isSyncingDate = false; }
+        });
+    }
+
+    /// <summary>
+    /// Shows a date given by the caller in the three fields (not the date the fields themselves handed on).
+    /// </summary>
+    protected void ApplyDateToMonthDayYearFields(DateTime? date)
+    {
+        this.ExecuteMethod(() =>
+        {
+            if (_isSyncingDate) { return; }
+            _isSyncingDate = true;
+            try
+            {
+                editorMonthEntry.Text = date?.ToString("MM") ?? string.Empty;
+                editorDayEntry.Text = date?.ToString("dd") ?? string.Empty;
+                editorYearEntry.Text = date?.ToString("yyyy") ?? string.Empty;
+            }
+            finally { _isSyncingDate = false; }
+            ApplyErrorsAndVisuals();
+        });
+    }
+
+    /// <summary>
+    /// A first digit no two-digit month starts with is the month itself: 4 becomes 04.
+    /// </summary>
+    protected void AdjustEntryMonth()
+    {
+        this.ExecuteMethod(() =>
+        {
+            if (editorMonthEntry.Text is { Length: 1 } text && text[0] is >= '2' and <= '9') { editorMonthEntry.Text = "0" + text; }
+        });
+    }
+
+    /// <summary>
+    /// A first digit no two-digit day starts with is the day itself: 7 becomes 07.
+    /// </summary>
+    protected void AdjustEntryDay()
+    {
+        this.ExecuteMethod(() =>
+        {
+            if (editorDayEntry.Text is { Length: 1 } text && text[0] is >= '4' and <= '9') { editorDayEntry.Text = "0" + text; }
+        });
+    }
+
+    /// <summary>
+    /// Once an entry was focused, leaving any of them checks the fields again.
+    /// </summary>
+    protected void SubscribeToUnfocusEvents()
+    {
+        this.ExecuteMethod(() =>
+        {
+            foreach (var entry in new[] { editorMonthEntry, editorDayEntry, editorYearEntry })
+            {
+                entry.Unfocused -= Entry_Unfocused;
+                entry.Unfocused += Entry_Unfocused;
+            }
+        });
+    }
+
+    private void Entry_Unfocused(object sender, FocusEventArgs e) => ApplyErrorsAndVisuals();
+
+    #endregion
+
     protected Dictionary<ErrorKind, string> ComputeErrors()
     {
         return this.ExecuteFunction(() =>
