@@ -118,4 +118,14 @@ public enum MockChallengeDataType
     /// Multiple special tile challenge missions that are in progress.
     /// </summary>
     Mission_SpecialTile_Multiple_InProgress,
+
+    // The names MockObvetixSDK calls these members by.
+    InProgressMissionChallengeDataSingle = Mission_InProgress,
+    InProgressStreakChallengeDataSingle = Streak_InProgress,
+    AwardedMissionChallengeDataToday = Mission_Awarded_Today,
+    BrokenAndAvailableStreakChallenge = Streak_Broken_And_Available_Same_Date,
+    BrokenStreakChallenge = Streak_Broken_And_Available_Different_Date,
+    AwardedAndAvailableStreakChallenge = Streak_Awarded_And_Available_Same_Date,
+    AwardedStreakChallenge = Streak_Awarded_And_Available_Different_Date,
+    AvailableStreakChallengeDataSingle = Streak_Available,
 }

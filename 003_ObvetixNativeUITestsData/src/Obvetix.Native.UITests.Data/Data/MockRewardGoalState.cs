@@ -19,4 +19,8 @@ public enum MockRewardGoalState
     /// The user has a reward goal set and has met it.
     /// </summary>
     GoalMet,
+
+    // The names MockObvetixSDK calls these members by.
+    NotSet = GoalNotSet,
+    SetAndNotMet = GoalNotMet,
 }

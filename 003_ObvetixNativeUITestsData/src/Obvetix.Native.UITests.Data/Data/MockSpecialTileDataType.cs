@@ -29,4 +29,7 @@ public enum MockSpecialTileDataType
     /// Tile that has a double points bonus.
     /// </summary>
     DoublePoints,
+
+    // The names MockObvetixSDK calls these members by.
+    DoublePointsByMissionType = DoublePoints,
 }

@@ -12,7 +12,6 @@ using Suzy.SDK;
 using Suzy.SDK.Models;
 using Suzy.SDK.Models.Requests;
 using Suzy.SDK.Models.Responses;
-using RewardGroupInfo = Obvetix.Native.Data.Models.UI.Rewards.RewardGroupInfo;
 
 namespace Obvetix.Native.Data
 {
@@ -467,7 +466,7 @@ namespace Obvetix.Native.Data
 		{
 			switch (_rewardGoalState)
 			{
-				case MockRewardGoalState.Met:
+				case MockRewardGoalState.GoalMet:
 					{
 						var result = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<UserTrackRewardGoal, TrackReward>>(MockRewardGoalData.REWARD_GOAL_MET);
 						return Task.FromResult(result);
@@ -528,6 +527,7 @@ namespace Obvetix.Native.Data
 			var missionData = string.Empty;
 			switch (_missionDataType)
 			{
+#if MOCK_MISSION_DATA // 003 has no MockMissionData (the mission JSON these cases answer with): left out
 				case MockMissionDataType.OpenEndedMission:
 				default:
 					missionData = MockMissionData.OPEN_ENDED_MISSION_DATA;
@@ -691,6 +691,7 @@ namespace Obvetix.Native.Data
 				case MockMissionDataType.NumericOpenEnded:
 					missionData = MockMissionData.NUMERIC_OPEN_ENDED_MISSION_DATA;
 					break;
+#endif
 				case MockMissionDataType.SurveySingleChoicePassivePreroll:
 				case MockMissionDataType.SurveyMultipleChoicePassivePreroll:
 				case MockMissionDataType.SurveyTurfPassivePreroll:
@@ -823,6 +824,7 @@ namespace Obvetix.Native.Data
 
 			switch (MissionDataType)
 			{
+#if MOCK_MISSION_DATA // 003 has no MockMissionData (the mission JSON these cases answer with): left out
 				case MockMissionDataType.SurveySingleChoice : case MockMissionDataType.SurveySingleChoicePreroll : case MockMissionDataType.SurveySingleChoicePassivePreroll:
 					var singleChoiceResult = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<ActionSlim, UserSlim, ActionSubmitDetail>>(MockMissionData.SURVEY_SINGLE_CHOICE_RESPONSE_DATA);
 					SetMockMissionDataType(MockMissionDataType.SingleChoiceMission);
@@ -851,6 +853,7 @@ namespace Obvetix.Native.Data
 					var customGridResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<ActionSlim, UserSlim, ActionSubmitDetail>>(MockMissionData.SURVEY_CUSTOM_GRID_RESPONSE_DATA);
 					SetMockMissionDataType(MockMissionDataType.CustomGridMission);
 					return customGridResponse;
+#endif
 				default:
 					var user2 = API.Application.Data.Database.GetUser().ToSDKModel();
 
@@ -910,7 +913,7 @@ namespace Obvetix.Native.Data
 			ItemResult<AvailableChallengesResponse, UserSelf> data;
 			switch (_challengeDataType)
 			{
-				case MockChallengeDataType.AwardedMissionChallengeData:
+				case MockChallengeDataType.Mission_Awarded:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.AWARDED_MISSION_CHALLENGE_JSON);
 					data.item.completed.First().completed_utc = DateTime.UtcNow.AddDays(-2);
 					data.item.completed.First().awarded_utc = DateTime.UtcNow.AddDays(-2);
@@ -928,7 +931,7 @@ namespace Obvetix.Native.Data
 						data.item.completed.First().progress.mission.mission_count = 0;
 					}
 					return Task.FromResult(data);
-				case MockChallengeDataType.CompletedNotAwardedMissionChallengeData:
+				case MockChallengeDataType.Mission_Completed:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.COMPLETED_NOT_AWARDED_MISSION_CHALLENGE_JSON);
 					data.item.completed.First().completed_utc = DateTime.UtcNow.AddMinutes(-15);
 					return Task.FromResult(data);
@@ -965,7 +968,7 @@ namespace Obvetix.Native.Data
 					}
 					
 					return Task.FromResult(data);
-				case MockChallengeDataType.InProgressMissionChallengeDataMultiple:
+				case MockChallengeDataType.Mission_Multiple_InProgress:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.MISSION_CHALLENGE_IN_PROGRESS_MULTIPLE_JSON);
 					var missionCounter = 0;
 					foreach (var userTrackChallenge in data.item.in_progress)
@@ -974,7 +977,7 @@ namespace Obvetix.Native.Data
 						missionCounter += 1;
 					}
 					return Task.FromResult(data);
-				case MockChallengeDataType.InProgressStreakChallengeDataMultiple:
+				case MockChallengeDataType.Streak_Multiple_InProgress:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.STREAK_CHALLENGE_IN_PROGRESS_MULTIPLE_JSON);
 					var streakCounter = 0;
 					foreach (var userTrackChallenge in data.item.in_progress)
@@ -987,18 +990,18 @@ namespace Obvetix.Native.Data
 						}
 					}
 					return Task.FromResult(data);
-				case MockChallengeDataType.StreaksNotAvailableChallengeData:
+				case MockChallengeDataType.StreakInfinite_Not_Available:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockStreaksData.STREAKS_NOT_AVAILABLE);
 					return Task.FromResult(data);
-				case MockChallengeDataType.StreaksAvailableNoStreakChallengeData:
+				case MockChallengeDataType.StreakInfinite_Available_No_Streak:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockStreaksData.STREAKS_AVAILABLE_NO_STREAK);
 					return Task.FromResult(data);
-				case MockChallengeDataType.StreaksAvailableWithStreakChallengeData:
+				case MockChallengeDataType.StreakInfinite_Available_With_Streak:
 					data = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockStreaksData.STREAKS_AVAILABLE_WITH_STREAK);
 					data.item.in_progress.First().streak_count = _streaksCount;
 					data.item.in_progress.First().track_challenge.track_challenge_config.streak_infinite_milestones.First().award_points = _awardPoints;
 					return Task.FromResult(data);
-				case MockChallengeDataType.AvailableMissionChallengeDataSingle:
+				case MockChallengeDataType.Mission_Available:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.AVAILABLE_MISSION_CHALLENGE_SINGLE_JSON);
 					return Task.FromResult(data);
 				case MockChallengeDataType.AwardedAndAvailableStreakChallenge:
@@ -1022,19 +1025,19 @@ namespace Obvetix.Native.Data
 				case MockChallengeDataType.AvailableStreakChallengeDataSingle:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.AVAILABLE_STREAK_CHALLENGE_SINGLE_JSON);
 					return Task.FromResult(data);
-				case MockChallengeDataType.AvailableMissionChallengeDataMultiple:
+				case MockChallengeDataType.Mission_Multiple_Available:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.AVAILABLE_MISSION_CHALLENGE_MULTIPLE_JSON);
 					return Task.FromResult(data);
-				case MockChallengeDataType.AvailableStreakChallengeDataMultiple:
+				case MockChallengeDataType.Streak_Multiple_Available:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.AVAILABLE_STREAK_CHALLENGE_MULTIPLE_JSON);
 					return Task.FromResult(data);
-				case MockChallengeDataType.AvailableSpecialTileChallengeDataSingle:
+				case MockChallengeDataType.Mission_SpecialTile_Available:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.AVAILABLE_SPECIAL_TILE_MISSION_CHALLENGE_SINGLE_JSON);
 					return Task.FromResult(data);
-				case MockChallengeDataType.AvailableSpecialTileChallengeDataMultiple:
+				case MockChallengeDataType.Mission_SpecialTile_Multiple_Available:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.AVAILABLE_SPECIAL_TILE_MISSION_CHALLENGE_MULTIPLE_JSON);
 					return Task.FromResult(data);
-				case MockChallengeDataType.InProgressSpecialTileMissionChallengeDataSingle:
+				case MockChallengeDataType.Mission_SpecialTile_InProgress:
 					data =  Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.MISSION_SPECIAL_TILE_CHALLENGE_IN_PROGRESS_SINGLE_JSON);
 					var special_tile_counter = 0;
 					foreach (var userTrackChallenge in data.item.in_progress)
@@ -1043,7 +1046,7 @@ namespace Obvetix.Native.Data
 						special_tile_counter += 1;
 					}
 					return Task.FromResult(data);
-				case MockChallengeDataType.InProgressSpecialTileMissionChallengeDataMultiple:
+				case MockChallengeDataType.Mission_SpecialTile_Multiple_InProgress:
 					data = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<AvailableChallengesResponse, UserSelf>>(MockChallengeData.MISSION_SPECIAL_TILE_CHALLENGE_IN_PROGRESS_MULTIPLE_JSON);
 					var special_tile_multiple_counter = 0;
 					foreach (var userTrackChallenge in data.item.in_progress)
@@ -1123,14 +1126,14 @@ namespace Obvetix.Native.Data
 
 			switch (_specialTileDataType)
 			{
-				case MockSpecialTileDataType.SpecialTileDefault:
+				case MockSpecialTileDataType.Default:
 				case MockSpecialTileDataType.DoublePointsByMissionType:
 					data = Newtonsoft.Json.JsonConvert.DeserializeObject<ListResult<SpecialTileInfo>>(MockSpecialTileData.SPECIAL_TILE_DEFAULT);
 					break;
-				case MockSpecialTileDataType.SpecialTileToolTip:
+				case MockSpecialTileDataType.Tooltip:
 					data = Newtonsoft.Json.JsonConvert.DeserializeObject<ListResult<SpecialTileInfo>>(MockSpecialTileData.SPECIAL_TILE_TOOLTIP);
 					break;
-				case MockSpecialTileDataType.SpecialTileAutoLaunch:
+				case MockSpecialTileDataType.AutoLaunch:
 					data = Newtonsoft.Json.JsonConvert.DeserializeObject<ListResult<SpecialTileInfo>>(MockSpecialTileData.SPECIAL_TILE_AUTO_LAUNCH);
 					break;
 				default:
