@@ -5,7 +5,8 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 3, 4 and 8: create an account and verify its e-mail by the link sent; log in with e-mail and password.
+// Jobs 3, 4, 8 and 9: create an account, verify its e-mail by the link sent and the phone by the code sent;
+// log in with e-mail and password (5: no Apple sign-in on Android; 6: the password reset page).
 public class AccountJobTests
 {
     static void SignUp(TextDevice device, string email)
@@ -42,6 +43,35 @@ public class AccountJobTests
     }
 
     [Fact]
+    public void A_new_member_verifies_the_phone_by_the_code_sent()
+    {
+        using var device = Host.Start();
+        SignUp(device, "ana@obvetix.example");
+        var link = TextDevice.TakePrinted().Select(l => Regex.Match(l, @"(http\S+verify\?token=\S+)")).Last(m => m.Success).Value;
+        device.Open(link);
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        device.Type("SMSVerificationPage_PhoneNumberField", "2125550134");
+        device.Tap("SMSVerificationPage_OfferCheckbox");
+        device.Tap("SMSVerificationPage_GetCodeButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        var code = SuzyBackend.For(AppAssumptions.API_URL).LastCode;
+        Assert.Contains($"[sms] to +12125550134: Your Obvetix verification code is {code}", TextDevice.TakePrinted());
+        device.Type("SMSVerificationPage_CodeField", code == "000000" ? "111111" : "000000");
+        device.Tap("SMSVerificationPage_NextButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Contains("Invalid or expired token provided.", device.Screen());
+
+        device.Type("SMSVerificationPage_CodeField", code);
+        device.Tap("SMSVerificationPage_NextButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.NotNull(SuzyBackend.For(AppAssumptions.API_URL).FindMember("ana@obvetix.example").User.phone_verified_utc);
+        Assert.Contains("== RegistrationPage ==", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
     public void An_email_already_taken_is_refused_with_the_backends_message()
     {
         using var device = Host.Start();
@@ -71,5 +101,18 @@ public class AccountJobTests
         Assert.Contains("== DashboardPage ==", screen);
         Assert.Contains("2500", screen);
         Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_login_screen_hides_apple_sign_in_on_android_and_opens_the_password_reset_page()
+    {
+        using var device = Host.Start();
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_LoginButton");
+        Assert.DoesNotContain("LoginPage_AppleLoginButton", device.Screen());
+
+        TextDevice.TakePrinted();
+        device.Tap("LoginPage_ForgotPasswordLink");
+        Assert.Contains("[browser] https://app.example/auth/forgot-password", TextDevice.TakePrinted());
     }
 }
