@@ -6,7 +6,7 @@ using Suzy.SDK.Backend;
 namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 3, 4, 8 and 9: create an account, verify its e-mail by the link sent and the phone by the code sent;
-// log in with e-mail and password (5: no Apple sign-in on Android; 6: the password reset page).
+// log in with e-mail and password (5: no Apple sign-in on Android; 6: the password reset page; 14: suspended).
 public class AccountJobTests
 {
     static void SignUp(TextDevice device, string email)
@@ -114,5 +114,24 @@ public class AccountJobTests
         TextDevice.TakePrinted();
         device.Tap("LoginPage_ForgotPasswordLink");
         Assert.Contains("[browser] https://app.example/auth/forgot-password", TextDevice.TakePrinted());
+    }
+
+    [Fact]
+    public void A_suspended_member_who_logs_in_learns_it_and_reads_the_guidelines()
+    {
+        using var device = Host.Start();
+        SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.status = Suzy.SDK.Models.UserStatus.Suspended_TOS;
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_LoginButton");
+        device.Type("Email", "demo@obvetix.example");
+        device.Type("Password", "Demo1234!");
+        device.Tap("LoginPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Contains("Account suspended", device.Screen());
+
+        device.Tap("Obvetix Guidelines");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Contains("<web https://support.app.example/hc/en-us/articles/quality-guidelines>", device.Screen());
+        Assert.Empty(device.Crashes);
     }
 }
