@@ -16,6 +16,9 @@ internal static class Host
     public static TextDevice Start()
     {
         SuzyBackend.Reset();
+        // a new process: the app's static queue of modals shown one after another starts empty
+        ((System.Collections.Generic.Queue<Mopups.Pages.PopupPage>)typeof(Core._NavigationExtensions)
+            .GetField("_modalQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.GetValue(null)!).Clear();
         Preferences.Clear();
         SecureStorage.RemoveAll();
         var instrumentation = new Android.App.Instrumentation();
