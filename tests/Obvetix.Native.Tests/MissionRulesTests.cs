@@ -80,6 +80,7 @@ public class MissionRulesTests
     // The services the protocols reach through API, with the demo member signed in.
     static async Task<(IUserProtocol, IMissionProtocol)> SignInAsync()
     {
+        Suzy.SDK.Backend.SuzyBackend.Reset();
         var database = new ObvetixDatabase();
         database.CreateDatabaseIfNecessary(true).Dispose();
         var data = new ObvetixData(database, new ObvetixSDK(), new ObvetixCache());

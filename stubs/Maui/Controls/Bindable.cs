@@ -375,6 +375,7 @@ namespace Microsoft.Maui.Controls
             => new BindingExpression(this, target, property, mode);
     }
 
+    [ContentProperty(nameof(Bindings))]
     public sealed class MultiBinding : BindingBase
     {
         public IList<BindingBase> Bindings { get; set; } = new List<BindingBase>();
