@@ -11,6 +11,7 @@ using Obvetix.Native.Pages.Onboarding;
 using Obvetix.Native.Shared;
 using Obvetix.Native.ViewModels;
 using Suzy.SDK.Models;
+using Suzy.SDK.Models.Requests;
 
 namespace Obvetix.Native;
 
@@ -101,7 +102,7 @@ public partial class MainApp : Application
     {
         return CoreUtility.ExecuteMethodAsync("MainApp.NavigateToRegistrationAsync", async () =>
         {
-            var parameters = new RegistrationPageParameters { HasIncompleteProfile = hasIncompleteProfile };
+            var parameters = new RegistrationPageParameters { RegisterInput = new RegisterInput(), HasIncompleteProfile = hasIncompleteProfile };
             await Navigation.GoToAsync<RegistrationPage, RegistrationPageParameters>(parameters, animated: false, clearNavStack: true);
         });
     }
