@@ -27,12 +27,10 @@ public abstract class DeepLinkRoute
 	/// Waits until the dashboard's tiles are loaded; false when they are not after
 	/// <see cref="AppAssumptions.MAX_DEEPLINK_DASHBOARD_LOAD_WAIT_IN_SECONDS"/>.
 	/// </summary>
-	/// (The dashboard is read late-bound so that the routes, and the services that know them, build without it.)
-	public async Task<bool> WaitForDashboardToCompleteLoadingAsync(BaseViewModel dashboardViewModel)
+	public async Task<bool> WaitForDashboardToCompleteLoadingAsync(DashboardViewModel dashboardViewModel)
 	{
-		dynamic dashboard = dashboardViewModel;
 		DateTime giveUpTime = DateTime.Now.AddSeconds(AppAssumptions.MAX_DEEPLINK_DASHBOARD_LOAD_WAIT_IN_SECONDS);
-		while (dashboard.GameboardViewModel?.TilesInitialized != true)
+		while (dashboardViewModel.GameboardViewModel?.TilesInitialized != true)
 		{
 			if (DateTime.Now > giveUpTime)
 				return false;
@@ -44,12 +42,15 @@ public abstract class DeepLinkRoute
 	}
 
 	/// <summary>
-	/// Brings the member back to the dashboard, the root page, closing the popups and pages above it.
+	/// Brings the member back to the dashboard (closing popups and pages above it) unless it is shown.
 	/// </summary>
 	protected async Task NavigateToDashboardIfNecessaryAsync(BaseViewModel currentViewModel)
 	{
+		if (currentViewModel is DashboardViewModel)
+			return;
+
 		await API.PopupNavigation.PopAllIfNecessaryAsync();
-		if (currentViewModel?.Navigation?.NavigationStack.Count > 1)
+		if (currentViewModel?.Navigation != null)
 			await currentViewModel.Navigation.PopToRootPageAsync();
 	}
 }
