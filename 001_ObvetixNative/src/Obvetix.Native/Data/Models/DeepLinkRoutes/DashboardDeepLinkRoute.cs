@@ -14,9 +14,7 @@ public class DashboardDeepLinkRoute : DeepLinkRoute
 	{
 		return CoreUtility.ExecuteMethodOnUIAsync("DashboardDeepLinkRoute.ProcessRouteAsync", async () =>
 		{
-			await NavigateToDashboardIfNecessaryAsync(currentViewModel);
-
-			var dashboardViewModel = ((MainApp)Application.Current).GetDashboardViewModel();
+			var dashboardViewModel = await NavigateToDashboardAsync(currentViewModel);
 			if (dashboardViewModel is null)
 				return;
 

@@ -42,6 +42,15 @@ public abstract class DeepLinkRoute
 	}
 
 	/// <summary>
+	/// Brings the member back to the dashboard and gives its view model (null when the dashboard is not the root page).
+	/// </summary>
+	protected async Task<DashboardViewModel> NavigateToDashboardAsync(BaseViewModel currentViewModel)
+	{
+		await NavigateToDashboardIfNecessaryAsync(currentViewModel);
+		return MainApp.GetDashboardViewModel();
+	}
+
+	/// <summary>
 	/// Brings the member back to the dashboard (closing popups and pages above it) unless it is shown.
 	/// </summary>
 	protected async Task NavigateToDashboardIfNecessaryAsync(BaseViewModel currentViewModel)

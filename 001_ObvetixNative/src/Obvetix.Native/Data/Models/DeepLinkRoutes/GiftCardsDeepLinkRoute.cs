@@ -15,9 +15,7 @@ public class GiftCardsDeepLinkRoute : DeepLinkRoute
 	{
 		return CoreUtility.ExecuteMethodOnUIAsync("GiftCardsDeepLinkRoute.ProcessRouteAsync", async () =>
 		{
-			await NavigateToDashboardIfNecessaryAsync(currentViewModel);
-
-			var dashboardViewModel = ((MainApp)Application.Current).GetDashboardViewModel();
+			var dashboardViewModel = await NavigateToDashboardAsync(currentViewModel);
 			if (dashboardViewModel is null)
 				return;
 

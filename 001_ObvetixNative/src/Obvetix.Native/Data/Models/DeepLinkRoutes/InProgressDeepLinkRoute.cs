@@ -14,9 +14,7 @@ public class InProgressDeepLinkRoute : DeepLinkRoute
 	{
 		return CoreUtility.ExecuteMethodOnUIAsync("InProgressDeepLinkRoute.ProcessRouteAsync", async () =>
 		{
-			await NavigateToDashboardIfNecessaryAsync(currentViewModel);
-
-			var dashboardViewModel = ((MainApp)Application.Current).GetDashboardViewModel();
+			var dashboardViewModel = await NavigateToDashboardAsync(currentViewModel);
 			if (dashboardViewModel is null)
 				return;
 

@@ -14,9 +14,7 @@ public class RewardGroupDeepLinkRoute : DeepLinkRoute
 	{
 		return CoreUtility.ExecuteMethodOnUIAsync("RewardGroupDeepLinkRoute.ProcessRouteAsync", async () =>
 		{
-			await NavigateToDashboardIfNecessaryAsync(currentViewModel);
-
-			var dashboardViewModel = ((MainApp)Application.Current).GetDashboardViewModel();
+			var dashboardViewModel = await NavigateToDashboardAsync(currentViewModel);
 			if (dashboardViewModel is null)
 				return;
 

@@ -14,9 +14,7 @@ public class SettingsDeepLinkRoute : DeepLinkRoute
 	{
 		return CoreUtility.ExecuteMethodOnUIAsync("SettingsDeepLinkRoute.ProcessRouteAsync", async () =>
 		{
-			await NavigateToDashboardIfNecessaryAsync(currentViewModel);
-
-			var dashboardViewModel = ((MainApp)Application.Current).GetDashboardViewModel();
+			var dashboardViewModel = await NavigateToDashboardAsync(currentViewModel);
 			if (dashboardViewModel is null)
 				return;
 
