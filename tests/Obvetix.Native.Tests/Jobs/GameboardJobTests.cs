@@ -8,24 +8,10 @@ namespace Obvetix.Native.Tests.Jobs;
 // Job 20: a single-choice question answered and submitted earns the mission's points.
 public class GameboardJobTests
 {
-    static TextDevice LogInAsDemo()
-    {
-        var device = Host.Start();
-        device.Tap("OnboardingPage_SkipButton");
-        device.Tap("WelcomePage_LoginButton");
-        device.Type("Email", "demo@obvetix.example");
-        device.Type("LoginPage_PasswordEntryField", "Demo1234!");
-        device.Tap("LoginPage_LoginButton");
-        device.Wait(TimeSpan.FromSeconds(2));
-        device.Tap("ChallengesIntroPopup_ContinueButton");
-        device.Wait(TimeSpan.FromSeconds(1));
-        return device;
-    }
-
     [Fact]
     public void The_dashboard_shows_the_points_and_the_missions_tiles_and_a_tile_opens_its_mission()
     {
-        using var device = LogInAsDemo();
+        using var device = Host.LogInAsDemo();
         var screen = device.Screen();
         Assert.Contains("2500", screen);
         Assert.Equal(9, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
@@ -40,7 +26,7 @@ public class GameboardJobTests
     [Fact]
     public void A_single_choice_answer_is_stored_and_earns_the_missions_points()
     {
-        using var device = LogInAsDemo();
+        using var device = Host.LogInAsDemo();
         device.Tap("+5");
         device.Wait(TimeSpan.FromSeconds(3));
 

@@ -34,4 +34,19 @@ internal static class Host
         device.WaitIdle();
         return device;
     }
+
+    // The demo member logs in from the start and continues past the challenges' intro to the dashboard.
+    public static TextDevice LogInAsDemo()
+    {
+        var device = Start();
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_LoginButton");
+        device.Type("Email", "demo@obvetix.example");
+        device.Type("LoginPage_PasswordEntryField", "Demo1234!");
+        device.Tap("LoginPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("ChallengesIntroPopup_ContinueButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        return device;
+    }
 }
