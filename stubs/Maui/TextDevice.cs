@@ -266,9 +266,13 @@ namespace Microsoft.Maui
                 foreach (var g in span.GestureRecognizers.OfType<TapGestureRecognizer>()) g.SendTapped(label);
                 return null;
             }
+            // an input-transparent element (or one inside an input-transparent layout that cascades) lets the touch through to what lies beneath it
+            for (var a = e.Parent; a != null; a = a.Parent)
+                if (a is Layout { InputTransparent: true, CascadeInputTransparent: true }) e = a;
             for (Element? x = e; x != null; x = x.Parent)
             {
-                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { IsEnabled: false }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { InputTransparent: true }) continue;
                 switch (x)
                 {
                     case Button b: b.SendClicked(); return null;
@@ -287,6 +291,8 @@ namespace Microsoft.Maui
                 }
                 if (x is Page) break;
             }
+            // a content view is covered by its content: the touch lands there
+            if (e is ContentView { Content: { } content }) return TryTap(content, target);
             return $"\"{target}\" can not be tapped";
         }
 

@@ -13,18 +13,33 @@ namespace Obvetix.Native.Tests.Jobs;
 // (the app's own sign-out recreates the database).
 internal static class Host
 {
-    public static TextDevice Start()
+    public static TextDevice Start() => Start(fresh: true);
+
+    // The program stopped and started again on the same backend: the phone keeps the preferences and the database.
+    public static TextDevice Restart(TextDevice running)
     {
-        SuzyBackend.Reset();
+        running.Dispose();
+        return Start(fresh: false);
+    }
+
+    static TextDevice Start(bool fresh)
+    {
+        if (fresh) SuzyBackend.Reset();
         // a new process: the app's static queue of modals shown one after another starts empty
         ((System.Collections.Generic.Queue<Mopups.Pages.PopupPage>)typeof(Core._NavigationExtensions)
             .GetField("_modalQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.GetValue(null)!).Clear();
-        Preferences.Clear();
-        SecureStorage.RemoveAll();
+        if (fresh)
+        {
+            Preferences.Clear();
+            SecureStorage.RemoveAll();
+        }
         var instrumentation = new Android.App.Instrumentation();
         instrumentation.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
-        AppPreferencesUtility.DeleteAppPreferences();
-        Core.API.Application.Data.Database.CreateDatabaseIfNecessary(true)?.Dispose();
+        if (fresh)
+        {
+            AppPreferencesUtility.DeleteAppPreferences();
+            Core.API.Application.Data.Database.CreateDatabaseIfNecessary(true)?.Dispose();
+        }
 
         var device = new TextDevice(MauiApp.Current!);
         SuzyBackend.MessageDelivered -= TextDevice.Print;
@@ -35,10 +50,12 @@ internal static class Host
         return device;
     }
 
-    // The demo member logs in from the start and continues past the challenges' intro to the dashboard.
-    public static TextDevice LogInAsDemo()
+    // The demo member logs in from the start and continues past the challenges' intro to the dashboard
+    // (before: what the backend holds for the demo member differs from the seed).
+    public static TextDevice LogInAsDemo(Action<Member>? before = null)
     {
         var device = Start();
+        before?.Invoke(SuzyBackend.For(Core.AppAssumptions.API_URL).FindMember("demo@obvetix.example"));
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_LoginButton");
         device.Type("Email", "demo@obvetix.example");
