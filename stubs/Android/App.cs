@@ -18,6 +18,16 @@ namespace Android.App
         public static Context Context => _context!;
 
         public virtual void OnCreate() { _context = this; }
+
+        internal readonly List<IActivityLifecycleCallbacks> LifecycleCallbacks = new();
+
+        /// <summary>Told of the activities' lifecycle calls the host makes (here: resumed).</summary>
+        public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => LifecycleCallbacks.Add(callback);
+
+        public interface IActivityLifecycleCallbacks
+        {
+            void OnActivityResumed(Activity activity);
+        }
     }
 
     public class Activity : ContextWrapper
@@ -34,6 +44,7 @@ namespace Android.App
 
         protected internal virtual void OnCreate(Bundle? savedInstanceState) { }
         protected internal virtual void OnNewIntent(Intent? intent) { }
+        protected internal virtual void OnResume() { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }
         public void RunOnUiThread(Action action) => action();
         public virtual void Finish() => IsFinishing = true;
@@ -44,9 +55,18 @@ namespace Android.App
     {
         public virtual void CallApplicationOnCreate(Application app) => app.OnCreate();
 
-        public virtual void CallActivityOnCreate(Activity activity, Bundle? icicle) => activity.OnCreate(icicle);
+        // As on Android, an activity created or handed a new intent is resumed next.
+        public virtual void CallActivityOnCreate(Activity activity, Bundle? icicle) { activity.OnCreate(icicle); CallActivityOnResume(activity); }
 
-        public virtual void CallActivityOnNewIntent(Activity activity, Intent? intent) => activity.OnNewIntent(intent);
+        public virtual void CallActivityOnNewIntent(Activity activity, Intent? intent) { activity.OnNewIntent(intent); CallActivityOnResume(activity); }
+
+        public virtual void CallActivityOnResume(Activity activity)
+        {
+            activity.OnResume();
+            if (Application.Context is Application app)
+                foreach (var callback in app.LifecycleCallbacks.ToList())
+                    callback.OnActivityResumed(activity);
+        }
     }
 
     [Flags]

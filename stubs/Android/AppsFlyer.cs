@@ -1,7 +1,8 @@
 // Stands in for the AppsFlyer Android SDK binding (Com.Appsflyer, not served) and the Org.Json.JSONObject it hands
 // back. Nothing is sent. PerformOnAppAttribution resolves a OneLink the way the SDK does for a long link: its query
 // parameters (deep_link_value, deep_link_sub1..., c = campaign, pid = media source, any other) become the deep link's
-// click event, handed to the listener subscribed with SubscribeForDeepLink.
+// click event, handed to the listener subscribed with SubscribeForDeepLink. Once started, the SDK does the same with
+// the http(s) link an activity is resumed with (an app link opened on the device).
 namespace Org.Json
 {
     public class JSONObject : Java.Lang.Object
@@ -63,9 +64,31 @@ namespace Com.Appsflyer
 
         public void SubscribeForDeepLink(IDeepLinkListener listener) => _deepLinkListener = listener;
 
-        public void PerformOnAppAttribution(Android.Content.Context? context, Java.Net.URI uri)
+        public void Start(Android.Content.Context? context)
         {
-            string link = uri.ToString();
+            if (context is Android.App.Application app && !app.LifecycleCallbacks.OfType<AppLinkWatcher>().Any())
+                app.RegisterActivityLifecycleCallbacks(new AppLinkWatcher(this));
+        }
+
+        sealed class AppLinkWatcher : Java.Lang.Object, Android.App.Application.IActivityLifecycleCallbacks
+        {
+            readonly AppsFlyerLib _lib;
+            Android.Content.Intent? _seen;
+            public AppLinkWatcher(AppsFlyerLib lib) { _lib = lib; }
+
+            public void OnActivityResumed(Android.App.Activity activity)
+            {
+                var intent = activity.Intent;
+                if (intent == null || intent == _seen || intent.Data?.Scheme is not ("http" or "https")) return;
+                _seen = intent;
+                _lib.Resolve(intent.Data.ToString()!);
+            }
+        }
+
+        public void PerformOnAppAttribution(Android.Content.Context? context, Java.Net.URI uri) => Resolve(uri.ToString());
+
+        void Resolve(string link)
+        {
             lock (_attributed) _attributed.Add(link);
 
             var clickEvent = new Org.Json.JSONObject().Put("link", link);

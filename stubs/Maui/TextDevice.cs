@@ -347,16 +347,25 @@ namespace Microsoft.Maui
                 Application.SendOnAppLinkRequestReceived(new Uri(url));
         });
 
+        /// <summary>A push notification tapped: the host hands its intent (the action, if any, and the push's extras) to the activity in front.</summary>
+        public void Push(string? action, IReadOnlyDictionary<string, string> extras) => Do(() =>
+        {
+            var intent = new Android.Content.Intent(action);
+            foreach (var (key, value) in extras)
+                intent.PutExtra(key, value);
+            new Android.App.Instrumentation().CallActivityOnNewIntent(Microsoft.Maui.ApplicationModel.Platform.CurrentActivity!, intent);
+        });
+
         public void Sleep() => Do(() => Application.SendSleep());
         public void Resume() => Do(() => Application.SendResume());
 
         // ---- typed commands ------------------------------------------------------------------------------
 
-        /// <summary>Reads commands (screen, tap X, type X text, back, wait SECONDS, network on|off, open URL, quit) and prints the results.</summary>
+        /// <summary>Reads commands (screen, tap X, type X text, back, wait SECONDS, network on|off, open URL, push [ACTION] KEY=VALUE..., quit) and prints the results.</summary>
         public void Run(TextReader input, TextWriter output)
         {
             _output = output;
-            output.WriteLine("commands: screen | tap X | type X text | back | wait SECONDS | network on|off | open URL | quit");
+            output.WriteLine("commands: screen | tap X | type X text | back | wait SECONDS | network on|off | open URL | push [ACTION] KEY=VALUE... | quit");
             lock (_printed) foreach (var l in _printed) output.WriteLine(l);
             output.Write(Screen());
             string? line;
@@ -380,6 +389,10 @@ namespace Microsoft.Maui
                         case "wait": Wait(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture))); break;
                         case "network": Network(rest.Trim() == "on"); break;
                         case "open": Open(rest.Trim()); break;
+                        case "push":
+                            var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                            Push(words.FirstOrDefault(w => !w.Contains('=')), words.Where(w => w.Contains('=')).ToDictionary(w => w[..w.IndexOf('=')], w => w[(w.IndexOf('=') + 1)..]));
+                            break;
                         default: output.WriteLine($"! unknown command \"{cmd}\""); continue;
                     }
                     output.Write(Screen());

@@ -41,6 +41,7 @@ public partial class MainApp : Application
     {
         CoreUtility.ExecuteMethod("MainApp.OnStart", () =>
         {
+            AppAssumptions.IsProduction = AppPreferencesUtility.GetIsProduction();
             API.CrashReporting.Initialize();
             API.SegmentAnalytics.Initialize();
             API.DeepLinkManager.RegisterAllRoutes();

@@ -8,9 +8,13 @@ namespace Obvetix.Native.Core
         #region Environment
 
         /// <summary>
-        /// The backend's address. A setting: the environment variable OBVETIX_API_URL, else this machine.
+        /// The backend's address in the environment chosen (IsProduction). Settings: the environment variables
+        /// OBVETIX_API_URL and OBVETIX_STAGING_API_URL, else this machine.
         /// </summary>
-        public static string API_URL { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_API_URL") ?? "http://localhost/obvetix/api/";
+        public static string API_URL => IsProduction ? PRODUCTION_API_URL : STAGING_API_URL;
+
+        public static readonly string PRODUCTION_API_URL = Environment.GetEnvironmentVariable("OBVETIX_API_URL") ?? "http://localhost/obvetix/api/";
+        public static readonly string STAGING_API_URL = Environment.GetEnvironmentVariable("OBVETIX_STAGING_API_URL") ?? "http://localhost/obvetix/staging/api/";
 
         public static bool IsProduction { get; set; } = true;
 

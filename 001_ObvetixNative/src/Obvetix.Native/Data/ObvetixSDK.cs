@@ -91,7 +91,7 @@ namespace Obvetix.Native.Data
                 // We keep an anonymous and an authenticated SDK. Attempt to pull the correct one out,
                 // and we will generate one if one is not found.
                 if (anonymous)
-                    sdkInstance = SuzyClientAnonymous;
+                    sdkInstance = SuzyClientAnonymous?.BaseUrl == AppAssumptions.API_URL ? SuzyClientAnonymous : null;
                 else if (SuzyClientAuthenticated != null && SuzyClientAuthenticated.ApplicationSecret == currentUser?.api_secret)
                     sdkInstance = SuzyClientAuthenticated;
 

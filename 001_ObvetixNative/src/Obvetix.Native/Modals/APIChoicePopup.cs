@@ -1,23 +1,29 @@
 using Obvetix.Native.Core;
+using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Core.Elements;
 
 namespace Obvetix.Native.Modals;
 
 /// <summary>
-/// The hidden choice of the backend the app talks to (seven taps on the login screen): the API URL setting,
-/// used by the SDK clients created from then on.
+/// The hidden choice of the backend environment the app talks to (seven taps on the login screen): kept in the
+/// app preferences; the SDK clients created from then on use its API URL.
 /// </summary>
 public class APIChoicePopup : BasePopupPage
 {
     public APIChoicePopup()
     {
-        var url = new Entry { Text = AppAssumptions.API_URL, Placeholder = "API URL", AutomationId = nameof(AppAssumptions.API_URL) };
-        var use = new Button { Text = "Use" };
-        use.Clicked += async (sender, args) => await ExecuteMethodAsync("Use", async () =>
-        {
-            AppAssumptions.API_URL = url.Text;
-            await API.PopupNavigation.PopAsync();
-        });
-        Content = new VerticalStackLayout { Children = { new Label { Text = "API" }, url, use } };
+        var current = new Label { Text = AppAssumptions.API_URL, AutomationId = nameof(AppAssumptions.API_URL) };
+        var production = new Button { Text = "Production" };
+        var staging = new Button { Text = "Staging" };
+        production.Clicked += async (sender, args) => await UseAsync(true);
+        staging.Clicked += async (sender, args) => await UseAsync(false);
+        Content = new VerticalStackLayout { Children = { new Label { Text = "API environment" }, current, production, staging } };
     }
+
+    private Task UseAsync(bool isProduction) => ExecuteMethodAsync(nameof(UseAsync), async () =>
+    {
+        AppPreferencesUtility.SetEnvironment(isProduction);
+        AppAssumptions.IsProduction = isProduction;
+        await API.PopupNavigation.PopAsync();
+    });
 }

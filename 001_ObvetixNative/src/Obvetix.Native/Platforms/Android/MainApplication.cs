@@ -17,7 +17,8 @@ public class MainApplication : MauiApplication
     {
         base.OnCreate();
 
-        // AppsFlyer hands the deep links it resolves to the listener MainActivity keeps
+        // AppsFlyer hands the deep links it resolves (app links the activity opens with, OneLinks) to the listener MainActivity keeps
         AppsFlyerLib.Instance.SubscribeForDeepLink(MainActivity.DeepLinkListener);
+        AppsFlyerLib.Instance.Start(this);
     }
 }

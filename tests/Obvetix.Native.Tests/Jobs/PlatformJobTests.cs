@@ -1,0 +1,160 @@
+using Microsoft.Maui;
+using Obvetix.Native.Core;
+using Suzy.SDK.Backend;
+
+namespace Obvetix.Native.Tests.Jobs;
+
+// Jobs 60, 61, 62, 65, 66 and 68: an outdated app, deep links, push notifications, offline, the background
+// refresh and the API environment switch.
+public class PlatformJobTests
+{
+    const string FavoriteDrinkMission = "mission_id=59fae142-52f5-582b-88b7-898144ac1ede&brand_id=336f27e0-c917-52de-926b-7f96447bd5a4";
+    const string VisaRewardGroup = "6252718d-4958-468f-b674-aa5d698d4630";
+
+    [Fact]
+    public void Obvetix_links_take_the_member_to_the_tab_they_name()
+    {
+        using var device = Host.LogInAsDemo();
+
+        device.Open("obvetix://rewards");
+        Assert.Contains("Visa Gift Card", device.Screen());
+        device.Open("obvetix://profile");
+        Assert.Contains("#SettingsFragment_AccountMenu", device.Screen());
+        device.Open("obvetix://inprogress");
+        Assert.Contains("Come back to finish paused surveys", device.Screen());
+        device.Open("obvetix://dashboard");
+        Assert.Contains("#PointsOnTile_Label", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void App_links_open_the_mission_and_the_reward_group_they_carry()
+    {
+        using var device = Host.LogInAsDemo();
+
+        device.Open("https://links.rewards-app.example/fpii?deep_link_value=mission&" + FavoriteDrinkMission);
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("Which of these do you drink most often?", device.Screen());
+
+        device.Open($"https://links.rewards-app.example/fpii?deep_link_value=rewardgroup&reward_group_id={VisaRewardGroup}");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("== RedeemDetailModal ==\nX #RedeemDetailModal_CloseButton\n<https://media.example/seed/virtual-visa.png>\nVisa Gift Card", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void A_promotion_link_opened_before_sign_up_leads_to_the_sign_up_with_its_token()
+    {
+        using var device = Host.Start();
+
+        device.Open("https://links.rewards-app.example/fpii?deep_link_value=promotion&promotion_token=SPRING25");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        Assert.Contains("Create your account", device.Screen());
+        Assert.Equal("SPRING25", Core.AppPreferences.AppPreferencesUtility.GetPromotionToken());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void Tapping_a_push_or_its_action_button_goes_where_the_push_says()
+    {
+        using var device = Host.LogInAsDemo();
+
+        device.Push(null, new Dictionary<string, string> { ["uri"] = "obvetix://rewards", ["nid"] = "7" });
+        Assert.Contains("Visa Gift Card", device.Screen());
+
+        device.Push("com.braze.action.BRAZE_ACTION_CLICKED", new Dictionary<string, string>
+        {
+            ["uri"] = "obvetix://rewards", ["nid"] = "8", ["braze_action_index"] = "0", ["braze_action_uri"] = "obvetix://profile"
+        });
+        Assert.Contains("#SettingsFragment_AccountMenu", device.Screen());
+        Assert.Contains(8, Com.Braze.Push.BrazeNotificationUtils.CancelledNotifications);
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void An_outdated_app_is_offered_an_update_and_a_required_update_keeps_asking()
+    {
+        using var device = Host.Start();
+        device.Resume();
+        device.Wait(TimeSpan.FromSeconds(11)); // the app config, with the interval of the version check, comes in
+        var backend = SuzyBackend.For(AppAssumptions.API_URL);
+
+        backend.Seed.recommended_version = "2.0";
+        device.Resume();
+        Assert.Contains("Update available", device.Screen());
+        device.Tap("Update");
+        Assert.DoesNotContain("Update available", device.Screen());
+
+        backend.Seed.minimum_version = "2.0";
+        device.Resume();
+        Assert.Contains("Update required", device.Screen());
+        TextDevice.TakePrinted();
+        device.Tap("Update");
+        Assert.Contains("[browser] https://play.google.com/store/apps/details?id=com.obvetix.native", TextDevice.TakePrinted());
+        Assert.Contains("Update required", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void Offline_the_dashboard_shows_the_connection_error_and_recovers_back_online()
+    {
+        using var device = Host.LogInAsDemo();
+
+        device.Network(false);
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Contains("Connection error", device.Screen());
+
+        device.Network(true);
+        device.Wait(TimeSpan.FromSeconds(2));
+        var screen = device.Screen();
+        Assert.DoesNotContain("Connection error", screen);
+        Assert.Contains("#PointsOnTile_Label", screen);
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void On_start_and_resume_the_app_refreshes_its_texts_and_config_from_the_backend()
+    {
+        using var device = Host.Start();
+        var backend = SuzyBackend.For(AppAssumptions.API_URL);
+        backend.Seed.app_config.feedback_url = "https://obvetix.example/feedback-new";
+        device.Resume();
+        device.Wait(TimeSpan.FromSeconds(11));
+
+        Assert.Equal("https://obvetix.example/feedback-new", Core.API.Current.Application.AppConfig.feedback_url);
+        var texts = Directory.GetFiles(Path.Combine(Microsoft.Maui.Storage.FileSystem.AppDataDirectory, AppAssumptions.LOCALIZATION_FOLDER_NAME));
+        Assert.Contains(texts, f => File.ReadAllText(f).Contains("\"App_SessionExpired_Title\":\"Session Expired\""));
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void Seven_taps_on_the_login_header_switch_the_next_calls_to_the_staging_backend()
+    {
+        using var device = Host.Start();
+        try
+        {
+            device.Tap("OnboardingPage_SkipButton");
+            device.Tap("WelcomePage_LoginButton");
+            for (int i = 0; i < 7; i++)
+                device.Tap("LoginPage_EnvironmentSelectorButton");
+            Assert.Contains("API environment", device.Screen());
+            device.Tap("Staging");
+
+            var staging = SuzyBackend.For(AppAssumptions.STAGING_API_URL);
+            staging.FindMember("demo@obvetix.example").User.status = Suzy.SDK.Models.UserStatus.Suspended_TOS;
+            device.Type("Email", "demo@obvetix.example");
+            device.Type("Password", "Demo1234!");
+            device.Tap("LoginPage_LoginButton");
+            device.Wait(TimeSpan.FromSeconds(1));
+
+            Assert.Contains("Account suspended", device.Screen());
+            Assert.False(Core.AppPreferences.AppPreferencesUtility.IsProductionEnvironment());
+            Assert.Empty(device.Crashes);
+        }
+        finally
+        {
+            AppAssumptions.IsProduction = true;
+        }
+    }
+}
