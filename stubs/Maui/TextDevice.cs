@@ -268,7 +268,8 @@ namespace Microsoft.Maui
             }
             for (Element? x = e; x != null; x = x.Parent)
             {
-                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { IsEnabled: false }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { InputTransparent: true }) continue; // the touch goes to what lies beneath
                 switch (x)
                 {
                     case Button b: b.SendClicked(); return null;

@@ -154,9 +154,9 @@ namespace Microsoft.Maui.Controls
             _realized.Clear();
             if (_emptyView != null) { RemoveLogicalChild(_emptyView); _emptyView = null; }
             if (ItemsSource != null)
-                foreach (var item in ItemsSource)
+                foreach (var (item, header) in Entries())
                 {
-                    var template = ItemTemplate is DataTemplateSelector sel ? sel.SelectTemplate(item, this) : ItemTemplate;
+                    var template = header ? ((GroupableItemsView)this).GroupHeaderTemplate : ItemTemplate is DataTemplateSelector sel ? sel.SelectTemplate(item, this) : ItemTemplate;
                     var view = template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
                     _realized.Add((item, view));
                     view.BindingContext = item;
@@ -171,6 +171,20 @@ namespace Microsoft.Maui.Controls
         }
 
         internal virtual void OnRealized() { }
+
+        /// <summary>The items in order; grouped, each group's header (when templated) then its items.</summary>
+        IEnumerable<(object? item, bool header)> Entries()
+        {
+            foreach (var item in ItemsSource!)
+            {
+                if (this is GroupableItemsView { IsGrouped: true } g && item is IEnumerable group)
+                {
+                    if (g.GroupHeaderTemplate != null) yield return (item, true);
+                    foreach (var child in group) yield return (child, false);
+                }
+                else yield return (item, false);
+            }
+        }
 
         public void ScrollTo(int index, int groupIndex = -1, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
             => ScrollToRequested?.Invoke(this, new ScrollToRequestEventArgs());
@@ -251,7 +265,8 @@ namespace Microsoft.Maui.Controls
 
     public class GroupableItemsView : SelectableItemsView
     {
-        public static readonly BindableProperty IsGroupedProperty = BindableProperty.Create(nameof(IsGrouped), typeof(bool), typeof(GroupableItemsView), false);
+        public static readonly BindableProperty IsGroupedProperty = BindableProperty.Create(nameof(IsGrouped), typeof(bool), typeof(GroupableItemsView), false,
+            propertyChanged: (b, o, n) => ((GroupableItemsView)b).Realize());
         public bool IsGrouped { get => (bool)GetValue(IsGroupedProperty)!; set => SetValue(IsGroupedProperty, value); }
         public DataTemplate? GroupHeaderTemplate { get; set; }
         public DataTemplate? GroupFooterTemplate { get; set; }
