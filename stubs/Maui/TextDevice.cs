@@ -31,6 +31,7 @@ namespace Microsoft.Maui
             App = app;
             lock (_printed) _printed.Clear();
             Alerts.Reset();
+            Permissions.Reset();
             HideLoading();
             Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             _loop = new MainLoop();
@@ -268,7 +269,8 @@ namespace Microsoft.Maui
             }
             for (Element? x = e; x != null; x = x.Parent)
             {
-                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { IsEnabled: false }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { InputTransparent: true }) continue; // the touch passes to what holds it
                 switch (x)
                 {
                     case Button b: b.SendClicked(); return null;

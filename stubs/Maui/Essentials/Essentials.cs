@@ -388,13 +388,35 @@ namespace Microsoft.Maui.ApplicationModel
 
     public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted, Limited }
 
-    /// <summary>Every permission is granted (the member says yes on the device).</summary>
+    /// <summary>
+    /// The device's permissions: each is granted (the member said yes) unless set otherwise by <see cref="SetStatus"/>;
+    /// one not asked yet (Unknown) is asked for by the system's alert, which the member answers (Allow / Don't allow).
+    /// </summary>
     public static partial class Permissions
     {
+        static readonly Dictionary<string, PermissionStatus> _status = new();
+
+        // the system asks for storage read and write as one
+        static string Key(Type permission) => permission.Name.StartsWith("Storage") ? "Storage" : permission.Name;
+
+        /// <summary>Sets what the device holds for a permission (Unknown: not asked yet).</summary>
+        public static void SetStatus<TPermission>(PermissionStatus status) where TPermission : BasePermission { lock (_status) _status[Key(typeof(TPermission))] = status; }
+
+        /// <summary>A new device: every permission granted.</summary>
+        internal static void Reset() { lock (_status) _status.Clear(); }
+
         public abstract class BasePermission
         {
-            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(PermissionStatus.Granted);
-            public virtual Task<PermissionStatus> RequestAsync() => Task.FromResult(PermissionStatus.Granted);
+            public virtual Task<PermissionStatus> CheckStatusAsync() { lock (_status) return Task.FromResult(_status.GetValueOrDefault(Key(GetType()), PermissionStatus.Granted)); }
+            public virtual async Task<PermissionStatus> RequestAsync()
+            {
+                var status = await CheckStatusAsync();
+                if (status != PermissionStatus.Unknown) return status;
+                var answer = await Microsoft.Maui.Controls.Alerts.Show(null, $"Allow Obvetix to use: {Key(GetType())}?", "Don't allow", "Allow");
+                status = answer == "Allow" ? PermissionStatus.Granted : PermissionStatus.Denied;
+                lock (_status) _status[Key(GetType())] = status;
+                return status;
+            }
             public virtual bool ShouldShowRationale() => false;
             public virtual void EnsureDeclared() { }
         }

@@ -63,7 +63,7 @@ namespace Obvetix.Native.Platforms.Android.Core
             ExecuteMethodAsync(nameof(NotifyNotificationStatusListeners), async () =>
             {
                 var isGranted = await HasPushNotificationPermissionsAsync();
-                Messaging.Send(new PermissionStatusChangedMessage { IsGranted = isGranted });
+                Messaging.Send(new PushNotificationStatusMessage { IsGranted = isGranted });
             }).SafeFireAndForget();
         }
 
