@@ -31,6 +31,7 @@ namespace Microsoft.Maui
             App = app;
             lock (_printed) _printed.Clear();
             Alerts.Reset();
+            Permissions.Reset();
             HideLoading();
             Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             _loop = new MainLoop();
