@@ -1,8 +1,5 @@
-using Android.Content;
-using Android.Runtime;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
-using Microsoft.Maui.Hosting;
 using Obvetix.Native.Core;
 using Suzy.SDK.Backend;
 
@@ -179,23 +176,15 @@ public class SettingsJobTests
     [Fact]
     public void Signing_out_clears_the_stored_member_and_shows_onboarding_also_at_the_next_start()
     {
-        using (var device = OpenSettings())
-        {
-            device.Tap("SettingsFragment_SignoutMenu");
-            device.Wait(TimeSpan.FromSeconds(2));
+        var device = OpenSettings();
+        device.Tap("SettingsFragment_SignoutMenu");
+        device.Wait(TimeSpan.FromSeconds(2));
 
-            Assert.Contains("== OnboardingPage ==", device.Screen());
-            Assert.Null(Core.API.Application.Data.Database.GetUser());
-            Assert.Empty(device.Crashes);
-        }
+        Assert.Contains("== OnboardingPage ==", device.Screen());
+        Assert.Null(Core.API.Application.Data.Database.GetUser());
+        Assert.Empty(device.Crashes);
 
-        // the next start, as the host does it, on what the app stored
-        var instrumentation = new Android.App.Instrumentation();
-        instrumentation.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
-        using var again = new TextDevice(MauiApp.Current!);
-        MainThread.InvokeOnMainThreadAsync(() => instrumentation.CallActivityOnCreate(new MainActivity { Intent = new Intent(Intent.ActionMain) }, null)).Wait();
-        again.WaitIdle();
-
+        using var again = Host.Restart(device);
         Assert.Contains("== OnboardingPage ==", again.Screen());
         Assert.Empty(again.Crashes);
     }
