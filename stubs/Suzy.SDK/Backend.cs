@@ -527,13 +527,27 @@ namespace Suzy.SDK.Backend
 
         #region verification
 
+        // The tokens the reCAPTCHA widget handed out for solved challenges; each passes the check once.
+        readonly HashSet<string> _captchaTokens = new HashSet<string>();
+
+        // The reCAPTCHA widget's part (the device's web view): a solved challenge yields a token for the page's callback.
+        public string SolveCaptcha()
+        {
+            lock (_sync)
+            {
+                var token = NewSecret();
+                _captchaTokens.Add(token);
+                return token;
+            }
+        }
+
         internal ItemResult<UserSlim, string, InteractionResultDetail> VerifyCaptcha(Caller c, VerificationInput input)
         {
             var m = RequireMember(c);
             var result = new ItemResult<UserSlim, string, InteractionResultDetail> { detail = Detail(m) };
             m.User.verification_attempts = (m.User.verification_attempts ?? 0) + 1;
             m.User.verification_kind = VerificationKind.headless_recaptcha;
-            if (string.IsNullOrWhiteSpace(input.token))
+            if (string.IsNullOrWhiteSpace(input.token) || !_captchaTokens.Remove(input.token))
             {
                 m.User.verification_status = VerificationStatus.RECAPTCHA_FAIL;
                 result.item = m.User;

@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using Microsoft.Maui;
+using Microsoft.Maui.ApplicationModel;
 using Obvetix.Native.Core;
 using Suzy.SDK.Backend;
 
@@ -7,6 +8,7 @@ namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 3, 4, 8 and 9: create an account, verify its e-mail by the link sent and the phone by the code sent;
 // log in with e-mail and password (5: no Apple sign-in on Android; 6: the password reset page; 14: suspended).
+// Job 7: the registration wizard saves the profile; 12: reCAPTCHA verification.
 public class AccountJobTests
 {
     static void SignUp(TextDevice device, string email)
@@ -21,6 +23,19 @@ public class AccountJobTests
         device.Tap("CreateAccountPage_TermsAgreementCheckbox");
         device.Tap("CreateAccountPage_LoginButton");
         device.Wait(TimeSpan.FromSeconds(1));
+    }
+
+    // The new member's e-mail link opened and phone code entered: the app goes on to the registration wizard.
+    static void VerifyEmailAndPhone(TextDevice device)
+    {
+        device.Open(TextDevice.TakePrinted().Select(l => Regex.Match(l, @"(http\S+verify\?token=\S+)")).Last(m => m.Success).Value);
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Type("SMSVerificationPage_PhoneNumberField", "2125550134");
+        device.Tap("SMSVerificationPage_GetCodeButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Type("SMSVerificationPage_CodeField", SuzyBackend.For(AppAssumptions.API_URL).LastCode);
+        device.Tap("SMSVerificationPage_NextButton");
+        device.Wait(TimeSpan.FromSeconds(2));
     }
 
     [Fact]
@@ -132,6 +147,141 @@ public class AccountJobTests
         device.Tap("Obvetix Guidelines");
         device.Wait(TimeSpan.FromSeconds(1));
         Assert.Contains("<web https://support.app.example/hc/en-us/articles/quality-guidelines>", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void A_new_member_fills_the_registration_wizard_and_the_profile_is_saved()
+    {
+        using var device = Host.Start();
+        SignUp(device, "ana@obvetix.example");
+        VerifyEmailAndPhone(device);
+        Assert.Contains("Step 1 of 3", device.Screen());
+
+        device.Type("MM", "05");
+        device.Type("DD", "17");
+        device.Type("YYYY", "1990");
+        device.Type("Your gender preference (optional)", "Female");
+        device.Type("Select one", "Asian");
+        device.Type("Select one", "Some college");
+        device.Tap("RegistrationPage_NextButton");
+        device.Type("RegistrationPage_EmploymentDropdown", "Self-employed");
+        device.Type("RegistrationPage_RelationshipDropdown", "Married");
+        device.Type("RegistrationPage_HouseholdDropdown", "3");
+        device.Type("RegistrationPage_ParentingDropdown", "I have children at home");
+        device.Tap("RegistrationPage_NextButton");
+        device.Type("RegistrationPage_IncomeLevelDropdown", "$60,000 - $74,999");
+        device.Type("RegistrationPage_CityTextField", "Portland");
+        device.Type("RegistrationPage_StateDropdown", "Oregon");
+        device.Type("RegistrationPage_ZipTextField", "97201");
+        device.Tap("Finish");
+        device.Wait(TimeSpan.FromSeconds(5));
+
+        var profile = SuzyBackend.For(AppAssumptions.API_URL).FindMember("ana@obvetix.example").User.profile;
+        Assert.Equal(new DateTime(1990, 5, 17), profile.birthdate?.Date);
+        Assert.Equal(Suzy.SDK.Models.Gender.Female, profile.gender);
+        Assert.Equal(("Asian", "Some college", "Self-employed", "Married", "3", "I have children at home"),
+            (profile.ethnicity_name, profile.education_name, profile.employment_name, profile.relationship_name, profile.household_name, profile.parenting_name));
+        Assert.Equal(("$60,000 - $74,999", "Portland", "OR", "97201"), (profile.income_level_name, profile.city, profile.state_short, profile.zip_code));
+        device.Tap("ChallengesIntroPopup_ContinueButton");
+        Assert.Contains("== DashboardPage ==", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    // The demo member, asked by the backend to get verified, logs in and starts the verification the dashboard offers.
+    static TextDevice LogInAskedToGetVerified()
+    {
+        var device = Host.Start();
+        SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.verification_status = Suzy.SDK.Models.VerificationStatus.pending;
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_LoginButton");
+        device.Type("Email", "demo@obvetix.example");
+        device.Type("LoginPage_PasswordEntryField", "Demo1234!");
+        device.Tap("LoginPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        // the challenges' intro and the prompt to get verified come in either order
+        if (device.Screen().StartsWith("== ChallengesIntroPopup =="))
+        {
+            device.Tap("ChallengesIntroPopup_ContinueButton");
+            device.Wait(TimeSpan.FromSeconds(1));
+        }
+        device.Tap("GetVerifiedModalPage_GetStartedButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        return device;
+    }
+
+    // The captcha web view's callback (JSBridge.InvokeAction) hands the page the token of the solved challenge.
+    static void HandCaptchaToken(TextDevice device, string token)
+    {
+        MainThread.InvokeOnMainThreadAsync(() =>
+            ((Obvetix.Native.Controls.HybridWebView)Microsoft.Maui.Controls.Shell.Current.CurrentPage.FindByName("hybridWebView")).RaiseEvent(token)).Wait();
+        device.Wait(TimeSpan.FromSeconds(2));
+    }
+
+    [Fact]
+    public void A_member_asked_to_get_verified_solves_the_captcha_and_the_backends_answer_is_shown()
+    {
+        using var device = LogInAskedToGetVerified();
+        Assert.Contains("== ReCaptchaPage ==", device.Screen());
+
+        var backend = SuzyBackend.For(AppAssumptions.API_URL);
+        HandCaptchaToken(device, backend.SolveCaptcha());
+
+        Assert.Equal(Suzy.SDK.Models.VerificationStatus.verified, backend.FindMember("demo@obvetix.example").User.verification_status);
+        Assert.Contains("== ReCaptchaCompletePage ==", device.Screen());
+        Assert.Contains("Full experience unlocked!", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void A_captcha_token_the_widget_did_not_hand_out_is_refused_with_the_backends_message()
+    {
+        using var device = LogInAskedToGetVerified();
+        HandCaptchaToken(device, "forged-token");
+
+        Assert.Equal(Suzy.SDK.Models.VerificationStatus.RECAPTCHA_FAIL, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.verification_status);
+        Assert.Contains("The reCAPTCHA check failed.", device.Screen());
+        Assert.Contains("== ReCaptchaPage ==", device.Screen());
+    }
+
+    // The wizard's first step refuses a member under 13, one of 13 to 17 without a guardian's consent, and
+    // missing answers; the next step refuses empty choices too.
+    [Fact]
+    public void The_wizard_goes_on_only_with_an_allowed_age_the_consent_a_minor_needs_and_every_required_answer()
+    {
+        using var device = Host.Start();
+        SignUp(device, "ana@obvetix.example");
+        VerifyEmailAndPhone(device);
+        device.Type("Select one", "Asian");
+        device.Type("Select one", "Some college");
+
+        device.Type("MM", "01");
+        device.Type("DD", "01");
+        device.Type("YYYY", (DateTime.Today.Year - 12).ToString());
+        device.Tap("RegistrationPage_NextButton");
+        Assert.Contains("Please complete required fields", device.Screen());
+        device.Tap("Ok");
+        Assert.Contains("Step 1 of 3", device.Screen());
+
+        device.Type((DateTime.Today.Year - 12).ToString(), (DateTime.Today.Year - 15).ToString());
+        Assert.Contains("I have consent from my parent or legal guardian", device.Screen());
+        device.Tap("RegistrationPage_NextButton");
+        device.Tap("Ok");
+        Assert.Contains("You must agree to continue", device.Screen());
+        Assert.Contains("Step 1 of 3", device.Screen());
+
+        // the consent check box has no id and its label takes no tap: its command runs as the box's tap does
+        MainThread.InvokeOnMainThreadAsync(() =>
+            ((Obvetix.Native.ViewModels.Fragments.RegistrationFragmentTwoViewModel)((Obvetix.Native.Pages.RegistrationPage)Microsoft.Maui.Controls.Shell.Current.CurrentPage)
+                .ViewModel.FragmentInfos[0].ViewModel).OnAgeConsentAcceptedTappedCommand.Execute(null)).Wait();
+        device.Tap("RegistrationPage_NextButton");
+        Assert.Contains("Step 2 of 3", device.Screen());
+
+        device.Type("RegistrationPage_EmploymentDropdown", "Student");
+        device.Tap("RegistrationPage_NextButton");
+        Assert.Contains("Please complete required fields", device.Screen());
+        device.Tap("Ok");
+        Assert.Contains("Step 2 of 3", device.Screen());
         Assert.Empty(device.Crashes);
     }
 }

@@ -475,7 +475,7 @@ public class SMSVerificationViewModel : BaseViewModel<SMSVerificationPageParamet
                 }
                 else if (IsSmsPriorToProfileEnabled) {
                     await Navigation.GoToAsync<RegistrationPage, RegistrationPageParameters>(new RegistrationPageParameters() {
-                        RegisterInput = Parameter?.RegisterInput
+                        RegisterInput = Parameter?.RegisterInput ?? new Suzy.SDK.Models.Requests.RegisterInput()
                     }, replace: true);
                 }
                 else if (IsIOS) {
