@@ -14,6 +14,7 @@ instrumentation.CallApplicationOnCreate(application);
 
 using var device = new TextDevice(MauiApp.Current!);
 SuzyBackend.MessageDelivered += TextDevice.Print;
+Suzy.SDK.Public.API.Dialogs.AlertShown += (message, title) => TextDevice.ShowAlert(title, message, "OK");
 var activity = new MainActivity { Intent = new Intent(Intent.ActionMain) };
 MainThread.InvokeOnMainThreadAsync(() => instrumentation.CallActivityOnCreate(activity, null)).Wait();
 device.WaitIdle();

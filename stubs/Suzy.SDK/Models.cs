@@ -50,7 +50,8 @@ namespace Suzy.SDK.Models
             onboarding_status != OnboardingStatus.complete || tutorial_status is TutorialStatus.eligible or TutorialStatus.Tutorial_Button_Clicked;
         public bool RequiresPhoneVerification() => phone_verified_utc == null;
         public bool IsEmailVerificationIncomplete() => email_confirm_utc != null && email_verified_utc == null;
-        public bool IsProfileIncomplete() => profile == null || profile.profile_state != ProfileState.Complete;
+        // what registration asks is missing (the rest of the profile is completed later from Settings → Profile)
+        public bool IsProfileIncomplete() => profile == null || profile.profile_state is not (ProfileState.Complete or ProfileState.EmploymentStatusEntered);
     }
 
     public class UserSelf

@@ -44,11 +44,16 @@ internal static class Host
         var device = new TextDevice(MauiApp.Current!);
         SuzyBackend.MessageDelivered -= TextDevice.Print;
         SuzyBackend.MessageDelivered += TextDevice.Print;
+        Suzy.SDK.Public.API.Dialogs.AlertShown -= ShowAlert;
+        Suzy.SDK.Public.API.Dialogs.AlertShown += ShowAlert;
         var activity = new MainActivity { Intent = new Intent(Intent.ActionMain) };
         MainThread.InvokeOnMainThreadAsync(() => instrumentation.CallActivityOnCreate(activity, null)).Wait();
         device.WaitIdle();
         return device;
     }
+
+    // the SDK's alerts are shown by the device, as on the phone
+    static void ShowAlert(string message, string title) => TextDevice.ShowAlert(title, message, "OK");
 
     // The demo member logs in from the start and continues past the challenges' intro to the dashboard
     // (before: what the backend holds for the demo member differs from the seed).

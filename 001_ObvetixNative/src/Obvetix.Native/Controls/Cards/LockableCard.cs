@@ -57,5 +57,6 @@ public class LockableCard : ContentView
 		_button.Text = ButtonText;
 		_button.Command = OnTappedCommand;
 		_button.IsEnabled = ProfileLockState != ProfileLockStatus.locked;
+		_second.IsVisible = _third.IsVisible = ProfileLockState == ProfileLockStatus.locked;
 	}
 }
