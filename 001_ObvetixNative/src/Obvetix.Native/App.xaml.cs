@@ -44,6 +44,8 @@ public partial class MainApp : Application
             AppAssumptions.IsProduction = AppPreferencesUtility.GetIsProduction();
             API.CrashReporting.Initialize();
             API.SegmentAnalytics.Initialize();
+            if (AppAssumptions.IsUITestMode)
+                ServiceHelper.GetService<Core.Mock.BackdoorService>().StartAsync().SafeFireAndForget();
             API.DeepLinkManager.RegisterAllRoutes();
             API.DeepLinkManager.SetDeferredRouteDataIfNecessary();
             ObvetixApplication.OnStart();

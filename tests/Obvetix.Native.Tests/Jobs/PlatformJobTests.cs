@@ -157,4 +157,44 @@ public class PlatformJobTests
             AppAssumptions.IsProduction = true;
         }
     }
+
+    [Fact]
+    public void In_ui_test_mode_the_app_logs_in_on_mock_data_that_the_backdoor_sets()
+    {
+        var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        port.Start();
+        int free = ((System.Net.IPEndPoint)port.LocalEndpoint).Port;
+        port.Stop();
+        using var broker = new MQTTnet.Server.MqttServerFactory().CreateMqttServer(
+            new MQTTnet.Server.MqttServerOptionsBuilder().WithDefaultEndpoint().WithDefaultEndpointPort(free).Build());
+        broker.StartAsync().Wait();
+        AppAssumptions.IsUITestMode = true;
+        AppAssumptions.BACKDOOR_MQTT_SERVER = $"localhost:{free}";
+        try
+        {
+            using var device = Host.Start();
+            // the UI tests' side (BackdoorServiceHelper), connected to the broker on this machine
+            UITests.Data.BackdoorServiceHelper.MqttClient = new MQTTnet.MqttClientFactory().CreateMqttClient();
+            UITests.Data.BackdoorServiceHelper.MqttClient.ConnectAsync(new MQTTnet.MqttClientOptionsBuilder().WithTcpServer("localhost", free).Build()).Wait();
+            UITests.Data.BackdoorServiceHelper.SendMessageAsync(UITests.Data.BackdoorMethodNames.SetUserPoints, "4321").Wait();
+            device.Wait(TimeSpan.FromSeconds(1));
+
+            device.Tap("OnboardingPage_SkipButton");
+            device.Tap("WelcomePage_LoginButton");
+            device.Type("Email", "success@testmail.example");
+            device.Type("Password", "anything1");
+            device.Tap("LoginPage_LoginButton");
+            device.Wait(TimeSpan.FromSeconds(2));
+
+            Assert.Contains("4321", device.Screen());
+            Assert.Null(SuzyBackend.For(AppAssumptions.API_URL).FindMember("success@testmail.example"));
+            Assert.Empty(device.Crashes);
+        }
+        finally
+        {
+            AppAssumptions.IsUITestMode = false;
+            UITests.Data.BackdoorServiceHelper.DisconnectClientAsync().Wait();
+            broker.StopAsync(new MQTTnet.Server.MqttServerStopOptions()).Wait();
+        }
+    }
 }

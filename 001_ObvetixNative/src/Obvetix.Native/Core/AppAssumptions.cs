@@ -18,6 +18,18 @@ namespace Obvetix.Native.Core
 
         public static bool IsProduction { get; set; } = true;
 
+        /// <summary>
+        /// UI-test mode: the Mock* services in place of the real ones, and the backdoor. A setting: the environment
+        /// variable OBVETIX_UI_TEST_MODE=true.
+        /// </summary>
+        public static bool IsUITestMode { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_UI_TEST_MODE") == "true";
+
+        /// <summary>
+        /// The MQTT broker (host:port) the UI tests send the backdoor messages through. A setting: the environment
+        /// variable OBVETIX_BACKDOOR_MQTT, else this machine.
+        /// </summary>
+        public static string BACKDOOR_MQTT_SERVER { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_BACKDOOR_MQTT") ?? "localhost:1883";
+
         public const string INTERNAL_APP_NAME = "Obvetix";
         public const string APP_PREFERENCES_FILENAME = "app_preferences.json";
 

@@ -38,6 +38,8 @@ namespace Obvetix.Native.Core
                 builder.Services.AddSingleton<IDeepLinkManager, DeepLinkManager>();
                 builder.Services.AddSingleton<IPopupNavigation>(MopupService.Instance);
                 builder.Services.AddSingleton<IUserDialogs>(UserDialogs.Instance);
+                if (AppAssumptions.IsUITestMode)
+                    RegisterMockServices(builder.Services);
                 RegisterDataServices(builder.Services);
                 RegisterProtocols(builder.Services);
                 RegisterViewModels(builder.Services);
@@ -45,6 +47,22 @@ namespace Obvetix.Native.Core
                 RegisterModals(builder.Services);
                 return builder;
             });
+        }
+
+        /// <summary>
+        /// UI-test mode: canned data and recording services in place of the backend and the outside services.
+        /// </summary>
+        private static void RegisterMockServices(IServiceCollection serviceCollection)
+        {
+            serviceCollection.AddSingleton<IObvetixSDK, MockObvetixSDK>();
+            serviceCollection.AddSingleton<IViewPlatform, Mock.MockViewPlatform>();
+            serviceCollection.AddSingleton<IObvetixCrashReporting, Mock.MockCrashReporting>();
+            serviceCollection.AddSingleton<IObvetixExternalAPI, Mock.MockExternalAPI>();
+            serviceCollection.AddSingleton<IObvetixSegmentAnalytics, Mock.MockSegmentAnalytics>();
+            serviceCollection.AddSingleton<IObvetixBrazeAnalytics, Mock.MockBrazeAnalytics>();
+            serviceCollection.AddSingleton<IAppsFlyerAnalytics, Mock.MockAppsFlyerAnalytics>();
+            serviceCollection.AddSingleton<IAppFeatureFlagService, UITests.Data.Services.MockFeatureFlagService>();
+            serviceCollection.AddSingleton<Mock.BackdoorService>();
         }
 
         private static void RegisterPages(IServiceCollection serviceCollection)
