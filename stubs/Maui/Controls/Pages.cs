@@ -379,13 +379,13 @@ namespace Microsoft.Maui.Controls
             UpdateVisible(popup);
         }
 
-        /// <summary>The pages now shown, from the top layer (popup, modal or main page) down through its containers to the leaf.</summary>
+        /// <summary>The pages now shown: the top modal (or main page) down through its containers to the leaf, then each popup over it.</summary>
         internal List<Page> VisibleChain()
         {
             var chain = new List<Page>();
-            Page? top = Popups.LastOrDefault() ?? _modal.LastOrDefault() ?? Page;
-            if (Popups.Count > 0 && (_modal.LastOrDefault() ?? Page) is { } under) Descend(under, chain);
-            Descend(top, chain);
+            Descend(_modal.LastOrDefault() ?? Page, chain);
+            // popups are overlays (Mopups): one pushed over another leaves it shown
+            foreach (var popup in Popups) Descend(popup, chain);
             return chain;
         }
 

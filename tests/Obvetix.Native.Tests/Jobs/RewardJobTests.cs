@@ -83,4 +83,64 @@ public class RewardJobTests
         Assert.Empty(Demo.Redemptions);
         Assert.Empty(device.Crashes);
     }
+
+    static void ChooseGoal(TextDevice device, string reward, string amount)
+    {
+        device.Tap(reward);
+        device.Tap("Next");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap(amount);
+        device.Tap("SaveRewardGoalModal_SaveGoalButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+    }
+
+    [Fact]
+    public void A_reward_goal_is_chosen_saved_and_changed()
+    {
+        using var device = OpenRewards();
+        device.Tap("RedeemFragment_SetRewardGoalButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        ChooseGoal(device, "Amazon Gift Card", "$10");
+
+        var amazon10 = SuzyBackend.For(AppAssumptions.API_URL).Seed.rewards.SelectMany(c => c.rewards).SelectMany(g => g.track_rewards)
+            .Single(r => r.reward_name == "Amazon.com" && r.reward_value == 10);
+        Assert.Equal(amazon10.track_reward_id, Demo.Goal.track_reward_id);
+        Assert.Contains("2500/2000 points", device.Screen());
+        device.Tap("SaveRewardGoalModal_SaveGoalButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Contains("2500 / 2000", device.Screen());
+
+        device.Tap("RedeemFragment_EditRewardGoalButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        ChooseGoal(device, "Red Cross", "$10");
+        device.Tap("SaveRewardGoalModal_SaveGoalButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        Assert.Equal("American Red Cross", SuzyBackend.For(AppAssumptions.API_URL).Seed.rewards.SelectMany(c => c.rewards).SelectMany(g => g.track_rewards)
+            .Single(r => r.track_reward_id == Demo.Goal.track_reward_id).reward_name);
+        var screen = device.Screen();
+        Assert.Contains("2500 / 1000", screen);
+        Assert.DoesNotContain("== ChooseRewardGoalModal ==", screen);
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_reward_goal_is_removed()
+    {
+        using var device = OpenRewards();
+        device.Tap("RedeemFragment_SetRewardGoalButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        ChooseGoal(device, "Amazon Gift Card", "$10");
+        device.Tap("SaveRewardGoalModal_SaveGoalButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        device.Tap("RedeemFragment_RemoveRewardGoalButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("DeleteRewardGoalModal_RemoveButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Null(Demo.Goal);
+        Assert.Contains("RedeemFragment_SetRewardGoalButton", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
 }

@@ -1,4 +1,5 @@
 using CommunityToolkit.Maui.Converters;
+using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels;
 using Microsoft.Maui.Controls;
 
@@ -7,7 +8,7 @@ namespace Obvetix.Native.Modals.RewardGoal;
 [Microsoft.Maui.Controls.Xaml.XamlFilePath("Modals/RewardGoal/ChooseRewardGoalModal.xaml")]
 public partial class ChooseRewardGoalModal : Core.Elements.BaseFullPopupPage<ViewModels.ChooseRewardGoalViewModel>
 {
-	public ChooseRewardGoalModal()
+	public ChooseRewardGoalModal(ChooseRewardGoalViewModel viewModel) : base(viewModel)
 	{
 		var invertedBool = new InvertedBoolConverter();
 
@@ -31,11 +32,18 @@ public partial class ChooseRewardGoalModal : Core.Elements.BaseFullPopupPage<Vie
 		categoryLabel.SetBinding(Label.TextProperty, nameof(ChooseRewardGoalViewModel.Text_Reward_Category_GiftCard));
 		categoryLabel.SetBinding(IsVisibleProperty, nameof(ChooseRewardGoalViewModel.IsShowingSearchResults), converter: invertedBool);
 
-		var allItemsList = new CollectionView();
+		var rewardItemTemplate = new DataTemplate(() =>
+		{
+			var card = new Controls.Cards.RewardGoalCard { AutomationId = UITests.Data.Automation.ChooseRewardGoalModal_RewardItem };
+			card.SetBinding(Controls.Cards.RewardGoalCard.PhotoSourceProperty, nameof(RedeemCardItem.Photo));
+			return card;
+		});
+
+		var allItemsList = new CollectionView { ItemTemplate = rewardItemTemplate };
 		allItemsList.SetBinding(ItemsView.ItemsSourceProperty, nameof(ChooseRewardGoalViewModel.AllItems));
 		allItemsList.SetBinding(IsVisibleProperty, nameof(ChooseRewardGoalViewModel.IsShowingSearchResults), converter: invertedBool);
 
-		var searchItemsList = new CollectionView();
+		var searchItemsList = new CollectionView { ItemTemplate = rewardItemTemplate };
 		searchItemsList.SetBinding(IsVisibleProperty, nameof(ChooseRewardGoalViewModel.IsShowingSearchResults));
 		searchItemsList.SetBinding(ItemsView.ItemsSourceProperty, nameof(ChooseRewardGoalViewModel.SearchItems));
 

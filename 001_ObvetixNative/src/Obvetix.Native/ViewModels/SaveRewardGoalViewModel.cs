@@ -131,7 +131,8 @@ namespace Obvetix.Native.ViewModels
             {
                 if (HasSavedRewardGoal)
                 {
-                    await CloseModalAsync();
+                    // done: the saved goal closes this modal and the list it was chosen from
+                    await API.PopupNavigation.PopAllIfNecessaryAsync();
                     return;
                 }
 
