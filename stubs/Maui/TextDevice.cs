@@ -268,7 +268,16 @@ namespace Microsoft.Maui
             }
             for (Element? x = e; x != null; x = x.Parent)
             {
-                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { IsEnabled: false }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { InputTransparent: true }) continue; // the touch goes to what holds it
+                // a view with a tap gesture laid over it in the same grid cell (later children are on top) takes the touch
+                if (x is View xv && x.Parent is Grid grid && grid.Children.OfType<View>().SkipWhile(c => c != xv).Skip(1)
+                        .LastOrDefault(c => c.IsVisible && c.IsEnabled && !c.InputTransparent && c.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
+                                            && Grid.GetRow(c) == Grid.GetRow(xv) && Grid.GetColumn(c) == Grid.GetColumn(xv)) is { } over)
+                {
+                    foreach (var g in over.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(over);
+                    return null;
+                }
                 switch (x)
                 {
                     case Button b: b.SendClicked(); return null;

@@ -40,3 +40,96 @@ public class GameboardJobTests
         Assert.Empty(device.Crashes);
     }
 }
+
+// Job 18: a multi-question survey: started, left half-way, resumed at the question where it stopped, finished with its points.
+// Job 31: a question skipped in a started survey: the backend records the skip and the tile goes.
+// Job 33: the In Progress tab lists the survey left half-way; "Not now" keeps it there, "Resume" opens it where it stopped.
+public class SurveyJobTests
+{
+    static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");
+
+    static TextDevice StartTheBreakfastSurvey()
+    {
+        var device = Host.LogInAsDemo();
+        device.Tap("+40");
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("7 to 9");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("What do you eat most mornings?", device.Screen());
+        return device;
+    }
+
+    static void LeaveAndOpenTheInProgressTab(TextDevice device)
+    {
+        device.Tap("Close");
+        device.Tap("Okay");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Assert.DoesNotContain("+40", device.Screen());
+        device.Tap("In Progress");
+        device.Wait(TimeSpan.FromSeconds(1));
+    }
+
+    [Fact]
+    public void A_survey_left_half_way_resumes_where_it_stopped_and_its_end_shows_the_points_the_dashboard_adds()
+    {
+        using var device = StartTheBreakfastSurvey();
+        LeaveAndOpenTheInProgressTab(device);
+        device.Tap("Breakfast survey");
+        device.Tap("Resume");
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Contains("What do you eat most mornings?", device.Screen());
+        device.Tap("Eggs");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("At home");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Contains("You've earned 40 points.", device.Screen());
+        Assert.Equal(2540, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.total_points);
+        device.Tap("SurveyEndPage_EndButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("2540", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void A_question_skipped_in_a_survey_skips_the_mission_at_the_backend_and_its_tile_goes()
+    {
+        using var device = StartTheBreakfastSurvey();
+        device.Tap("Skip");
+        device.Tap("Okay");
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        Assert.Contains(BreakfastSurvey, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").SkippedMissions);
+        var screen = device.Screen();
+        Assert.DoesNotContain("+40", screen);
+        Assert.Equal(8, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        device.Tap("In Progress");
+        Assert.Contains("You're all set!", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_in_progress_tab_lists_the_survey_left_half_way_and_resumes_it_at_its_next_question()
+    {
+        using var device = StartTheBreakfastSurvey();
+        LeaveAndOpenTheInProgressTab(device);
+        Assert.Contains("Three quick questions about your breakfast.", device.Screen());
+
+        device.Tap("Breakfast survey");
+        device.Tap("Not now");
+        Assert.Contains("Breakfast survey", device.Screen());
+        device.Tap("Breakfast survey");
+        device.Tap("Resume");
+        Assert.Contains("Start survey", device.Screen());
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("What do you eat most mornings?", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+}

@@ -35,10 +35,12 @@ internal static class Host
         return device;
     }
 
-    // The demo member logs in from the start and continues past the challenges' intro to the dashboard.
-    public static TextDevice LogInAsDemo()
+    // The demo member logs in from the start and continues past the challenges' intro to the dashboard
+    // (beforeLogIn: the member's state at the backend set up first).
+    public static TextDevice LogInAsDemo(Action<Member>? beforeLogIn = null)
     {
         var device = Start();
+        beforeLogIn?.Invoke(SuzyBackend.For(Core.AppAssumptions.API_URL).FindMember("demo@obvetix.example"));
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_LoginButton");
         device.Type("Email", "demo@obvetix.example");

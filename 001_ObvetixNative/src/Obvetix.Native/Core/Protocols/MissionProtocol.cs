@@ -234,9 +234,13 @@ namespace Obvetix.Native.Core.Protocols
                 }
                 else
                 {
+                    // The next action is where the member resumes: the stored mission keeps it.
                     mission.first_action = result.item;
                     mission.has_started = true;
-                    Database.MarkMissionHasStarted(mission.mission_id.ToString(), true);
+                    var stored = _AppMapping.ToAppModel(mission, true);
+                    stored.in_use = Database.GetMissionById(stored.mission_id)?.in_use;
+                    Database.DeleteMission(stored.mission_id);
+                    Database.UpsertMission(stored);
                 }
 
                 API.SegmentAnalytics.TrackActionCompleted(mission, action, tile);

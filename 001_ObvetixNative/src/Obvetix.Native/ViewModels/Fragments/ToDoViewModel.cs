@@ -113,7 +113,7 @@ public class ToDoViewModel : BaseViewModel
     {
         return ExecuteMethodAsync(nameof(CloseResumePageAsync), async () =>
         {
-            await Navigation.PopModalAsync();
+            await Navigation.GoBackAsync();
         });
     }
 
@@ -121,7 +121,7 @@ public class ToDoViewModel : BaseViewModel
     {
         return ExecuteMethodAsync(nameof(StartResumeSurveyAsync), async () =>
         {
-            await Navigation.PopModalAsync(false);
+            await Navigation.GoBackAsync();
 
             if (cell?.mission_id is not Guid missionID)
             {
