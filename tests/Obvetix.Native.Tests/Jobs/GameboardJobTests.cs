@@ -133,3 +133,42 @@ public class SurveyJobTests
         Assert.Empty(device.Crashes);
     }
 }
+
+// Job 17: the board's last mission done, the cleared board (summer theme) shows the points it earned; "Keep going" fetches the new missions.
+public class BoardClearedJobTests
+{
+    static readonly Guid QuickCheckIn = Guid.Parse("ad1127b0-da32-5d3a-b360-455c0139fa6a");
+
+    [Fact]
+    public void The_last_tile_done_shows_the_cleared_board_and_keep_going_brings_the_new_missions()
+    {
+        using var device = Host.LogInAsDemo(member =>
+        {
+            foreach (var mission in SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Where(m => m.mission_id != QuickCheckIn))
+                member.SkippedMissions.Add(mission.mission_id);
+        });
+        Assert.Equal(1, device.Screen().Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        var screen = device.Screen();
+        Assert.Contains("Hello Summer!", screen);
+        Assert.Contains("+5", screen);
+
+        // new missions reach the backend
+        var member = SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example");
+        member.SkippedMissions.RemoveWhere(id => SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Any(m => m.mission_id == id && m.points == 10));
+        device.Tap("Keep going");
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        screen = device.Screen();
+        Assert.DoesNotContain("Hello Summer!", screen);
+        // six tiles: five show their mission's points; the tile that held the finished mission shows none (it opens an unclaimed one)
+        Assert.Equal(5, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        Assert.Contains("+20 #PointsOnTile_Label", screen);
+        Assert.Empty(device.Crashes);
+    }
+}

@@ -25,6 +25,7 @@ public partial class GameboardFragment : DashboardFragment
                 {
                     DashboardItem.DashboardViewModel.GameboardViewModel.PropertyChanged -= GameboardViewModelOnPropertyChanged;
                     DashboardItem.DashboardViewModel.GameboardViewModel.PropertyChanged += GameboardViewModelOnPropertyChanged;
+                    GameboardViewModelOnPropertyChanged(this, new PropertyChangedEventArgs(nameof(DashboardItem.DashboardViewModel.GameboardViewModel.BoardClearedViewModel)));
                 }
             }
             else if (DashboardItem != null)
