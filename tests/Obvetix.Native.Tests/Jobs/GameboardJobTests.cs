@@ -40,3 +40,135 @@ public class GameboardJobTests
         Assert.Empty(device.Crashes);
     }
 }
+
+// Job 18: a multi-question survey: started, left half-way, resumed at the question where it stopped, finished with its points.
+// Job 31: a question skipped in a started survey: the backend records the skip and the tile goes.
+// Job 33: the In Progress tab lists the survey left half-way; "Not now" keeps it there, "Resume" opens it where it stopped.
+public class SurveyJobTests
+{
+    static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");
+
+    static TextDevice StartTheBreakfastSurvey()
+    {
+        var device = Host.LogInAsDemo();
+        device.Tap("+40");
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("7 to 9");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("What do you eat most mornings?", device.Screen());
+        return device;
+    }
+
+    static void LeaveAndOpenTheInProgressTab(TextDevice device)
+    {
+        device.Tap("Close");
+        device.Tap("Okay");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Assert.DoesNotContain("+40", device.Screen());
+        device.Tap("In Progress");
+        device.Wait(TimeSpan.FromSeconds(1));
+    }
+
+    [Fact]
+    public void A_survey_left_half_way_resumes_where_it_stopped_and_its_end_shows_the_points_the_dashboard_adds()
+    {
+        using var device = StartTheBreakfastSurvey();
+        LeaveAndOpenTheInProgressTab(device);
+        device.Tap("Breakfast survey");
+        device.Tap("Resume");
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Contains("What do you eat most mornings?", device.Screen());
+        device.Tap("Eggs");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("At home");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Contains("You've earned 40 points.", device.Screen());
+        Assert.Equal(2540, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.total_points);
+        device.Tap("SurveyEndPage_EndButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("2540", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void A_question_skipped_in_a_survey_skips_the_mission_at_the_backend_and_its_tile_goes()
+    {
+        using var device = StartTheBreakfastSurvey();
+        device.Tap("Skip");
+        device.Tap("Okay");
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        Assert.Contains(BreakfastSurvey, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").SkippedMissions);
+        var screen = device.Screen();
+        Assert.DoesNotContain("+40", screen);
+        Assert.Equal(8, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        device.Tap("In Progress");
+        Assert.Contains("You're all set!", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_in_progress_tab_lists_the_survey_left_half_way_and_resumes_it_at_its_next_question()
+    {
+        using var device = StartTheBreakfastSurvey();
+        LeaveAndOpenTheInProgressTab(device);
+        Assert.Contains("Three quick questions about your breakfast.", device.Screen());
+
+        device.Tap("Breakfast survey");
+        device.Tap("Not now");
+        Assert.Contains("Breakfast survey", device.Screen());
+        device.Tap("Breakfast survey");
+        device.Tap("Resume");
+        Assert.Contains("Start survey", device.Screen());
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("What do you eat most mornings?", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+}
+
+// Job 17: the board's last mission done, the cleared board (summer theme) shows the points it earned; "Keep going" fetches the new missions.
+public class BoardClearedJobTests
+{
+    static readonly Guid QuickCheckIn = Guid.Parse("ad1127b0-da32-5d3a-b360-455c0139fa6a");
+
+    [Fact]
+    public void The_last_tile_done_shows_the_cleared_board_and_keep_going_brings_the_new_missions()
+    {
+        using var device = Host.LogInAsDemo(member =>
+        {
+            foreach (var mission in SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Where(m => m.mission_id != QuickCheckIn))
+                member.SkippedMissions.Add(mission.mission_id);
+        });
+        Assert.Equal(1, device.Screen().Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        var screen = device.Screen();
+        Assert.Contains("Hello Summer!", screen);
+        Assert.Contains("+5", screen);
+
+        // new missions reach the backend
+        var member = SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example");
+        member.SkippedMissions.RemoveWhere(id => SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Any(m => m.mission_id == id && m.points == 10));
+        device.Tap("Keep going");
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        screen = device.Screen();
+        Assert.DoesNotContain("Hello Summer!", screen);
+        // six tiles: five show their mission's points; the tile that held the finished mission shows none (it opens an unclaimed one)
+        Assert.Equal(5, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        Assert.Contains("+20 #PointsOnTile_Label", screen);
+        Assert.Empty(device.Crashes);
+    }
+}
