@@ -222,10 +222,18 @@ namespace Microsoft.Maui
 
         static string? ShownText(Element e) => Describe(e) is { } d ? d.Trim('[', ']', '_', ' ') : null;
 
-        /// <summary>What is shown as target, best matches first: AutomationId, exact text, a span's text, then text containing it.</summary>
+        /// <summary>What is shown as target, best matches first: AutomationId, exact text, a span's text, then text containing it;
+        /// "X @N" is the Nth of the elements shown exactly as X, top-most first (the second of two tiles showing "+20", the third "[ ]").</summary>
         List<Element> Candidates(string target, Func<Element, bool>? kind = null)
         {
             var all = Searchable().Where(e => kind == null || kind(e)).ToList();
+            if (System.Text.RegularExpressions.Regex.Match(target, @"^(.+) @(\d+)$") is { Success: true } nth)
+            {
+                var same = all.Where(e => e.AutomationId == nth.Groups[1].Value || ShownText(e) == nth.Groups[1].Value || Describe(e) == nth.Groups[1].Value).ToList();
+                int n = int.Parse(nth.Groups[2].Value);
+                return n >= 1 && n <= same.Count ? new List<Element> { same[n - 1] }
+                    : throw new InvalidOperationException($"Fewer than {n} shown as \"{nth.Groups[1].Value}\"");
+            }
             var found = all.Where(e => e.AutomationId == target)
                 .Concat(all.Where(e => ShownText(e) == target))
                 .Concat(all.Where(e => e is Label l && l.FormattedText?.Spans.Any(s => s.Text == target) == true))
@@ -268,7 +276,9 @@ namespace Microsoft.Maui
             }
             for (Element? x = e; x != null; x = x.Parent)
             {
-                if (x is VisualElement { IsEnabled: false } or VisualElement { InputTransparent: true }) return $"\"{target}\" is disabled";
+                if (x is VisualElement { IsEnabled: false }) return $"\"{target}\" is disabled";
+                // an input-transparent element lets the touch through to what holds it
+                if (x is VisualElement { InputTransparent: true }) continue;
                 switch (x)
                 {
                     case Button b: b.SendClicked(); return null;

@@ -750,7 +750,7 @@ namespace Suzy.SDK.Backend
             return new ItemResult<PreSignedUrl>(new PreSignedUrl
             {
                 asset_id = assetId,
-                url = $"{Url.TrimEnd('/')}/uploads/{assetId:N}/{Uri.EscapeDataString(fileName ?? "file")}",
+                url = $"{UploadReceiver.Address}{assetId:N}/{Uri.EscapeDataString(fileName ?? "file")}",
                 fields = new Dictionary<string, string> { ["key"] = $"{entityId:N}/{assetId:N}" }
             }, null);
         }
@@ -799,6 +799,8 @@ namespace Suzy.SDK.Backend
                 case ActionKind.Video_Open_Ended:
                     if (input.videos == null || input.videos.Length == 0 || input.videos.Any(v => string.IsNullOrWhiteSpace(v.url)))
                         return "Record a video to answer.";
+                    if (input.videos.Any(v => !UploadReceiver.Received.ContainsKey(v.url)))
+                        return "The video was not uploaded.";
                     if (a.openended_video?.required_legal_id != null && input.legal_id_opted_in != a.openended_video.required_legal_id)
                         return "Accept the video terms to answer.";
                     return null;

@@ -85,7 +85,7 @@ public class ActionDropDownViewModel : ActionViewModel<ActionRouteInfo>
             base.OnInit();
             QuestionText = TextProcessor.ParseMarkDown(20, Action.open_ended.question, Core.Utilities.ResourcesUtility.GetStyleResource("Header2Medium"));
             
-            if (Route.Mission.tutorial_map_kind == TutorialMapKind.State)
+            if (Route.Mission.tutorial_map_kind is TutorialMapKind.State or TutorialMapKind.Multi_Select_Dropdown)
             {
                 DropDownDisplayItem = new Binding(nameof(DropDownItem.Text));
                 
