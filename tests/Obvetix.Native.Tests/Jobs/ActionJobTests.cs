@@ -114,7 +114,7 @@ public class ActionJobTests
     }
 
     // The "Snack favorites survey" (+40): a rating grid, then ranking, then a multiple selection (up to 3).
-    static TextDevice OpenSnackFavoritesSurvey()
+    internal static TextDevice OpenSnackFavoritesSurvey()
     {
         var device = Host.LogInAsDemo();
         device.Tap("+40");
@@ -124,7 +124,7 @@ public class ActionJobTests
         return device;
     }
 
-    static void RateTheFlavors(TextDevice device)
+    internal static void RateTheFlavors(TextDevice device)
     {
         device.Tap("4");
         device.Tap("3 @2");
@@ -133,7 +133,7 @@ public class ActionJobTests
         device.Wait(TimeSpan.FromSeconds(3));
     }
 
-    static void RankTheFlavors(TextDevice device, params string[] flavors)
+    internal static void RankTheFlavors(TextDevice device, params string[] flavors)
     {
         for (int i = 0; i < flavors.Length; i++)
         {
