@@ -143,4 +143,96 @@ public class RewardJobTests
         Assert.Contains("RedeemFragment_SetRewardGoalButton", device.Screen());
         Assert.Empty(device.Crashes);
     }
+
+    static void Redeem(TextDevice device, string reward)
+    {
+        device.Tap("Rewards");
+        device.Tap(reward);
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("RedeemDetailModal_RedeemButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+    }
+
+    static void AnswerFeelingMission(TextDevice device)
+    {
+        device.Tap("Actions");
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+    }
+
+    static TextDevice WithAmazonGoal()
+    {
+        var device = OpenRewards();
+        device.Tap("RedeemFragment_SetRewardGoalButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        ChooseGoal(device, "Amazon Gift Card", "$10");
+        device.Tap("SaveRewardGoalModal_SaveGoalButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        return device;
+    }
+
+    [Fact]
+    public void The_points_pill_shows_the_goals_progress_and_the_reached_goal_shows_its_popup_once()
+    {
+        using var device = WithAmazonGoal();
+        device.Tap("DashboardPage_PointsPill");
+        var screen = device.Screen();
+        Assert.Contains("[progress 100 %]", screen);
+        Assert.Contains("Ready to redeem your reward! #ProgressComponent_GoalReachedLabel", screen);
+        Assert.Contains("[Claim $10] #RewardGoalPillModal_ClaimButton", screen);
+        device.Tap("RewardGoalPillModal_CloseButton");
+
+        AnswerFeelingMission(device);
+        Assert.Contains("== RewardGoalReachedPopup ==", device.Screen());
+        device.Tap("RewardGoalReachedPopup_CloseButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        Redeem(device, "Feeding America");
+        device.Tap("RedeemDetailModal_RedeemButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Equal(2005, Demo.User.total_points);
+        Assert.DoesNotContain("Popup ==", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void Points_falling_below_the_goal_show_the_milestone_popup_once()
+    {
+        using var device = WithAmazonGoal();
+        Redeem(device, "Paypal Gift Card");
+        var screen = device.Screen();
+        Assert.Contains("== RewardGoalMilestonePopup ==", screen);
+        Assert.Contains("1500 / 2000", screen);
+        device.Tap("RewardGoalMilestonePopup_ContinueButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        AnswerFeelingMission(device);
+        Assert.Equal(1505, Demo.User.total_points);
+        Assert.DoesNotContain("Popup ==", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_redemption_history_in_settings_shows_the_redemption_and_its_status()
+    {
+        using var device = OpenRewards();
+        Redeem(device, "Paypal Gift Card");
+        device.Tap("RedeemDetailModal_RedeemButton");
+        device.Tap("Profile");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("SettingsFragment_RewardStatusMenu");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("1000pts", device.Screen());
+
+        device.Tap("Paypal");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        var screen = device.Screen();
+        Assert.Contains("Paypal #RewardRedeemStatusPage_RewardTitleLabel", screen);
+        Assert.Contains("We have received your request and are reviewing it.", screen);
+        Assert.Empty(device.Crashes);
+    }
 }
