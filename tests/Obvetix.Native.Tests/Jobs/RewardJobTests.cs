@@ -235,4 +235,27 @@ public class RewardJobTests
         Assert.Contains("We have received your request and are reviewing it.", screen);
         Assert.Empty(device.Crashes);
     }
+
+    // The history's card shows what became of each redemption: a sent card its value, returned points their count.
+    [Fact]
+    public void Each_redemption_status_shows_its_own_text_in_the_history()
+    {
+        using var device = OpenRewards();
+        Redeem(device, "Paypal Gift Card");
+        device.Tap("RedeemDetailModal_RedeemButton");
+        Redeem(device, "Venmo Gift Card");
+        device.Tap("RedeemDetailModal_RedeemButton");
+        Demo.Redemptions.Single(r => r.reward_name == "Paypal").reward_status = RewardStatus.CardSent;
+        Demo.Redemptions.Single(r => r.reward_name == "Venmo").reward_status = RewardStatus.Returned;
+
+        device.Tap("Profile");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("SettingsFragment_RewardStatusMenu");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        var screen = device.Screen();
+        Assert.Contains("$5 • Card Sent", screen);
+        Assert.Contains("1000pts Returned", screen);
+        Assert.Empty(device.Crashes);
+    }
 }
