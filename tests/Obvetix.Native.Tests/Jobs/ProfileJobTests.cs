@@ -89,6 +89,7 @@ public class ProfileJobTests
         device.Wait(TimeSpan.FromSeconds(1));
         var screen = device.Screen();
         Assert.Contains("Basic information", screen);
+        Assert.Contains("Step 1 of 8", screen);
         Next(device, 3);
         AssertRequired(device, "What is your education level?");
         device.Tap("Some college");
