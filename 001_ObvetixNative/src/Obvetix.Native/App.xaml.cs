@@ -41,8 +41,11 @@ public partial class MainApp : Application
     {
         CoreUtility.ExecuteMethod("MainApp.OnStart", () =>
         {
+            AppAssumptions.IsProduction = AppPreferencesUtility.GetIsProduction();
             API.CrashReporting.Initialize();
             API.SegmentAnalytics.Initialize();
+            if (AppAssumptions.IsUITestMode)
+                ServiceHelper.GetService<Core.Mock.BackdoorService>().StartAsync().SafeFireAndForget();
             API.DeepLinkManager.RegisterAllRoutes();
             API.DeepLinkManager.SetDeferredRouteDataIfNecessary();
             ObvetixApplication.OnStart();

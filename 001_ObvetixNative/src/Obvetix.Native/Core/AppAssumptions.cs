@@ -8,11 +8,27 @@ namespace Obvetix.Native.Core
         #region Environment
 
         /// <summary>
-        /// The backend's address. A setting: the environment variable OBVETIX_API_URL, else this machine.
+        /// The backend's address in the environment chosen (IsProduction). Settings: the environment variables
+        /// OBVETIX_API_URL and OBVETIX_STAGING_API_URL, else this machine.
         /// </summary>
-        public static string API_URL { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_API_URL") ?? "http://localhost/obvetix/api/";
+        public static string API_URL => IsProduction ? PRODUCTION_API_URL : STAGING_API_URL;
+
+        public static readonly string PRODUCTION_API_URL = Environment.GetEnvironmentVariable("OBVETIX_API_URL") ?? "http://localhost/obvetix/api/";
+        public static readonly string STAGING_API_URL = Environment.GetEnvironmentVariable("OBVETIX_STAGING_API_URL") ?? "http://localhost/obvetix/staging/api/";
 
         public static bool IsProduction { get; set; } = true;
+
+        /// <summary>
+        /// UI-test mode: the Mock* services in place of the real ones, and the backdoor. A setting: the environment
+        /// variable OBVETIX_UI_TEST_MODE=true.
+        /// </summary>
+        public static bool IsUITestMode { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_UI_TEST_MODE") == "true";
+
+        /// <summary>
+        /// The MQTT broker (host:port) the UI tests send the backdoor messages through. A setting: the environment
+        /// variable OBVETIX_BACKDOOR_MQTT, else this machine.
+        /// </summary>
+        public static string BACKDOOR_MQTT_SERVER { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_BACKDOOR_MQTT") ?? "localhost:1883";
 
         public const string INTERNAL_APP_NAME = "Obvetix";
         public const string APP_PREFERENCES_FILENAME = "app_preferences.json";
