@@ -123,6 +123,7 @@ namespace Obvetix.Native.Core.Protocols
                 StoreMissions(missions);
                 Database.SetAppStateMissionRetrievedDate(DateTimeOffset.UtcNow);
                 SetTotalMissionCount(total);
+                Messaging.Send<MessageData.MissionsRetrievedMessage>();
                 return missions;
             });
         }
