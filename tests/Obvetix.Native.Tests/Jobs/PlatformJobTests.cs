@@ -114,7 +114,7 @@ public class PlatformJobTests
     }
 
     [Fact]
-    public void On_start_and_resume_the_app_refreshes_its_texts_and_config_from_the_backend()
+    public void On_start_and_resume_the_app_refreshes_its_texts_config_and_lists_from_the_backend()
     {
         using var device = Host.Start();
         var backend = SuzyBackend.For(AppAssumptions.API_URL);
@@ -125,6 +125,8 @@ public class PlatformJobTests
         Assert.Equal("https://obvetix.example/feedback-new", Core.API.Current.Application.AppConfig.feedback_url);
         var texts = Directory.GetFiles(Path.Combine(Microsoft.Maui.Storage.FileSystem.AppDataDirectory, AppAssumptions.LOCALIZATION_FOLDER_NAME));
         Assert.Contains(texts, f => File.ReadAllText(f).Contains("\"App_SessionExpired_Title\":\"Session Expired\""));
+        var cached = Core.API.Current.Application.Data.Cache.FetchEthnicitiesAsync(true).Result; // what the start fetched
+        Assert.Equal(backend.Seed.ethnicities.Select(e => e.ethnicity_name).Order(), cached.Select(e => e.ethnicity_name).Order());
         Assert.Empty(device.Crashes);
     }
 
