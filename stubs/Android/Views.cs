@@ -1,6 +1,7 @@
 // Stands in for Android.Views, Android.Views.InputMethods, Android.Widget, Android.Text, Android.Util,
 // Android.Graphics, Android.Media and Android.Webkit (Mono.Android): the window flags and the views the app's
-// handlers and behaviors touch. Nothing is drawn and no page is loaded: a view keeps the values set on it.
+// handlers and behaviors touch. Nothing is drawn: a view keeps the values set on it; a web view runs its page's
+// scripts (Jint) and shows its text.
 namespace Android.Views
 {
     using Android.Content;
@@ -187,14 +188,65 @@ namespace Android.Webkit
         public void SetSupportZoom(bool support) => SupportZoom = support;
     }
 
-    /// <summary>A web view without a browser engine: it keeps its settings, client and the scripts it is asked to run.</summary>
+    /// <summary>A web view without a renderer: it keeps its settings and client, runs the page's inline scripts and the
+    /// scripts it is asked to run in Jint (with the added JavaScript interfaces' exported methods), and shows the page's
+    /// text; a tap lands on the page's reCAPTCHA widget, if it has one.</summary>
     public class WebView : Android.Views.View
     {
         readonly List<string> _scripts = new();
+        readonly Dictionary<string, Java.Lang.Object> _interfaces = new();
+        WebViewClient? _client;
+        Jint.Engine? _page;
+        ReCaptchaWidget? _widget;
         public WebView(Context? context) : base(context) { }
         public WebSettings Settings { get; } = new();
         public IReadOnlyList<string> EvaluatedScripts => _scripts;
-        public void EvaluateJavascript(string script, IValueCallback? resultCallback) => _scripts.Add(script);
+        public string? Url { get; private set; }
+        string? _html;
+
+        public void EvaluateJavascript(string script, IValueCallback? resultCallback)
+        {
+            _scripts.Add(script);
+            _page?.Execute(script);
+        }
+
+        public void SetWebViewClient(WebViewClient client) => _client = client;
+
+        public void AddJavascriptInterface(Java.Lang.Object obj, string name) => _interfaces[name] = obj;
+
+        public void LoadDataWithBaseURL(string? baseUrl, string data, string? mimeType, string? encoding, string? historyUrl)
+        {
+            Url = baseUrl;
+            _page = new Jint.Engine();
+            foreach (var (name, obj) in _interfaces)
+            {
+                var bridge = new Jint.Native.JsObject(_page);
+                foreach (var m in obj.GetType().GetMethods().Where(m => m.IsDefined(typeof(JavascriptInterfaceAttribute), false)))
+                {
+                    var target = m;
+                    bridge.Set(m.GetCustomAttributes(typeof(Java.Interop.ExportAttribute), false).OfType<Java.Interop.ExportAttribute>().FirstOrDefault()?.Name ?? m.Name,
+                        Jint.Native.JsValue.FromObject(_page, new Action<string>(d => target.Invoke(obj, new object[] { d }))));
+                }
+                _page.SetValue(name, bridge);
+            }
+            _client?.OnPageStarted(this, baseUrl, null);
+            foreach (System.Text.RegularExpressions.Match s in System.Text.RegularExpressions.Regex.Matches(data, @"<script>(.*?)</script>", System.Text.RegularExpressions.RegexOptions.Singleline))
+                _page.Execute(s.Groups[1].Value);
+            _widget = ReCaptchaWidget.Render(data);
+            _html = data;
+            _client?.OnPageFinished(this, baseUrl);
+        }
+
+        /// <summary>What the page shows (null before a page is loaded): its address, its text and its widget.</summary>
+        public string? Text => _html == null ? null : System.Text.RegularExpressions.Regex.Replace(Url + " " + System.Net.WebUtility.HtmlDecode(
+            System.Text.RegularExpressions.Regex.Replace(_html, @"<script.*?</script>|<[^>]+>", " ", System.Text.RegularExpressions.RegexOptions.Singleline)) + " " + _widget?.Shown, @"\s+", " ").Trim();
+
+        /// <summary>The member's tap on the page: it lands on the reCAPTCHA widget, which calls the page back with its token.</summary>
+        public void Tap()
+        {
+            if (_widget == null || _page == null) throw new InvalidOperationException("Nothing on the page takes a tap.");
+            _page.Invoke(_widget.Callback, _widget.Solve());
+        }
     }
 
     public class WebViewClient : Java.Lang.Object

@@ -197,7 +197,7 @@ namespace Microsoft.Maui
                 case ProgressBar pb: return $"[progress {pb.Progress:P0}]";
                 case ActivityIndicator ai: return ai.IsRunning ? "(loading)" : null;
                 case Image i: return i.Source == null || i.Source.IsEmpty ? null : "<" + i.Source.Describe() + ">";
-                case WebView w: return "<web " + (w.Source is HtmlWebViewSource h ? StripTags(h.Html) : w.ShownUrl ?? (w.Source as UrlWebViewSource)?.Url) + ">";
+                case WebView w: return "<web " + (w.Handler?.PlatformView is Android.Webkit.WebView { Text: { } page } ? page : w.Source is HtmlWebViewSource h ? StripTags(h.Html) : w.ShownUrl ?? (w.Source as UrlWebViewSource)?.Url) + ">";
             }
             return null;
         }
@@ -281,6 +281,7 @@ namespace Microsoft.Maui
                     case Switch sw: sw.IsToggled = !sw.IsToggled; return null;
                     case RadioButton rb: rb.IsChecked = true; return null;
                     case InputView iv: iv.Focus(); return null;
+                    case WebView { Handler.PlatformView: Android.Webkit.WebView page }: page.Tap(); return null;
                     case View v when v.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                         foreach (var g in v.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(v);
                         return null;

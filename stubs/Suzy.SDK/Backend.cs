@@ -85,6 +85,8 @@ namespace Suzy.SDK.Backend
         public string mobile_phone { get; set; }
         public int total_points { get; set; }
         public UserProfile profile { get; set; }
+        // The backend's verdict on the member (verified unless the seed says otherwise, e.g. pending: asked to get verified).
+        public VerificationStatus? verification_status { get; set; }
     }
 
     public class SeedData
@@ -113,6 +115,7 @@ namespace Suzy.SDK.Backend
         public Guid incentive_program_id { get; set; }
         public int referral_points { get; set; }
         public SeedMember member { get; set; }
+        public List<SeedMember> members { get; set; }
     }
 
     public class SuzyBackend
@@ -136,15 +139,17 @@ namespace Suzy.SDK.Backend
             Seed = JsonConvert.DeserializeObject<SeedData>(new StreamReader(stream).ReadToEnd());
             foreach (var mission in Seed.missions.Concat(Seed.tutorial_missions))
                 foreach (var a in mission.actions) { a.mission_id = mission.mission_id; a.brand_id = mission.brand_id; }
-            var m = Seed.member;
-            var member = CreateMember(m.email, m.password, m.first_name, m.last_name, m.profile);
-            member.User.total_points = m.total_points;
-            member.User.mobile_phone = m.mobile_phone;
-            member.User.phone_verified_utc = member.User.email_verified_utc = member.User.created_utc = Now.AddDays(-30);
-            member.User.verification_status = VerificationStatus.verified;
-            member.User.onboarding_status = OnboardingStatus.complete;
-            member.User.tutorial_status = TutorialStatus.complete;
-            UpdateProfileState(member.User.profile);
+            foreach (var m in new[] { Seed.member }.Concat(Seed.members ?? new List<SeedMember>()))
+            {
+                var member = CreateMember(m.email, m.password, m.first_name, m.last_name, m.profile);
+                member.User.total_points = m.total_points;
+                member.User.mobile_phone = m.mobile_phone;
+                member.User.phone_verified_utc = member.User.email_verified_utc = member.User.created_utc = Now.AddDays(-30);
+                member.User.verification_status = m.verification_status ?? VerificationStatus.verified;
+                member.User.onboarding_status = OnboardingStatus.complete;
+                member.User.tutorial_status = TutorialStatus.complete;
+                UpdateProfileState(member.User.profile);
+            }
         }
 
         public string Url { get; }
@@ -527,13 +532,14 @@ namespace Suzy.SDK.Backend
 
         #region verification
 
-        // The tokens the reCAPTCHA widget handed out for solved challenges; each passes the check once.
-        readonly HashSet<string> _captchaTokens = new HashSet<string>();
+        // The tokens the reCAPTCHA widget handed out for solved challenges (one verification service for every
+        // backend, as Google's is); each passes the check once.
+        static readonly HashSet<string> _captchaTokens = new HashSet<string>();
 
-        // The reCAPTCHA widget's part (the device's web view): a solved challenge yields a token for the page's callback.
-        public string SolveCaptcha()
+        // The reCAPTCHA widget's part (stubs/Android ReCaptcha.cs): a solved challenge yields a token for the page's callback.
+        public static string SolveCaptcha()
         {
-            lock (_sync)
+            lock (_captchaTokens)
             {
                 var token = NewSecret();
                 _captchaTokens.Add(token);
@@ -547,7 +553,9 @@ namespace Suzy.SDK.Backend
             var result = new ItemResult<UserSlim, string, InteractionResultDetail> { detail = Detail(m) };
             m.User.verification_attempts = (m.User.verification_attempts ?? 0) + 1;
             m.User.verification_kind = VerificationKind.headless_recaptcha;
-            if (string.IsNullOrWhiteSpace(input.token) || !_captchaTokens.Remove(input.token))
+            bool solved;
+            lock (_captchaTokens) solved = !string.IsNullOrWhiteSpace(input.token) && _captchaTokens.Remove(input.token);
+            if (!solved)
             {
                 m.User.verification_status = VerificationStatus.RECAPTCHA_FAIL;
                 result.item = m.User;

@@ -12,6 +12,7 @@ using CommunityToolkit.Maui;
 using Controls.UserDialogs.Maui;
 using Mopups.Hosting;
 using SkiaSharp.Views.Maui.Controls.Hosting;
+using Obvetix.Native.Platforms.Android.Core;
 
 
 namespace Obvetix.Native;
@@ -27,6 +28,10 @@ public static class MauiProgram
             .UseSkiaSharp()
             .ConfigureMopups()
             .UseUserDialogs()
+            .ConfigureMauiHandlers(handlers =>
+            {
+                handlers.AddHandler<HybridWebView, HybridWebViewHandler>();
+            })
             .ConfigureFonts(fonts =>
             {
                 fonts.AddFont("Quicksand-Regular.ttf", "QuicksandRegular");

@@ -105,7 +105,7 @@ namespace Microsoft.Maui.Controls
         {
             if (HasAppeared) return;
             HasAppeared = true;
-            foreach (var v in Descendants(true).OfType<VisualElement>()) v.SendLoaded(true);
+            foreach (var v in Descendants(true).OfType<VisualElement>()) { Microsoft.Maui.Hosting.MauiHandlersCollectionExtensions.ConnectRegisteredHandler(v); v.SendLoaded(true); }
             OnAppearing();
             Appearing?.Invoke(this, EventArgs.Empty);
             OnNavigatedTo(new NavigatedToEventArgs(null));

@@ -1,6 +1,7 @@
 // Stands in for Microsoft.Maui.Hosting (MauiApp, MauiAppBuilder over the real Microsoft.Extensions DI),
 // Microsoft.Maui.Controls.Hosting (UseMauiApp) and the handlers' mappers (Mapper.AppendToMapping keeps the
-// callbacks; there is no platform view to run them on).
+// callbacks; there is no platform view to run them on); a handler the app registers (AddHandler) is made and
+// connected to its platform view when its view is shown.
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Hosting;
@@ -69,6 +70,15 @@ namespace Microsoft.Maui.Hosting
 
     public static class MauiHandlersCollectionExtensions
     {
+        /// <summary>Gives a shown view the handler the app registered for its type (the renderer's part), connected to it.</summary>
+        internal static void ConnectRegisteredHandler(Element view)
+        {
+            if (view.Handler != null || MauiApp.Current?.Services.GetService<IMauiHandlersCollection>()?.LastOrDefault(d => d.ServiceType == view.GetType()) is not { ImplementationType: { } type }) return;
+            var handler = (Microsoft.Maui.Handlers.ViewHandler)ActivatorUtilities.CreateInstance(MauiApp.Current.Services, type);
+            handler.SetVirtualView((IElement)view);
+            view.Handler = handler;
+        }
+
         public static IMauiHandlersCollection AddHandler<TType, TTypeRender>(this IMauiHandlersCollection handlersCollection)
             where TType : IElement where TTypeRender : IElementHandler
         { handlersCollection.AddTransient(typeof(TType), typeof(TTypeRender)); return handlersCollection; }
@@ -143,6 +153,14 @@ namespace Microsoft.Maui.Handlers
         public new TPlatformView PlatformView { get => (TPlatformView)base.PlatformView!; private set => base.PlatformView = value; }
         public new TVirtualView VirtualView { get => (TVirtualView)base.VirtualView!; private set => base.VirtualView = value; }
         protected abstract TPlatformView CreatePlatformView();
+        /// <summary>Takes the view; the first time, makes its platform view and connects to it.</summary>
+        public override void SetVirtualView(IElement view)
+        {
+            base.SetVirtualView(view);
+            if (base.PlatformView != null) return;
+            PlatformView = CreatePlatformView();
+            ConnectHandler(PlatformView);
+        }
         protected virtual void ConnectHandler(TPlatformView platformView) { }
         protected virtual void DisconnectHandler(TPlatformView platformView) { }
     }

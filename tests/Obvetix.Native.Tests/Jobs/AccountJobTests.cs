@@ -188,15 +188,14 @@ public class AccountJobTests
         Assert.Empty(device.Crashes);
     }
 
-    // The demo member, asked by the backend to get verified, logs in and starts the verification the dashboard offers.
+    // Riley, whom the backend asks to get verified (seed), logs in and starts the verification the dashboard offers.
     static TextDevice LogInAskedToGetVerified()
     {
         var device = Host.Start();
-        SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.verification_status = Suzy.SDK.Models.VerificationStatus.pending;
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_LoginButton");
-        device.Type("Email", "demo@obvetix.example");
-        device.Type("LoginPage_PasswordEntryField", "Demo1234!");
+        device.Type("Email", "riley@obvetix.example");
+        device.Type("LoginPage_PasswordEntryField", "Riley1234!");
         device.Tap("LoginPage_LoginButton");
         device.Wait(TimeSpan.FromSeconds(2));
         // the challenges' intro and the prompt to get verified come in either order
@@ -210,24 +209,16 @@ public class AccountJobTests
         return device;
     }
 
-    // The captcha web view's callback (JSBridge.InvokeAction) hands the page the token of the solved challenge.
-    static void HandCaptchaToken(TextDevice device, string token)
-    {
-        MainThread.InvokeOnMainThreadAsync(() =>
-            ((Obvetix.Native.Controls.HybridWebView)Microsoft.Maui.Controls.Shell.Current.CurrentPage.FindByName("hybridWebView")).RaiseEvent(token)).Wait();
-        device.Wait(TimeSpan.FromSeconds(2));
-    }
-
     [Fact]
     public void A_member_asked_to_get_verified_solves_the_captcha_and_the_backends_answer_is_shown()
     {
         using var device = LogInAskedToGetVerified();
-        Assert.Contains("== ReCaptchaPage ==", device.Screen());
+        Assert.Contains("<web https://app.example [ ] I'm not a robot>", device.Screen());
 
-        var backend = SuzyBackend.For(AppAssumptions.API_URL);
-        HandCaptchaToken(device, backend.SolveCaptcha());
+        device.Tap("I'm not a robot");
+        device.Wait(TimeSpan.FromSeconds(2));
 
-        Assert.Equal(Suzy.SDK.Models.VerificationStatus.verified, backend.FindMember("demo@obvetix.example").User.verification_status);
+        Assert.Equal(Suzy.SDK.Models.VerificationStatus.verified, SuzyBackend.For(AppAssumptions.API_URL).FindMember("riley@obvetix.example").User.verification_status);
         Assert.Contains("== ReCaptchaCompletePage ==", device.Screen());
         Assert.Contains("Full experience unlocked!", device.Screen());
         Assert.Empty(device.Crashes);
@@ -237,9 +228,12 @@ public class AccountJobTests
     public void A_captcha_token_the_widget_did_not_hand_out_is_refused_with_the_backends_message()
     {
         using var device = LogInAskedToGetVerified();
-        HandCaptchaToken(device, "forged-token");
+        // a page script hands the bridge a token of its own
+        var captcha = (Microsoft.Maui.Controls.WebView)Microsoft.Maui.Controls.Shell.Current.CurrentPage.FindByName("hybridWebView");
+        MainThread.InvokeOnMainThreadAsync(() => ((Android.Webkit.WebView)captcha.Handler!.PlatformView!).EvaluateJavascript("invokeCSharpAction('forged-token')", null)).Wait();
+        device.Wait(TimeSpan.FromSeconds(2));
 
-        Assert.Equal(Suzy.SDK.Models.VerificationStatus.RECAPTCHA_FAIL, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.verification_status);
+        Assert.Equal(Suzy.SDK.Models.VerificationStatus.RECAPTCHA_FAIL, SuzyBackend.For(AppAssumptions.API_URL).FindMember("riley@obvetix.example").User.verification_status);
         Assert.Contains("The reCAPTCHA check failed.", device.Screen());
         Assert.Contains("== ReCaptchaPage ==", device.Screen());
     }
