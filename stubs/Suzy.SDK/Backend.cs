@@ -87,6 +87,8 @@ namespace Suzy.SDK.Backend
         public UserProfile profile { get; set; }
         // The backend's verdict on the member (verified unless the seed says otherwise, e.g. pending: asked to get verified).
         public VerificationStatus? verification_status { get; set; }
+        // Where the member stands in the profile's intro (complete unless the seed says otherwise).
+        public TutorialStatus? tutorial_status { get; set; }
     }
 
     public class SeedData
@@ -147,7 +149,7 @@ namespace Suzy.SDK.Backend
                 member.User.phone_verified_utc = member.User.email_verified_utc = member.User.created_utc = Now.AddDays(-30);
                 member.User.verification_status = m.verification_status ?? VerificationStatus.verified;
                 member.User.onboarding_status = OnboardingStatus.complete;
-                member.User.tutorial_status = TutorialStatus.complete;
+                member.User.tutorial_status = m.tutorial_status ?? TutorialStatus.complete;
                 UpdateProfileState(member.User.profile);
             }
         }

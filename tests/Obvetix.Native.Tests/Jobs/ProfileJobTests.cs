@@ -11,15 +11,10 @@ public class ProfileJobTests
 {
     static UserProfile Stored => SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.profile;
 
-    // The demo member (past the tutorial, the profile open to edits) at Settings → Profile.
+    // The demo member at Settings → Profile.
     static TextDevice OpenProfile(Action<UserProfile>? profile = null)
     {
-        var device = Host.LogInAsDemo(m =>
-        {
-            m.User.tutorial_status = TutorialStatus.NotStarted;
-            m.User.profile.locked_until_utc = DateTime.UtcNow.AddDays(-1);
-            profile?.Invoke(m.User.profile);
-        });
+        var device = Host.LogInAsDemo(m => profile?.Invoke(m.User.profile));
         ToProfile(device);
         return device;
     }
