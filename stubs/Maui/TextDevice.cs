@@ -196,10 +196,14 @@ namespace Microsoft.Maui
                 case ProgressBar pb: return $"[progress {pb.Progress:P0}]";
                 case ActivityIndicator ai: return ai.IsRunning ? "(loading)" : null;
                 case Image i: return i.Source == null || i.Source.IsEmpty ? null : "<" + i.Source.Describe() + ">";
-                case WebView w: return "<web " + (w.Source is HtmlWebViewSource h ? StripTags(h.Html) : w.ShownUrl ?? (w.Source as UrlWebViewSource)?.Url) + ">";
+                case WebView w: return "<web " + (w.Source is HtmlWebViewSource h ? string.Join(" ", new[] { StripTags(h.Html) }.Concat(HtmlImages(h.Html)).Where(t => t != "")) : w.ShownUrl ?? (w.Source as UrlWebViewSource)?.Url) + ">";
             }
             return null;
         }
+
+        // the images an HTML page shows, by their source
+        static IEnumerable<string> HtmlImages(string? html)
+            => System.Text.RegularExpressions.Regex.Matches(html ?? "", "<img[^>]*\\ssrc=\"([^\"]*)\"").Select(m => System.Net.WebUtility.HtmlDecode(m.Groups[1].Value));
 
         static string StripTags(string? html)
             => System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]+>", " "), @"\s+", " ")).Trim();

@@ -14,7 +14,7 @@ using Suzy.SDK.Models.Requests;
 namespace Obvetix.Native.Tests;
 
 // The dashboard's "in progress" list, the survey resume and the survey end's "you earned N points" rest on
-// which stored missions count as in progress and on what answering a mission's actions does.
+// which stored missions count as in progress and on what answering a mission's actions does; a skipped tile on the skip.
 public class MissionRulesTests
 {
     [Fact]
@@ -56,6 +56,8 @@ public class MissionRulesTests
         Assert.True(first.IsSuccessResult());
         Assert.Equal(first.item.action_id, survey.first_action.action_id);
         Assert.Contains(survey.mission_id, missions.GetMissionsInProgress().Select(x => x.mission_id));
+        // a survey left here resumes at the next action: the stored mission keeps it
+        Assert.Equal(first.item.action_id, missions.GetMissionByID(survey.mission_id).first_action.action_id);
         Assert.Equal(pointsBefore, user.CurrentUser.total_points);
 
         var last = await missions.SubmitActionResponseAsync(survey, survey.first_action, MostAndLeast(survey.first_action), null);
@@ -64,6 +66,23 @@ public class MissionRulesTests
         Assert.Null(missions.GetMissionByID(survey.mission_id));
         Assert.Equal(survey.TotalPoints, missions.PeekPointsDifferential());
         Assert.Equal(pointsBefore + survey.TotalPoints, user.CurrentUser.total_points);
+    }
+
+    [Fact]
+    public async Task A_skipped_mission_leaves_the_stored_missions_unless_the_backend_refuses_the_skip()
+    {
+        var (_, missions) = await SignInAsync();
+        await missions.FetchAllMissionsAsync(true, forceRefresh: true);
+        var skippable = missions.GetUnstartedMissions().First(x => x.mission_caption == "Breakfast survey");
+        var preventsSkip = missions.GetUnstartedMissions().First(x => x.mission_caption == "Quick check-in");
+
+        Assert.True((await missions.SkipMissionAsync(skippable, skippable.first_action, null)).IsSuccessResult());
+        Assert.Null(missions.GetMissionByID(skippable.mission_id));
+
+        var refused = await missions.SkipMissionAsync(preventsSkip, preventsSkip.first_action, null);
+        Assert.False(refused.IsSuccessResult());
+        Assert.Equal("This mission cannot be skipped.", refused.message);
+        Assert.NotNull(missions.GetMissionByID(preventsSkip.mission_id));
     }
 
     static ActionResponseInput MostAndLeast(ActionSlim action) => new()

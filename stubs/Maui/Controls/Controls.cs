@@ -545,8 +545,19 @@ namespace Microsoft.Maui.Controls
     public class WebView : View, IWebView
     {
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(WebViewSource), typeof(WebView), null,
-            propertyChanged: (b, o, n) => ((WebView)b).Navigate((WebViewSource?)n, WebNavigationEvent.NewPage));
+            propertyChanged: (b, o, n) =>
+            {
+                if (n is WebViewSource s) SetInheritedBindingContext(s, b.BindingContext);
+                ((WebView)b).Navigate((WebViewSource?)n, WebNavigationEvent.NewPage);
+            });
         public WebViewSource? Source { get => (WebViewSource?)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
+
+        // the source takes the web view's binding context (an HtmlWebViewSource's Html may be bound), as in MAUI
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (Source != null) SetInheritedBindingContext(Source, BindingContext);
+        }
         public bool CanGoBack => false;
         public bool CanGoForward => false;
         public event EventHandler<WebNavigatingEventArgs>? Navigating;

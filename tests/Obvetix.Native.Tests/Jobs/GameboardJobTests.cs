@@ -172,3 +172,74 @@ public class BoardClearedJobTests
         Assert.Empty(device.Crashes);
     }
 }
+
+// Job 19: a question's image pre-roll is looked at before the question, then the member continues to the question.
+// Job 30: the photo attached to a question opens from the question and closes back to it.
+// Job 32: a question is flagged with a reason: the feedback is taken and the mission skipped at the backend (the first question).
+public class QuestionMediaAndFlagJobTests
+{
+    static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");
+
+    static TextDevice OpenTheShelfQuestion()
+    {
+        var device = Host.LogInAsDemo();
+        device.Tap("+25");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("== PrerollPage ==", device.Screen());
+        device.Tap("TAP TO VIEW");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Contains("cereal-shelf.png", device.Screen());
+        device.Tap("Continue");
+        device.Wait(TimeSpan.FromSeconds(2));
+        return device;
+    }
+
+    [Fact]
+    public void The_pre_roll_image_is_seen_first_then_continue_opens_the_question()
+    {
+        using var device = OpenTheShelfQuestion();
+
+        var screen = device.Screen();
+        Assert.StartsWith("== ActionMultipleChoicePage ==", screen);
+        Assert.Contains("Which box caught your eye first?", screen);
+        device.Tap("The red box");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Assert.Equal(2525, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.total_points);
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_photo_attached_to_a_question_opens_from_it_and_closes_back_to_it()
+    {
+        using var device = OpenTheShelfQuestion();
+        device.Tap("View Photo");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        var screen = device.Screen();
+        Assert.StartsWith("== ViewPhotoModal ==", screen);
+        Assert.Contains("https://media.example/seed/cereal-shelf.png", screen);
+        device.Back();
+        Assert.StartsWith("== ActionMultipleChoicePage ==", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void A_question_flagged_with_a_reason_is_taken_as_feedback_and_skips_the_mission()
+    {
+        using var device = Host.LogInAsDemo();
+        device.Tap("+40");
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("FlagMissionIcon");
+        device.Tap("Survey is too long");
+        device.Tap("FlagMissionPopup_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        var screen = device.Screen();
+        Assert.Contains("Feedback submitted.", screen);
+        Assert.DoesNotContain("+40", screen);
+        Assert.Contains(BreakfastSurvey, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").SkippedMissions);
+        Assert.Empty(device.Crashes);
+    }
+}

@@ -3,7 +3,7 @@ using Obvetix.Native.Controls.Buttons;
 namespace Obvetix.Native.Pages.Fragments.Preroll;
 
 /// <summary>
-/// The pre-roll's full-screen photo: the image, and the view model's continue button that closes the viewer.
+/// The pre-roll's full-screen photo: the image, and the view model's continue button that ends the pre-roll (on to the question).
 /// Its binding context is the pre-roll item (PrerollDataInfo), whose ViewModel runs the pre-roll.
 /// </summary>
 public class PhotoViewerFragment : ContentView
@@ -23,7 +23,7 @@ public class PhotoViewerFragment : ContentView
 	{
 		var close = new PrimaryButton_V1();
 		close.SetBinding(PrimaryButton_V1.ButtonTextProperty, "ViewModel.Preroll_Media_PhotoViewer_Continue");
-		close.SetBinding(PrimaryButton_V1.ButtonCommandProperty, "ViewModel.ClosePhotoViewerCommand");
+		close.SetBinding(PrimaryButton_V1.ButtonCommandProperty, "ViewModel.EndPrerollCommand");
 		Content = new VerticalStackLayout { Children = { _photo, close } };
 	}
 
