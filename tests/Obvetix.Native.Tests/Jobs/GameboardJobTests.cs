@@ -48,10 +48,14 @@ public class SurveyJobTests
 {
     static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");
 
+    // The seed keeps the mission below the first board's nine; the backend ranks it first here.
+    internal static TextDevice LogInWithFirst(Guid mission) =>
+        Host.LogInAsDemo(_ => SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Single(m => m.mission_id == mission).weight = 100);
+
     static TextDevice StartTheBreakfastSurvey()
     {
-        var device = Host.LogInAsDemo();
-        device.Tap("+40");
+        var device = LogInWithFirst(BreakfastSurvey);
+        device.Tap("+35");
         device.Tap("SurveyStartPage_StartButton");
         device.Wait(TimeSpan.FromSeconds(2));
         device.Tap("7 to 9");
@@ -66,7 +70,7 @@ public class SurveyJobTests
         device.Tap("Close");
         device.Tap("Okay");
         device.Wait(TimeSpan.FromSeconds(3));
-        Assert.DoesNotContain("+40", device.Screen());
+        Assert.DoesNotContain("+35", device.Screen());
         device.Tap("In Progress");
         device.Wait(TimeSpan.FromSeconds(1));
     }
@@ -89,11 +93,11 @@ public class SurveyJobTests
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(2));
 
-        Assert.Contains("You've earned 40 points.", device.Screen());
-        Assert.Equal(2540, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.total_points);
+        Assert.Contains("You've earned 35 points.", device.Screen());
+        Assert.Equal(2535, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.total_points);
         device.Tap("SurveyEndPage_EndButton");
         device.Wait(TimeSpan.FromSeconds(2));
-        Assert.Contains("2540", device.Screen());
+        Assert.Contains("2535", device.Screen());
         Assert.Empty(device.Crashes);
     }
 
@@ -107,7 +111,7 @@ public class SurveyJobTests
 
         Assert.Contains(BreakfastSurvey, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").SkippedMissions);
         var screen = device.Screen();
-        Assert.DoesNotContain("+40", screen);
+        Assert.DoesNotContain("+35", screen);
         Assert.Equal(8, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
         device.Tap("In Progress");
         Assert.Contains("You're all set!", device.Screen());
@@ -180,9 +184,11 @@ public class QuestionMediaAndFlagJobTests
 {
     static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");
 
+    static readonly Guid TheCerealShelf = Guid.Parse("c654d8d3-2fdd-5129-badc-2d1b410d36cc");
+
     static TextDevice OpenTheShelfQuestion()
     {
-        var device = Host.LogInAsDemo();
+        var device = SurveyJobTests.LogInWithFirst(TheCerealShelf);
         device.Tap("+25");
         device.Wait(TimeSpan.FromSeconds(2));
         Assert.Contains("== PrerollPage ==", device.Screen());
@@ -227,8 +233,8 @@ public class QuestionMediaAndFlagJobTests
     [Fact]
     public void A_question_flagged_with_a_reason_is_taken_as_feedback_and_skips_the_mission()
     {
-        using var device = Host.LogInAsDemo();
-        device.Tap("+40");
+        using var device = SurveyJobTests.LogInWithFirst(BreakfastSurvey);
+        device.Tap("+35");
         device.Tap("SurveyStartPage_StartButton");
         device.Wait(TimeSpan.FromSeconds(2));
         device.Tap("FlagMissionIcon");
@@ -238,7 +244,7 @@ public class QuestionMediaAndFlagJobTests
 
         var screen = device.Screen();
         Assert.Contains("Feedback submitted.", screen);
-        Assert.DoesNotContain("+40", screen);
+        Assert.DoesNotContain("+35", screen);
         Assert.Contains(BreakfastSurvey, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").SkippedMissions);
         Assert.Empty(device.Crashes);
     }
