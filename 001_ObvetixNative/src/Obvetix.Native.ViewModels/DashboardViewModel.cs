@@ -810,6 +810,8 @@ namespace Obvetix.Native.ViewModels
 
                 ApplyPointsProgress();
 
+                _showWelcomePopup = Parameter?.IsNewUserFromRegistration == true;
+
                 if (Parameter?.IsAlreadyLoggedIn == true)
                 {
                     Visual?.InitializePageForLoadingAnimation();

@@ -92,12 +92,12 @@ public partial class MainApp : Application
         });
     }
 
-    public Task NavigateToHomeAsync(bool animated = false, bool replace = false, bool clearParents = true, bool popCurrent = false)
+    public Task NavigateToHomeAsync(bool animated = false, bool replace = false, bool clearParents = true, bool popCurrent = false, bool isNewUserFromRegistration = false)
     {
         return CoreUtility.ExecuteMethodAsync("MainApp.NavigateToHomeAsync", async () =>
         {
             await API.PopupNavigation.PopAllIfNecessaryAsync();
-            await Navigation.GoToAsync<DashboardPage, DashboardPageParameters>(new DashboardPageParameters(), animated, popCurrent: popCurrent, clearParents: clearParents, replace: replace);
+            await Navigation.GoToAsync<DashboardPage, DashboardPageParameters>(new DashboardPageParameters { IsNewUserFromRegistration = isNewUserFromRegistration }, animated, popCurrent: popCurrent, clearParents: clearParents, replace: replace);
         });
     }
 

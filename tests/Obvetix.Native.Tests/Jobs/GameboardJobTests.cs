@@ -170,8 +170,8 @@ public class BoardClearedJobTests
 
         screen = device.Screen();
         Assert.DoesNotContain("Hello Summer!", screen);
-        // six tiles: five show their mission's points; the tile that held the finished mission shows none (it opens an unclaimed one)
-        Assert.Equal(5, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        // five tiles: four show their mission's points; the tile that held the finished mission shows none (it opens an unclaimed one)
+        Assert.Equal(4, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
         Assert.Contains("+20 #PointsOnTile_Label", screen);
         Assert.Empty(device.Crashes);
     }

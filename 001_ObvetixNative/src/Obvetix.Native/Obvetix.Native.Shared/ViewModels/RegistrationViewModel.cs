@@ -589,7 +589,7 @@ public class RegistrationViewModel : BaseViewModel<RegistrationPageParameters>
                         }
                         else
                         {
-                            await (Microsoft.Maui.Controls.Application.Current as MainApp).NavigateToHomeAsync(animated: true, clearParents: false);
+                            await (Microsoft.Maui.Controls.Application.Current as MainApp).NavigateToHomeAsync(animated: true, clearParents: false, isNewUserFromRegistration: true);
                         }
                         
                         AppPreferencesUtility.ResetRegistrationData();
