@@ -8,7 +8,7 @@ namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 3, 4, 8 and 9: create an account, verify its e-mail by the link sent and the phone by the code sent;
 // log in with e-mail and password (5: no Apple sign-in on Android; 6: the password reset page; 14: suspended).
-// Job 7: the registration wizard saves the profile; 12: reCAPTCHA verification.
+// Job 7: the registration wizard saves the profile (16: the new member is welcomed once); 12: reCAPTCHA verification.
 public class AccountJobTests
 {
     static void SignUp(TextDevice device, string email)
@@ -153,7 +153,7 @@ public class AccountJobTests
     [Fact]
     public void A_new_member_fills_the_registration_wizard_and_the_profile_is_saved()
     {
-        using var device = Host.Start();
+        var device = Host.Start();
         SignUp(device, "ana@obvetix.example");
         VerifyEmailAndPhone(device);
         Assert.Contains("Step 1 of 3", device.Screen());
@@ -183,9 +183,26 @@ public class AccountJobTests
         Assert.Equal(("Asian", "Some college", "Self-employed", "Married", "3", "I have children at home"),
             (profile.ethnicity_name, profile.education_name, profile.employment_name, profile.relationship_name, profile.household_name, profile.parenting_name));
         Assert.Equal(("$60,000 - $74,999", "Portland", "OR", "97201"), (profile.income_level_name, profile.city, profile.state_short, profile.zip_code));
-        device.Tap("ChallengesIntroPopup_ContinueButton");
+        // job 16: the new member is welcomed once, before or after the challenges' intro
+        if (device.Screen().StartsWith("== ChallengesIntroPopup =="))
+        {
+            device.Tap("ChallengesIntroPopup_ContinueButton");
+            device.Wait(TimeSpan.FromSeconds(2));
+        }
+        Assert.StartsWith("== WelcomePopup ==\nWelcome to Obvetix", device.Screen());
+        device.Tap("SKIP");
+        if (device.Screen().StartsWith("== ChallengesIntroPopup =="))
+        {
+            device.Tap("ChallengesIntroPopup_ContinueButton");
+            device.Wait(TimeSpan.FromSeconds(2));
+        }
+        Assert.StartsWith("== DashboardPage ==", device.Screen());
+        device = Host.Restart(device);
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.DoesNotContain("WelcomePopup", device.Screen());
         Assert.Contains("== DashboardPage ==", device.Screen());
         Assert.Empty(device.Crashes);
+        device.Dispose();
     }
 
     // Riley, whom the backend asks to get verified (seed), logs in and starts the verification the dashboard offers.
