@@ -44,8 +44,32 @@ namespace Com.Appsflyer.Deeplink
 
 namespace Com.Appsflyer.Share
 {
-    // The namespace of AppsFlyer's invite links; the app imports it and calls nothing in it.
-    public static class ShareInviteHelper { }
+    // AppsFlyer's invite links: a long OneLink (on a placeholder domain) carrying the parameters added, which
+    // PerformOnAppAttribution resolves back into a deep link.
+    public static class ShareInviteHelper
+    {
+        public static LinkGenerator GenerateInviteUrl(Android.Content.Context? context) => new();
+    }
+
+    public class LinkGenerator : Java.Lang.Object
+    {
+        readonly List<KeyValuePair<string, string>> _parameters = new() { new("pid", "af_app_invites") };
+
+        public LinkGenerator AddParameter(string key, string value) { _parameters.Add(new(key, value)); return this; }
+
+        public void GenerateLink(Android.Content.Context? context, CreateOneLinkHttpTask.IResponseListener listener) =>
+            listener.OnResponse("https://obvetix.onelink.example/invite?"
+                + string.Join("&", _parameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value))));
+    }
+
+    public static class CreateOneLinkHttpTask
+    {
+        public interface IResponseListener
+        {
+            void OnResponse(string oneLinkUrl);
+            void OnResponseError(string error);
+        }
+    }
 }
 
 namespace Com.Appsflyer

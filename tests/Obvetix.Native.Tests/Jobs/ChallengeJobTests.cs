@@ -1,11 +1,12 @@
 using Microsoft.Maui;
 using Obvetix.Native.Core;
 using Suzy.SDK.Backend;
+using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 40 and 41: the demo member starts the challenges the intro popup offers and follows their progress in the
-// challenges pill's modal, computed from the missions completed.
+// Jobs 40 to 42: the demo member starts the challenges the intro popup offers and follows their progress in the
+// challenges pill's modal, computed from the missions completed; invites friends and sees the referrals they made.
 public class ChallengeJobTests
 {
     static Member Demo => SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example");
@@ -38,6 +39,30 @@ public class ChallengeJobTests
         Assert.Contains("0/2 #ChallengeView_PillModalProgressLabel", screen);
         Assert.Contains("1/3 #ChallengeView_PillModalProgressLabel", screen);
         Assert.Contains("[progress 33 %]", screen);
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void Refer_a_friend_shares_the_referral_link_and_lists_the_referrals_with_their_points()
+    {
+        using var device = Host.LogInAsDemo(m =>
+        {
+            var referral = new MemberReferralInfo { member_referral_id = Guid.NewGuid(), first_name = "Ada", email = "ada@friend.example", user_id = m.User.user_id };
+            m.Referrals.Add(referral);
+            m.ReferralPoints.Add(new MemberReferralPointInfo
+            { member_referral_id = referral.member_referral_id, points = 500, rewarded_utc = DateTime.UtcNow, referral_approval_status = ReferralApprovalStatus.Approved });
+        });
+        device.Tap("DashboardPage_SettingsTab");
+        device.Tap("Refer a friend");
+        device.Wait(TimeSpan.FromSeconds(1));
+        var screen = device.Screen();
+        Assert.Contains("ada@friend.example", screen);
+        Assert.Contains("Approved\n500\n", screen);
+        Assert.Contains("500\nTotal points gained from your referrals", screen);
+
+        TextDevice.TakePrinted();
+        device.Tap("Invite friends");
+        Assert.Contains(TextDevice.TakePrinted(), line => line.StartsWith("[share] ") && line.EndsWith($"?pid=af_app_invites&deep_link_value=referral&deep_link_sub1={Demo.ReferralCode}"));
         Assert.Empty(device.Crashes);
     }
 }

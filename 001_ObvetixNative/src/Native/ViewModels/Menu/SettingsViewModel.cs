@@ -259,6 +259,16 @@ namespace Obvetix.Native.ViewModels.Menu
 
                 newMenuItems.Add(new MenuItem
                 {
+                    Title = ReferralsLabel,
+                    Subtext = ReferralsSubTitleLabel,
+                    Kind = MenuItemKind.MenuDisplayItem,
+                    HasCaret = true,
+                    OnTappedCommand = NavigateToReferralsCommand,
+                    CustomMargin = new Thickness(0, 0, 0, 20)
+                });
+
+                newMenuItems.Add(new MenuItem
+                {
                     Title = Text_PermissionsTitle,
                     Subtext = Text_PermissionSubtitle,
                     Kind = MenuItemKind.MenuDisplayItem,

@@ -143,6 +143,9 @@ namespace Obvetix.Native.ViewModels.Menu
                 {
                     _referralToken = await GetReferralTokenAsync();
                 }
+#if ANDROID
+                Platforms.Android.Core.ReferralLinkListener.GenerateLink(_referralToken);
+#endif
 
                 await API.PopupNavigation.PopIfNecessaryAsync();
             }

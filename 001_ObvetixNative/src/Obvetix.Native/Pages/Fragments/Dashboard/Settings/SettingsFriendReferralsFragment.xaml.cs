@@ -35,6 +35,8 @@ public partial class SettingsFriendReferralsFragment : SettingsDashboardFragment
 		InitializeComponent();
 		((DataTemplate)Resources["tableRow"]).LoadTemplate = LoadDataTemplate;
 		((DataTemplate)Resources["lastTableRow"]).LoadTemplate = LoadDataTemplate;
+		((ControlTemplate)Resources["tableHeader"]).LoadTemplate = CreateHeaderGrid;
+		tableHeader.ControlTemplate = (ControlTemplate)Resources["tableHeader"];
 		ViewModel = new FriendReferralsViewModel(Navigation, settingsDashboardViewModel);
 		BindingContext = ViewModel;
 
