@@ -1,11 +1,12 @@
 using Microsoft.Maui;
+using Microsoft.Maui.ApplicationModel;
 using Obvetix.Native.Core;
 using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 60, 61, 62, 65, 66 and 68: an outdated app, deep links, push notifications, offline, the background
-// refresh and the API environment switch.
+// refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page.
 public class PlatformJobTests
 {
     const string FavoriteDrinkMission = "mission_id=59fae142-52f5-582b-88b7-898144ac1ede&brand_id=336f27e0-c917-52de-926b-7f96447bd5a4";
@@ -198,5 +199,69 @@ public class PlatformJobTests
             UITests.Data.BackdoorServiceHelper.DisconnectClientAsync().Wait();
             broker.StopAsync(new MQTTnet.Server.MqttServerStopOptions()).Wait();
         }
+    }
+
+    static readonly Guid SmsOptInLegal = Guid.Parse("1248700b-3e07-48df-9427-1885e1fe8213");
+
+    // Riley, whom the backend asks to get verified, logs in, solves the captcha and reaches its result page
+    // (the challenges' intro, queued with the other popups, is closed wherever it comes).
+    static TextDevice GetVerifiedAsRiley(bool pushAskedYet = true)
+    {
+        var device = Host.Start();
+        if (!pushAskedYet) Permissions.SetStatus<Permissions.PostNotifications>(PermissionStatus.Unknown);
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_LoginButton");
+        device.Type("Email", "riley@obvetix.example");
+        device.Type("LoginPage_PasswordEntryField", "Riley1234!");
+        device.Tap("LoginPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        CloseChallengesIntro(device);
+        device.Tap("GetVerifiedModalPage_GetStartedButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        CloseChallengesIntro(device);
+        device.Tap("I'm not a robot");
+        device.Wait(TimeSpan.FromSeconds(2));
+        return device;
+    }
+
+    static void CloseChallengesIntro(TextDevice device)
+    {
+        if (!device.Screen().StartsWith("== ChallengesIntroPopup ==")) return;
+        device.Tap("ChallengesIntroPopup_ContinueButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+    }
+
+    [Fact]
+    public void On_the_verification_result_the_member_opts_in_to_sms_in_the_backend()
+    {
+        using var device = GetVerifiedAsRiley();
+        Assert.StartsWith("== SMSNotificationPromptPopup ==", device.Screen());
+
+        device.Tap("SMSNotificationPermissionPopup_ConfirmButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Contains(SmsOptInLegal, SuzyBackend.For(AppAssumptions.API_URL).FindMember("riley@obvetix.example").OptedInLegal);
+        Assert.DoesNotContain("SMSNotificationPromptPopup", device.Screen());
+        Assert.True(Core.AppPreferences.AppPreferencesUtility.GetSMSNotificationPromptData().HasPromptedForVerification);
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void On_the_verification_result_a_member_not_asked_for_push_turns_it_on_and_the_device_allows_it()
+    {
+        using var device = GetVerifiedAsRiley(pushAskedYet: false);
+        Assert.StartsWith("== PushNotificationPromptPopup ==", device.Screen());
+
+        device.Tap("PushNotificationPermissionPopup_ConfirmButton");
+        Assert.Contains("Allow", device.Screen());
+        device.Tap("Allow");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        Assert.Equal(PermissionStatus.Granted, Permissions.CheckStatusAsync<Permissions.PostNotifications>().Result);
+        Assert.DoesNotContain("PushNotificationPromptPopup", device.Screen());
+        var promptData = Core.AppPreferences.AppPreferencesUtility.GetPushNotificationPromptData();
+        Assert.True(promptData.HasPromptedForVerification);
+        Assert.NotNull(promptData.LastPromptDate);
+        Assert.Empty(device.Crashes);
     }
 }
