@@ -66,7 +66,9 @@ internal static class Host
         device.Type("Email", "demo@obvetix.example");
         device.Type("LoginPage_PasswordEntryField", "Demo1234!");
         device.Tap("LoginPage_LoginButton");
-        device.Wait(TimeSpan.FromSeconds(2));
+        // the challenges' intro comes once the dashboard has fetched them (later on a busy machine)
+        for (var waited = 0; waited < 10 && !device.Screen().StartsWith("== ChallengesIntroPopup =="); waited++)
+            device.Wait(TimeSpan.FromSeconds(1));
         device.Tap("ChallengesIntroPopup_ContinueButton");
         device.Wait(TimeSpan.FromSeconds(1));
         return device;
