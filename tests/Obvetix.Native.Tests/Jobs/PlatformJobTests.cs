@@ -221,6 +221,7 @@ public class PlatformJobTests
         CloseChallengesIntro(device);
         device.Tap("I'm not a robot");
         device.Wait(TimeSpan.FromSeconds(2));
+        CloseChallengesIntro(device);
         return device;
     }
 
