@@ -408,7 +408,7 @@ namespace Obvetix.Native.Data
 
                         work = Guid.NewGuid().ToString("N").ToLower();
                         account.device_token = work;
-                        System.Threading.Tasks.Task.Run(async () => await DeviceAuthUtility.SaveAsync(account, AppAssumptions.INTERNAL_APP_NAME)).Wait();
+                        System.Threading.Tasks.Task.Run(async () => await DeviceAuthUtility.SaveAsync(account, appServiceName)).Wait();
                     }
 
                     _deviceToken = work;
