@@ -203,6 +203,63 @@ public class ActionJobTests
         Assert.Empty(device.Crashes);
     }
 
+    // "Pick a package" (+20, below the first board; the rating grid on it earns 20 too, the first tile is the mission ranked first).
+    [Fact]
+    public void An_image_option_enlarges_to_its_photo_and_the_chosen_image_is_stored()
+    {
+        var package = Guid.Parse("92db1218-f801-5cd1-9036-c63b15d0f06c");
+        using var device = SurveyJobTests.LogInWithFirst(package);
+        device.Tap("+20");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("TAP TO VIEW");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("Continue");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        device.Tap("EnlargeImageOption_Button @2");
+        device.Wait(TimeSpan.FromSeconds(1));
+        var screen = device.Screen();
+        Assert.StartsWith("== MultipleChoiceImageModal ==", screen);
+        Assert.Contains("<https://media.example/seed/blue-bag.png>", screen);
+        device.Back();
+        device.Tap("Blue bag");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        var blueBag = SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Single(m => m.mission_id == package)
+            .actions[0].multiple_choice.options.Single(o => o.answer_text == "Blue bag").answer_id;
+        Assert.Equal(new[] { blueBag }, Assert.Single(Demo.Answers).Input.answer_ids);
+        Assert.Equal(2520, Demo.User.total_points);
+        Assert.Empty(device.Crashes);
+    }
+
+    // "A new package design" (+60, monadic): the app picks one of the mission's variants and shows its media before the question.
+    [Fact]
+    public void A_monadic_mission_shows_one_variants_media_and_the_answer_carries_that_variant()
+    {
+        var design = SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Single(m => m.mission_caption == "A new package design");
+        using var device = SurveyJobTests.LogInWithFirst(design.mission_id);
+        device.Tap("+60");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("SurveyStartPage_StartButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("TAP TO VIEW");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        var screen = device.Screen();
+        var shown = Assert.Single(design.monadic_variants, v => screen.Contains(v.preroll.GetThumbData().url));
+        device.Tap("Continue");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("Very likely");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        Assert.Equal(shown.monadic_variant_id, Assert.Single(Demo.Answers).Input.monadic_variant_id);
+        Assert.Contains("You've earned 60 points.", device.Screen());
+        Assert.Equal(2560, Demo.User.total_points);
+        Assert.Empty(device.Crashes);
+    }
+
     [Fact]
     public void A_custom_grid_shows_its_submit_once_every_row_has_an_answer_which_is_stored()
     {

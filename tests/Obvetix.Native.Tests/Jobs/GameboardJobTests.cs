@@ -178,13 +178,15 @@ public class BoardClearedJobTests
 }
 
 // Job 19: a question's image pre-roll is looked at before the question, then the member continues to the question.
-// Job 30: the photo attached to a question opens from the question and closes back to it.
+// Job 30: the photo or the link attached to a question opens from the question and closes back to it.
 // Job 32: a question is flagged with a reason: the feedback is taken and the mission skipped at the backend (the first question).
 public class QuestionMediaAndFlagJobTests
 {
     static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");
 
     static readonly Guid TheCerealShelf = Guid.Parse("c654d8d3-2fdd-5129-badc-2d1b410d36cc");
+
+    static readonly Guid TheSnackPage = Guid.Parse("1e1b27ed-0b50-5abb-af05-5528ddfbbd89");
 
     static TextDevice OpenTheShelfQuestion()
     {
@@ -227,6 +229,28 @@ public class QuestionMediaAndFlagJobTests
         Assert.Contains("https://media.example/seed/cereal-shelf.png", screen);
         device.Back();
         Assert.StartsWith("== ActionMultipleChoicePage ==", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_link_attached_to_a_question_opens_in_the_web_view_from_it_and_closes_back_to_it()
+    {
+        using var device = SurveyJobTests.LogInWithFirst(TheSnackPage);
+        device.Tap("+55");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("TAP TO VIEW");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("Continue");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("View Link");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        var screen = device.Screen();
+        Assert.StartsWith("== ViewLinkModal ==", screen);
+        Assert.Contains("<web https://media.example/seed/snack-page.html>", screen);
+        device.Back();
+        Assert.StartsWith("== ActionMultipleChoicePage ==", device.Screen());
+        Assert.Contains("Would you buy the snack on that page?", device.Screen());
         Assert.Empty(device.Crashes);
     }
 
