@@ -233,9 +233,10 @@ public class ActionJobTests
         Assert.Empty(device.Crashes);
     }
 
-    // "A new package design" (+60, monadic): the app picks one of the mission's variants and shows its media before the question.
+    // "A new package design" (+60, monadic): the app picks one of the mission's variants and shows its media before the
+    // question, a monadic question whose options make one scale.
     [Fact]
-    public void A_monadic_mission_shows_one_variants_media_and_the_answer_carries_that_variant()
+    public void A_monadic_mission_shows_one_variants_media_and_a_scale_whose_answer_carries_that_variant()
     {
         var design = SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Single(m => m.mission_caption == "A new package design");
         using var device = SurveyJobTests.LogInWithFirst(design.mission_id);
@@ -250,11 +251,16 @@ public class ActionJobTests
         var shown = Assert.Single(design.monadic_variants, v => screen.Contains(v.preroll.GetThumbData().url));
         device.Tap("Continue");
         device.Wait(TimeSpan.FromSeconds(2));
-        device.Tap("Very likely");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        Assert.Contains("You must provide an answer for all items.", device.Screen());
+        Assert.Empty(Demo.Answers);
+        device.Tap("3");
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(3));
 
-        Assert.Equal(shown.monadic_variant_id, Assert.Single(Demo.Answers).Input.monadic_variant_id);
+        var answer = Assert.Single(Demo.Answers).Input;
+        Assert.Equal(shown.monadic_variant_id, answer.monadic_variant_id);
+        Assert.Equal("Very likely", design.actions[0].multiple_choice.options.Single(o => o.answer_id == answer.answer_ids.Single()).answer_text);
         Assert.Contains("You've earned 60 points.", device.Screen());
         Assert.Equal(2560, Demo.User.total_points);
         Assert.Empty(device.Crashes);
