@@ -184,18 +184,10 @@ public class AccountJobTests
             (profile.ethnicity_name, profile.education_name, profile.employment_name, profile.relationship_name, profile.household_name, profile.parenting_name));
         Assert.Equal(("$60,000 - $74,999", "Portland", "OR", "97201"), (profile.income_level_name, profile.city, profile.state_short, profile.zip_code));
         // job 16: the new member is welcomed once, before or after the challenges' intro
-        if (device.Screen().StartsWith("== ChallengesIntroPopup =="))
-        {
-            device.Tap("ChallengesIntroPopup_ContinueButton");
-            device.Wait(TimeSpan.FromSeconds(2));
-        }
+        Host.CloseChallengesIntro(device);
         Assert.StartsWith("== WelcomePopup ==\nWelcome to Obvetix", device.Screen());
         device.Tap("SKIP");
-        if (device.Screen().StartsWith("== ChallengesIntroPopup =="))
-        {
-            device.Tap("ChallengesIntroPopup_ContinueButton");
-            device.Wait(TimeSpan.FromSeconds(2));
-        }
+        Host.CloseChallengesIntro(device);
         Assert.StartsWith("== DashboardPage ==", device.Screen());
         device = Host.Restart(device);
         device.Wait(TimeSpan.FromSeconds(2));
@@ -205,31 +197,10 @@ public class AccountJobTests
         device.Dispose();
     }
 
-    // Riley, whom the backend asks to get verified (seed), logs in and starts the verification the dashboard offers.
-    static TextDevice LogInAskedToGetVerified()
-    {
-        var device = Host.Start();
-        device.Tap("OnboardingPage_SkipButton");
-        device.Tap("WelcomePage_LoginButton");
-        device.Type("Email", "riley@obvetix.example");
-        device.Type("LoginPage_PasswordEntryField", "Riley1234!");
-        device.Tap("LoginPage_LoginButton");
-        device.Wait(TimeSpan.FromSeconds(2));
-        // the challenges' intro and the prompt to get verified come in either order
-        if (device.Screen().StartsWith("== ChallengesIntroPopup =="))
-        {
-            device.Tap("ChallengesIntroPopup_ContinueButton");
-            device.Wait(TimeSpan.FromSeconds(1));
-        }
-        device.Tap("GetVerifiedModalPage_GetStartedButton");
-        device.Wait(TimeSpan.FromSeconds(1));
-        return device;
-    }
-
     [Fact]
     public void A_member_asked_to_get_verified_solves_the_captcha_and_the_backends_answer_is_shown()
     {
-        using var device = LogInAskedToGetVerified();
+        using var device = Host.GetVerifiedAsRiley();
         Assert.Contains("<web https://app.example [ ] I'm not a robot>", device.Screen());
 
         device.Tap("I'm not a robot");
@@ -244,7 +215,7 @@ public class AccountJobTests
     [Fact]
     public void A_captcha_token_the_widget_did_not_hand_out_is_refused_with_the_backends_message()
     {
-        using var device = LogInAskedToGetVerified();
+        using var device = Host.GetVerifiedAsRiley();
         // a page script hands the bridge a token of its own
         var captcha = (Microsoft.Maui.Controls.WebView)Microsoft.Maui.Controls.Shell.Current.CurrentPage.FindByName("hybridWebView");
         MainThread.InvokeOnMainThreadAsync(() => ((Android.Webkit.WebView)captcha.Handler!.PlatformView!).EvaluateJavascript("invokeCSharpAction('forged-token')", null)).Wait();

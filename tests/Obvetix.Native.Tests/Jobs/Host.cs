@@ -67,10 +67,41 @@ internal static class Host
         device.Type("LoginPage_PasswordEntryField", "Demo1234!");
         device.Tap("LoginPage_LoginButton");
         // the challenges' intro comes once the dashboard has fetched them (later on a busy machine)
-        for (var waited = 0; waited < 10 && !device.Screen().StartsWith("== ChallengesIntroPopup =="); waited++)
+        CloseChallengesIntro(device, comesWithin: 10);
+        return device;
+    }
+
+    // The challenges' intro, queued with the other popups, is closed if it is on top (comesWithin: seconds to wait for it).
+    public static void CloseChallengesIntro(TextDevice device, int comesWithin = 0)
+    {
+        for (var waited = 0; waited < comesWithin && !device.Screen().StartsWith("== ChallengesIntroPopup =="); waited++)
             device.Wait(TimeSpan.FromSeconds(1));
+        if (!device.Screen().StartsWith("== ChallengesIntroPopup ==")) return;
         device.Tap("ChallengesIntroPopup_ContinueButton");
         device.Wait(TimeSpan.FromSeconds(1));
+    }
+
+    // Riley, whom the backend asks to get verified (seed), logs in and starts the verification the dashboard offers;
+    // solveCaptcha: also taps the captcha and reaches its result page (before: the device differs from a new one).
+    public static TextDevice GetVerifiedAsRiley(bool solveCaptcha = false, Action? before = null)
+    {
+        var device = Start();
+        before?.Invoke();
+        device.Tap("OnboardingPage_SkipButton");
+        device.Tap("WelcomePage_LoginButton");
+        device.Type("Email", "riley@obvetix.example");
+        device.Type("LoginPage_PasswordEntryField", "Riley1234!");
+        device.Tap("LoginPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        // the challenges' intro and the prompt to get verified come in either order
+        CloseChallengesIntro(device);
+        device.Tap("GetVerifiedModalPage_GetStartedButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        CloseChallengesIntro(device);
+        if (!solveCaptcha) return device;
+        device.Tap("I'm not a robot");
+        device.Wait(TimeSpan.FromSeconds(2));
+        CloseChallengesIntro(device);
         return device;
     }
 }

@@ -203,39 +203,10 @@ public class PlatformJobTests
 
     static readonly Guid SmsOptInLegal = Guid.Parse("1248700b-3e07-48df-9427-1885e1fe8213");
 
-    // Riley, whom the backend asks to get verified, logs in, solves the captcha and reaches its result page
-    // (the challenges' intro, queued with the other popups, is closed wherever it comes).
-    static TextDevice GetVerifiedAsRiley(bool pushAskedYet = true)
-    {
-        var device = Host.Start();
-        if (!pushAskedYet) Permissions.SetStatus<Permissions.PostNotifications>(PermissionStatus.Unknown);
-        device.Tap("OnboardingPage_SkipButton");
-        device.Tap("WelcomePage_LoginButton");
-        device.Type("Email", "riley@obvetix.example");
-        device.Type("LoginPage_PasswordEntryField", "Riley1234!");
-        device.Tap("LoginPage_LoginButton");
-        device.Wait(TimeSpan.FromSeconds(2));
-        CloseChallengesIntro(device);
-        device.Tap("GetVerifiedModalPage_GetStartedButton");
-        device.Wait(TimeSpan.FromSeconds(1));
-        CloseChallengesIntro(device);
-        device.Tap("I'm not a robot");
-        device.Wait(TimeSpan.FromSeconds(2));
-        CloseChallengesIntro(device);
-        return device;
-    }
-
-    static void CloseChallengesIntro(TextDevice device)
-    {
-        if (!device.Screen().StartsWith("== ChallengesIntroPopup ==")) return;
-        device.Tap("ChallengesIntroPopup_ContinueButton");
-        device.Wait(TimeSpan.FromSeconds(1));
-    }
-
     [Fact]
     public void On_the_verification_result_the_member_opts_in_to_sms_in_the_backend()
     {
-        using var device = GetVerifiedAsRiley();
+        using var device = Host.GetVerifiedAsRiley(solveCaptcha: true);
         Assert.StartsWith("== SMSNotificationPromptPopup ==", device.Screen());
 
         device.Tap("SMSNotificationPermissionPopup_ConfirmButton");
@@ -250,7 +221,8 @@ public class PlatformJobTests
     [Fact]
     public void On_the_verification_result_a_member_not_asked_for_push_turns_it_on_and_the_device_allows_it()
     {
-        using var device = GetVerifiedAsRiley(pushAskedYet: false);
+        using var device = Host.GetVerifiedAsRiley(solveCaptcha: true,
+            before: () => Permissions.SetStatus<Permissions.PostNotifications>(PermissionStatus.Unknown));
         Assert.StartsWith("== PushNotificationPromptPopup ==", device.Screen());
 
         device.Tap("PushNotificationPermissionPopup_ConfirmButton");
