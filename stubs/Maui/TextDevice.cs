@@ -366,6 +366,9 @@ namespace Microsoft.Maui
 
         public void Network(bool on) => Do(() => Connectivity.SetNetworkAccess(on ? NetworkAccess.Internet : NetworkAccess.None));
 
+        /// <summary>Sets what the device holds for a permission (unknown: not asked yet, denied, granted).</summary>
+        public void Permission(string name, Microsoft.Maui.ApplicationModel.PermissionStatus status) => Do(() => Microsoft.Maui.ApplicationModel.Permissions.SetStatus(name, status));
+
         /// <summary>A deep link delivered by the host: an Intent to the activity in front (OnNewIntent), else to the app.</summary>
         public void Open(string url) => Do(() =>
         {
@@ -389,11 +392,11 @@ namespace Microsoft.Maui
 
         // ---- typed commands ------------------------------------------------------------------------------
 
-        /// <summary>Reads commands (screen, tap X, type X text, back, wait SECONDS, network on|off, open URL, push [ACTION] KEY=VALUE..., quit) and prints the results.</summary>
+        /// <summary>Reads commands (screen, tap X, type X text, back, wait SECONDS, network on|off, permission NAME unknown|denied|granted, open URL, push [ACTION] KEY=VALUE..., quit) and prints the results.</summary>
         public void Run(TextReader input, TextWriter output)
         {
             _output = output;
-            output.WriteLine("commands: screen | tap X | type X text | back | wait SECONDS | network on|off | open URL | push [ACTION] KEY=VALUE... | quit");
+            output.WriteLine("commands: screen | tap X | type X text | back | wait SECONDS | network on|off | permission NAME unknown|denied|granted | open URL | push [ACTION] KEY=VALUE... | quit");
             lock (_printed) foreach (var l in _printed) output.WriteLine(l);
             output.Write(Screen());
             string? line;
@@ -416,6 +419,10 @@ namespace Microsoft.Maui
                         case "back": Back(); break;
                         case "wait": Wait(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture))); break;
                         case "network": Network(rest.Trim() == "on"); break;
+                        case "permission":
+                            var (name, status) = Split(rest);
+                            Permission(name, Enum.Parse<Microsoft.Maui.ApplicationModel.PermissionStatus>(status, ignoreCase: true));
+                            break;
                         case "open": Open(rest.Trim()); break;
                         case "push":
                             var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);

@@ -402,6 +402,14 @@ namespace Microsoft.Maui.ApplicationModel
         /// <summary>Sets what the device holds for a permission (Unknown: not asked yet).</summary>
         public static void SetStatus<TPermission>(PermissionStatus status) where TPermission : BasePermission { lock (_status) _status[Key(typeof(TPermission))] = status; }
 
+        /// <summary>The same by the permission's name (its class; Storage for StorageRead and StorageWrite): the device's "permission" command.</summary>
+        internal static void SetStatus(string permission, PermissionStatus status)
+        {
+            var type = typeof(Permissions).GetNestedType(permission == "Storage" ? nameof(StorageRead) : permission);
+            if (type == null || !type.IsSubclassOf(typeof(BasePermission))) throw new ArgumentException($"No permission \"{permission}\"");
+            lock (_status) _status[Key(type)] = status;
+        }
+
         /// <summary>A new device: every permission granted.</summary>
         internal static void Reset() { lock (_status) _status.Clear(); }
 
