@@ -25,9 +25,11 @@ internal static class Host
     static TextDevice Start(bool fresh)
     {
         if (fresh) SuzyBackend.Reset();
-        // a new process: the app's static queue of modals shown one after another starts empty
+        // a new process: the app's static queue of modals shown one after another starts empty,
         ((System.Collections.Generic.Queue<Mopups.Pages.PopupPage>)typeof(Core._NavigationExtensions)
             .GetField("_modalQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.GetValue(null)!).Clear();
+        // and no view model of the program before listens to the app's messages
+        CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Reset();
         if (fresh)
         {
             Preferences.Clear();
@@ -92,9 +94,12 @@ internal static class Host
         device.Type("Email", "riley@obvetix.example");
         device.Type("LoginPage_PasswordEntryField", "Riley1234!");
         device.Tap("LoginPage_LoginButton");
-        device.Wait(TimeSpan.FromSeconds(2));
-        // the challenges' intro and the prompt to get verified come in either order
-        CloseChallengesIntro(device);
+        // the challenges' intro and the prompt to get verified come in either order (later on a busy machine)
+        for (var waited = 0; waited < 10 && !device.Screen().StartsWith("== GetVerifiedPopup =="); waited++)
+        {
+            device.Wait(TimeSpan.FromSeconds(1));
+            CloseChallengesIntro(device);
+        }
         device.Tap("GetVerifiedModalPage_GetStartedButton");
         device.Wait(TimeSpan.FromSeconds(1));
         CloseChallengesIntro(device);
