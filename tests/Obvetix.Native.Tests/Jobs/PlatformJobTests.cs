@@ -6,7 +6,8 @@ using Suzy.SDK.Backend;
 namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 60, 61, 62, 65, 66 and 68: an outdated app, deep links, push notifications, offline, the background
-// refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page.
+// refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page
+// (10 also on the empty board).
 public class PlatformJobTests
 {
     const string FavoriteDrinkMission = "mission_id=59fae142-52f5-582b-88b7-898144ac1ede&brand_id=336f27e0-c917-52de-926b-7f96447bd5a4";
@@ -235,6 +236,38 @@ public class PlatformJobTests
         var promptData = Core.AppPreferences.AppPreferencesUtility.GetPushNotificationPromptData();
         Assert.True(promptData.HasPromptedForVerification);
         Assert.NotNull(promptData.LastPromptDate);
+        Assert.Empty(device.Crashes);
+    }
+
+    static readonly Guid QuickCheckIn = Guid.Parse("ad1127b0-da32-5d3a-b360-455c0139fa6a");
+
+    // Job 10 on the board: with no new missions the refilled board is empty, and its empty state asks for push
+    [Fact]
+    public void An_empty_board_asks_a_member_not_asked_for_push_to_turn_it_on_and_then_offers_the_rewards()
+    {
+        using var device = Host.LogInAsDemo(member =>
+        {
+            Permissions.SetStatus<Permissions.PostNotifications>(PermissionStatus.Unknown);
+            foreach (var mission in SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Where(m => m.mission_id != QuickCheckIn))
+                member.SkippedMissions.Add(mission.mission_id);
+        });
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("Keep going");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Assert.DoesNotContain("#PointsOnTile_Label", device.Screen());
+        Assert.Contains("Don't miss out!", device.Screen());
+
+        device.Tap("DashboardEmptyStateView_Button");
+        device.Tap("Allow");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Equal(PermissionStatus.Granted, Permissions.CheckStatusAsync<Permissions.PostNotifications>().Result);
+        Assert.Contains("[Explore rewards] #DashboardEmptyStateView_Button", device.Screen());
+        Assert.DoesNotContain("Don't miss out!", device.Screen());
         Assert.Empty(device.Crashes);
     }
 }

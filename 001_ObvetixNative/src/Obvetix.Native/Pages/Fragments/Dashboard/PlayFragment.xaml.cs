@@ -124,7 +124,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard
 
         public Task AnimateVerifyBannerDisappearAsync() => Task.CompletedTask;
 
-        public Task AnimateDashboardEmptyStateAsync() => Task.CompletedTask;
+        public Task AnimateDashboardEmptyStateAsync() => emptyStateView.AnimateEmptyStateIntroAsync();
 
         public void StopAnimation()
         {
