@@ -6,7 +6,8 @@ using Suzy.SDK.Backend;
 namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 60, 61, 62, 65, 66 and 68: an outdated app, deep links, push notifications, offline, the background
-// refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page.
+// refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page
+// (10 also on the empty board).
 public class PlatformJobTests
 {
     const string FavoriteDrinkMission = "mission_id=59fae142-52f5-582b-88b7-898144ac1ede&brand_id=336f27e0-c917-52de-926b-7f96447bd5a4";
@@ -203,39 +204,10 @@ public class PlatformJobTests
 
     static readonly Guid SmsOptInLegal = Guid.Parse("1248700b-3e07-48df-9427-1885e1fe8213");
 
-    // Riley, whom the backend asks to get verified, logs in, solves the captcha and reaches its result page
-    // (the challenges' intro, queued with the other popups, is closed wherever it comes).
-    static TextDevice GetVerifiedAsRiley(bool pushAskedYet = true)
-    {
-        var device = Host.Start();
-        if (!pushAskedYet) Permissions.SetStatus<Permissions.PostNotifications>(PermissionStatus.Unknown);
-        device.Tap("OnboardingPage_SkipButton");
-        device.Tap("WelcomePage_LoginButton");
-        device.Type("Email", "riley@obvetix.example");
-        device.Type("LoginPage_PasswordEntryField", "Riley1234!");
-        device.Tap("LoginPage_LoginButton");
-        device.Wait(TimeSpan.FromSeconds(2));
-        CloseChallengesIntro(device);
-        device.Tap("GetVerifiedModalPage_GetStartedButton");
-        device.Wait(TimeSpan.FromSeconds(1));
-        CloseChallengesIntro(device);
-        device.Tap("I'm not a robot");
-        device.Wait(TimeSpan.FromSeconds(2));
-        CloseChallengesIntro(device);
-        return device;
-    }
-
-    static void CloseChallengesIntro(TextDevice device)
-    {
-        if (!device.Screen().StartsWith("== ChallengesIntroPopup ==")) return;
-        device.Tap("ChallengesIntroPopup_ContinueButton");
-        device.Wait(TimeSpan.FromSeconds(1));
-    }
-
     [Fact]
     public void On_the_verification_result_the_member_opts_in_to_sms_in_the_backend()
     {
-        using var device = GetVerifiedAsRiley();
+        using var device = Host.GetVerifiedAsRiley(solveCaptcha: true);
         Assert.StartsWith("== SMSNotificationPromptPopup ==", device.Screen());
 
         device.Tap("SMSNotificationPermissionPopup_ConfirmButton");
@@ -250,7 +222,8 @@ public class PlatformJobTests
     [Fact]
     public void On_the_verification_result_a_member_not_asked_for_push_turns_it_on_and_the_device_allows_it()
     {
-        using var device = GetVerifiedAsRiley(pushAskedYet: false);
+        using var device = Host.GetVerifiedAsRiley(solveCaptcha: true,
+            before: () => Permissions.SetStatus<Permissions.PostNotifications>(PermissionStatus.Unknown));
         Assert.StartsWith("== PushNotificationPromptPopup ==", device.Screen());
 
         device.Tap("PushNotificationPermissionPopup_ConfirmButton");
@@ -263,6 +236,38 @@ public class PlatformJobTests
         var promptData = Core.AppPreferences.AppPreferencesUtility.GetPushNotificationPromptData();
         Assert.True(promptData.HasPromptedForVerification);
         Assert.NotNull(promptData.LastPromptDate);
+        Assert.Empty(device.Crashes);
+    }
+
+    static readonly Guid QuickCheckIn = Guid.Parse("ad1127b0-da32-5d3a-b360-455c0139fa6a");
+
+    // Job 10 on the board: with no new missions the refilled board is empty, and its empty state asks for push
+    [Fact]
+    public void An_empty_board_asks_a_member_not_asked_for_push_to_turn_it_on_and_then_offers_the_rewards()
+    {
+        using var device = Host.LogInAsDemo(member =>
+        {
+            Permissions.SetStatus<Permissions.PostNotifications>(PermissionStatus.Unknown);
+            foreach (var mission in SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Where(m => m.mission_id != QuickCheckIn))
+                member.SkippedMissions.Add(mission.mission_id);
+        });
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("Keep going");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Assert.DoesNotContain("#PointsOnTile_Label", device.Screen());
+        Assert.Contains("Don't miss out!", device.Screen());
+
+        device.Tap("DashboardEmptyStateView_Button");
+        device.Tap("Allow");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Assert.Equal(PermissionStatus.Granted, Permissions.CheckStatusAsync<Permissions.PostNotifications>().Result);
+        Assert.Contains("[Explore rewards] #DashboardEmptyStateView_Button", device.Screen());
+        Assert.DoesNotContain("Don't miss out!", device.Screen());
         Assert.Empty(device.Crashes);
     }
 }
