@@ -69,7 +69,7 @@ internal static class Host
         device.Type("LoginPage_PasswordEntryField", "Demo1234!");
         device.Tap("LoginPage_LoginButton");
         // the challenges' intro comes once the dashboard has fetched them (later on a busy machine)
-        CloseChallengesIntro(device, comesWithin: 10);
+        CloseChallengesIntro(device, comesWithin: 30);
         return device;
     }
 
