@@ -929,8 +929,7 @@ namespace Suzy.SDK.Backend
                 {
                     if (tc.track_challenge_config.mission?.special_tile_challenge == true && !specialTile) continue;
                     utc.progress.mission.mission_count++;
-                    utc.updated_utc = Now;
-                    if (utc.progress.mission.mission_count >= tc.track_challenge_config.mission.required_mission_count) utc.completed_utc = Now;
+                    utc.updated_utc = Now; // the app completes it (CompleteChallenge) once its count is reached
                 }
                 else if (tc.challenge_type == ChallengeType.Streak && CountDay(utc) && utc.streak_count >= tc.challenge_duration)
                     utc.completed_utc = Now;
@@ -1053,6 +1052,9 @@ namespace Suzy.SDK.Backend
             var utc = m.Challenges.FirstOrDefault(x => x.user_track_challenge_id == id);
             if (utc == null) return Fail(result, "The challenge was not found.", null, 404);
             result.item = utc;
+            if (utc.completed_utc == null && utc.track_challenge.challenge_type == ChallengeType.Mission
+                && utc.progress.mission.mission_count >= utc.track_challenge.track_challenge_config.mission.required_mission_count)
+                utc.completed_utc = Now;
             if (utc.completed_utc == null) return Fail(result, "The challenge is not complete yet.");
             if (utc.awarded_utc != null) return Fail(result, "The challenge was already awarded.");
             utc.awarded_utc = Now;

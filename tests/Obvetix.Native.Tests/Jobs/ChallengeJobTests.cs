@@ -43,6 +43,31 @@ public class ChallengeJobTests
     }
 
     [Fact]
+    public void The_mission_that_reaches_a_challenge_count_completes_it_awards_its_points_and_shows_its_milestone_popup()
+    {
+        using var device = Host.LogInAsDemo();
+        var five = Demo.Challenges.Single(c => c.track_challenge.track_challenge_config.mission?.required_mission_count == 5);
+        five.progress.mission.mission_count = 4;
+        device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+
+        var screen = device.Screen();
+        Assert.Contains("== ChallengesMilestonePopup ==", screen);
+        Assert.Contains("5/5 #ChallengesMilestonePopup_ProgressLabel", screen);
+        Assert.Contains("you just earned 100 bonus points!", screen);
+        Assert.NotNull(five.awarded_utc);
+        Assert.Equal(2500 + 5 + 100, Demo.User.total_points);
+        device.Tap("ChallengesMilestonePopup_ContinueButton");
+        Assert.DoesNotContain("ChallengesMilestonePopup", device.Screen());
+        Assert.Contains("2605", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
     public void Refer_a_friend_shares_the_referral_link_and_lists_the_referrals_with_their_points()
     {
         using var device = Host.LogInAsDemo(m =>

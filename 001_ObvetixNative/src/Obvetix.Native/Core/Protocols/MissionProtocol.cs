@@ -232,6 +232,7 @@ namespace Obvetix.Native.Core.Protocols
                     Database.DeleteMission(mission.mission_id.ToString());
                     SetPointsFromLastMission(PointsOf(result.meta) - PointsOf(before));
                     API.SegmentAnalytics.TrackMissionCompleted(mission, tile);
+                    Messaging.Send(new MessageData.MissionCompletedMessage());
                 }
                 else
                 {
