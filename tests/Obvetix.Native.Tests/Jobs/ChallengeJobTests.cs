@@ -54,6 +54,8 @@ public class ChallengeJobTests
         device.Tap("Great");
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(3));
+        // the instant redemption challenge's first milestone (1/3) is queued with it
+        if (!device.Screen().Contains("5/5 #ChallengesMilestonePopup_ProgressLabel")) Host.CloseChallengesMilestone(device);
 
         var screen = device.Screen();
         Assert.Contains("== ChallengesMilestonePopup ==", screen);

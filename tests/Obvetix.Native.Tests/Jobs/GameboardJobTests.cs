@@ -158,6 +158,7 @@ public class BoardClearedJobTests
         device.Tap("Great");
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(3));
+        Host.CloseChallengesMilestone(device);
         var screen = device.Screen();
         Assert.Contains("Hello Summer!", screen);
         Assert.Contains("+5", screen);

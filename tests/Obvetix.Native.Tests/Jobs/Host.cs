@@ -73,4 +73,12 @@ internal static class Host
         device.Wait(TimeSpan.FromSeconds(1));
         return device;
     }
+
+    // A challenge's milestone popup after a mission is queued with the other popups: closed where it comes on top.
+    public static void CloseChallengesMilestone(TextDevice device)
+    {
+        if (!device.Screen().StartsWith("== ChallengesMilestonePopup ==")) return;
+        device.Tap("ChallengesMilestonePopup_ContinueButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+    }
 }

@@ -161,6 +161,7 @@ public class RewardJobTests
         device.Tap("Great");
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(3));
+        Host.CloseChallengesMilestone(device); // the instant redemption challenge's first milestone (1/3)
     }
 
     static TextDevice WithAmazonGoal()
@@ -189,6 +190,7 @@ public class RewardJobTests
         Assert.Contains("== RewardGoalReachedPopup ==", device.Screen());
         device.Tap("RewardGoalReachedPopup_CloseButton");
         device.Wait(TimeSpan.FromSeconds(1));
+        Host.CloseChallengesMilestone(device);
 
         Redeem(device, "Feeding America");
         device.Tap("RedeemDetailModal_RedeemButton");
