@@ -74,9 +74,12 @@ internal static class Host
         return device;
     }
 
-    // A challenge's milestone popup after a mission is queued with the other popups: closed where it comes on top.
+    // A challenge's milestone popup after a mission is queued with the other popups (later on a busy machine):
+    // once a popup is on top, it is closed if it is the milestone.
     public static void CloseChallengesMilestone(TextDevice device)
     {
+        for (var waited = 0; waited < 10 && !device.Screen().Split('\n')[0].EndsWith("Popup =="); waited++)
+            device.Wait(TimeSpan.FromSeconds(1));
         if (!device.Screen().StartsWith("== ChallengesMilestonePopup ==")) return;
         device.Tap("ChallengesMilestonePopup_ContinueButton");
         device.Wait(TimeSpan.FromSeconds(1));
