@@ -932,7 +932,10 @@ namespace Suzy.SDK.Backend
                     utc.updated_utc = Now; // the app completes it (CompleteChallenge) once its count is reached
                 }
                 else if (tc.challenge_type == ChallengeType.Streak && CountDay(utc) && utc.streak_count >= tc.challenge_duration)
-                    utc.completed_utc = Now;
+                {
+                    utc.completed_utc = utc.awarded_utc = Now; // the app shows only awarded streaks: the backend awards them
+                    m.User.total_points += tc.award_points ?? 0;
+                }
             }
             // A referee's first mission approves the referral and pays the referrer.
             if (m.CompletedMissions.Count(id => Seed.missions.Any(x => x.mission_id == id)) == 1)

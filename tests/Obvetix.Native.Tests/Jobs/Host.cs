@@ -104,6 +104,9 @@ internal static class Host
         device.Wait(TimeSpan.FromSeconds(1));
         CloseChallengesIntro(device);
         if (!solveCaptcha) return device;
+        // the app keeps the challenges it read for 5 seconds: else the result's board may show their intro again
+        device.Wait(TimeSpan.FromSeconds(6));
+        CloseChallengesIntro(device);
         device.Tap("I'm not a robot");
         device.Wait(TimeSpan.FromSeconds(2));
         CloseChallengesIntro(device);
@@ -111,13 +114,15 @@ internal static class Host
     }
 
     // A challenge's milestone popup after a mission is queued with the other popups (later on a busy machine):
-    // once a popup is on top, it is closed if it is the milestone.
+    // once a popup is on top, milestones are closed while they come (a challenge's, then the streak's).
     public static void CloseChallengesMilestone(TextDevice device)
     {
         for (var waited = 0; waited < 10 && !device.Screen().Split('\n')[0].EndsWith("Popup =="); waited++)
             device.Wait(TimeSpan.FromSeconds(1));
-        if (!device.Screen().StartsWith("== ChallengesMilestonePopup ==")) return;
-        device.Tap("ChallengesMilestonePopup_ContinueButton");
-        device.Wait(TimeSpan.FromSeconds(1));
+        while (device.Screen().StartsWith("== ChallengesMilestonePopup =="))
+        {
+            device.Tap("ChallengesMilestonePopup_ContinueButton");
+            device.Wait(TimeSpan.FromSeconds(2));
+        }
     }
 }
