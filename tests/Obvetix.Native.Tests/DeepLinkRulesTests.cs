@@ -22,9 +22,7 @@ public class DeepLinkRulesTests
         device.Type("Email", "demo@obvetix.example");
         device.Type("LoginPage_PasswordEntryField", "Demo1234!");
         device.Tap("LoginPage_LoginButton");
-        device.Wait(TimeSpan.FromSeconds(2));
-        device.Tap("ChallengesIntroPopup_ContinueButton");
-        device.Wait(TimeSpan.FromSeconds(1));
+        Host.CloseChallengesIntro(device, comesWithin: 30);
 
         Assert.Contains("Visa Gift Card", device.Screen());
         Assert.Null(AppPreferencesUtility.GetDeepLinkRouteData());

@@ -55,7 +55,7 @@ public class ChallengeJobTests
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(3));
         // the instant redemption challenge's first milestone (1/3) is queued with it
-        if (!device.Screen().Contains("5/5 #ChallengesMilestonePopup_ProgressLabel")) Host.CloseChallengesMilestone(device);
+        Host.CloseChallengesMilestone(device, until: "5/5 #ChallengesMilestonePopup_ProgressLabel");
 
         var screen = device.Screen();
         Assert.Contains("== ChallengesMilestonePopup ==", screen);

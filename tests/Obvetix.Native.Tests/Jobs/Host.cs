@@ -114,12 +114,13 @@ internal static class Host
     }
 
     // A challenge's milestone popup after a mission is queued with the other popups (later on a busy machine):
-    // once a popup is on top, milestones are closed while they come (a challenge's, then the streak's).
-    public static void CloseChallengesMilestone(TextDevice device)
+    // once a popup is on top, milestones are closed while they come (a challenge's, then the streak's), until one
+    // showing `until`.
+    public static void CloseChallengesMilestone(TextDevice device, string? until = null)
     {
         for (var waited = 0; waited < 10 && !device.Screen().Split('\n')[0].EndsWith("Popup =="); waited++)
             device.Wait(TimeSpan.FromSeconds(1));
-        while (device.Screen().StartsWith("== ChallengesMilestonePopup =="))
+        while (device.Screen().StartsWith("== ChallengesMilestonePopup ==") && !(until != null && device.Screen().Contains(until)))
         {
             device.Tap("ChallengesMilestonePopup_ContinueButton");
             device.Wait(TimeSpan.FromSeconds(2));
