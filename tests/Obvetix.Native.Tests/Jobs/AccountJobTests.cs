@@ -11,12 +11,12 @@ namespace Obvetix.Native.Tests.Jobs;
 // Job 7: the registration wizard saves the profile (16: the new member is welcomed once); 12: reCAPTCHA verification.
 public class AccountJobTests
 {
-    static void SignUp(TextDevice device, string email)
+    static void SignUp(TextDevice device, string email, string password = "Secret123!")
     {
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_SignupButton");
         device.Type("Email", email);
-        device.Type("Password", "Secret123!");
+        device.Type("Password", password);
         device.Type("Your first name", "Ana");
         device.Type("Your last name", "Lee");
         device.Tap("CreateAccountPage_AgeConsentCheckbox");
@@ -42,9 +42,16 @@ public class AccountJobTests
     public void A_new_member_creates_an_account_and_verifies_the_email_by_its_link()
     {
         using var device = Host.Start();
-        SignUp(device, "ana@obvetix.example");
+        SignUp(device, "ana@obvetix.example", "abcdefgh");
 
         var backend = SuzyBackend.For(AppAssumptions.API_URL);
+        Assert.Contains("Password must contain an uppercase letter", device.Screen());
+        Assert.Null(backend.FindMember("ana@obvetix.example"));
+        device.Tap("Ok");
+        device.Type("CreateAccountPage_PasswordEntryField", "Secret123!");
+        device.Tap("CreateAccountPage_LoginButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+
         Assert.NotNull(backend.FindMember("ana@obvetix.example"));
         Assert.Contains("== EmailVerificationStatusPage ==", device.Screen());
         var link = TextDevice.TakePrinted().Select(l => Regex.Match(l, @"^\[email\] to ana@obvetix\.example: .*?(http\S+verify\?token=\S+)")).Last(m => m.Success).Groups[1].Value;

@@ -69,6 +69,28 @@ public class ChallengeJobTests
         Assert.Empty(device.Crashes);
     }
 
+    // The instant redemption challenge has no bonus points: its completion unlocks instant redemptions.
+    [Fact]
+    public void The_mission_that_completes_the_instant_redemption_challenge_shows_its_own_milestone_popup()
+    {
+        using var device = Host.LogInAsDemo();
+        var instant = Demo.Challenges.Single(c => c.track_challenge.track_challenge_config.mission?.instant_redemption_challenge == true);
+        instant.progress.mission.mission_count = 2;
+        device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Host.CloseChallengesMilestone(device, until: "Challenge Complete!");
+
+        var screen = device.Screen();
+        Assert.Contains("Challenge Complete!", screen);
+        Assert.Contains("Unlock Instant Redemptions", screen);
+        Assert.DoesNotContain("bonus points", screen);
+        Assert.Empty(device.Crashes);
+    }
+
     [Fact]
     public void Refer_a_friend_shares_the_referral_link_and_lists_the_referrals_with_their_points()
     {

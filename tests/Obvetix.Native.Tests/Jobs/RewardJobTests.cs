@@ -238,7 +238,7 @@ public class RewardJobTests
         Assert.Empty(device.Crashes);
     }
 
-    // The history's card shows what became of each redemption: a sent card its value, returned points their count.
+    // The history's card shows what became of each redemption: a sent card or a donation its value, returned points their count.
     [Fact]
     public void Each_redemption_status_shows_its_own_text_in_the_history()
     {
@@ -246,6 +246,8 @@ public class RewardJobTests
         Redeem(device, "Paypal Gift Card");
         device.Tap("RedeemDetailModal_RedeemButton");
         Redeem(device, "Venmo Gift Card");
+        device.Tap("RedeemDetailModal_RedeemButton");
+        Redeem(device, "Feeding America");
         device.Tap("RedeemDetailModal_RedeemButton");
         Demo.Redemptions.Single(r => r.reward_name == "Paypal").reward_status = RewardStatus.CardSent;
         Demo.Redemptions.Single(r => r.reward_name == "Venmo").reward_status = RewardStatus.Returned;
@@ -258,6 +260,7 @@ public class RewardJobTests
         var screen = device.Screen();
         Assert.Contains("$5 • Card Sent", screen);
         Assert.Contains("1000pts Returned", screen);
+        Assert.Contains("$5 • Donated", screen);
         Assert.Empty(device.Crashes);
     }
 }

@@ -632,6 +632,11 @@ namespace Obvetix.Native.ViewModels
                     return false;
                 }
 
+                if (!IsPasswordValid)
+                {
+                    return false;
+                }
+
                 if (!HasAcceptedAgeConsent)
                 {
                     HasAgeConsentError = true;

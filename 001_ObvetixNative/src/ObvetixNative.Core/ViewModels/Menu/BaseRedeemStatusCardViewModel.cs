@@ -128,7 +128,7 @@ public abstract class BaseRedeemStatusCardViewModel : MenuViewModel
 
                         break;
                     case RewardStatus.Donated:
-                        status = string.Format(Text_PointsReturnedFormat, item.points_consumed);
+                        status = string.Format(Text_USDAmount_DonatedFormat, value);
                         break;
                 }
 

@@ -245,7 +245,7 @@ public class ChallengeMilestonePopupViewModel : BaseViewModel<ChallengesMileston
                         }
                         else
                         {
-                            TitleText = string.Format(Text_CompleteTitleTextFormat, Challenge.AwardPoints);
+                            TitleText = Text_InstantRedemption_ChallengeComplete;
                             ButtonText = Text_InstantRedemption_ButtonText;
                             SubtitleText = string.Format(Text_InstantRedemption_Subtitle_Format,
                                 Challenge.ChallengeTotal);
