@@ -8,7 +8,7 @@ using ViewModels.Actions;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class ActionCustomGridPage : BaseContentPage<ActionCustomGridViewModel>
 {
-	private Item _selectedItem = null;
+	private Data.Models.UI.ActionCustomGridItem _selectedItem = null;
 }
 
 public class CustomGridOptionDataTemplateSelector : DataTemplateSelector

@@ -3,7 +3,7 @@ namespace Obvetix.Native.Pages.Actions;
 using CommunityToolkit.Maui.Core.Primitives;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
-using Controls.UserDialogs.Maui;
+using global::Controls.UserDialogs.Maui;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Actions;
