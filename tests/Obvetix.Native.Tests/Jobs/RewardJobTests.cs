@@ -227,7 +227,7 @@ public class RewardJobTests
         device.Wait(TimeSpan.FromSeconds(1));
         device.Tap("SettingsFragment_RewardStatusMenu");
         device.Wait(TimeSpan.FromSeconds(2));
-        Assert.Contains("1000pts", device.Screen());
+        Assert.Contains($"Paypal\n{Assert.Single(Demo.Redemptions).stamp_utc:MMM d}", device.Screen());
 
         device.Tap("Paypal");
         device.Wait(TimeSpan.FromSeconds(1));

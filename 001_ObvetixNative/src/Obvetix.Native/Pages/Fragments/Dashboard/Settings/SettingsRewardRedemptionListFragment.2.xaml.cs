@@ -18,7 +18,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 {
     public partial class SettingsRewardRedemptionListFragment : SettingsDashboardFragment, IRewardRedemptionListPageVisual, ILoadingVisual
     {
-        public SettingsRewardRedemptionListFragment()
+        public SettingsRewardRedemptionListFragment() : base(null, nameof(SettingsRewardRedemptionListFragment))
         {
             InitializeComponent();
         }

@@ -1,4 +1,5 @@
 using Obvetix.Native.Core;
+using Obvetix.Native.Pages.Fragments.Redeem;
 using Obvetix.Native.ViewModels.Fragments;
 using Obvetix.Native.ViewModels.Interfaces;
 using Obvetix.Native.ViewModels.Menu;
@@ -12,6 +13,7 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
         public SettingsRewardRedemptionListFragment(SettingsDashboardViewModel settingsDashboardViewModel) : base(settingsDashboardViewModel, nameof(SettingsRewardRedemptionListFragment))
         {
             InitializeComponent();
+            ((RewardHistoryListTemplateSelector)Resources["templateSelector"]).NonCompleteTemplate = CreateRedeemStatusItemTemplate();
 
             // Bind View-ViewModel
             ViewModel = new RewardRedemptionListViewModel(Navigation, settingsDashboardViewModel, this);
