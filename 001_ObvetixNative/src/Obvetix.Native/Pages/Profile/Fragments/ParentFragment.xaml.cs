@@ -9,7 +9,7 @@ using Microsoft.Maui.Graphics;
 namespace Obvetix.Native.Pages.Profile.Fragments
 {
     [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Pages/Profile/Fragments/ParentFragment.xaml")]
-    public partial class ParentFragment : global::Obvetix.Native.Core.Elements.BaseContentView, global::Obvetix.Native.Pages.Profile.Interfaces.IProfileFragment
+    public partial class ParentFragment : global::Obvetix.Native.Core.Elements.BaseContentView, global::Obvetix.Native.Pages.Profile.Fragments.IProfileFragment
     {
         private View BuildLayout()
         {
