@@ -17,6 +17,7 @@ namespace Microsoft.Maui
         readonly MainLoop _loop;
         readonly List<Exception> _crashes = new();
         TextWriter? _output;
+        bool _asleep;
 
         /// <summary>How long the main thread must stay without work to count as idle after a command.</summary>
         public TimeSpan Settle { get; set; } = TimeSpan.FromMilliseconds(100);
@@ -340,7 +341,7 @@ namespace Microsoft.Maui
             throw new InvalidOperationException($"\"{target}\" does not take text");
         });
 
-        /// <summary>The system back button: closes the alert, else asks the top page, else pops the popup, modal or navigation stack.</summary>
+        /// <summary>The system back button: closes the alert, else asks the top page, else pops the popup, modal or navigation stack, else the app goes to the background.</summary>
         public void Back() => Do(() =>
         {
             if (Alerts.Open.LastOrDefault() is { } alert) { alert.Close(alert.Buttons.FirstOrDefault()); return; }
@@ -354,7 +355,7 @@ namespace Microsoft.Maui
                 if (!modal.SendBackButtonPressed()) Window.PopModal();
                 return;
             }
-            if (Window.Page?.SendBackButtonPressed() != true) Print("[device] the app went to the background");
+            if (Window.Page?.SendBackButtonPressed() != true) { Print("[device] the app went to the background"); SendSleep(); }
         });
 
         /// <summary>Lets time pass (timers, delays) and waits until the main thread is idle.</summary>
@@ -372,6 +373,7 @@ namespace Microsoft.Maui
         /// <summary>A deep link delivered by the host: an Intent to the activity in front (OnNewIntent), else to the app.</summary>
         public void Open(string url) => Do(() =>
         {
+            if (_asleep) SendResume();
             if (Microsoft.Maui.ApplicationModel.Platform.CurrentActivity is { } activity)
                 new Android.App.Instrumentation().CallActivityOnNewIntent(activity, new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(url)));
             else
@@ -381,22 +383,27 @@ namespace Microsoft.Maui
         /// <summary>A push notification tapped: the host hands its intent (the action, if any, and the push's extras) to the activity in front.</summary>
         public void Push(string? action, IReadOnlyDictionary<string, string> extras) => Do(() =>
         {
+            if (_asleep) SendResume();
             var intent = new Android.Content.Intent(action);
             foreach (var (key, value) in extras)
                 intent.PutExtra(key, value);
             new Android.App.Instrumentation().CallActivityOnNewIntent(Microsoft.Maui.ApplicationModel.Platform.CurrentActivity!, intent);
         });
 
-        public void Sleep() => Do(() => Application.SendSleep());
-        public void Resume() => Do(() => Application.SendResume());
+        /// <summary>The app goes to the background (the member leaves it): the Application gets its sleep.</summary>
+        public void Sleep() => Do(SendSleep);
+        /// <summary>The app comes back to the foreground: the Application gets its resume.</summary>
+        public void Resume() => Do(SendResume);
+        void SendSleep() { _asleep = true; Application.SendSleep(); }
+        void SendResume() { _asleep = false; Application.SendResume(); }
 
         // ---- typed commands ------------------------------------------------------------------------------
 
-        /// <summary>Reads commands (screen, tap X, type X text, back, wait SECONDS, network on|off, permission NAME unknown|denied|granted, open URL, push [ACTION] KEY=VALUE..., quit) and prints the results.</summary>
+        /// <summary>Reads commands (screen, tap X, type X text, back, sleep, resume, wait SECONDS, network on|off, permission NAME unknown|denied|granted, open URL, push [ACTION] KEY=VALUE..., quit) and prints the results.</summary>
         public void Run(TextReader input, TextWriter output)
         {
             _output = output;
-            output.WriteLine("commands: screen | tap X | type X text | back | wait SECONDS | network on|off | permission NAME unknown|denied|granted | open URL | push [ACTION] KEY=VALUE... | quit");
+            output.WriteLine("commands: screen | tap X | type X text | back | sleep | resume | wait SECONDS | network on|off | permission NAME unknown|denied|granted | open URL | push [ACTION] KEY=VALUE... | quit");
             lock (_printed) foreach (var l in _printed) output.WriteLine(l);
             output.Write(Screen());
             string? line;
@@ -417,6 +424,8 @@ namespace Microsoft.Maui
                             Type(Unquote(what), text);
                             break;
                         case "back": Back(); break;
+                        case "sleep": Sleep(); break;
+                        case "resume": Resume(); break;
                         case "wait": Wait(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture))); break;
                         case "network": Network(rest.Trim() == "on"); break;
                         case "permission":

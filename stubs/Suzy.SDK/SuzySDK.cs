@@ -81,7 +81,7 @@ namespace Suzy.SDK
             var response = new RestResponse
             {
                 StatusCode = status,
-                StatusDescription = status.ToString(),
+                StatusDescription = new System.Net.Http.HttpResponseMessage(status).ReasonPhrase,
                 Content = content,
                 ResponseStatus = ResponseStatus.Completed
             };

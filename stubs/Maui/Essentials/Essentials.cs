@@ -317,8 +317,9 @@ namespace Microsoft.Maui.ApplicationModel
         {
             public string PackageName => "com.obvetix.native";
             public string Name => "Obvetix";
-            public string VersionString => "1.0.0";
-            public Version Version => new(1, 0, 0);
+            // the installed version: the setting OBVETIX_APP_VERSION (an older install), else 1.0.0
+            public string VersionString => Environment.GetEnvironmentVariable("OBVETIX_APP_VERSION") ?? "1.0.0";
+            public Version Version => Version.Parse(VersionString);
             public string BuildString => "1";
             public void ShowSettingsUI() => Microsoft.Maui.TextDevice.Print("[settings] app settings");
         }

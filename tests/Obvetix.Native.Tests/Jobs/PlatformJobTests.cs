@@ -77,25 +77,34 @@ public class PlatformJobTests
     [Fact]
     public void An_outdated_app_is_offered_an_update_and_a_required_update_keeps_asking()
     {
-        using var device = Host.Start();
-        device.Resume();
-        device.Wait(TimeSpan.FromSeconds(11)); // the app config, with the interval of the version check, comes in
-        var backend = SuzyBackend.For(AppAssumptions.API_URL);
+        // the installed version, as the setting OBVETIX_APP_VERSION gives it: below the backend's recommended 1.0
+        Environment.SetEnvironmentVariable("OBVETIX_APP_VERSION", "0.9");
+        try
+        {
+            var device = Host.Start();
+            device.Resume();
+            device.Wait(TimeSpan.FromSeconds(11)); // the app config, with the interval of the version check, comes in
+            device.Resume();
+            Assert.Contains("Update available", device.Screen());
+            device.Tap("Update");
+            Assert.DoesNotContain("Update available", device.Screen());
+            Assert.Empty(device.Crashes);
 
-        backend.Seed.recommended_version = "2.0";
-        device.Resume();
-        Assert.Contains("Update available", device.Screen());
-        device.Tap("Update");
-        Assert.DoesNotContain("Update available", device.Screen());
-
-        backend.Seed.minimum_version = "2.0";
-        device.Resume();
-        Assert.Contains("Update required", device.Screen());
-        TextDevice.TakePrinted();
-        device.Tap("Update");
-        Assert.Contains("[browser] https://play.google.com/store/apps/details?id=com.obvetix.native", TextDevice.TakePrinted());
-        Assert.Contains("Update required", device.Screen());
-        Assert.Empty(device.Crashes);
+            // an install below the minimum 0.1 (the program started again): the start's check requires the update
+            Environment.SetEnvironmentVariable("OBVETIX_APP_VERSION", "0.0.5");
+            using var old = Host.Restart(device);
+            old.Wait(TimeSpan.FromSeconds(8));
+            Assert.Contains("Update required", old.Screen());
+            TextDevice.TakePrinted();
+            old.Tap("Update");
+            Assert.Contains("[browser] https://play.google.com/store/apps/details?id=com.obvetix.native", TextDevice.TakePrinted());
+            Assert.Contains("Update required", old.Screen());
+            Assert.Empty(old.Crashes);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("OBVETIX_APP_VERSION", null);
+        }
     }
 
     [Fact]
@@ -129,6 +138,25 @@ public class PlatformJobTests
         Assert.Contains(texts, f => File.ReadAllText(f).Contains("\"App_SessionExpired_Title\":\"Session Expired\""));
         var cached = Core.API.Current.Application.Data.Cache.FetchEthnicitiesAsync(true).Result; // what the start fetched
         Assert.Equal(backend.Seed.ethnicities.Select(e => e.ethnicity_name).Order(), cached.Select(e => e.ethnicity_name).Order());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void Back_from_the_background_the_member_finds_the_privacy_policy_the_backend_gives()
+    {
+        using var device = Host.LogInAsDemo();
+        device.Sleep();
+        device.Resume();
+        device.Wait(TimeSpan.FromSeconds(12)); // the app config comes in
+
+        device.Tap("Profile");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("SettingsFragment_AboutMenu");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("Privacy Policy");
+        device.Wait(TimeSpan.FromSeconds(1));
+
+        Assert.Contains("<web https://obvetix.example/privacy>", device.Screen());
         Assert.Empty(device.Crashes);
     }
 
