@@ -237,6 +237,9 @@ namespace Android.Webkit
             _client?.OnPageFinished(this, baseUrl);
         }
 
+        /// <summary>Loads the page at the address; with no network, only the pages the stand-ins serve (Verisoul's) have content.</summary>
+        public void LoadUrl(string url) => LoadDataWithBaseURL(url, VerisoulService.Page(url) ?? "", "text/html", "UTF-8", url);
+
         /// <summary>What the page shows (null before a page is loaded): its address, its text and its widget.</summary>
         public string? Text => _html == null ? null : System.Text.RegularExpressions.Regex.Replace(Url + " " + System.Net.WebUtility.HtmlDecode(
             System.Text.RegularExpressions.Regex.Replace(_html, @"<script.*?</script>|<[^>]+>", " ", System.Text.RegularExpressions.RegexOptions.Singleline)) + " " + _widget?.Shown, @"\s+", " ").Trim();

@@ -21,10 +21,14 @@ namespace Suzy.SDK.Backend
     public class Caller
     {
         public Caller(string key, string secret, HeaderCollection headers)
-        { Key = key; Secret = secret; Version = headers.LastOrDefault(x => x.Key == "x-device-version").Value; }
+        {
+            Key = key; Secret = secret; Version = headers.LastOrDefault(x => x.Key == "x-device-version").Value;
+            SessionId = headers.LastOrDefault(x => x.Key == "x-device-session-id").Value;
+        }
         public string Key { get; }
         public string Secret { get; }
         public string Version { get; }
+        public string SessionId { get; }
     }
 
     // A refusal with an HTTP status (and, where the app reads one, an error code) instead of a 2xx body.
@@ -165,6 +169,8 @@ namespace Suzy.SDK.Backend
         // Moves the backend's clock (days for streaks and challenges).
         public TimeSpan ClockOffset { get; set; }
         public DateTime Now => DateTime.UtcNow + ClockOffset;
+        // The device session (x-device-session-id, e.g. "verisoul:<id>") the last call carried.
+        public string DeviceSessionId { get; private set; }
 
         public Member FindMember(string email) => Members.FirstOrDefault(x => string.Equals(x.User.email, email?.Trim(), StringComparison.OrdinalIgnoreCase));
 
@@ -172,6 +178,7 @@ namespace Suzy.SDK.Backend
         {
             lock (_sync)
             {
+                DeviceSessionId = caller.SessionId;
                 try
                 {
                     // An app older than the minimum version is refused (426) on every call but the update check.

@@ -5,8 +5,8 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 60, 61, 62, 65, 66 and 68: an outdated app, deep links, push notifications, offline, the background
-// refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page
+// Jobs 60, 61, 62, 63, 65, 66 and 68: an outdated app, deep links, push notifications, Verisoul, offline, the
+// background refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page
 // (10 also on the empty board).
 public class PlatformJobTests
 {
@@ -142,7 +142,7 @@ public class PlatformJobTests
     }
 
     [Fact]
-    public void Back_from_the_background_the_member_finds_the_privacy_policy_the_backend_gives()
+    public void Back_from_the_background_the_app_has_the_backends_privacy_policy_and_a_verisoul_session()
     {
         using var device = Host.LogInAsDemo();
         device.Sleep();
@@ -157,6 +157,10 @@ public class PlatformJobTests
         device.Wait(TimeSpan.FromSeconds(1));
 
         Assert.Contains("<web https://obvetix.example/privacy>", device.Screen());
+        // job 63: Verisoul's page (at the config's address) made a session, which the next call (the rewards) carries
+        device.Tap("Rewards");
+        device.Wait(TimeSpan.FromSeconds(1));
+        Assert.Equal("verisoul:" + Android.Webkit.VerisoulService.Sessions.Last(), SuzyBackend.For(AppAssumptions.API_URL).DeviceSessionId);
         Assert.Empty(device.Crashes);
     }
 

@@ -8,7 +8,8 @@ namespace Obvetix.Native.Platforms.Android.Core
     /// <summary>
     /// The app's platform services on Android, as far as the device answers them: app version, permissions
     /// (through Essentials), push permission and its listeners, JPEG conversion, and the window settings
-    /// (status bar color, resize with the keyboard, screenshot prevention), which are kept for the window.
+    /// (status bar color, resize with the keyboard, screenshot prevention), which are kept for the window,
+    /// and Verisoul's device check in a web view.
     /// The host has no video encoder or decoder: videos are sent as recorded and get no thumbnail.
     /// </summary>
     public class ViewPlatform : BaseClass, IViewPlatform
@@ -32,6 +33,8 @@ namespace Obvetix.Native.Platforms.Android.Core
 
         public bool IsScreenshotPreventionEnabled { get; private set; }
 
+        private global::Android.Webkit.WebView _verisoulWebView;
+
         public void OnSessionEnded()
         {
             ExecuteMethod(nameof(OnSessionEnded), () => SetScreenshotPrevention(false));
@@ -39,8 +42,17 @@ namespace Obvetix.Native.Platforms.Android.Core
 
         public void VerifyWithVerisoulIfAvailable(string url)
         {
-            // Verisoul's device check runs in a web view that this host does not have.
-            ExecuteMethod(nameof(VerifyWithVerisoulIfAvailable), () => Logger.LogDebug($"Verisoul not available ({url})", nameof(VerifyWithVerisoulIfAvailable)));
+            if (string.IsNullOrWhiteSpace(url))
+                return;
+
+            // Verisoul's page runs its device check and hands the session id to the bridge.
+            ExecuteBeginMethodOnUI(nameof(VerifyWithVerisoulIfAvailable), () =>
+            {
+                _verisoulWebView = new global::Android.Webkit.WebView(Platform.AppContext);
+                _verisoulWebView.SetWebViewClient(new JavascriptWebViewClient());
+                _verisoulWebView.AddJavascriptInterface(new JSBridge(API.Application.ProcessVerisoulResponse), "jsBridge");
+                _verisoulWebView.LoadUrl(url);
+            });
         }
 
         public void RegisterForPushNotifications()
