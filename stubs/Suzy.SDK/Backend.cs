@@ -74,6 +74,8 @@ namespace Suzy.SDK.Backend
     public class SeedMission : MissionSlim
     {
         public List<ActionSlim> actions { get; set; }
+        // The e-mails of the members the mission is offered to (every member when absent).
+        public List<string> offered_to { get; set; }
     }
 
     public class SeedMember
@@ -678,7 +680,8 @@ namespace Suzy.SDK.Backend
         #region missions
 
         IEnumerable<SeedMission> OpenMissions(Member m) =>
-            Seed.missions.Where(x => !m.CompletedMissions.Contains(x.mission_id) && !m.SkippedMissions.Contains(x.mission_id));
+            Seed.missions.Where(x => (x.offered_to == null || x.offered_to.Contains(m.User.email, StringComparer.OrdinalIgnoreCase))
+                && !m.CompletedMissions.Contains(x.mission_id) && !m.SkippedMissions.Contains(x.mission_id));
 
         List<ActionSlim> PendingActions(Member m, SeedMission mission)
         {
