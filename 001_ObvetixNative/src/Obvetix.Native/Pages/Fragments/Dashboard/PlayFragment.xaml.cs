@@ -1,3 +1,4 @@
+using Obvetix.Native.Controls;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Data.Models.UI;
 using Obvetix.Native.ViewModels.Interfaces;
@@ -133,7 +134,16 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard
 
         public void ShowTileTooltip(Tile tile)
         {
-            ExecuteMethod(nameof(ShowTileTooltip), () => tileTooltip.IsVisible = true);
+            ExecuteMethod(nameof(ShowTileTooltip), () =>
+            {
+                // Over its tile, or under it on the top row, with the arrow at the tile's column.
+                var under = tile.Row == 0;
+                Grid.SetRow(tileTooltip, under ? 1 : 0);
+                Grid.SetRowSpan(tileTooltip, under ? 2 : tile.Row);
+                tileTooltip.VerticalOptions = under ? LayoutOptions.Start : LayoutOptions.End;
+                tileTooltip.SetArrowLocation((under ? TileTooltipView.ArrowLocation.TopLeft : TileTooltipView.ArrowLocation.BottomLeft) + tile.Column);
+                tileTooltip.IsVisible = true;
+            });
         }
 
         public void CloseTileTooltip()
