@@ -65,7 +65,8 @@ namespace Obvetix.Native.Core.Protocols
         {
             return ExecuteFunctionAsync(nameof(FetchNotStartedMissionsAsync), async () =>
             {
-                if (AreMissionsStale() || GetUnstartedMissions().Count == 0)
+                // Fetched once per start too: the total and the special tiles come with the missions.
+                if (AreMissionsStale() || GetUnstartedMissions().Count == 0 || !_totalMissionCount.Task.IsCompleted)
                 {
                     await RefreshMissionsAsync(isSilent);
                 }
