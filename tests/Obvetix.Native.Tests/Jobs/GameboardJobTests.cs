@@ -4,7 +4,8 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Job 15: the demo member plays the gameboard: the points and a tile per mission; a tapped tile opens its mission.
+// Job 15: the demo member plays the gameboard: the points and a tile per mission; a tapped tile opens its mission;
+// jamie's first board shows the tile tooltip of its special mission, which closes and does not come again.
 // Job 20: a single-choice question answered and submitted earns the mission's points.
 public class GameboardJobTests
 {
@@ -21,6 +22,24 @@ public class GameboardJobTests
 
         Assert.Contains("How are you feeling today?", device.Screen());
         Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void The_first_board_shows_the_tile_tooltip_which_closes_and_does_not_come_again()
+    {
+        using var device = Host.LogIn("jamie@obvetix.example", "Jamie1234!");
+        var screen = device.Screen();
+        Assert.Contains("Get started and earn 50 points", screen);
+        Assert.Contains("Click a tile to start sharing your opinions with top brands.", screen);
+
+        device.Tap("DashboardPage_TileTooltip_CloseButton");
+        Assert.DoesNotContain("Get started and earn 50 points", device.Screen());
+        using var again = Host.Restart(device);
+        again.Wait(TimeSpan.FromSeconds(3));
+        screen = again.Screen();
+        Assert.Equal(9, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        Assert.DoesNotContain("Get started and earn 50 points", screen);
+        Assert.Empty(again.Crashes);
     }
 
     [Fact]

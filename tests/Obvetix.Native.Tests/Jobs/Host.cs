@@ -59,14 +59,17 @@ internal static class Host
 
     // The demo member logs in from the start and continues past the challenges' intro to the dashboard
     // (before: what the backend holds for the demo member differs from the seed).
-    public static TextDevice LogInAsDemo(Action<Member>? before = null)
+    public static TextDevice LogInAsDemo(Action<Member>? before = null) => LogIn("demo@obvetix.example", "Demo1234!", before);
+
+    // A seeded member logs in from the start and continues past the challenges' intro to the dashboard.
+    public static TextDevice LogIn(string email, string password, Action<Member>? before = null)
     {
         var device = Start();
-        before?.Invoke(SuzyBackend.For(Core.AppAssumptions.API_URL).FindMember("demo@obvetix.example"));
+        before?.Invoke(SuzyBackend.For(Core.AppAssumptions.API_URL).FindMember(email));
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_LoginButton");
-        device.Type("Email", "demo@obvetix.example");
-        device.Type("LoginPage_PasswordEntryField", "Demo1234!");
+        device.Type("Email", email);
+        device.Type("LoginPage_PasswordEntryField", password);
         device.Tap("LoginPage_LoginButton");
         // the challenges' intro comes once the dashboard has fetched them (later on a busy machine)
         CloseChallengesIntro(device, comesWithin: 30);
