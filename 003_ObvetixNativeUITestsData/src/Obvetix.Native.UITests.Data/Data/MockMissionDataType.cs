@@ -263,4 +263,13 @@ public enum MockMissionDataType
     /// An open-ended question that only allows numeric input.
     /// </summary>
     NumericOpenEnded,
+
+    // The names MockObvetixSDK calls these members by.
+    OpenEndedMission = OpenEnded,
+    MapTurf = Turf,
+    SingleChoiceMission = SingleChoice,
+    MultipleChoiceMission = MultipleChoice,
+    CustomGridMission = CustomGrid,
+    MaxDiffMission = MaxDiff,
+    SurveySingleChoiceMultipleQuestions = SurveySingleChoiceToInProgress,
 }

@@ -527,7 +527,6 @@ namespace Obvetix.Native.Data
 			var missionData = string.Empty;
 			switch (_missionDataType)
 			{
-#if MOCK_MISSION_DATA // 003 has no MockMissionData (the mission JSON these cases answer with): left out
 				case MockMissionDataType.OpenEndedMission:
 				default:
 					missionData = MockMissionData.OPEN_ENDED_MISSION_DATA;
@@ -538,25 +537,25 @@ namespace Obvetix.Native.Data
 				case MockMissionDataType.SingleChoiceMission:
 					missionData = MockMissionData.SINGLE_CHOICE_MISSION_DATA;
 					break;
-				case MockMissionDataType.SingleChoiceImagePrerollMission:
+				case MockMissionDataType.SingleChoiceImagePreroll:
 					missionData = MockMissionData.SINGLE_CHOICE_IMAGE_PREROLL_MISSION_DATA;
 					break;
-				case MockMissionDataType.SingleChoiceWebPrerollMission:
+				case MockMissionDataType.SingleChoiceWebPreroll:
 					missionData = MockMissionData.SINGLE_CHOICE_WEB_PREROLL_MISSION_DATA;
 					break;
-				case MockMissionDataType.SingleChoiceIAACMission:
+				case MockMissionDataType.SingleChoiceIAAC:
 					missionData = MockMissionData.SINGLE_CHOICE_IAAC_MISSION_DATA;
 					break;
-				case MockMissionDataType.SingleChoiceIAACImagePrerollMission:
+				case MockMissionDataType.SingleChoiceIAACImagePreroll:
 					missionData = MockMissionData.SINGLE_CHOICE_IAAC_IMAGE_PREROLL_MISSION_DATA;
 					break;
-				case MockMissionDataType.SingleChoiceIAACWebPrerollMission:
+				case MockMissionDataType.SingleChoiceIAACWebPreroll:
 					missionData = MockMissionData.SINGLE_CHOICE_IAAC_WEB_PREROLL_MISSION_DATA;
 					break;
 				case MockMissionDataType.MultipleChoiceMission:
 					missionData = MockMissionData.MULTIPLE_CHOICE_DATA;
 					break;
-				case MockMissionDataType.MultipleChoiceIAACMission:
+				case MockMissionDataType.MultipleChoiceIAAC:
 					missionData = MockMissionData.MULTIPLE_CHOICE_IAAC_DATA;
 					break;
 				case MockMissionDataType.MultipleChoiceWebPreroll:
@@ -574,22 +573,22 @@ namespace Obvetix.Native.Data
 				case MockMissionDataType.CustomGridMission:
 					missionData = MockMissionData.CUSTOM_GRID_MISSION_DATA;
 					break;
-				case MockMissionDataType.GridRankMission:
+				case MockMissionDataType.GridRank:
 					missionData = MockMissionData.GRID_RANK_MISSION_DATA;
 					break;
-				case MockMissionDataType.GridScaleMission:
+				case MockMissionDataType.GridScale:
 					missionData = MockMissionData.GRID_SCALE_MISSION_DATA;
 					break;
 				case MockMissionDataType.MaxDiffMission:
 					missionData = MockMissionData.MAX_DIFF_MISSION_DATA;
 					break;
-				case MockMissionDataType.MaxDiffMissionGeneral:
+				case MockMissionDataType.MaxDiffImages:
 					missionData = MockMissionData.MAX_DIFF_MISSION_IMAGES_DATA;
 					break;
-				case MockMissionDataType.MaxDiffImagePrerollMission:
+				case MockMissionDataType.MaxDiffImagePreroll:
 					missionData = MockMissionData.MAX_DIFF_IMAGE_PREROLL;
 					break;
-				case MockMissionDataType.MaxDiffWebPrerollMission:
+				case MockMissionDataType.MaxDiffWebPreroll:
 					missionData = MockMissionData.MAX_DIFF_WEB_PREROLL;
 					break;
 				case MockMissionDataType.SurveyMultipleChoiceStarted:
@@ -640,58 +639,57 @@ namespace Obvetix.Native.Data
 				case MockMissionDataType.SurveyCustomGridPassivePreroll:
 					missionData = MockMissionData.SURVEY_CUSTOM_GRID_PASSIVE_PREROLL_MISSION_DATA;
 					break;
-				case MockMissionDataType.OpenEndedSurveyImagePreroll:
+				case MockMissionDataType.OpenEndedImagePreroll:
 					missionData = MockMissionData.OPEN_ENDED_IMAGE_PREROLL_MISSION_DATA;
 					break;
-				case MockMissionDataType.OpenEndedSurveyWebPreroll:
+				case MockMissionDataType.OpenEndedWebPreroll:
 					missionData = MockMissionData.OPEN_ENDED_WEB_PREROLL_MISSION_DATA;
 					break;
-				case MockMissionDataType.OpenEndedVideoUpload:
+				case MockMissionDataType.VideoOpenEnded:
 					missionData = MockMissionData.VIDEO_OPEN_ENDED_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialGenderMission:
+				case MockMissionDataType.Tutorial_Gender:
 					missionData = MockMissionData.TUTORIAL_GENDER_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialBirthdayMission:
+				case MockMissionDataType.Tutorial_Birthday:
 					missionData = MockMissionData.TUTORIAL_BIRTHDAY_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialPostalCode:
+				case MockMissionDataType.Tutorial_ZipCode:
 					missionData = MockMissionData.TUTORIAL_ZIPCODE_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialUsState:
+				case MockMissionDataType.Tutorial_State:
 					missionData = MockMissionData.TUTORIAL_STATE_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialCity:
+				case MockMissionDataType.Tutorial_City:
 					missionData = MockMissionData.TUTORIAL_CITY_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialEthnicity:
+				case MockMissionDataType.Tutorial_Ethnicity:
 					missionData = MockMissionData.TUTORIAL_ETHNICITY_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialEducation:
+				case MockMissionDataType.Tutorial_Education:
 					missionData = MockMissionData.TUTORIAL_EDUCATION_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialIncome:
+				case MockMissionDataType.Tutorial_Income:
 					missionData = MockMissionData.TUTORIAL_INCOME_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialEmployment:
+				case MockMissionDataType.Tutorial_Employment:
 					missionData = MockMissionData.TUTORIAL_EMPLOYMENT_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialRelationship:
+				case MockMissionDataType.Tutorial_Relationship:
 					missionData = MockMissionData.TUTORIAL_RELATIONSHIP_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialParenting:
+				case MockMissionDataType.Tutorial_Parenting:
 					missionData = MockMissionData.TUTORIAL_PARENTING_MISSION_DATA;
 					break;
-				case MockMissionDataType.TutorialHousehold:
+				case MockMissionDataType.Tutorial_Household:
 					missionData = MockMissionData.TUTORIAL_HOUSEHOLD_MISSION_DATA;
 					break;
-				case MockMissionDataType.MultipleSurvey:
+				case MockMissionDataType.MultipleSurveys:
 					missionData = MockMissionData.MULTIPLE_SURVEYS_MISSION_DATA;
 					break;
 				case MockMissionDataType.NumericOpenEnded:
 					missionData = MockMissionData.NUMERIC_OPEN_ENDED_MISSION_DATA;
 					break;
-#endif
 				case MockMissionDataType.SurveySingleChoicePassivePreroll:
 				case MockMissionDataType.SurveyMultipleChoicePassivePreroll:
 				case MockMissionDataType.SurveyTurfPassivePreroll:
@@ -824,7 +822,6 @@ namespace Obvetix.Native.Data
 
 			switch (MissionDataType)
 			{
-#if MOCK_MISSION_DATA // 003 has no MockMissionData (the mission JSON these cases answer with): left out
 				case MockMissionDataType.SurveySingleChoice : case MockMissionDataType.SurveySingleChoicePreroll : case MockMissionDataType.SurveySingleChoicePassivePreroll:
 					var singleChoiceResult = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<ActionSlim, UserSlim, ActionSubmitDetail>>(MockMissionData.SURVEY_SINGLE_CHOICE_RESPONSE_DATA);
 					SetMockMissionDataType(MockMissionDataType.SingleChoiceMission);
@@ -853,7 +850,6 @@ namespace Obvetix.Native.Data
 					var customGridResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<ActionSlim, UserSlim, ActionSubmitDetail>>(MockMissionData.SURVEY_CUSTOM_GRID_RESPONSE_DATA);
 					SetMockMissionDataType(MockMissionDataType.CustomGridMission);
 					return customGridResponse;
-#endif
 				default:
 					var user2 = API.Application.Data.Database.GetUser().ToSDKModel();
 
