@@ -6,8 +6,8 @@ using Suzy.SDK.Backend;
 namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 60, 61, 62, 65, 66 and 68: an outdated app, deep links, push notifications, offline, the background
-// refresh and the API environment switch; 10 and 11: the push and SMS prompts on the reCAPTCHA result page
-// (10 also on the empty board).
+// refresh and the API environment switch; 67: the UI-test mode on mock data that the backdoor sets; 10 and 11: the
+// push and SMS prompts on the reCAPTCHA result page (10 also on the empty board).
 public class PlatformJobTests
 {
     const string FavoriteDrinkMission = "mission_id=59fae142-52f5-582b-88b7-898144ac1ede&brand_id=336f27e0-c917-52de-926b-7f96447bd5a4";
@@ -163,7 +163,7 @@ public class PlatformJobTests
     }
 
     [Fact]
-    public void In_ui_test_mode_the_app_logs_in_on_mock_data_that_the_backdoor_sets()
+    public void In_ui_test_mode_the_member_logs_in_and_answers_the_mock_missions_that_the_backdoor_sets()
     {
         var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         port.Start();
@@ -181,6 +181,9 @@ public class PlatformJobTests
             UITests.Data.BackdoorServiceHelper.MqttClient = new MQTTnet.MqttClientFactory().CreateMqttClient();
             UITests.Data.BackdoorServiceHelper.MqttClient.ConnectAsync(new MQTTnet.MqttClientOptionsBuilder().WithTcpServer("localhost", free).Build()).Wait();
             UITests.Data.BackdoorServiceHelper.SendMessageAsync(UITests.Data.BackdoorMethodNames.SetUserPoints, "4321").Wait();
+            UITests.Data.BackdoorServiceHelper.SendMessageAsync(UITests.Data.BackdoorMethodNames.EnableFeature, "\"ShowPointsOnTiles\"").Wait();
+            UITests.Data.BackdoorServiceHelper.SendMessageAsync(UITests.Data.BackdoorMethodNames.EnableFeature, "\"ReskinActions\"").Wait();
+            UITests.Data.BackdoorServiceHelper.SendMessageAsync(UITests.Data.BackdoorMethodNames.SetMockMissionDataType, "\"SingleChoice\"").Wait();
             device.Wait(TimeSpan.FromSeconds(1));
 
             device.Tap("OnboardingPage_SkipButton");
@@ -191,6 +194,32 @@ public class PlatformJobTests
             device.Wait(TimeSpan.FromSeconds(2));
 
             Assert.Contains("4321", device.Screen());
+
+            // the mock board offers the mission of the type the backdoor set: a single choice, then an open-ended one
+            device.Tap("PointsOnTile_Label");
+            device.Wait(TimeSpan.FromSeconds(2));
+            Assert.Contains("Which of these do you drink most often?", device.Screen());
+            device.Tap("Coffee");
+            device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+            device.Wait(TimeSpan.FromSeconds(2));
+            Assert.Contains("You've cleared the board!", device.Screen());
+
+            UITests.Data.BackdoorServiceHelper.SendMessageAsync(UITests.Data.BackdoorMethodNames.SetMockMissionDataType, "\"OpenEnded\"").Wait();
+            device.Wait(TimeSpan.FromSeconds(1));
+            device.Tap("DashboardPage_EmptyStateButton");
+            // the refilled board asks for push notifications first (later on a busy machine)
+            for (var waited = 0; waited < 10 && !device.Screen().StartsWith("== PushNotificationPermissionPopup =="); waited++)
+                device.Wait(TimeSpan.FromSeconds(1));
+            device.Tap("PushNotificationPermissionPopup_CancelButton");
+            device.Tap("PointsOnTile_Label");
+            device.Wait(TimeSpan.FromSeconds(2));
+            Assert.Contains("What did you do last weekend?", device.Screen());
+            device.Type("OpenEndedFragment_Editor", "A long walk by the lake");
+            device.Tap("Submit");
+            device.Wait(TimeSpan.FromSeconds(2));
+
+            Assert.Contains("You've cleared the board!", device.Screen());
+            Assert.Contains("4341", device.Screen());
             Assert.Null(SuzyBackend.For(AppAssumptions.API_URL).FindMember("success@testmail.example"));
             Assert.Empty(device.Crashes);
         }
