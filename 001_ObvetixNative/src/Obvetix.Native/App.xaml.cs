@@ -16,8 +16,7 @@ using Suzy.SDK.Models.Requests;
 namespace Obvetix.Native;
 
 /// <summary>
-/// The app: its resources, its navigation host, the start (OnStart/OnResume/OnSleep handed to ObvetixApplication),
-/// the first page, and the navigations to the pages the whole app reaches (home, onboarding, registration...).
+/// The application: starts the app and shows its first page.
 /// </summary>
 public partial class MainApp : Application
 {
@@ -64,7 +63,7 @@ public partial class MainApp : Application
     }
 
     /// <summary>
-    /// Onboarding without a stored member; else where the member stopped: e-mail verification, registration, or home.
+    /// Shows onboarding, e-mail verification, registration or home, as far as the member got.
     /// </summary>
     private Task ShowFirstPageAsync()
     {
@@ -128,7 +127,7 @@ public partial class MainApp : Application
     }
 
     /// <summary>
-    /// The e-mail verification link was opened: the verification page checks its token.
+    /// Checks the token of an opened e-mail verification link.
     /// </summary>
     public Task ProcessEmailVerificationCompleteAsync(string token)
     {
@@ -173,7 +172,7 @@ public partial class MainApp : Application
     }
 
     /// <summary>
-    /// The dashboard's view model, when the dashboard is the root page.
+    /// Gets the dashboard's view model.
     /// </summary>
     public DashboardViewModel GetDashboardViewModel()
     {
@@ -182,7 +181,7 @@ public partial class MainApp : Application
     }
 
     /// <summary>
-    /// Switches the theme colours the pages use: a page with its own theme sets Dark or Light, None goes back to the app's.
+    /// Sets the theme colors; None restores the app's theme.
     /// </summary>
     public void SetThemeColors(Themes theme)
     {

@@ -7,8 +7,7 @@ using Obvetix.Native.Pages.Onboarding;
 namespace Obvetix.Native;
 
 /// <summary>
-/// The app's navigation host: the pages the app goes to with a cleared stack are its roots
-/// (reached by "///PageName"); every other page is pushed by a route of its class name.
+/// The app's shell: one route per page.
 /// </summary>
 public class AppShell : Shell
 {

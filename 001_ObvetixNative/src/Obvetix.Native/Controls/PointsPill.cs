@@ -4,8 +4,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Controls;
 
 /// <summary>
-/// A pill in the dashboard's top bar: the member's points (set by EnsurePointsSet / AnimateDashboardPointsAsync,
-/// with the progress to the reward goal while ShouldShowProgress), the streak count, or the challenges icon.
+/// A pill in the dashboard's top bar: points, streak or challenges.
 /// </summary>
 public class PointsPill : ContentView
 {
@@ -38,7 +37,7 @@ public class PointsPill : ContentView
 	public Color ProgressColor { get => (Color)GetValue(ProgressColorProperty); set => SetValue(ProgressColorProperty, value); }
 
 	/// <summary>
-	/// Counts the points up to their new value (at once: animations end at their final value).
+	/// Sets the points to their new value.
 	/// </summary>
 	public Task AnimateDashboardPointsAsync(int pointsToAnimateTo)
 	{

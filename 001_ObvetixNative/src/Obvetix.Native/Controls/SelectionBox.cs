@@ -4,8 +4,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Controls;
 
 /// <summary>
-/// A box an answer row is picked with (a check mark or an x): a tap runs Command with CommandParameter
-/// while IsSelectionEnabled; IsSelected, set by the view model, shows it picked.
+/// The box that selects an answer row.
 /// </summary>
 public class SelectionBox : ContentView
 {

@@ -4,8 +4,7 @@ using Obvetix.Native.Core;
 namespace Obvetix.Native.Controls;
 
 /// <summary>
-/// The answer box of an open-ended question: a text editor (Text goes back to the view model) and a send button
-/// that runs CompleteCommand; the button is dimmed until IsButtonFullyOpaque and off while IsSubmitting.
+/// The answer box of an open-ended question.
 /// </summary>
 public class TextComposer : ContentView
 {

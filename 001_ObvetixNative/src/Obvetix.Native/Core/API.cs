@@ -6,8 +6,7 @@ using Obvetix.Native.Shared;
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// Static access to the registered <see cref="IObvetixAPI"/>, resolved on each use so that the
-    /// services that use it themselves (the application, the protocols, the SDK) can be built first.
+    /// Static access to the registered <see cref="IObvetixAPI"/>.
     /// </summary>
     public static class API
     {

@@ -3,8 +3,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// What an action page needs to know about the mission it answers, the tile it was opened from
-    /// and what to do when the member finishes, skips, cancels or meets an error.
+    /// The route of an action page: its mission, its tile and its callbacks.
     /// </summary>
     public class ActionRouteInfo
     {

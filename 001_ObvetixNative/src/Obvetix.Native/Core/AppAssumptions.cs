@@ -1,15 +1,14 @@
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// The app's settings: where the backend and the web pages are, limits, intervals and keys.
+    /// App-wide settings and constants.
     /// </summary>
     public static class AppAssumptions
     {
         #region Environment
 
         /// <summary>
-        /// The backend's address in the environment chosen (IsProduction). Settings: the environment variables
-        /// OBVETIX_API_URL and OBVETIX_STAGING_API_URL, else this machine.
+        /// Gets the API URL of the selected environment.
         /// </summary>
         public static string API_URL => IsProduction ? PRODUCTION_API_URL : STAGING_API_URL;
 
@@ -19,14 +18,12 @@ namespace Obvetix.Native.Core
         public static bool IsProduction { get; set; } = true;
 
         /// <summary>
-        /// UI-test mode: the Mock* services in place of the real ones, and the backdoor. A setting: the environment
-        /// variable OBVETIX_UI_TEST_MODE=true.
+        /// Gets or sets a value indicating whether the app runs in UI-test mode.
         /// </summary>
         public static bool IsUITestMode { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_UI_TEST_MODE") == "true";
 
         /// <summary>
-        /// The MQTT broker (host:port) the UI tests send the backdoor messages through. A setting: the environment
-        /// variable OBVETIX_BACKDOOR_MQTT, else this machine.
+        /// Gets or sets the MQTT broker (host:port) of the UI-test backdoor.
         /// </summary>
         public static string BACKDOOR_MQTT_SERVER { get; set; } = Environment.GetEnvironmentVariable("OBVETIX_BACKDOOR_MQTT") ?? "localhost:1883";
 
@@ -35,7 +32,7 @@ namespace Obvetix.Native.Core
 
         #endregion
 
-        #region Keys (none: the services they open are stand-ins)
+        #region Keys
 
         public const string SENTRY_DNS = "";
         public const string SEGMENT_ANDROID_API_KEY = "";

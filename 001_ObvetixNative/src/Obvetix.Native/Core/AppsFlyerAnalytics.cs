@@ -3,7 +3,7 @@ using Obvetix.Native.Core.Interfaces;
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// AppsFlyer attribution events: kept as they are tracked (with the member they belong to); nothing is sent from this host.
+    /// Keeps the AppsFlyer attribution events tracked, with their member.
     /// </summary>
     public class AppsFlyerAnalytics : BaseClass, IAppsFlyerAnalytics
     {

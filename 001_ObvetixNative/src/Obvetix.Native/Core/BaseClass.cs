@@ -8,9 +8,7 @@ using Obvetix.Native.Core.Utilities;
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// Base of the view models, protocols and services: the app's services, property change
-    /// notification, and the Execute* wrappers that log an exception under
-    /// "TrackPrefix.method" and keep it from the caller (a function then returns its default).
+    /// Base class of the view models, protocols and services.
     /// </summary>
     public abstract class BaseClass : PropertyClass
     {
@@ -26,7 +24,7 @@ namespace Obvetix.Native.Core
         }
 
         /// <summary>
-        /// Prefix of the names under which this instance logs.
+        /// Gets or sets the prefix of the track names.
         /// </summary>
         public string TrackPrefix { get; set; }
 
@@ -73,8 +71,7 @@ namespace Obvetix.Native.Core
         }
 
         /// <summary>
-        /// The language sections a view model loads, given as a collection expression or target-typed new
-        /// (which give the generic overloads no type to infer).
+        /// Executes a function that returns language sections.
         /// </summary>
         public List<I18NTokenSection> ExecuteFunction(string method, Func<List<I18NTokenSection>> function, Action<Exception>? onError = null, bool rethrow = false, List<I18NTokenSection> defaultReturn = null) =>
             ExecuteFunction<List<I18NTokenSection>>(method, function, onError, rethrow, defaultReturn);
@@ -132,8 +129,7 @@ namespace Obvetix.Native.Core
         }
 
         /// <summary>
-        /// Runs the method unless a call of the same method is still running on this instance
-        /// (a second tap while the first one works is skipped).
+        /// Runs the method unless a call of the same method is still running on this instance.
         /// </summary>
         public async Task ExecuteMethodOrSkipAsync(string method, Func<Task> action)
         {

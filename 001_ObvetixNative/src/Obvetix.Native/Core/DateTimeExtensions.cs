@@ -1,6 +1,8 @@
-// Written from its callers (MissionChallenge, the challenge milestone popups): challenge periods run on US Eastern time, weeks from Sunday.
 namespace Obvetix.Native.Core
 {
+    /// <summary>
+    /// Challenge periods run on US Eastern time, weeks from Sunday.
+    /// </summary>
     public static class DateTimeExtensions
     {
         static readonly TimeZoneInfo EasternTimeZone = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");

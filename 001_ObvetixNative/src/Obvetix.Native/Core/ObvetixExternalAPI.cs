@@ -5,8 +5,7 @@ using Suzy.SDK.Models;
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// The app's calls outside the backend SDK: the account deletion request (to the backend's address, the
-    /// API_URL setting) and file uploads to the storage the backend hands out pre-signed addresses for.
+    /// The calls outside the backend SDK: account deletion and file uploads.
     /// </summary>
     public class ObvetixExternalAPI : BaseClass, IObvetixExternalAPI
     {

@@ -6,8 +6,7 @@ using Sentry;
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// Crash reporting over Sentry: errors and unhandled exceptions go to Sentry with the member's ID; a crash is
-    /// also kept on the device so that the next session can report that the last one crashed.
+    /// Crash reporting through Sentry.
     /// </summary>
     public class ObvetixSentryCrashReporting : BaseClass, IObvetixCrashReporting
     {

@@ -4,8 +4,7 @@ using System.Runtime.CompilerServices;
 namespace Obvetix.Native.Core
 {
     /// <summary>
-    /// Base of the UI models: raises <see cref="PropertyChanged"/> when a property set through
-    /// <see cref="SetProperty{T}"/> changes.
+    /// Base class of the UI models.
     /// </summary>
     public abstract class PropertyClass : INotifyPropertyChanged
     {

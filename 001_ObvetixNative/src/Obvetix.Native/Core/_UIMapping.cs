@@ -43,8 +43,7 @@ namespace Obvetix.Native.Core
         public static List<UIModels.Tile> ToUIModels(this List<DbModels.Tile> tiles) => Map(tiles, ToUIModel);
 
         /// <summary>
-        /// The SDK's mission as the app's, through its JSON, so that the wire fields the SDK model does not name
-        /// (tutorial_map_kind) are kept.
+        /// Maps the SDK's mission to the app's, keeping all its JSON fields.
         /// </summary>
         public static UIModels.MissionSlimEx ToUIModel(this MissionSlim mission)
         {

@@ -1,7 +1,7 @@
 namespace Obvetix.Native.Effects
 {
 	/// <summary>
-	/// The arguments of a <see cref="TouchActionEventHandler"/>; nothing reads a member of them yet.
+	/// The arguments of a <see cref="TouchActionEventHandler"/>.
 	/// </summary>
 	public class TouchActionEventArgs : EventArgs
 	{

@@ -5,8 +5,7 @@ using Obvetix.Native.Core.Elements;
 namespace Obvetix.Native.Modals;
 
 /// <summary>
-/// The hidden choice of the backend environment the app talks to (seven taps on the login screen): kept in the
-/// app preferences; the SDK clients created from then on use its API URL.
+/// Picks the backend environment (seven taps on the login screen).
 /// </summary>
 public class APIChoicePopup : BasePopupPage
 {

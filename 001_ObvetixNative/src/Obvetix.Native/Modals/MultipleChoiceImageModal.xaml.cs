@@ -3,8 +3,9 @@ using Obvetix.Native.ViewModels;
 
 namespace Obvetix.Native.Modals;
 
-// Written for this project: the modal that ActionMultipleChoiceViewModel and ActionMaxDiffViewModel show
-// (ShowModalAsync<MultipleChoiceImageModal, MultipleChoiceImageModalParameters>); the tree held only its view model.
+/// <summary>
+/// Shows the enlarged images of a multiple choice or max diff question.
+/// </summary>
 public partial class MultipleChoiceImageModal : BasePopupPage<MultipleChoiceImageModalViewModel>
 {
     public MultipleChoiceImageModal(MultipleChoiceImageModalViewModel viewModel) : base(viewModel)

@@ -4,8 +4,7 @@ using Obvetix.Native.Core.Elements;
 namespace Obvetix.Native.Modals;
 
 /// <summary>
-/// A short message shown over the screen (an icon, a heading and a plain or formatted message)
-/// that closes by itself after a few seconds, or when it is tapped away.
+/// A short message over the screen that closes by itself.
 /// </summary>
 public class SnackbarPopup : BasePopupPage
 {

@@ -1,7 +1,7 @@
 namespace Obvetix.Native.Pages;
 
 /// <summary>
-/// The dashboard page names its tab template selector here; it is the one in UserControls.
+/// Template selector of the dashboard's tabs.
 /// </summary>
 public class DashboardDataTemplateSelector : UserControls.DashboardDataTemplateSelector
 {

@@ -14,8 +14,7 @@ using Microsoft.Maui.Controls;
 namespace Obvetix.Native.ViewModels
 {
     /// <summary>
-    /// Redeems one amount of a reward group (or the reached reward goal): written from its callers, the rewards list,
-    /// "see all", the reward-goal pill and popup (RedeemRewardParameters) and RedeemDetailModal's option template.
+    /// Redeems one amount of a reward group, or the reached reward goal.
     /// </summary>
     public class RedeemDetailModalViewModel : BaseViewModel<RedeemRewardParameters>
     {

@@ -3,9 +3,7 @@ using SkiaSharp.Extended.UI.Controls;
 namespace Obvetix.Native.Controls.Animations;
 
 /// <summary>
-/// A Lottie animation (SKLottieView) that tells when it has played: shown with a source and a finite
-/// RepeatCount, it plays (at once: there is no renderer) and raises AnimationCompleted once the caller's
-/// work on the main thread is done. RepeatCount -1 repeats for ever and never completes.
+/// A Lottie animation that raises AnimationCompleted when it has played; RepeatCount -1 repeats for ever.
 /// </summary>
 public class LottieAnimation : SKLottieView
 {

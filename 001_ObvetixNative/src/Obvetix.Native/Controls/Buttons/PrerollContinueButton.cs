@@ -22,7 +22,7 @@ public class PrerollContinueButton : Button
 	public Color ButtonTextColor { get => (Color)GetValue(ButtonTextColorProperty); set => SetValue(ButtonTextColorProperty, value); }
 
 	/// <summary>
-	/// Brings the button in; animations end at once.
+	/// Shows the button.
 	/// </summary>
 	public Task BeginAnswerAnimationAsync()
 	{

@@ -4,8 +4,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Controls.Buttons;
 
 /// <summary>
-/// The app's main call-to-action button: shows ButtonText and runs ButtonCommand when tapped.
-/// Its loading and success states end at once, so the task the view models await is complete.
+/// The app's main button: shows ButtonText and runs ButtonCommand.
 /// </summary>
 public class PrimaryButton_V1 : Button
 {

@@ -3,8 +3,7 @@ using Obvetix.Native.Data.Models.UI.Rewards;
 namespace Obvetix.Native.Controls.Buttons;
 
 /// <summary>
-/// One amount of a reward card to pick: shows its text and runs its command; an amount that is not
-/// available can not be tapped, and CardOptionType tells whether it is the one picked.
+/// An amount of a reward card to pick.
 /// </summary>
 public class RewardCardOptionButton : PaddedButton
 {

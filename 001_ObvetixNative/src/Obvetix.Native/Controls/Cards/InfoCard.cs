@@ -3,8 +3,7 @@ using System.Collections;
 namespace Obvetix.Native.Controls.Cards;
 
 /// <summary>
-/// One card of the profile summary: its InfoCardField is the card's list of InfoCardItems (a title with an
-/// edit tap, then single or multi-line fields), each shown by the InfoCardTemplateSelector's template.
+/// A card of the profile summary.
 /// </summary>
 public class InfoCard : ContentView
 {

@@ -5,8 +5,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Controls.Cards;
 
 /// <summary>
-/// The profile card that can be locked: three lines of text and a button that runs OnTappedCommand;
-/// while ProfileLockState is locked the button is off and a lock shows.
+/// A profile card that can be locked.
 /// </summary>
 public class LockableCard : ContentView
 {
@@ -40,7 +39,7 @@ public class LockableCard : ContentView
 	public ICommand OnTappedCommand { get => (ICommand)GetValue(OnTappedCommandProperty); set => SetValue(OnTappedCommandProperty, value); }
 
 	/// <summary>
-	/// Shows the card's texts once the profile has loaded (at once: animations end at their final value).
+	/// Shows the card's texts.
 	/// </summary>
 	public Task AnimateLoadingCompleteAsync()
 	{

@@ -17,10 +17,7 @@ using Obvetix.Native.Core.Interfaces;
 
 public partial class DateEditor : BaseContentView, IComposeEntries
 {
-    // Written for this project (the tree held no constructor, view or property wrappers): the control's state
-    // from its code and its callers. Date carries only a date that meets the editor's rules (else null);
-    // IsValid tells the caller whether it does.
-    #region Written for this project
+    // Date holds the date only while it is valid (IsValid); else null.
 
     private bool _isSyncingDate;
     private bool _isLockVisible;
@@ -180,8 +177,6 @@ public partial class DateEditor : BaseContentView, IComposeEntries
     }
 
     private void Entry_Unfocused(object sender, FocusEventArgs e) => ApplyErrorsAndVisuals();
-
-    #endregion
 
     protected Dictionary<ErrorKind, string> ComputeErrors()
     {

@@ -3,8 +3,7 @@ using System.Collections;
 namespace Obvetix.Native.Controls.Editors;
 
 /// <summary>
-/// A labelled drop-down: the member picks one of ItemSource (shown through ItemDisplayBinding); SelectedItem and
-/// IsItemSelected go back to the view model, whose CustomErrorText shows under it while HasError.
+/// A labelled drop-down with an error text.
 /// </summary>
 public class DefaultDropdownEditor : ContentView
 {

@@ -4,8 +4,7 @@ using Obvetix.Native.Core;
 namespace Obvetix.Native.Controls.Editors;
 
 /// <summary>
-/// The search field of the rewards lists: EntryText goes back to the view model as the member types; the clear
-/// icon (shown while CanClear) runs ClearCommand; leaving the field runs UnfocusedCommand.
+/// The search field of the rewards lists.
 /// </summary>
 public class SearchEntry : ContentView
 {

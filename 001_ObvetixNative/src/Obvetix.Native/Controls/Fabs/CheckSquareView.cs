@@ -4,7 +4,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Controls.Fabs;
 
 /// <summary>
-/// A check box whose state the view model owns: a tap runs Command, and BoxState (set by the view model) shows it.
+/// A check box whose state the view model sets.
 /// </summary>
 public class CheckSquareView : ContentView
 {

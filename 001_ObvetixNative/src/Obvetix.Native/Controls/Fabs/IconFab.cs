@@ -3,8 +3,7 @@ using System.Windows.Input;
 namespace Obvetix.Native.Controls.Fabs;
 
 /// <summary>
-/// A round icon button: shows the IconText glyph of the app's icon font and runs Command when tapped.
-/// The other fabs (close, check, arrows) are IconFabs with a fixed glyph.
+/// A round button that shows an icon glyph.
 /// </summary>
 public class IconFab : ContentView
 {

@@ -5,8 +5,7 @@ using Obvetix.Native.Core.Elements;
 namespace Obvetix.Native.Controls.Menu;
 
 /// <summary>
-/// The row the settings menu's item controls share: a title, an info line below it, a caret at the end;
-/// tapping the row runs <see cref="OnTappedCommand"/>.
+/// Base row of the settings menu items: title, info line and caret.
 /// </summary>
 public abstract class MenuRowItem : BaseContentView
 {

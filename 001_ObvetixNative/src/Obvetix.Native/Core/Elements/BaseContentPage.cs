@@ -6,8 +6,7 @@ using Obvetix.Native.ViewModels.Interfaces;
 namespace Obvetix.Native.Core.Elements
 {
     /// <summary>
-    /// Base of the app's pages: binds the page to its view model and tells the view model when the
-    /// page appears and disappears; the Execute* wrappers log an exception under "Page.method".
+    /// Base class of the app's pages.
     /// </summary>
     public abstract class BaseContentPage<TViewModel> : ContentPage where TViewModel : class
     {

@@ -5,8 +5,7 @@ using Obvetix.Native.Core.Utilities;
 namespace Obvetix.Native.Core.Elements
 {
     /// <summary>
-    /// Base of the app's views (controls and fragments): the Execute* wrappers of <see cref="BaseClass"/>
-    /// (an exception is logged under "TrackPrefix.method" and kept from the caller) and property notification.
+    /// Base class of the app's views.
     /// </summary>
     public abstract class BaseContentView : ContentView
     {

@@ -1,8 +1,7 @@
 namespace Obvetix.Native.Core.Elements
 {
     /// <summary>
-    /// Room kept under an input for the on-screen keyboard. On Android the window itself resizes
-    /// for the keyboard (IViewPlatform.ToggleViewResizeWithKeyboard), so the spacer stays empty.
+    /// Room under an input for the keyboard; empty on Android, where the window resizes.
     /// </summary>
     public class KeyboardSpacer : ContentView
     {

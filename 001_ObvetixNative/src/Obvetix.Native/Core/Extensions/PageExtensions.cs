@@ -13,8 +13,7 @@ namespace Obvetix.Native.Core
         }
 
         /// <summary>
-        /// The view model of the page the member sees: the top modal page, or the current page of a
-        /// shell or navigation page.
+        /// Gets the view model of the page shown.
         /// </summary>
         public static BaseViewModel GetBindingContextAsBaseViewModel(this Page page)
         {

@@ -9,10 +9,7 @@ using Obvetix.Native.UITests.Data;
 namespace Obvetix.Native.Core.Mock
 {
     /// <summary>
-    /// The app's side of the UI tests' backdoor (UI-test mode): subscribes to one MQTT topic per
-    /// <see cref="BackdoorMethodNames"/> on the broker of <see cref="AppAssumptions.BACKDOOR_MQTT_SERVER"/> and calls the
-    /// method of the topic's name on the mock SDK, the app preferences or the mock feature flags, with the message as
-    /// its argument (JSON, or the text itself for a string).
+    /// The UI-test backdoor: calls the mock services by MQTT topic.
     /// </summary>
     public class BackdoorService : BaseClass
     {

@@ -6,8 +6,7 @@ namespace Obvetix.Native.Core.Utilities
     public static partial class CoreUtility
     {
         /// <summary>
-        /// Whether the backend refused the call because this version of the app is too old
-        /// (HTTP 426 Upgrade Required), with the backend's message.
+        /// Gets a value indicating whether the backend refused this app version (HTTP 426).
         /// </summary>
         public static (bool IsAppOutOfDate, string Message) IsOutdated(this Exception ex)
         {
@@ -21,8 +20,7 @@ namespace Obvetix.Native.Core.Utilities
         }
 
         /// <summary>
-        /// Acts on the exceptions the whole app answers the same way: a backend that no longer accepts
-        /// this version of the app ends the session as outdated.
+        /// Handles the exceptions common to the whole app.
         /// </summary>
         public static void HandleException(this Exception ex)
         {

@@ -4,9 +4,7 @@ using Obvetix.Native.Core.Interfaces;
 namespace Obvetix.Native.Core.Utilities
 {
     /// <summary>
-    /// Runs a piece of work so that an exception it throws is logged (under the given method name)
-    /// and does not reach the caller: a method simply ends, a function returns its default.
-    /// The same rules back the Execute* members of the base classes.
+    /// Runs code and logs its exceptions instead of throwing them.
     /// </summary>
     public static partial class CoreUtility
     {

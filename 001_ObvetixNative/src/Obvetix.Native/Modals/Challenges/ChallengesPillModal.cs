@@ -4,7 +4,7 @@ using Obvetix.Native.Controls;
 namespace Obvetix.Native.Modals.Challenges;
 
 /// <summary>
-/// The panel the challenges pill opens on the dashboard: one ChallengeView per current challenge; ApplyChanges shows the list again.
+/// The challenges panel of the dashboard's pill.
 /// </summary>
 public class ChallengesPillModal : ContentView, IPillModalVisual
 {

@@ -3,8 +3,9 @@ using Obvetix.Native.ViewModels.Actions;
 
 namespace Obvetix.Native.Pages.Actions;
 
-// Written for this project: the classic rating-grid page GameboardViewModel navigates to (GoToAsync<ActionGridScalePage, ...>);
-// no file of the tree held it.
+/// <summary>
+/// Rating grid action page.
+/// </summary>
 public partial class ActionGridScalePage : BaseContentPage<ActionGridScaleViewModel>
 {
     public ActionGridScalePage(ActionGridScaleViewModel viewModel) : base(viewModel)

@@ -5,9 +5,9 @@ using Obvetix.Native.ViewModels.Actions;
 
 namespace Obvetix.Native.Pages.Actions;
 
-// Written for this project: the camera modal ActionVideoOpenEndedViewModel shows (ShowModalAsync<ActionVideoOpenEndedCameraPage,
-// VideoOpenEndCameraParameters>). The recording is the device's: when the record button stops, the page takes the video
-// the camera hands over (MediaPicker) and passes it to the view model's VideoCapturedCommand, or reports the failure.
+/// <summary>
+/// Camera modal of a video answer: hands the recorded video to the view model.
+/// </summary>
 public partial class ActionVideoOpenEndedCameraPage : BasePopupPage<ActionVideoOpenEndedCameraViewModel>
 {
     public ActionVideoOpenEndedCameraPage(ActionVideoOpenEndedCameraViewModel viewModel) : base(viewModel)

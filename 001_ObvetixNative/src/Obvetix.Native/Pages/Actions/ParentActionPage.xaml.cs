@@ -4,8 +4,9 @@ using Obvetix.Native.ViewModels.Interfaces;
 
 namespace Obvetix.Native.Pages.Actions;
 
-// Written for this project: the host page of the reskinned action fragments (ParentActionViewModel, IParentActionVisual),
-// which GameboardViewModel.ShowActionPageAsync opens; the tree held its view model and parameters only.
+/// <summary>
+/// Hosts the fragment of an action with its header and submit button.
+/// </summary>
 public partial class ParentActionPage : BaseContentPage<ParentActionViewModel>, IParentActionVisual
 {
     public ParentActionPage(ParentActionViewModel viewModel) : base(viewModel)

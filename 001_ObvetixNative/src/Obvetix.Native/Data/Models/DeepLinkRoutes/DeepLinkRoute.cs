@@ -4,8 +4,7 @@ using Obvetix.Native.ViewModels;
 namespace Obvetix.Native.Data.Models.DeepLinkRoutes;
 
 /// <summary>
-/// What the app does with one kind of deep link, and what the member must be for it to be done now
-/// (else it is kept and done later: deferred processing).
+/// Handles one kind of deep link, now or deferred.
 /// </summary>
 public abstract class DeepLinkRoute
 {

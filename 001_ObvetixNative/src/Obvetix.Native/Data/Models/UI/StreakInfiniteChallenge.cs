@@ -1,9 +1,11 @@
-// Written from its callers (ChallengeProtocol, ChallengeMilestonePopupViewModel): an endless streak's milestone, a holiday one or not.
 using Obvetix.Native.Shared;
 using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Data.Models.UI
 {
+    /// <summary>
+    /// An endless streak's milestone, a holiday one or not.
+    /// </summary>
     public class StreakInfiniteChallenge : Challenge
     {
         public StreakInfiniteMileStone StreakInfiniteMilestone { get; set; }

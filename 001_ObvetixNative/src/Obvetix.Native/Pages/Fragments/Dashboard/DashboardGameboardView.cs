@@ -3,7 +3,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Pages.Fragments.Dashboard;
 
 /// <summary>
-/// The dashboard's gameboard tab: holds the GameboardFragment, which takes the tab's DashboardItem as its binding context.
+/// The dashboard's gameboard tab.
 /// </summary>
 public class DashboardGameboardView : ContentView
 {

@@ -3,7 +3,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Pages.Fragments.Dashboard;
 
 /// <summary>
-/// The dashboard's rewards tab: holds the RedeemFragment, which takes the tab's DashboardItem as its binding context.
+/// The dashboard's rewards tab.
 /// </summary>
 public class DashboardRewardsView : ContentView
 {

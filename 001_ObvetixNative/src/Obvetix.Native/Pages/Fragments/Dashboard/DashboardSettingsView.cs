@@ -4,7 +4,7 @@ using Obvetix.Native.Pages.Fragments.Dashboard.Settings;
 namespace Obvetix.Native.Pages.Fragments.Dashboard;
 
 /// <summary>
-/// The dashboard's settings tab: holds the SettingsFragment, which takes the tab's DashboardItem as its binding context.
+/// The dashboard's settings tab.
 /// </summary>
 public class DashboardSettingsView : ContentView
 {

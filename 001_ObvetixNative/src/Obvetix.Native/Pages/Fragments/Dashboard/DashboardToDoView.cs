@@ -3,7 +3,7 @@ using Obvetix.Native.Data.Models.UI;
 namespace Obvetix.Native.Pages.Fragments.Dashboard;
 
 /// <summary>
-/// The dashboard's to-do tab: holds the ToDoFragment, which takes the tab's DashboardItem as its binding context.
+/// The dashboard's to-do tab.
 /// </summary>
 public class DashboardToDoView : ContentView
 {

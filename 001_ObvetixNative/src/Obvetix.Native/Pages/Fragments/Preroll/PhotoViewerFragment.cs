@@ -3,8 +3,7 @@ using Obvetix.Native.Controls.Buttons;
 namespace Obvetix.Native.Pages.Fragments.Preroll;
 
 /// <summary>
-/// The pre-roll's full-screen photo: the image, and the view model's continue button that ends the pre-roll (on to the question).
-/// Its binding context is the pre-roll item (PrerollDataInfo), whose ViewModel runs the pre-roll.
+/// The pre-roll's full-screen photo with its continue button.
 /// </summary>
 public class PhotoViewerFragment : ContentView
 {

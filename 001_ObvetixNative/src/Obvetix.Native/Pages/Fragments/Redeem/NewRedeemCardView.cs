@@ -3,8 +3,7 @@ using System.Windows.Input;
 namespace Obvetix.Native.Pages.Fragments.Redeem;
 
 /// <summary>
-/// A reward in the rewards grid: its picture, brand and points; a tap runs RedeemCardCommand with RedeemCardCommandParameter.
-/// CardContent is the reward (RedeemCardItem).
+/// A reward card of the rewards grid.
 /// </summary>
 public class NewRedeemCardView : ContentView
 {

@@ -1,8 +1,7 @@
 namespace Obvetix.Native.Pages.Fragments.Redeem;
 
 /// <summary>
-/// The "set a reward goal" card of the reward-goal pill modal (written from RewardGoalPillModal, its caller): the title, detail
-/// and button of its RewardGoalFragmentItem; the button runs SetGoalTappedCommand.
+/// The "set a reward goal" card of the reward-goal pill modal.
 /// </summary>
 public class RewardGoalCardFragment : ContentView
 {

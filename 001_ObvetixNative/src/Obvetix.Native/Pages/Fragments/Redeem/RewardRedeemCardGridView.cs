@@ -1,8 +1,7 @@
 namespace Obvetix.Native.Pages.Fragments.Redeem;
 
 /// <summary>
-/// A redeemed reward in the redemption history (its binding context is a RedeemStatusCard): name, value,
-/// points, request date and status.
+/// A redeemed reward in the redemption history.
 /// </summary>
 public class RewardRedeemCardGridView : ContentView
 {

@@ -3,8 +3,7 @@ using System.Net.Http;
 namespace Obvetix.Native.Platforms.Android.Core
 {
     /// <summary>
-    /// The HTTP handler the app gives the feature flag client on Android: the platform's own network stack,
-    /// here the runtime's.
+    /// The HTTP handler of the feature flag client on Android.
     /// </summary>
     public class ObvetixAndroidMessageHandler : HttpClientHandler
     {

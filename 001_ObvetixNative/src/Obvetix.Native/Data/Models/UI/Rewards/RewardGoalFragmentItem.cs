@@ -4,8 +4,7 @@ using Suzy.SDK.Models;
 namespace Obvetix.Native.Data.Models.UI.Rewards
 {
     /// <summary>
-    /// The reward goal as the rewards list and the points pill show it: the goal, the member's progress towards it,
-    /// and what tapping set, edit, remove, claim or close does.
+    /// The reward goal as the rewards list and the points pill show it.
     /// </summary>
     public class RewardGoalFragmentItem : RewardItem
     {

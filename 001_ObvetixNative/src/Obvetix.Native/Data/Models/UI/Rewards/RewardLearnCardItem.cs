@@ -1,7 +1,7 @@
 namespace Obvetix.Native.Data.Models.UI.Rewards
 {
     /// <summary>
-    /// The learn card at the top of the rewards list (written from RedeemViewModel, its caller).
+    /// The learn card at the top of the rewards list.
     /// </summary>
     public class RewardLearnCardItem : RewardItem
     {
