@@ -8,19 +8,17 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
     {
         private static object LoadMenuDisplayItemCheckboxTemplate()
         {
-            {
-                var grid = new Grid();
-                var checkbox = new MenuDisplayItemCheckbox();
-                checkbox.SetBinding(MenuDisplayItemCheckbox.LabelTextProperty, new Binding(nameof(UIMenuItem.Title)));
-                checkbox.SetBinding(MenuDisplayItemCheckbox.InfoTextProperty, new Binding(nameof(UIMenuItem.Subtext)));
-                checkbox.SetBinding(MenuDisplayItemCheckbox.CheckBoxStateProperty, new Binding(nameof(UIMenuItem.CheckBoxState)));
-                checkbox.SetBinding(MenuDisplayItemCheckbox.OnTappedCommandProperty, new Binding(nameof(UIMenuItem.OnTappedCommand)));
-                checkbox.SetBinding(View.MarginProperty, new Binding(nameof(UIMenuItem.CustomMargin), BindingMode.OneWay));
-                checkbox.SetBinding(MenuDisplayItemCheckbox.HasBottomDividerProperty, new Binding(nameof(UIMenuItem.HasBottomDivider)));
-                checkbox.SetBinding(Element.AutomationIdProperty, new Binding(nameof(UIMenuItem.AutomationId)));
-                grid.Children.Add(checkbox);
-                return grid;
-            }
+            var grid = new Grid();
+            var checkbox = new MenuDisplayItemCheckbox();
+            checkbox.SetBinding(MenuDisplayItemCheckbox.LabelTextProperty, new Binding(nameof(UIMenuItem.Title)));
+            checkbox.SetBinding(MenuDisplayItemCheckbox.InfoTextProperty, new Binding(nameof(UIMenuItem.Subtext)));
+            checkbox.SetBinding(MenuDisplayItemCheckbox.CheckBoxStateProperty, new Binding(nameof(UIMenuItem.CheckBoxState)));
+            checkbox.SetBinding(MenuDisplayItemCheckbox.OnTappedCommandProperty, new Binding(nameof(UIMenuItem.OnTappedCommand)));
+            checkbox.SetBinding(View.MarginProperty, new Binding(nameof(UIMenuItem.CustomMargin), BindingMode.OneWay));
+            checkbox.SetBinding(MenuDisplayItemCheckbox.HasBottomDividerProperty, new Binding(nameof(UIMenuItem.HasBottomDivider)));
+            checkbox.SetBinding(Element.AutomationIdProperty, new Binding(nameof(UIMenuItem.AutomationId)));
+            grid.Children.Add(checkbox);
+            return grid;
         }
     }
 }
