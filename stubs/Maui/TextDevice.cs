@@ -1,4 +1,4 @@
-// Stands in for the phone's renderer and touch screen (DESIGN.md §2 "The device"): it starts a MauiApp on a
+// Stands in for the phone's renderer and touch screen: it starts a MauiApp on a
 // single main thread (with a SynchronizationContext), prints what is shown and taps, types and goes back as a
 // member would, waiting after each command until the main thread is idle.
 using System.Text;

@@ -6,11 +6,8 @@ using SkiaSharp;
 namespace Obvetix.Native.Platforms.Android.Core
 {
     /// <summary>
-    /// The app's platform services on Android, as far as the device answers them: app version, permissions
-    /// (through Essentials), push permission and its listeners, JPEG conversion, and the window settings
-    /// (status bar color, resize with the keyboard, screenshot prevention), which are kept for the window,
-    /// and Verisoul's device check in a web view.
-    /// The host has no video encoder or decoder: videos are sent as recorded and get no thumbnail.
+    /// The app's platform services on Android: app version, permissions, push notifications, JPEG conversion,
+    /// window settings and Verisoul's device check.
     /// </summary>
     public class ViewPlatform : BaseClass, IViewPlatform
     {
