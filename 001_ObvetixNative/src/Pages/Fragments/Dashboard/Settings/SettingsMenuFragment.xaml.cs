@@ -8,19 +8,17 @@ public partial class SettingsMenuFragment : SettingsDashboardFragment
 {
     private static object LoadMenuDisplayItemTemplate()
     {
-        {
-            MenuDisplayItem menuDisplayItem = new MenuDisplayItem();
-            menuDisplayItem.SetBinding(MenuDisplayItem.LabelTextProperty, nameof(MenuItemModel.Title));
-            menuDisplayItem.SetBinding(MenuDisplayItem.InfoTextProperty, nameof(MenuItemModel.Subtext));
-            menuDisplayItem.SetBinding(MenuDisplayItem.HasCaretProperty, nameof(MenuItemModel.HasCaret));
-            menuDisplayItem.SetBinding(MenuDisplayItem.OnTappedCommandProperty, nameof(MenuItemModel.OnTappedCommand));
-            menuDisplayItem.SetBinding(MenuDisplayItem.LabelBadgeTypeProperty, nameof(MenuItemModel.BadgeType));
-            menuDisplayItem.SetBinding(View.MarginProperty, new Binding(nameof(MenuItemModel.CustomMargin), BindingMode.OneTime));
-            menuDisplayItem.SetBinding(Element.AutomationIdProperty, nameof(MenuItemModel.AutomationId));
+        MenuDisplayItem menuDisplayItem = new MenuDisplayItem();
+        menuDisplayItem.SetBinding(MenuDisplayItem.LabelTextProperty, nameof(MenuItemModel.Title));
+        menuDisplayItem.SetBinding(MenuDisplayItem.InfoTextProperty, nameof(MenuItemModel.Subtext));
+        menuDisplayItem.SetBinding(MenuDisplayItem.HasCaretProperty, nameof(MenuItemModel.HasCaret));
+        menuDisplayItem.SetBinding(MenuDisplayItem.OnTappedCommandProperty, nameof(MenuItemModel.OnTappedCommand));
+        menuDisplayItem.SetBinding(MenuDisplayItem.LabelBadgeTypeProperty, nameof(MenuItemModel.BadgeType));
+        menuDisplayItem.SetBinding(View.MarginProperty, new Binding(nameof(MenuItemModel.CustomMargin), BindingMode.OneTime));
+        menuDisplayItem.SetBinding(Element.AutomationIdProperty, nameof(MenuItemModel.AutomationId));
 
-            Grid grid = new Grid();
-            grid.Children.Add(menuDisplayItem);
-            return grid;
-        }
+        Grid grid = new Grid();
+        grid.Children.Add(menuDisplayItem);
+        return grid;
     }
 }

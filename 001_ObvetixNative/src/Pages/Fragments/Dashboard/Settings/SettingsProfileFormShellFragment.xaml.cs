@@ -13,15 +13,13 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
 {
     private static object LoadEmploymentTemplate()
     {
-        {
-            var employmentFragment = new EmploymentFragment();
-            employmentFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.EmploymentViewModel));
+        var employmentFragment = new EmploymentFragment();
+        employmentFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.EmploymentViewModel));
 
-            return new ContentView
-            {
-                Margin = new Thickness(0, 20, 0, 0),
-                Content = employmentFragment
-            };
-        }
+        return new ContentView
+        {
+            Margin = new Thickness(0, 20, 0, 0),
+            Content = employmentFragment
+        };
     }
 }

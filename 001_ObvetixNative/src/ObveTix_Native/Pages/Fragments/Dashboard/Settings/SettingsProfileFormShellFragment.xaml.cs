@@ -104,30 +104,26 @@ public partial class SettingsProfileFormShellFragment : SettingsDashboardFragmen
 
 	private static object LoadAddressTemplate()
 	{
-		{
-			var addressFragment = new AddressFragment();
-			addressFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.AddressViewModel));
+		var addressFragment = new AddressFragment();
+		addressFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.AddressViewModel));
 
-			return new ContentView
-			{
-				Margin = new Thickness(0, 20, 0, 0),
-				Content = addressFragment
-			};
-		}
+		return new ContentView
+		{
+			Margin = new Thickness(0, 20, 0, 0),
+			Content = addressFragment
+		};
 	}
 
 	private static object LoadParentTemplate()
 	{
-		{
-			var parentFragment = new ParentFragment();
-			parentFragment.SetBinding(BindingContextProperty, nameof(ProfileShellFragmentInfo.ParentViewModel));
+		var parentFragment = new ParentFragment();
+		parentFragment.SetBinding(BindingContextProperty, nameof(ProfileShellFragmentInfo.ParentViewModel));
 
-			return new ContentView
-			{
-				Margin = new Thickness(0, 20, 0, 0),
-				Content = parentFragment,
-			};
-		}
+		return new ContentView
+		{
+			Margin = new Thickness(0, 20, 0, 0),
+			Content = parentFragment,
+		};
 	}
 
 	private static object LoadSaveTemplate()

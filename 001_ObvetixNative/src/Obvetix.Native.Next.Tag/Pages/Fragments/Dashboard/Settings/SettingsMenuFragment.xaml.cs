@@ -9,12 +9,10 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
     {
         object LoadMenuBlockDisplayItemTemplate()
         {
-            {
-                var block = new MenuBlockDisplayItem();
-                block.SetBinding(MenuBlockDisplayItem.LabelTextProperty, nameof(MenuItem.FormattedText));
-                block.SetBinding(AutomationIdProperty, new Binding(nameof(MenuItem.AutomationId)));
-                return block;
-            }
+            var block = new MenuBlockDisplayItem();
+            block.SetBinding(MenuBlockDisplayItem.LabelTextProperty, nameof(MenuItem.FormattedText));
+            block.SetBinding(AutomationIdProperty, new Binding(nameof(MenuItem.AutomationId)));
+            return block;
         }
     }
 }

@@ -8,12 +8,10 @@ public partial class SettingsMenuFragment
 {
     private static object LoadMenuLinkItemTemplate()
     {
-        {
-            var item = new MenuLinkItem();
-            item.SetBinding(MenuLinkItem.LabelTextProperty, nameof(MenuItemModel.Title));
-            item.SetBinding(MenuLinkItem.OnTappedCommandProperty, nameof(MenuItemModel.OnTappedCommand));
-            item.SetBinding(Element.AutomationIdProperty, nameof(MenuItemModel.AutomationId));
-            return item;
-        }
+        var item = new MenuLinkItem();
+        item.SetBinding(MenuLinkItem.LabelTextProperty, nameof(MenuItemModel.Title));
+        item.SetBinding(MenuLinkItem.OnTappedCommandProperty, nameof(MenuItemModel.OnTappedCommand));
+        item.SetBinding(Element.AutomationIdProperty, nameof(MenuItemModel.AutomationId));
+        return item;
     }
 }

@@ -11,17 +11,15 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
 	{
 		private static object LoadIncomeTemplate()
 		{
-			{
-				var incomeHouseholdFragment = new IncomeHouseholdFragment();
-				incomeHouseholdFragment.SetBinding(BindableObject.BindingContextProperty, new Binding(nameof(ProfileShellFragmentInfo.IncomeHouseholdViewModel)));
+			var incomeHouseholdFragment = new IncomeHouseholdFragment();
+			incomeHouseholdFragment.SetBinding(BindableObject.BindingContextProperty, new Binding(nameof(ProfileShellFragmentInfo.IncomeHouseholdViewModel)));
 
-				var contentView = new ContentView
-				{
-					Margin = new Thickness(0, 20, 0, 0),
-					Content = incomeHouseholdFragment
-				};
-				return contentView;
-			}
+			var contentView = new ContentView
+			{
+				Margin = new Thickness(0, 20, 0, 0),
+				Content = incomeHouseholdFragment
+			};
+			return contentView;
 		}
 	}
 }

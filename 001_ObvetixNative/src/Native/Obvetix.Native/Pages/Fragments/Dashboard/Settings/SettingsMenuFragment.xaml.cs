@@ -62,18 +62,16 @@ public partial class SettingsMenuFragment : SettingsDashboardFragment
 	/// </summary>
 	private static object LoadMenuListLabelItemTemplate()
 	{
-		{
-			var grid = new Grid();
+		var grid = new Grid();
 
-			var labelItem = new MenuListLabelItem();
-			labelItem.SetBinding(MenuListLabelItem.LabelTextProperty, new Binding("Title"));
-			labelItem.SetBinding(View.MarginProperty, new Binding("CustomMargin", BindingMode.OneTime));
-			labelItem.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
+		var labelItem = new MenuListLabelItem();
+		labelItem.SetBinding(MenuListLabelItem.LabelTextProperty, new Binding("Title"));
+		labelItem.SetBinding(View.MarginProperty, new Binding("CustomMargin", BindingMode.OneTime));
+		labelItem.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
 
-			grid.Children.Add(labelItem);
+		grid.Children.Add(labelItem);
 
-			return grid;
-		}
+		return grid;
 	}
 
 	private static object LoadMenuDividerTemplate()

@@ -15,16 +15,14 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard.Settings
     {
         static object LoadBasicInfoTemplate()
         {
-            {
-                var basicInfoFragment = new BasicInformationFragment();
-                basicInfoFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.BasicInfoViewModel));
+            var basicInfoFragment = new BasicInformationFragment();
+            basicInfoFragment.SetBinding(BindableObject.BindingContextProperty, nameof(ProfileShellFragmentInfo.BasicInfoViewModel));
 
-                return new ContentView
-                {
-                    Margin = new Thickness(0, 20, 0, 0),
-                    Content = basicInfoFragment
-                };
-            }
+            return new ContentView
+            {
+                Margin = new Thickness(0, 20, 0, 0),
+                Content = basicInfoFragment
+            };
         }
 
         void BindProfileFormShell(Button backButton, CarouselView profileCarousel, Label progressBarLabel, Button nextButton)

@@ -7,14 +7,12 @@ public partial class SettingsMenuFragment : SettingsDashboardFragment
 {
 	private static object LoadMenuListHeadTemplate()
 	{
-		{
-			MenuHeadDisplayItem menuHeadDisplayItem = new MenuHeadDisplayItem();
-			menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.LabelTextProperty, new Binding("Title"));
-			menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.InfoTextProperty, new Binding("Subtext"));
-			menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.HasCaretProperty, new Binding("HasCaret"));
-			menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.OnTappedCommandProperty, new Binding("OnTappedCommand"));
-			menuHeadDisplayItem.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
-			return menuHeadDisplayItem;
-		}
+		MenuHeadDisplayItem menuHeadDisplayItem = new MenuHeadDisplayItem();
+		menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.LabelTextProperty, new Binding("Title"));
+		menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.InfoTextProperty, new Binding("Subtext"));
+		menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.HasCaretProperty, new Binding("HasCaret"));
+		menuHeadDisplayItem.SetBinding(MenuHeadDisplayItem.OnTappedCommandProperty, new Binding("OnTappedCommand"));
+		menuHeadDisplayItem.SetBinding(Element.AutomationIdProperty, new Binding("AutomationId"));
+		return menuHeadDisplayItem;
 	}
 }
