@@ -34,8 +34,10 @@ namespace AndroidX.Core.App
             readonly List<Action> _actions = new();
             public PendingIntent? ContentIntent { get; private set; }
             public IReadOnlyList<Action> Actions => _actions;
+            public Builder(Android.Content.Context? context) { }
             public Builder SetContentIntent(PendingIntent? intent) { ContentIntent = intent; return this; }
             public Builder AddAction(Action? action) { if (action != null) _actions.Add(action); return this; }
+            public Notification Build() => new() { ContentIntent = ContentIntent };
         }
 
         public class Action : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stands in for Android.App (Mono.Android): Application (the process-wide context), Activity, PendingIntent,
+// Stands in for Android.App (Mono.Android): Application (the process-wide context), Activity, PendingIntent, Notification,
 // the manifest attributes, and Instrumentation, through which the host (the example, a test) plays the system's
 // part: it creates the application and the activity and delivers their lifecycle calls and intents.
 namespace Android.App
@@ -84,6 +84,12 @@ namespace Android.App
         public static PendingIntent GetActivity(Context? context, int requestCode, Intent intent, PendingIntentFlags flags) => new(intent, requestCode, false);
         public static PendingIntent GetActivity(Context? context, int requestCode, Intent intent, PendingIntentFlags flags, Bundle? options) => new(intent, requestCode, false);
         public static PendingIntent GetBroadcast(Context? context, int requestCode, Intent intent, PendingIntentFlags flags) => new(intent, requestCode, true);
+    }
+
+    /// <summary>A notification as built: what a tap on it opens.</summary>
+    public class Notification : Java.Lang.Object
+    {
+        public PendingIntent? ContentIntent { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,9 +1,14 @@
 // Stands in for the Braze Android SDK binding (Com.Braze, not served): the calls the app makes are recorded in
-// Braze.Recorded and nothing is sent; there is no Braze service on this device.
+// Braze.Recorded and nothing is sent; there is no Braze service on this device. A push the device receives and taps
+// (HandlePush) is played as the SDK does: its events go to the subscribers, the tap opens what the notification opens.
 namespace Com.Braze
 {
     using Android.Content;
+    using Android.OS;
+    using Com.Braze.Enums;
+    using Com.Braze.Events;
     using Com.Braze.Models.Outgoing;
+    using Com.Braze.Models.Push;
 
     // One recorded call: Kind is changeUser, logCustomEvent or requestImmediateDataFlush.
     public record BrazeCall(string Kind, string? UserId, string? Name, IReadOnlyDictionary<string, string>? Properties);
@@ -12,8 +17,13 @@ namespace Com.Braze
     {
         static Braze? _instance;
         static readonly List<BrazeCall> RecordedCalls = new();
+        readonly Context _application = Android.App.Application.Context;
+        readonly List<IEventSubscriber> _pushSubscribers = new();
 
         Braze() { }
+
+        /// <summary>Builds the push notifications (Braze's own when null).</summary>
+        public static IBrazeNotificationFactory? CustomBrazeNotificationFactory { get; set; }
 
         /// <summary>The current user's id (ChangeUser), null while anonymous.</summary>
         public string? CurrentUserId { get; private set; }
@@ -21,7 +31,9 @@ namespace Com.Braze
         // Every call made on the Braze instance, oldest first.
         public static IReadOnlyList<BrazeCall> Recorded { get { lock (RecordedCalls) return RecordedCalls.ToList(); } }
 
-        public static Braze GetInstance(Context? context) => _instance ??= new Braze();
+        // One instance per process: an application created again (the program started again) gets a new one.
+        public static Braze GetInstance(Context? context) =>
+            _instance != null && _instance._application == Android.App.Application.Context ? _instance : _instance = new Braze();
 
         public void ChangeUser(string? userId)
         {
@@ -33,6 +45,21 @@ namespace Com.Braze
             => Record(new BrazeCall("logCustomEvent", CurrentUserId, eventName, properties?.Properties));
 
         public void RequestImmediateDataFlush() => Record(new BrazeCall("requestImmediateDataFlush", CurrentUserId, null, null));
+
+        public void SubscribeToPushNotificationEvents(IEventSubscriber subscriber) => _pushSubscribers.Add(subscriber);
+
+        /// <summary>A push with these extras arrives and is tapped: the subscribers get NotificationReceived, the tap hands
+        /// the notification's content intent (else one with the extras) to the activity, then they get NotificationOpened.</summary>
+        public void HandlePush(Android.App.Activity activity, Bundle? extras)
+        {
+            var payload = new BrazeNotificationPayload(extras, _application);
+            TriggerPushEvent(new BrazePushEvent(BrazePushEventType.NotificationReceived, payload));
+            var notification = CustomBrazeNotificationFactory?.CreateNotification(payload);
+            new Android.App.Instrumentation().CallActivityOnNewIntent(activity, notification?.ContentIntent?.Intent ?? new Intent().PutExtras(extras));
+            TriggerPushEvent(new BrazePushEvent(BrazePushEventType.NotificationOpened, payload));
+        }
+
+        void TriggerPushEvent(BrazePushEvent pushEvent) { foreach (var subscriber in _pushSubscribers.ToList()) subscriber.Trigger(pushEvent); }
 
         static void Record(BrazeCall call) { lock (RecordedCalls) RecordedCalls.Add(call); }
     }
@@ -50,6 +77,12 @@ namespace Com.Braze.Models.Outgoing
 
 namespace Com.Braze
 {
+    /// <summary>Builds the notification shown for a push.</summary>
+    public interface IBrazeNotificationFactory
+    {
+        Android.App.Notification? CreateNotification(Com.Braze.Models.Push.BrazeNotificationPayload payload);
+    }
+
     /// <summary>Opens the URIs of Braze messages and pushes.</summary>
     public interface IBrazeDeeplinkHandler
     {
@@ -98,6 +131,12 @@ namespace Com.Braze.Enums
 
 namespace Com.Braze.Events
 {
+    /// <summary>Told of Braze's events (here: a push received or opened, as a BrazePushEvent).</summary>
+    public interface IEventSubscriber
+    {
+        void Trigger(Java.Lang.Object p0);
+    }
+
     public class BrazePushEvent : Java.Lang.Object
     {
         public BrazePushEvent(Com.Braze.Enums.BrazePushEventType eventType, Com.Braze.Models.Push.BrazeNotificationPayload notificationPayload)

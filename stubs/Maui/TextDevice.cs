@@ -378,13 +378,18 @@ namespace Microsoft.Maui
                 Application.SendOnAppLinkRequestReceived(new Uri(url));
         });
 
-        /// <summary>A push notification tapped: the host hands its intent (the action, if any, and the push's extras) to the activity in front.</summary>
+        /// <summary>A push notification tapped: Braze receives the push's extras and hands its intent to the activity in front;
+        /// with an action, the host hands the intent of the action button tapped (the action and the push's extras).</summary>
         public void Push(string? action, IReadOnlyDictionary<string, string> extras) => Do(() =>
         {
             var intent = new Android.Content.Intent(action);
             foreach (var (key, value) in extras)
                 intent.PutExtra(key, value);
-            new Android.App.Instrumentation().CallActivityOnNewIntent(Microsoft.Maui.ApplicationModel.Platform.CurrentActivity!, intent);
+            var activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity!;
+            if (action == null)
+                Com.Braze.Braze.GetInstance(activity).HandlePush(activity, intent.Extras);
+            else
+                new Android.App.Instrumentation().CallActivityOnNewIntent(activity, intent);
         });
 
         public void Sleep() => Do(() => Application.SendSleep());

@@ -75,6 +75,25 @@ public class PlatformJobTests
     }
 
     [Fact]
+    public void A_push_whose_key_value_pairs_name_a_reward_group_or_a_mission_opens_it()
+    {
+        using var device = Host.LogInAsDemo();
+
+        device.Push(null, new Dictionary<string, string> { ["rewardgroup"] = VisaRewardGroup });
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("== RedeemDetailModal ==\nX #RedeemDetailModal_CloseButton\n<https://media.example/seed/virtual-visa.png>\nVisa Gift Card", device.Screen());
+
+        device.Tap("RedeemDetailModal_CloseButton");
+        device.Push(null, new Dictionary<string, string>
+        {
+            ["mission"] = "1", ["mission_id"] = "59fae142-52f5-582b-88b7-898144ac1ede", ["brand_id"] = "336f27e0-c917-52de-926b-7f96447bd5a4"
+        });
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("Which of these do you drink most often?", device.Screen());
+        Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
     public void An_outdated_app_is_offered_an_update_and_a_required_update_keeps_asking()
     {
         using var device = Host.Start();
