@@ -11,7 +11,7 @@ namespace Obvetix.Native.Tests.Jobs;
 // Job 7: the registration wizard saves the profile (16: the new member is welcomed once); 12: reCAPTCHA verification.
 public class AccountJobTests
 {
-    static void SignUp(TextDevice device, string email)
+    internal static void SignUp(TextDevice device, string email)
     {
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_SignupButton");

@@ -6,7 +6,8 @@ using Suzy.SDK.Models;
 namespace Obvetix.Native.Tests.Jobs;
 
 // Jobs 40 to 42: the demo member starts the challenges the intro popup offers and follows their progress in the
-// challenges pill's modal, computed from the missions completed; invites friends and sees the referrals they made.
+// challenges pill's modal, computed from the missions completed; invites friends and sees the referrals they made
+// (a friend signs up from the invite link).
 public class ChallengeJobTests
 {
     static Member Demo => SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example");
@@ -91,5 +92,42 @@ public class ChallengeJobTests
         device.Tap("Invite friends");
         Assert.Contains(TextDevice.TakePrinted(), line => line.StartsWith("[share] ") && line.EndsWith($"?pid=af_app_invites&deep_link_value=referral&deep_link_sub1={Demo.ReferralCode}"));
         Assert.Empty(device.Crashes);
+    }
+
+    [Fact]
+    public void A_friend_who_signs_up_from_the_invite_link_and_answers_a_mission_is_listed_with_the_points_it_earned()
+    {
+        var device = Host.Start();
+        device.Open($"https://obvetix.onelink.example/invite?pid=af_app_invites&deep_link_value=referral&deep_link_sub1={Demo.ReferralCode}");
+        AccountJobTests.SignUp(device, "ana@obvetix.example");
+        // the friend's e-mail, phone and profile (jobs 7 to 9) are done in the backend
+        var ana = SuzyBackend.For(AppAssumptions.API_URL).FindMember("ana@obvetix.example").User;
+        ana.email_verified_utc = ana.phone_verified_utc = DateTime.UtcNow;
+        (ana.verification_status, ana.onboarding_status, ana.tutorial_status) = (VerificationStatus.verified, OnboardingStatus.complete, TutorialStatus.complete);
+        ana.profile.profile_state = ProfileState.Complete;
+        device = Host.Restart(device);
+        Host.CloseChallengesIntro(device, comesWithin: 30);
+        device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Host.CloseChallengesMilestone(device);
+        device.Tap("DashboardPage_SettingsTab");
+        device.Tap("SettingsFragment_SignoutMenu");
+        device.Wait(TimeSpan.FromSeconds(2));
+
+        Host.LogInAsDemo(device);
+        device.Tap("DashboardPage_SettingsTab");
+        device.Tap("Refer a friend");
+        device.Wait(TimeSpan.FromSeconds(1));
+        var screen = device.Screen();
+        Assert.Contains("ana@obvetix.example", screen);
+        Assert.Contains("Approved\n500\n", screen);
+        Assert.Contains("500\nTotal points gained from your referrals", screen);
+        Assert.Equal(2500 + 500, Demo.User.total_points);
+        Assert.Empty(device.Crashes);
+        device.Dispose();
     }
 }

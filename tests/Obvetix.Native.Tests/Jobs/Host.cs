@@ -63,6 +63,13 @@ internal static class Host
     {
         var device = Start();
         before?.Invoke(SuzyBackend.For(Core.AppAssumptions.API_URL).FindMember("demo@obvetix.example"));
+        LogInAsDemo(device);
+        return device;
+    }
+
+    // The demo member logs in from the intro shown (a new install, or after a sign-out) and continues to the dashboard.
+    public static void LogInAsDemo(TextDevice device)
+    {
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_LoginButton");
         device.Type("Email", "demo@obvetix.example");
@@ -70,7 +77,6 @@ internal static class Host
         device.Tap("LoginPage_LoginButton");
         // the challenges' intro comes once the dashboard has fetched them (later on a busy machine)
         CloseChallengesIntro(device, comesWithin: 30);
-        return device;
     }
 
     // The challenges' intro, queued with the other popups, is closed if it is on top (comesWithin: seconds to wait for it).

@@ -62,6 +62,7 @@ namespace Obvetix.Native.Core
                 RegisteredRoutes.Add("giftcards", new GiftCardsDeepLinkRoute() { IsLoggedInRequired = true, IsVerifiedRequired = false });
                 RegisteredRoutes.Add("subscriptions", new SubscriptionsDeepLinkRoute() { IsLoggedInRequired = true, IsVerifiedRequired = false });
                 RegisteredRoutes.Add("promotion", new PromotionDeepLinkRoute() { IsLoggedInRequired = false, IsVerifiedRequired = false });
+                RegisteredRoutes.Add("referral", new ReferralDeepLinkRoute() { IsLoggedInRequired = false, IsVerifiedRequired = false });
             });
         }
 
