@@ -66,6 +66,13 @@ internal static class Host
     {
         var device = Start();
         before?.Invoke(SuzyBackend.For(Core.AppAssumptions.API_URL).FindMember(email));
+        LogIn(device, email, password);
+        return device;
+    }
+
+    // A seeded member logs in from the intro shown (a new install, or after a sign-out) and continues to the dashboard.
+    public static void LogIn(TextDevice device, string email, string password)
+    {
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_LoginButton");
         device.Type("Email", email);
@@ -73,7 +80,6 @@ internal static class Host
         device.Tap("LoginPage_LoginButton");
         // the challenges' intro comes once the dashboard has fetched them (later on a busy machine)
         CloseChallengesIntro(device, comesWithin: 30);
-        return device;
     }
 
     // The challenges' intro, queued with the other popups, is closed if it is on top (comesWithin: seconds to wait for it).
