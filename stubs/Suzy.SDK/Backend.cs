@@ -89,6 +89,8 @@ namespace Suzy.SDK.Backend
         public VerificationStatus? verification_status { get; set; }
         // Where the member stands in the profile's intro (complete unless the seed says otherwise).
         public TutorialStatus? tutorial_status { get; set; }
+        // The member's standing (active unless the seed says otherwise, e.g. Suspended_TOS: log-in refused with 7002).
+        public UserStatus status { get; set; }
     }
 
     public class SeedData
@@ -146,6 +148,7 @@ namespace Suzy.SDK.Backend
                 var member = CreateMember(m.email, m.password, m.first_name, m.last_name, m.profile);
                 member.User.total_points = m.total_points;
                 member.User.mobile_phone = m.mobile_phone;
+                member.User.status = m.status;
                 member.User.phone_verified_utc = member.User.email_verified_utc = member.User.created_utc = Now.AddDays(-30);
                 member.User.verification_status = m.verification_status ?? VerificationStatus.verified;
                 member.User.onboarding_status = OnboardingStatus.complete;
@@ -521,7 +524,7 @@ namespace Suzy.SDK.Backend
             p.children_details = input.children_details;
             p.children_count = input.children_details?.Length ?? input.children_count;
             p.has_children = parenting?.has_children ?? (p.children_count > 0);
-            p.locked_until_utc = Now.AddDays(1);
+            p.locked_until_utc = Now.AddDays(30); // the app's DEFAULT_NUM_DAYS_EDIT_PROFILE
             UpdateProfileState(p);
             if (p.profile_state == ProfileState.Complete && m.User.onboarding_status != OnboardingStatus.complete)
                 m.User.onboarding_status = OnboardingStatus.complete;
@@ -910,17 +913,20 @@ namespace Suzy.SDK.Backend
             var external = string.IsNullOrWhiteSpace(mission.external_json) ? new JObject() : JObject.Parse(mission.external_json);
             var multiplier = external.Value<int?>("points_multiplier") ?? 0;
             var points = mission.points * Math.Max(1, multiplier);
-            m.User.total_points += points;
             if (tutorial)
             {
+                // a tutorial's points count apart while it runs (the app shows them then); its end adds them to the total
                 m.User.tutorial_points += points;
                 if (Seed.tutorial_missions.All(x => m.CompletedMissions.Contains(x.mission_id)))
                 {
+                    m.User.total_points += m.User.tutorial_points;
+                    m.User.tutorial_points = 0;
                     m.User.tutorial_status = TutorialStatus.complete;
                     m.User.onboarding_status = OnboardingStatus.complete;
                 }
                 return;
             }
+            m.User.total_points += points;
             var specialTile = external.Value<string>("special_tile_id") != null;
             foreach (var utc in m.Challenges.Where(x => x.completed_utc == null && !(x.expires_utc < Now)))
             {
@@ -1074,12 +1080,14 @@ namespace Suzy.SDK.Backend
 
         internal ListResult<CompositeTrackReward> GetCompositeRewards(TrackRewardSort? sort, string searchText, RewardCategory? category, int? points, LimitationOperator? op)
         {
+            // The limitation puts the given points (the member's) before the reward's: LessThanOrEqualTo finds the rewards
+            // the points have not passed yet (the goals the member can still set).
             bool Fits(TrackReward r) => r.enabled
                 && (string.IsNullOrWhiteSpace(searchText) || r.reward_name.Contains(searchText, StringComparison.OrdinalIgnoreCase) || r.reward_group_name?.Contains(searchText, StringComparison.OrdinalIgnoreCase) == true)
                 && (points == null || op switch
                 {
-                    LimitationOperator.LessThanOrEqualTo => r.points_required <= points,
-                    LimitationOperator.GreaterThanOrEqualTo => r.points_required >= points,
+                    LimitationOperator.LessThanOrEqualTo => points <= r.points_required,
+                    LimitationOperator.GreaterThanOrEqualTo => points >= r.points_required,
                     _ => r.points_required == points
                 });
             var composite = Seed.rewards.Where(x => category == null || x.category == category).Select(x => new CompositeTrackReward

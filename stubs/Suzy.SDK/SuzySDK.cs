@@ -3,6 +3,7 @@
 // of the client's base URL and its response passes through the overridable ValidateResponse.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -77,7 +78,7 @@ namespace Suzy.SDK
             if (backend.Unreachable)
                 throw new EndpointTimeoutException();
             var (status, body) = backend.Handle(new Caller(ApplicationKey, ApplicationSecret, CustomHeaders), operation, versionCheck);
-            var content = JsonConvert.SerializeObject(body);
+            var content = JsonConvert.SerializeObject(body, new PlainDecimalConverter());
             var response = new RestResponse
             {
                 StatusCode = status,
@@ -88,6 +89,16 @@ namespace Suzy.SDK
             ValidateResponse(response);
             return Task.FromResult(JsonConvert.DeserializeObject<T>(content));
         }
+    }
+
+    // Writes a decimal with the digits it holds (500, not 500.0), as the backend's JSON carries numbers.
+    class PlainDecimalConverter : JsonConverter<decimal>
+    {
+        public override bool CanRead => false;
+        public override decimal ReadJson(JsonReader reader, Type objectType, decimal existingValue, bool hasExistingValue, JsonSerializer serializer) =>
+            throw new NotSupportedException();
+        public override void WriteJson(JsonWriter writer, decimal value, JsonSerializer serializer) =>
+            writer.WriteRawValue(value.ToString(CultureInfo.InvariantCulture));
     }
 
     // The custom headers sent with each call: added as pairs, removed by name.

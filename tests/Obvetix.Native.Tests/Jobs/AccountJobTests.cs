@@ -134,15 +134,17 @@ public class AccountJobTests
     [Fact]
     public void A_suspended_member_who_logs_in_learns_it_and_reads_the_guidelines()
     {
+        // casey is suspended in the seed
         using var device = Host.Start();
-        SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.status = Suzy.SDK.Models.UserStatus.Suspended_TOS;
         device.Tap("OnboardingPage_SkipButton");
         device.Tap("WelcomePage_LoginButton");
-        device.Type("Email", "demo@obvetix.example");
-        device.Type("Password", "Demo1234!");
+        device.Type("Email", "casey@obvetix.example");
+        device.Type("Password", "Casey1234!");
         device.Tap("LoginPage_LoginButton");
         device.Wait(TimeSpan.FromSeconds(1));
+        Assert.StartsWith("== AccountSuspensionModal ==", device.Screen());
         Assert.Contains("Account suspended", device.Screen());
+        Assert.Null(SuzyBackend.For(AppAssumptions.API_URL).FindMember("casey@obvetix.example").User.last_login_utc);
 
         device.Tap("Obvetix Guidelines");
         device.Wait(TimeSpan.FromSeconds(1));

@@ -54,6 +54,7 @@ public class ActionJobTests
         device.Type("OpenEndedFragment_Editor", "Tasty and cheap");
         device.Tap("Submit");
         device.Wait(TimeSpan.FromSeconds(3));
+        Assert.Contains("Enter a whole number between 0 and 500\n", device.Screen());
 
         device.Type("0", "900");
         device.Tap("Submit");

@@ -20,6 +20,7 @@ public class GameboardJobTests
         device.Wait(TimeSpan.FromSeconds(3));
 
         Assert.Contains("How are you feeling today?", device.Screen());
+        Assert.DoesNotContain("[Skip]", device.Screen()); // the question may not be skipped
         Assert.Empty(device.Crashes);
     }
 

@@ -233,7 +233,7 @@ public class ProfileJobTests
     {
         using var device = OpenProfile();
         var screen = device.Screen();
-        foreach (var saved in new[] { "Female", "06/01/1999", "White / Caucasian", "SC - South Carolina", "100 Sample Street", "Springfield", "High school graduate or equivalent", "Employed full-timed", "$25,000 - $34,999", "Married", "I don't have any children" })
+        foreach (var saved in new[] { "Female", "06/01/1999", "White / Caucasian", "SC - South Carolina", "100 Sample Street", "Springfield", "High school graduate or equivalent", "Employed full-time", "$25,000 - $34,999", "Married", "I don't have any children" })
             Assert.Contains(saved, screen);
 
         Edit(device, 8);

@@ -9,9 +9,9 @@ namespace Obvetix.Native.Tests.Jobs;
 // afford), sets, changes and removes the reward goal, follows its progress and sees the redemptions' statuses.
 public class RewardJobTests
 {
-    static TextDevice OpenRewards()
+    static TextDevice OpenRewards(Action<Member>? before = null)
     {
-        var device = Host.LogInAsDemo();
+        var device = Host.LogInAsDemo(before);
         device.Tap("Rewards");
         device.Wait(TimeSpan.FromSeconds(2));
         return device;
@@ -59,7 +59,7 @@ public class RewardJobTests
         Assert.Equal(1500, Demo.User.total_points);
         var redemption = Assert.Single(Demo.Redemptions);
         Assert.Equal("Paypal", redemption.reward_name);
-        Assert.Equal(RewardStatus.PendingVerification, redemption.reward_status);
+        Assert.Equal(RewardStatus.Pending, redemption.reward_status);
         var screen = device.Screen();
         Assert.Contains("Reward requested!", screen);
         Assert.Contains("1500", screen);
@@ -100,26 +100,31 @@ public class RewardJobTests
         using var device = OpenRewards();
         device.Tap("RedeemFragment_SetRewardGoalButton");
         device.Wait(TimeSpan.FromSeconds(2));
-        ChooseGoal(device, "Amazon Gift Card", "$10");
+        // the goals offered are the rewards the member's 2500 points have not reached yet
+        var offered = device.Screen().Split("== DashboardPage ==")[0];
+        Assert.Contains("Target Gift Card", offered);
+        Assert.DoesNotContain("Paypal Gift Card", offered);
+        ChooseGoal(device, "Amazon Gift Card", "$15");
 
-        var amazon10 = SuzyBackend.For(AppAssumptions.API_URL).Seed.rewards.SelectMany(c => c.rewards).SelectMany(g => g.track_rewards)
-            .Single(r => r.reward_name == "Amazon.com" && r.reward_value == 10);
-        Assert.Equal(amazon10.track_reward_id, Demo.Goal.track_reward_id);
-        Assert.Contains("2500/2000 points", device.Screen());
+        var amazon15 = SuzyBackend.For(AppAssumptions.API_URL).Seed.rewards.SelectMany(c => c.rewards).SelectMany(g => g.track_rewards)
+            .Single(r => r.reward_name == "Amazon.com" && r.reward_value == 15);
+        Assert.Equal(amazon15.track_reward_id, Demo.Goal.track_reward_id);
+        Assert.Contains("2500/3000 points", device.Screen());
         device.Tap("SaveRewardGoalModal_SaveGoalButton");
         device.Wait(TimeSpan.FromSeconds(1));
-        Assert.Contains("2500 / 2000", device.Screen());
+        Assert.Contains("2500 / 3000", device.Screen());
 
         device.Tap("RedeemFragment_EditRewardGoalButton");
         device.Wait(TimeSpan.FromSeconds(2));
-        ChooseGoal(device, "Red Cross", "$10");
+        ChooseGoal(device, "Target Gift Card", "$20");
         device.Tap("SaveRewardGoalModal_SaveGoalButton");
         device.Wait(TimeSpan.FromSeconds(1));
 
-        Assert.Equal("American Red Cross", SuzyBackend.For(AppAssumptions.API_URL).Seed.rewards.SelectMany(c => c.rewards).SelectMany(g => g.track_rewards)
-            .Single(r => r.track_reward_id == Demo.Goal.track_reward_id).reward_name);
+        var target = SuzyBackend.For(AppAssumptions.API_URL).Seed.rewards.SelectMany(c => c.rewards).SelectMany(g => g.track_rewards)
+            .Single(r => r.track_reward_id == Demo.Goal.track_reward_id);
+        Assert.Equal(("Target", 20.0), (target.reward_name, target.reward_value));
         var screen = device.Screen();
-        Assert.Contains("2500 / 1000", screen);
+        Assert.Contains("2500 / 4000", screen);
         Assert.DoesNotContain("== ChooseRewardGoalModal ==", screen);
         Assert.Empty(device.Crashes);
     }
@@ -130,7 +135,7 @@ public class RewardJobTests
         using var device = OpenRewards();
         device.Tap("RedeemFragment_SetRewardGoalButton");
         device.Wait(TimeSpan.FromSeconds(2));
-        ChooseGoal(device, "Amazon Gift Card", "$10");
+        ChooseGoal(device, "Amazon Gift Card", "$15");
         device.Tap("SaveRewardGoalModal_SaveGoalButton");
         device.Wait(TimeSpan.FromSeconds(1));
 
@@ -164,26 +169,24 @@ public class RewardJobTests
         Host.CloseChallengesMilestone(device); // the instant redemption challenge's first milestone (1/3)
     }
 
-    static TextDevice WithAmazonGoal()
+    static TextDevice WithAmazonGoal(string amount, Action<Member>? before = null)
     {
-        var device = OpenRewards();
+        var device = OpenRewards(before);
         device.Tap("RedeemFragment_SetRewardGoalButton");
         device.Wait(TimeSpan.FromSeconds(2));
-        ChooseGoal(device, "Amazon Gift Card", "$10");
+        ChooseGoal(device, "Amazon Gift Card", amount);
         device.Tap("SaveRewardGoalModal_SaveGoalButton");
         device.Wait(TimeSpan.FromSeconds(1));
         return device;
     }
 
     [Fact]
-    public void The_points_pill_shows_the_goals_progress_and_the_reached_goal_shows_its_popup_once()
+    public void The_points_pill_shows_the_goals_progress_and_the_reached_goal_shows_its_popup_once_and_is_claimed()
     {
-        using var device = WithAmazonGoal();
+        // 5 points short of the $10 goal
+        using var device = WithAmazonGoal("$10", m => m.User.total_points = 1995);
         device.Tap("DashboardPage_PointsPill");
-        var screen = device.Screen();
-        Assert.Contains("[progress 100 %]", screen);
-        Assert.Contains("Ready to redeem your reward! #ProgressComponent_GoalReachedLabel", screen);
-        Assert.Contains("[Claim $10] #RewardGoalPillModal_ClaimButton", screen);
+        Assert.Contains("1995/2000 points", device.Screen());
         device.Tap("RewardGoalPillModal_CloseButton");
 
         AnswerFeelingMission(device);
@@ -191,11 +194,22 @@ public class RewardJobTests
         device.Tap("RewardGoalReachedPopup_CloseButton");
         device.Wait(TimeSpan.FromSeconds(1));
         Host.CloseChallengesMilestone(device);
+        device.Tap("DashboardPage_PointsPill");
+        var screen = device.Screen();
+        Assert.Contains("[progress 100 %]", screen);
+        Assert.Contains("Ready to redeem your reward! #ProgressComponent_GoalReachedLabel", screen);
+        Assert.Contains("[Claim $10] #RewardGoalPillModal_ClaimButton", screen);
+        device.Tap("RewardGoalPillModal_CloseButton");
 
-        Redeem(device, "Feeding America");
+        device.Tap("Rewards");
+        device.Tap("RedeemFragment_ClaimRewardGoalButton");
+        device.Wait(TimeSpan.FromSeconds(1));
+        device.Tap("RedeemDetailModal_RedeemButton");
+        device.Wait(TimeSpan.FromSeconds(2));
         device.Tap("RedeemDetailModal_RedeemButton");
         device.Wait(TimeSpan.FromSeconds(1));
-        Assert.Equal(2005, Demo.User.total_points);
+        Assert.Equal(0, Demo.User.total_points);
+        Assert.Equal(UserRewardGoalStatus.FulfilledAndVerified, Demo.Goal.user_reward_goal_status);
         Assert.DoesNotContain("Popup ==", device.Screen());
         Assert.Empty(device.Crashes);
     }
@@ -203,11 +217,11 @@ public class RewardJobTests
     [Fact]
     public void Points_falling_below_the_goal_show_the_milestone_popup_once()
     {
-        using var device = WithAmazonGoal();
+        using var device = WithAmazonGoal("$15");
         Redeem(device, "Paypal Gift Card");
         var screen = device.Screen();
         Assert.Contains("== RewardGoalMilestonePopup ==", screen);
-        Assert.Contains("1500 / 2000", screen);
+        Assert.Contains("1500 / 3000", screen);
         device.Tap("RewardGoalMilestonePopup_ContinueButton");
         device.Wait(TimeSpan.FromSeconds(1));
 
