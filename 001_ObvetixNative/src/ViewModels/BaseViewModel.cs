@@ -296,6 +296,7 @@ namespace Obvetix.Native.ViewModels
         /// </summary>
         public virtual void OnInit()
         {
+            this.LoadLanguageSections();
         }
 
         /// <summary>

@@ -159,6 +159,7 @@ public class SettingsJobTests
         device.Wait(TimeSpan.FromSeconds(1));
 
         Assert.Contains("Credits #MenuHeader_TitleLabel", device.Screen());
+        Assert.Contains("Obvetix Native is a .NET MAUI app written in C#.", device.Screen());
         Assert.Empty(device.Crashes);
     }
 

@@ -84,7 +84,18 @@ namespace Obvetix.Native.Core
                 if (internalSections.Count == 0)
                     return;
 
-                //first attempt to find the localization file for the present culture
+                //first use the tokens the backend sent for the present culture (saved by GetLocalizationTokensIfNecessaryAsync)
+                var downloadedFileName = Path.Combine(FileSystem.AppDataDirectory, AppAssumptions.LOCALIZATION_FOLDER_NAME, string.Format(AppAssumptions.LOCALIZATION_FILE_CULTURE_FORMAT, API.Application.CurrentCultureName));
+                if (File.Exists(downloadedFileName))
+                {
+                    LoadTokensFromFile(downloadedFileName, internalSections);
+                }
+
+                //if all the sections are loaded then we are done
+                if (internalSections.Count == 0)
+                    return;
+
+                //then attempt to find the localization file for the present culture
                 var localizationFileName = string.Format(AppAssumptions.LOCALIZATION_FILE_PATH_FORMAT, API.Application.CurrentCultureName);
                 if (File.Exists(localizationFileName))
                 {
@@ -106,7 +117,7 @@ namespace Obvetix.Native.Core
         {
             CoreUtility.ExecuteMethod($"{nameof(ObvetixLanguage)}.{nameof(LoadTokensFromFile)}", () =>
             {
-                using var stream = FileSystem.OpenAppPackageFileAsync(fileName).Result;
+                using var stream = File.Exists(fileName) ? File.OpenRead(fileName) : FileSystem.OpenAppPackageFileAsync(fileName).Result;
                 using var streamReader = new StreamReader(stream);
                 using var textReader = new JsonTextReader(streamReader);
 
