@@ -189,6 +189,20 @@ public class AccountJobTests
         device.Tap("SKIP");
         Host.CloseChallengesIntro(device);
         Assert.StartsWith("== DashboardPage ==", device.Screen());
+        // the tutorial board's two missions (5 points each) answered: the cleared board shows the 10 points earned
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Type("OpenEndedFragment_Editor", "97201");
+        device.Tap("Submit");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Type("MM", "05");
+        device.Type("DD", "17");
+        device.Type("YYYY", "1990");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+        Assert.Contains("Points earned this board: 10", device.Screen());
         device = Host.Restart(device);
         device.Wait(TimeSpan.FromSeconds(2));
         Assert.DoesNotContain("WelcomePopup", device.Screen());

@@ -15,6 +15,7 @@ public class GameboardJobTests
         var screen = device.Screen();
         Assert.Contains("2500", screen);
         Assert.Equal(9, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        Assert.Contains("<https://media.example/seed/special-tile-test_specialtile_2.png> #SpecialTileImage", screen);
 
         device.Tap("+5");
         device.Wait(TimeSpan.FromSeconds(3));
@@ -138,20 +139,23 @@ public class SurveyJobTests
     }
 }
 
-// Job 17: the board's last mission done, the cleared board (summer theme) shows the points it earned; "Keep going" fetches the new missions.
+// Job 17: the board's last mission done, the cleared board (summer theme) shows the points it earned (a skipped mission adds
+// none); "Keep going" fetches the new missions.
 public class BoardClearedJobTests
 {
     static readonly Guid QuickCheckIn = Guid.Parse("ad1127b0-da32-5d3a-b360-455c0139fa6a");
+
+    static readonly Guid WhereDoYouShop = Guid.Parse("c313c83a-45d3-51b8-9441-10e4dd9317ea");
 
     [Fact]
     public void The_last_tile_done_shows_the_cleared_board_and_keep_going_brings_the_new_missions()
     {
         using var device = Host.LogInAsDemo(member =>
         {
-            foreach (var mission in SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Where(m => m.mission_id != QuickCheckIn))
+            foreach (var mission in SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Where(m => m.mission_id != QuickCheckIn && m.mission_id != WhereDoYouShop))
                 member.SkippedMissions.Add(mission.mission_id);
         });
-        Assert.Equal(1, device.Screen().Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        Assert.Equal(2, device.Screen().Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
 
         device.Tap("+5");
         device.Wait(TimeSpan.FromSeconds(2));
@@ -159,9 +163,15 @@ public class BoardClearedJobTests
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(3));
         Host.CloseChallengesMilestone(device);
+        device.Tap("+15");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Tap("Skip");
+        device.Tap("Okay");
+        device.Wait(TimeSpan.FromSeconds(3));
         var screen = device.Screen();
         Assert.Contains("Hello Summer!", screen);
         Assert.Contains("+5", screen);
+        Assert.Contains("Points earned this board: 5", screen);
 
         // new missions reach the backend
         var member = SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example");
@@ -171,8 +181,9 @@ public class BoardClearedJobTests
 
         screen = device.Screen();
         Assert.DoesNotContain("Hello Summer!", screen);
-        // five tiles: four show their mission's points; the tile that held the finished mission shows none (it opens an unclaimed one)
-        Assert.Equal(4, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
+        // five tiles: three show their mission's points; the two that held the answered and the skipped mission show none
+        // (they open unclaimed ones)
+        Assert.Equal(3, screen.Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
         Assert.Contains("+20 #PointsOnTile_Label", screen);
         Assert.Empty(device.Crashes);
     }

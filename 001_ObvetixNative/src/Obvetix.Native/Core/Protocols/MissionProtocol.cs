@@ -211,7 +211,8 @@ namespace Obvetix.Native.Core.Protocols
             return ExecuteFunctionAsync(nameof(SubmitActionResponseAsync), async () =>
             {
                 var before = UserProtocol.CurrentUser;
-                var result = IsInTutorial(before)
+                var tutorial = IsInTutorial(before);
+                var result = tutorial
                     ? await SDK.RespondToTutorialActionAsync(input)
                     : await SDK.RespondToActionAsync(mission.brand_id, mission.mission_id, input);
 
@@ -230,7 +231,7 @@ namespace Obvetix.Native.Core.Protocols
                     // The last action was answered: the mission is done and its points are earned.
                     mission.mission_status = MissionStatus.Completed;
                     Database.DeleteMission(mission.mission_id.ToString());
-                    SetPointsFromLastMission(PointsOf(result.meta) - PointsOf(before));
+                    SetPointsFromLastMission(PointsOf(result.meta, tutorial) - PointsOf(before, tutorial));
                     API.SegmentAnalytics.TrackMissionCompleted(mission, tile);
                     Messaging.Send(new MessageData.MissionCompletedMessage());
                 }
@@ -257,6 +258,8 @@ namespace Obvetix.Native.Core.Protocols
                 var result = await SDK.SkipMissionAsync(new SkipAnswerInput { brand_id = mission.brand_id, mission_id = mission.mission_id });
                 if (result != null && result.IsSuccessResult())
                 {
+                    // A skipped mission earns nothing.
+                    SetPointsFromLastMission(0);
                     Database.DeleteMission(mission.mission_id.ToString());
                     API.SegmentAnalytics.TrackMissionSkipped(mission, tile);
                 }
@@ -342,7 +345,10 @@ namespace Obvetix.Native.Core.Protocols
 
         public int PeekPointsDifferential() => _pointsFromLastMission;
 
-        private static int PointsOf(UserSlim user) => user == null ? 0 : user.total_points + user.tutorial_points;
+        /// <summary>
+        /// The member's points in the count a mission adds to: the tutorial's points while in the tutorial, else the total.
+        /// </summary>
+        private static int PointsOf(UserSlim user, bool tutorial) => user == null ? 0 : tutorial ? user.tutorial_points : user.total_points;
 
         #endregion
 

@@ -115,6 +115,8 @@ namespace Obvetix.Native.Pages.Fragments.Dashboard
                 {
                     tile.CurrentTranslationY = Math.Max(tile.TargetTranslationY, 0);
                     tile.CurrentOpacity = tile.TargetOpacity;
+                    TileFragments[tile.Position - 1].AnimateSpecialTileImageFallAsync(durationEachMS).SafeFireAndForget();
+                    TileFragments[tile.Position - 1].AnimateTotalPointsFallAsync(durationEachMS).SafeFireAndForget();
                 }
                 onComplete?.Invoke();
             });
