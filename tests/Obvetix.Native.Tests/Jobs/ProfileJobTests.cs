@@ -218,7 +218,10 @@ public class ProfileJobTests
         device.Tap("1");
         Assert.Single(device.Screen().Split('\n'), l => l.StartsWith("Child "));
         device.Tap("Female");
-        device.Type("YYYY", "2015");
+        device.Type("YYYY", "2099");
+        Assert.Contains("Please enter a valid year", device.Screen());
+        device.Type("2099", "2015");
+        Assert.DoesNotContain("Please enter a valid year", device.Screen());
         NextAndSave(device, 1);
 
         Assert.Equal("I have children at home", Stored.parenting_name);

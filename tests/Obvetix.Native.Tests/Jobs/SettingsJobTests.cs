@@ -33,11 +33,18 @@ public class SettingsJobTests
         using var device = OpenSettings();
         device.Tap("SettingsFragment_AccountMenu");
         device.Wait(TimeSpan.FromSeconds(1));
+        var member = SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example");
+        // an emptied first name is refused with the editor's message
+        device.Type("AccountFragment_FirstNameEntryField", "");
+        device.Tap("AccountFragment_SaveButton");
+        device.Wait(TimeSpan.FromSeconds(2));
+        Assert.Contains("First Name is required", device.Screen());
+        Assert.Equal("Demo", member.User.first_name);
         device.Type("AccountFragment_FirstNameEntryField", "Dana");
+        Assert.DoesNotContain("First Name is required", device.Screen());
         device.Tap("AccountFragment_SaveButton");
         device.Wait(TimeSpan.FromSeconds(2));
 
-        var member = SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example");
         Assert.Equal("Dana", member.User.first_name);
         Assert.Contains("Hi, Dana", device.Screen());
 

@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using System.Windows.Input;
+using Obvetix.Native.Core;
 using Obvetix.Native.Core.Enums;
 
 namespace Obvetix.Native.Controls.Editors;
@@ -7,7 +8,8 @@ namespace Obvetix.Native.Controls.Editors;
 /// <summary>
 /// A labelled text field that checks what is typed: IsValid tells the view model whether the text meets the
 /// field's rules (IsRequired, MinLength, MaxLength, IsEmail, IsNumeric, IsPhoneNumber); WasTouched turns true once
-/// the member has typed or left the field; the view model's CustomErrorMessage shows under it while IsCustomErrorVisible.
+/// the member has typed or left the field, and from then on the broken rule's message shows under it; the view model's
+/// CustomErrorMessage shows there instead while IsCustomErrorVisible.
 /// </summary>
 public class TextEditor : ContentView
 {
@@ -16,7 +18,7 @@ public class TextEditor : ContentView
 
 	public static readonly BindableProperty LabelTextProperty = Rule(nameof(LabelText), typeof(string));
 	public static readonly BindableProperty EntryTextProperty = BindableProperty.Create(nameof(EntryText), typeof(string), typeof(TextEditor), null, BindingMode.TwoWay,
-		propertyChanged: (b, o, n) => ((TextEditor)b).Apply());
+		propertyChanged: (b, o, n) => ((TextEditor)b).ApplyText());
 	public static readonly BindableProperty PlaceholderTextProperty = Rule(nameof(PlaceholderText), typeof(string));
 	public static readonly BindableProperty LabelFontFamilyProperty = Rule(nameof(LabelFontFamily), typeof(string));
 	public static readonly BindableProperty IsRequiredProperty = Rule(nameof(IsRequired), typeof(bool), false);
@@ -33,7 +35,8 @@ public class TextEditor : ContentView
 	public static readonly BindableProperty TrailingIconKindProperty = BindableProperty.Create(nameof(TrailingIconKind), typeof(EntryTrailingIconKind), typeof(TextEditor), EntryTrailingIconKind.None);
 	public static readonly BindableProperty IsAutoFocusPreventableProperty = BindableProperty.Create(nameof(IsAutoFocusPreventable), typeof(bool), typeof(TextEditor), false);
 	public static readonly BindableProperty IsValidProperty = BindableProperty.Create(nameof(IsValid), typeof(bool), typeof(TextEditor), true, BindingMode.OneWayToSource);
-	public static readonly BindableProperty WasTouchedProperty = BindableProperty.Create(nameof(WasTouched), typeof(bool), typeof(TextEditor), false, BindingMode.TwoWay);
+	public static readonly BindableProperty WasTouchedProperty = BindableProperty.Create(nameof(WasTouched), typeof(bool), typeof(TextEditor), false, BindingMode.TwoWay,
+		propertyChanged: (b, o, n) => ((TextEditor)b).Apply());
 	public static readonly BindableProperty IsEntryFocusedProperty = BindableProperty.Create(nameof(IsEntryFocused), typeof(bool), typeof(TextEditor), false, BindingMode.OneWayToSource);
 	public static readonly BindableProperty IsCustomErrorVisibleProperty = BindableProperty.Create(nameof(IsCustomErrorVisible), typeof(bool), typeof(TextEditor), false, BindingMode.TwoWay,
 		propertyChanged: (b, o, n) => ((TextEditor)b).Apply());
@@ -47,13 +50,13 @@ public class TextEditor : ContentView
 	{
 		_entry.TextChanged += (s, e) =>
 		{
-			if (EntryText != e.NewTextValue)
-				EntryText = e.NewTextValue;
 			if (_entry.IsFocused)
 			{
 				WasTouched = true;
 				IsCustomErrorVisible = false;
 			}
+			if (EntryText != e.NewTextValue)
+				EntryText = e.NewTextValue;
 		};
 		_entry.Focused += (s, e) => IsEntryFocused = true;
 		_entry.Unfocused += (s, e) =>
@@ -88,10 +91,28 @@ public class TextEditor : ContentView
 	public bool IsCustomErrorVisible { get => (bool)GetValue(IsCustomErrorVisibleProperty); set => SetValue(IsCustomErrorVisibleProperty, value); }
 	public string CustomErrorMessage { get => (string)GetValue(CustomErrorMessageProperty); set => SetValue(CustomErrorMessageProperty, value); }
 
+	public string Text_Error_Field => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingleLine_Field, "This field");
+	public string Text_Error_Empty => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingleLine_Empty, "{0} is required");
+	public string Text_Error_Minimum_Length => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingleLine_Minimum_Length, "Please enter at least {0} characters");
+	public string Text_Error_Maximum_Length => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingleLine_Maximum_Length, "Please enter no more than {0} characters");
+	public string Text_Error_Email => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingleLine_Valid_Email, "Please enter a valid email");
+	public string Text_Error_Numeric => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingelLine_Numeric, "Please enter numbers only");
+	public string Text_Error_Phone => API.Language.Localize(I18NTokenSection.entry, I18NToken.SingleLine_Invalid_Phone, "Please enter a valid phone number");
+
 	/// <summary>
 	/// Puts the caret in the field.
 	/// </summary>
 	public new bool Focus() => _entry.Focus();
+
+	/// <summary>
+	/// Shows the text the caller set in the field.
+	/// </summary>
+	void ApplyText()
+	{
+		if (_entry.Text != EntryText)
+			_entry.Text = EntryText;
+		Apply();
+	}
 
 	void Apply()
 	{
@@ -105,25 +126,29 @@ public class TextEditor : ContentView
 		_entry.ReturnCommand = ReturnCommand;
 		_entry.MaxLength = MaxLength ?? int.MaxValue;
 		_entry.Keyboard = IsNumeric ? Keyboard.Numeric : IsPhoneNumber ? Keyboard.Telephone : IsEmail ? Keyboard.Email : Keyboard.Default;
-		if (_entry.Text != EntryText)
-			_entry.Text = EntryText;
-		_error.Text = CustomErrorMessage;
-		_error.IsVisible = IsCustomErrorVisible && !string.IsNullOrEmpty(CustomErrorMessage);
-		IsValid = Validate(EntryText);
+		var error = Validate(EntryText);
+		_error.Text = IsCustomErrorVisible ? CustomErrorMessage : WasTouched ? error : null;
+		_error.IsVisible = !string.IsNullOrEmpty(_error.Text);
+		IsValid = error == null;
 	}
 
-	bool Validate(string text)
+	/// <summary>
+	/// The message of the first rule the text breaks (null when it meets them all).
+	/// </summary>
+	string Validate(string text)
 	{
 		if (string.IsNullOrWhiteSpace(text))
-			return !IsRequired;
-		if (text.Length < (MinLength ?? 0) || text.Length > (MaxLength ?? int.MaxValue))
-			return false;
+			return IsRequired ? string.Format(Text_Error_Empty, string.IsNullOrEmpty(LabelText) ? Text_Error_Field : LabelText) : null;
+		if (text.Length < (MinLength ?? 0))
+			return string.Format(Text_Error_Minimum_Length, MinLength);
+		if (text.Length > (MaxLength ?? int.MaxValue))
+			return string.Format(Text_Error_Maximum_Length, MaxLength);
 		if (IsEmail && !Regex.IsMatch(text.Trim(), @"^[^@\s]+@[^@\s]+\.[^@\s]+$"))
-			return false;
+			return Text_Error_Email;
 		if (IsNumeric && !text.All(char.IsDigit))
-			return false;
+			return Text_Error_Numeric;
 		if (IsPhoneNumber && (!Regex.IsMatch(text, @"^[\d\s\-\.\(\)]+$") || text.Count(char.IsDigit) is < 7 or > 15))
-			return false;
-		return true;
+			return Text_Error_Phone;
+		return null;
 	}
 }
