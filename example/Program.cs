@@ -8,6 +8,8 @@ using Microsoft.Maui.Hosting;
 using Obvetix.Native;
 using Suzy.SDK.Backend;
 
+// the phone's locale: an Android device set to English (United States)
+System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("en-US");
 var instrumentation = new Android.App.Instrumentation();
 var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
 instrumentation.CallApplicationOnCreate(application);
