@@ -1,5 +1,5 @@
-// Stand-in for CommunityToolkit.Maui (not served): the Expander. A tap on its header toggles IsExpanded, runs
-// Command with CommandParameter and raises ExpandedChanged; its content is shown only while expanded.
+// Stand-in for CommunityToolkit.Maui (not served): the Expander. A tap on its header toggles IsExpanded; whenever
+// IsExpanded changes it runs Command with CommandParameter and raises ExpandedChanged; its content is shown only while expanded.
 using System.Windows.Input;
 using CommunityToolkit.Maui.Core;
 
@@ -25,7 +25,7 @@ namespace CommunityToolkit.Maui.Views
         public static new readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(Expander), null,
             propertyChanged: (b, o, n) => ((Expander)b).BodyChanged((View?)o, (View?)n));
         public static readonly BindableProperty IsExpandedProperty = BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(Expander), false, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((Expander)b).Update());
+            propertyChanged: (b, o, n) => ((Expander)b).ExpandedChangedTo((bool)n!));
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(Expander), null);
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(Expander), null);
 
@@ -85,14 +85,16 @@ namespace CommunityToolkit.Maui.Views
             }
         }
 
-        void HeaderTapped()
+        void HeaderTapped() => IsExpanded = !IsExpanded;
+
+        void ExpandedChangedTo(bool isExpanded)
         {
-            IsExpanded = !IsExpanded;
+            Update();
             if (Command?.CanExecute(CommandParameter) == true)
             {
                 Command.Execute(CommandParameter);
             }
-            ExpandedChanged?.Invoke(this, new ExpandedChangedEventArgs(IsExpanded));
+            ExpandedChanged?.Invoke(this, new ExpandedChangedEventArgs(isExpanded));
         }
     }
 }

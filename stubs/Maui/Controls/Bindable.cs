@@ -173,9 +173,10 @@ namespace Microsoft.Maui.Controls
             s.Inherited = (flags & SetFlags.Inherited) != 0;
             if (same) return;
             property.Changing?.Invoke(this, old!, value!);
-            Changed(property, old, value);
+            // as in MAUI, a two-way binding's source takes the value before the change is announced
             if ((flags & SetFlags.FromBinding) == 0 && s.Binding is { Mode: BindingMode.TwoWay or BindingMode.OneWayToSource } b)
                 b.UpdateSource(value);
+            Changed(property, old, value);
         }
 
         void Changed(BindableProperty property, object? old, object? value)
