@@ -1085,9 +1085,10 @@ namespace Obvetix.Native.Core.Protocols
         {
             return ExecuteFunctionAsync(async () =>
             {
-                //Cache Invalidation
+                //Cache Invalidation (points earned since the read make it stale)
                 if (_lastChallengesRetrieveDate.HasValue &&
-                    (DateTime.Now - _lastChallengesRetrieveDate.Value).TotalSeconds < SECONDS_FOR_CHALLENGES_CACHE)
+                    (DateTime.Now - _lastChallengesRetrieveDate.Value).TotalSeconds < SECONDS_FOR_CHALLENGES_CACHE &&
+                    _retrievedChallenges?.meta?.total_points == UserProtocol.CurrentUser?.total_points)
                 {
                     return _retrievedChallenges;
                 }

@@ -1278,6 +1278,8 @@ public class GameboardViewModel : BaseViewModel
             {
                 if (actionRouteInfo.Tile.Position == tile.Position)
                 {
+                    // the board's tile at the mission's position (the board may have been rebuilt while the mission was open)
+                    actionRouteInfo.Tile = tile;
                     shouldAddToList = true;
                 }
                 else if (shouldAddToList && tile.Complete == false && tile.Blank == false && (tile.Row - tile.CurrentDrop) > 0)
@@ -1308,6 +1310,7 @@ public class GameboardViewModel : BaseViewModel
                 {
                     if (actionRouteInfo.Tile.Position == tile.Position)
                     {
+                        actionRouteInfo.Tile = tile;
                         shouldCaptureTile = true;
                     }
                     else if (shouldCaptureTile && tile.Complete == false && tile.Blank == false && (tile.Row - tile.CurrentDrop) > 0)
