@@ -1558,6 +1558,9 @@ namespace Obvetix.Native.ViewModels
         {
             return ExecuteMethodAsync(nameof(ShowChallengesIntroModalIfNecessaryAsync), async () =>
             {
+                // the intro shown (its challenges not started yet) is not asked for again
+                if (API.PopupNavigation.PopupStack.OfType<ChallengesIntroPopup>().Any()) return;
+
                 var challenges = await ChallengeProtocol.GetChallengesForIntroModalIfNecessaryAsync();
                 if (challenges == null || challenges.Count == 0) return;
 
