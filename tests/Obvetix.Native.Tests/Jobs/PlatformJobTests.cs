@@ -256,6 +256,7 @@ public class PlatformJobTests
         device.Tap("Great");
         device.Tap("MultipleChoiceQuestionPage_SubmitButton");
         device.Wait(TimeSpan.FromSeconds(3));
+        Host.CloseChallengesMilestone(device); // the instant redemption challenge's first milestone (1/3)
         device.Tap("Keep going");
         device.Wait(TimeSpan.FromSeconds(3));
         Assert.DoesNotContain("#PointsOnTile_Label", device.Screen());
