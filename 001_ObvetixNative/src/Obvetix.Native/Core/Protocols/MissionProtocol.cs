@@ -232,7 +232,7 @@ namespace Obvetix.Native.Core.Protocols
                     // The last action was answered: the mission is done and its points are earned.
                     mission.mission_status = MissionStatus.Completed;
                     Database.DeleteMission(mission.mission_id.ToString());
-                    SetPointsFromLastMission(PointsOf(result.meta, tutorial) - PointsOf(before, tutorial));
+                    SetPointsFromLastMission(PointsOf(result.meta) - PointsOf(before));
                     API.SegmentAnalytics.TrackMissionCompleted(mission, tile);
                     Messaging.Send(new MessageData.MissionCompletedMessage());
                 }
@@ -349,7 +349,7 @@ namespace Obvetix.Native.Core.Protocols
         /// <summary>
         /// The member's points in the count a mission adds to: the tutorial's points while in the tutorial, else the total.
         /// </summary>
-        private static int PointsOf(UserSlim user, bool tutorial) => user == null ? 0 : tutorial ? user.tutorial_points : user.total_points;
+        private static int PointsOf(UserSlim user) => user == null ? 0 : IsInTutorial(user) ? user.tutorial_points : user.total_points;
 
         #endregion
 
