@@ -166,9 +166,9 @@ namespace Obvetix.Native.Core
                         }
                         else if (route.IsLatestAppRequired && await API.Application.GetIsAppUpdateRequiredAsync() is { } updateRequired && updateRequired.IsSuccessResult() && updateRequired.item.required)
                         {
-                                API.Logger.LogDebug("Latest app is required and user is not on the latest app", nameof(ProcessDeepLinkAsync));
-                                SetAsDeferredProcessing(deepLinkResult, route);
-                                await MainApp.ShowUpdateRequiredPromptAsync();
+                            API.Logger.LogDebug("Latest app is required and user is not on the latest app", nameof(ProcessDeepLinkAsync));
+                            SetAsDeferredProcessing(deepLinkResult, route);
+                            await MainApp.ShowUpdateRequiredPromptAsync();
                         }
                         else
                         {
