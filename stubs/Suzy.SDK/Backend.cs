@@ -1156,7 +1156,7 @@ namespace Suzy.SDK.Backend
             m.Redemptions.Add(utr);
             if (verify) SendRedemptionCode(m, utr);
             if (m.Goal?.track_reward_id == reward.track_reward_id)
-                m.Goal.user_reward_goal_status = verify ? UserRewardGoalStatus.complete : UserRewardGoalStatus.FulfilledAndVerified;
+                m.Goal.user_reward_goal_status = UserRewardGoalStatus.complete;
             result.meta = utr.user_track_reward_id.ToString();
             result.detail = Detail(m);
             result.detail.user_track_reward = utr;
@@ -1194,7 +1194,6 @@ namespace Suzy.SDK.Backend
             m.RedemptionCodes.Remove(id);
             utr.verification_completed_utc = Now;
             utr.reward_status = RewardStatus.Approved;
-            if (m.Goal?.track_reward_id == utr.track_reward_id) m.Goal.user_reward_goal_status = UserRewardGoalStatus.FulfilledAndVerified;
             result.detail = Detail(m);
             result.detail.user_track_reward = utr;
             result.success = true;

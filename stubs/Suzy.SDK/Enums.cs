@@ -26,7 +26,7 @@ namespace Suzy.SDK.Models
 
     public enum RewardStatus { Requested = 0, Pending = 1, Approved = 2, EmailPending = 3, CardSent = 4, Donated = 5, PendingVerification = 6, Returned = 7, Refunded = 8 }
 
-    public enum UserRewardGoalStatus { InProgress = 0, complete = 1, FulfilledAndVerified = 2 }
+    public enum UserRewardGoalStatus { InProgress = 0, complete = 1, FulfilledAndVerified = 1 }
 
     public enum ChallengeType { Mission = 0, TotalMissions = 0, Streak = 1, MissionStreak = 1, InfiniteStreak = 2, Phase = 3 }
 

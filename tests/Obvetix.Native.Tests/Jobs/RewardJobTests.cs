@@ -212,6 +212,12 @@ public class RewardJobTests
         Assert.Equal(UserRewardGoalStatus.FulfilledAndVerified, Demo.Goal.user_reward_goal_status);
         Assert.DoesNotContain("Popup ==", device.Screen());
         Assert.Empty(device.Crashes);
+        // the claimed goal is done: the next start offers to set a new one
+        using var restarted = Host.Restart(device);
+        restarted.Tap("Rewards");
+        restarted.Wait(TimeSpan.FromSeconds(2));
+        Assert.DoesNotContain("RedeemFragment_ClaimRewardGoalButton", restarted.Screen());
+        Assert.Contains("RedeemFragment_SetRewardGoalButton", restarted.Screen());
     }
 
     [Fact]
