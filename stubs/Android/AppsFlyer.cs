@@ -83,9 +83,6 @@ namespace Com.Appsflyer
 
         public static AppsFlyerLib Instance { get; } = new();
 
-        /// <summary>The links handed to PerformOnAppAttribution, oldest first.</summary>
-        public IReadOnlyList<string> AttributedLinks { get { lock (_attributed) return _attributed.ToList(); } }
-
         public void SubscribeForDeepLink(IDeepLinkListener listener) => _deepLinkListener = listener;
 
         public void Start(Android.Content.Context? context)

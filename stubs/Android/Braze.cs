@@ -1,6 +1,6 @@
-// Stands in for the Braze Android SDK binding (Com.Braze, not served): the calls the app makes are recorded in
-// Braze.Recorded and nothing is sent; there is no Braze service on this device. A push the device receives and taps
-// (HandlePush) is played as the SDK does: its events go to the subscribers, the tap opens what the notification opens.
+// Stands in for the Braze Android SDK binding (Com.Braze, not served): nothing the app logs is sent; there is no
+// Braze service on this device. A push the device receives and taps (HandlePush) is played as the SDK does: its
+// events go to the subscribers, the tap opens what the notification opens.
 namespace Com.Braze
 {
     using Android.Content;
@@ -10,13 +10,9 @@ namespace Com.Braze
     using Com.Braze.Models.Outgoing;
     using Com.Braze.Models.Push;
 
-    // One recorded call: Kind is changeUser, logCustomEvent or requestImmediateDataFlush.
-    public record BrazeCall(string Kind, string? UserId, string? Name, IReadOnlyDictionary<string, string>? Properties);
-
     public class Braze : Java.Lang.Object
     {
         static Braze? _instance;
-        static readonly List<BrazeCall> RecordedCalls = new();
         readonly Context _application = Android.App.Application.Context;
         readonly List<IEventSubscriber> _pushSubscribers = new();
 
@@ -25,26 +21,15 @@ namespace Com.Braze
         /// <summary>Builds the push notifications (Braze's own when null).</summary>
         public static IBrazeNotificationFactory? CustomBrazeNotificationFactory { get; set; }
 
-        /// <summary>The current user's id (ChangeUser), null while anonymous.</summary>
-        public string? CurrentUserId { get; private set; }
-
-        // Every call made on the Braze instance, oldest first.
-        public static IReadOnlyList<BrazeCall> Recorded { get { lock (RecordedCalls) return RecordedCalls.ToList(); } }
-
         // One instance per process: an application created again (the program started again) gets a new one.
         public static Braze GetInstance(Context? context) =>
             _instance != null && _instance._application == Android.App.Application.Context ? _instance : _instance = new Braze();
 
-        public void ChangeUser(string? userId)
-        {
-            CurrentUserId = userId;
-            Record(new BrazeCall("changeUser", userId, null, null));
-        }
+        public void ChangeUser(string? userId) { }
 
-        public void LogCustomEvent(string? eventName, BrazeProperties? properties = null)
-            => Record(new BrazeCall("logCustomEvent", CurrentUserId, eventName, properties?.Properties));
+        public void LogCustomEvent(string? eventName, BrazeProperties? properties = null) { }
 
-        public void RequestImmediateDataFlush() => Record(new BrazeCall("requestImmediateDataFlush", CurrentUserId, null, null));
+        public void RequestImmediateDataFlush() { }
 
         public void SubscribeToPushNotificationEvents(IEventSubscriber subscriber) => _pushSubscribers.Add(subscriber);
 
@@ -60,8 +45,6 @@ namespace Com.Braze
         }
 
         void TriggerPushEvent(BrazePushEvent pushEvent) { foreach (var subscriber in _pushSubscribers.ToList()) subscriber.Trigger(pushEvent); }
-
-        static void Record(BrazeCall call) { lock (RecordedCalls) RecordedCalls.Add(call); }
     }
 }
 
@@ -69,9 +52,7 @@ namespace Com.Braze.Models.Outgoing
 {
     public class BrazeProperties : Java.Lang.Object
     {
-        readonly Dictionary<string, string> _properties = new();
-        public IReadOnlyDictionary<string, string> Properties => new Dictionary<string, string>(_properties);
-        public BrazeProperties AddProperty(string key, string? value) { _properties[key] = value ?? ""; return this; }
+        public BrazeProperties AddProperty(string key, string? value) => this;
     }
 }
 

@@ -9,7 +9,6 @@ namespace Android.Content
     {
         protected Context() { }
         protected Context(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
-        public virtual Context ApplicationContext => Android.App.Application.Context;
     }
 
     public class ContextWrapper : Context
@@ -50,7 +49,6 @@ namespace Android.Content
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent PutExtras(Bundle? extras) { if (extras != null) (_extras ??= new Bundle()).PutAll(extras); return this; }
         public Intent PutExtra(string name, string? value) { (_extras ??= new Bundle()).PutString(name, value); return this; }
-        public Intent PutExtra(string name, int value) { (_extras ??= new Bundle()).PutInt(name, value); return this; }
         public string? GetStringExtra(string name) => _extras?.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => _extras == null ? defaultValue : _extras.GetInt(name, defaultValue);
     }

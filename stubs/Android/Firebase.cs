@@ -8,8 +8,6 @@ namespace Firebase
 
         FirebaseApp() { }
 
-        public static FirebaseApp Instance => _instance ?? throw new InvalidOperationException("FirebaseApp.InitializeApp was not called.");
-
         public static FirebaseApp InitializeApp(Android.Content.Context? context) => _instance ??= new FirebaseApp();
     }
 }

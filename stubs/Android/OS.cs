@@ -1,8 +1,6 @@
-// Stands in for Android.OS (Mono.Android): Bundle, the key-value map that intents and notifications carry, and Handler.
+// Stands in for Android.OS (Mono.Android): Bundle, the key-value map that intents and notifications carry.
 namespace Android.OS
 {
-    public class Handler : Java.Lang.Object { }
-
     public sealed class Bundle : Java.Lang.Object
     {
         readonly Dictionary<string, object?> _values = new();

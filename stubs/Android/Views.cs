@@ -15,7 +15,6 @@ namespace Android.Views
         public WindowManagerFlags Flags { get; private set; }
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
     }
 
     public class View : Java.Lang.Object
@@ -23,18 +22,7 @@ namespace Android.Views
         public View(Context? context) { Context = context; }
         public Context? Context { get; }
         public Android.Graphics.Drawables.Drawable? Background { get; set; }
-        public int PaddingLeft { get; private set; }
-        public int PaddingTop { get; private set; }
-        public int PaddingRight { get; private set; }
-        public int PaddingBottom { get; private set; }
         public bool IsFocused { get; private set; }
-        public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
-        /// <summary>Takes the focus in its activity (Activity.CurrentFocus).</summary>
-        public bool RequestFocus()
-        {
-            if (Context is Android.App.Activity activity) activity.CurrentFocus = this;
-            return IsFocused = true;
-        }
         public void ClearFocus()
         {
             if (Context is Android.App.Activity activity && activity.CurrentFocus == this) activity.CurrentFocus = null;
@@ -156,11 +144,7 @@ namespace Android.Media
     public class ImageReader : Java.Lang.Object
     {
         readonly Queue<Image> _images = new();
-        IOnImageAvailableListener? _listener;
-
-        public void SetOnImageAvailableListener(IOnImageAvailableListener? listener, Android.OS.Handler? handler) => _listener = listener;
         public Image? AcquireNextImage() => _images.Count > 0 ? _images.Dequeue() : null;
-        public void QueueImage(Image image) { _images.Enqueue(image); _listener?.OnImageAvailable(this); }
 
         public interface IOnImageAvailableListener
         {
@@ -178,14 +162,10 @@ namespace Android.Webkit
 
     public interface IValueCallback
     {
-        void OnReceiveValue(Java.Lang.Object? value);
     }
 
     public class WebSettings : Java.Lang.Object
     {
-        public bool SupportZoom { get; private set; }
-        public bool BuiltInZoomControls { get; set; }
-        public void SetSupportZoom(bool support) => SupportZoom = support;
     }
 
     /// <summary>A web view without a renderer: it keeps its settings and client, runs the page's inline scripts and the
@@ -200,7 +180,6 @@ namespace Android.Webkit
         ReCaptchaWidget? _widget;
         public WebView(Context? context) : base(context) { }
         public WebSettings Settings { get; } = new();
-        public IReadOnlyList<string> EvaluatedScripts => _scripts;
         public string? Url { get; private set; }
         string? _html;
 

@@ -86,10 +86,6 @@ namespace Microsoft.Maui
         /// <summary>Shows an alert with buttons (the first is the cancel button) and waits for a tap on one (null: dismissed).</summary>
         public static Task<string?> ShowAlert(string? title, string? message, params string[] buttons) => Alerts.Show(title, message, buttons);
 
-        /// <summary>Shows a prompt with a text field; the answer is the text, or null when cancelled.</summary>
-        public static Task<string?> ShowPrompt(string? title, string? message, string accept, string cancel, string? placeholder = null, string initialValue = "")
-            => Alerts.Prompt(title, message, accept, cancel, placeholder, initialValue);
-
         static readonly List<string> _loading = new();
         /// <summary>A loading indicator over the screen (shown as "(loading) text" until hidden).</summary>
         public static void ShowLoading(string? text) { lock (_loading) _loading.Add(text ?? ""); }

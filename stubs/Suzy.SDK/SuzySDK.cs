@@ -220,15 +220,4 @@ namespace Suzy.SDK.Public
             public static void Alert(string message, string title) => AlertShown?.Invoke(message, title);
         }
     }
-
-    public static class BridgeProvider
-    {
-        public static readonly SurveyBridge Interface = new SurveyBridge();
-    }
-
-    // The bridge to the SDK's embedded survey views; none is embedded here, so there is no listener to remove.
-    public class SurveyBridge
-    {
-        public void RemoveAllSurveyListeners() { }
-    }
 }

@@ -14,8 +14,6 @@ namespace Mopups.Interfaces
         Task PopAsync(bool animate = true);
 
         Task PopAllAsync(bool animate = true);
-
-        Task RemovePageAsync(PopupPage page, bool animate = true);
     }
 }
 
@@ -54,15 +52,6 @@ namespace Mopups.Services
             {
                 TextDevice.HidePopup(page);
             }
-        });
-
-        public Task RemovePageAsync(PopupPage page, bool animate = true) => MainThread.InvokeOnMainThreadAsync(() =>
-        {
-            if (!PopupStack.Contains(page))
-            {
-                throw new InvalidOperationException("The page has not been pushed yet or has been removed already");
-            }
-            TextDevice.HidePopup(page);
         });
     }
 }

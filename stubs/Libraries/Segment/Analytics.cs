@@ -1,4 +1,4 @@
-// Stand-in for Segment.Analytics.CSharp (not served): records each call in Analytics.Recorded and sends nothing.
+// Stand-in for Segment.Analytics.CSharp (not served): sends nothing.
 using Segment.Analytics.Utilities;
 
 namespace Segment.Analytics
@@ -16,15 +16,9 @@ namespace Segment.Analytics
         public IStorageProvider? StorageProvider { get; }
     }
 
-    // One recorded call: Kind is identify, alias, screen, track, flush or reset.
-    public record AnalyticsCall(string Kind, string? UserId, string? Name, IReadOnlyDictionary<string, object>? Properties);
-
     public class Analytics
     {
-        static readonly List<AnalyticsCall> RecordedCalls = new();
-
         string _anonymousId = Guid.NewGuid().ToString();
-        string? _userId;
 
         public Analytics(Configuration configuration)
         {
@@ -33,54 +27,20 @@ namespace Segment.Analytics
 
         public Configuration Configuration { get; }
 
-        // Every call made on any Analytics, oldest first.
-        public static IReadOnlyList<AnalyticsCall> Recorded
-        {
-            get
-            {
-                lock (RecordedCalls)
-                {
-                    return RecordedCalls.ToList();
-                }
-            }
-        }
-
         public string AnonymousId() => _anonymousId;
 
-        public void Identify(string userId, Dictionary<string, object>? traits = null)
-        {
-            _userId = userId;
-            Record("identify", null, traits);
-        }
+        public void Identify(string userId, Dictionary<string, object>? traits = null) { }
 
-        public void Alias(string newId)
-        {
-            Record("alias", newId, null);
-            _userId = newId;
-        }
+        public void Alias(string newId) { }
 
-        public void Screen(string title, Dictionary<string, object>? properties = null) => Record("screen", title, properties);
+        public void Screen(string title, Dictionary<string, object>? properties = null) { }
 
-        public void Track(string name, Dictionary<string, object>? properties = null) => Record("track", name, properties);
+        public void Track(string name, Dictionary<string, object>? properties = null) { }
 
-        public void Flush() => Record("flush", null, null);
+        public void Flush() { }
 
-        // Forgets the user and starts a new anonymous id, as after a logout.
-        public void Reset()
-        {
-            Record("reset", null, null);
-            _userId = null;
-            _anonymousId = Guid.NewGuid().ToString();
-        }
-
-        void Record(string kind, string? name, Dictionary<string, object>? properties)
-        {
-            var call = new AnalyticsCall(kind, _userId ?? _anonymousId, name, properties is null ? null : new Dictionary<string, object>(properties));
-            lock (RecordedCalls)
-            {
-                RecordedCalls.Add(call);
-            }
-        }
+        // Starts a new anonymous id, as after a logout.
+        public void Reset() => _anonymousId = Guid.NewGuid().ToString();
     }
 }
 

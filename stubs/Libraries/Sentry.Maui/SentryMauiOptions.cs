@@ -1,5 +1,5 @@
 // Stand-in for Sentry.Maui (not served), over the served Sentry 7.0.1: the options the app sets in UseSentry.
-// The transport records each envelope Sentry would send (Recorded) and sends nothing.
+// The transport sends nothing.
 using Sentry.Extensibility;
 using Sentry.Protocol.Envelopes;
 
@@ -9,33 +9,12 @@ namespace Sentry.Maui
     {
         public SentryMauiOptions()
         {
-            Transport = new RecordingTransport();
+            Transport = new NoTransport();
         }
 
-        // Every envelope (event, session...) handed to the transport, oldest first.
-        public static IReadOnlyList<Envelope> Recorded
+        sealed class NoTransport : ITransport
         {
-            get
-            {
-                lock (RecordingTransport.Envelopes)
-                {
-                    return RecordingTransport.Envelopes.ToList();
-                }
-            }
-        }
-
-        sealed class RecordingTransport : ITransport
-        {
-            public static readonly List<Envelope> Envelopes = new();
-
-            public Task SendEnvelopeAsync(Envelope envelope, CancellationToken cancellationToken = default)
-            {
-                lock (Envelopes)
-                {
-                    Envelopes.Add(envelope);
-                }
-                return Task.CompletedTask;
-            }
+            public Task SendEnvelopeAsync(Envelope envelope, CancellationToken cancellationToken = default) => Task.CompletedTask;
         }
     }
 }

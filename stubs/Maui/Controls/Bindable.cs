@@ -55,16 +55,6 @@ namespace Microsoft.Maui.Controls
             => new(propertyName, returnType, declaringType, defaultValue, defaultBindingMode)
             { IsAttached = true, ValidateValue = validateValue, Changed = propertyChanged, Changing = propertyChanging, Coerce = coerceValue, DefaultCreator = defaultValueCreator };
 
-        public static BindablePropertyKey CreateReadOnly(string propertyName, Type returnType, Type declaringType, object? defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWayToSource, ValidateValueDelegate? validateValue = null,
-            BindingPropertyChangedDelegate? propertyChanged = null, BindingPropertyChangingDelegate? propertyChanging = null,
-            CoerceValueDelegate? coerceValue = null, CreateDefaultValueDelegate? defaultValueCreator = null)
-        {
-            var p = Create(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
-            p.IsReadOnly = true;
-            return new BindablePropertyKey(p);
-        }
-
         public override string ToString() => PropertyName;
     }
 
@@ -82,7 +72,7 @@ namespace Microsoft.Maui.Controls
         internal sealed class Slot
         {
             public object? Value;
-            public bool IsSet, FromStyle, Inherited, FromTrigger;
+            public bool IsSet, FromStyle, Inherited;
             public BindingExpressionBase? Binding;
             public string? DynamicKey;
         }
@@ -94,7 +84,6 @@ namespace Microsoft.Maui.Controls
                 propertyChanged: (b, o, n) => b.BindingContextChangedCore());
 
         public event PropertyChangedEventHandler? PropertyChanged;
-        public event PropertyChangingEventHandler? PropertyChanging;
         public event EventHandler? BindingContextChanged;
 
         public object? BindingContext
@@ -128,15 +117,11 @@ namespace Microsoft.Maui.Controls
             return property.DefaultValue;
         }
 
-        public bool IsSet(BindableProperty property) => GetSlot(property) is { IsSet: true, FromStyle: false, Inherited: false };
-
         public void SetValue(BindableProperty property, object? value)
         {
             if (property.IsReadOnly) throw new InvalidOperationException($"The BindableProperty \"{property.PropertyName}\" is readonly.");
             SetValueCore(property, value, SetFlags.None);
         }
-
-        public void SetValue(BindablePropertyKey propertyKey, object? value) => SetValueCore(propertyKey.BindableProperty, value, SetFlags.None);
 
         public void ClearValue(BindableProperty property)
         {
@@ -148,8 +133,6 @@ namespace Microsoft.Maui.Controls
             var now = GetValue(property);
             if (!Equals(old, now)) Changed(property, old, now);
         }
-
-        public void ClearValue(BindablePropertyKey propertyKey) => ClearValue(propertyKey.BindableProperty);
 
         internal void SetValueCore(BindableProperty property, object? value, SetFlags flags)
         {
@@ -202,20 +185,12 @@ namespace Microsoft.Maui.Controls
             s.Binding.Unapply(); s.Binding = null;
         }
 
-        internal BindingBase? GetBinding(BindableProperty property) => GetSlot(property)?.Binding?.Binding;
-
         public void SetDynamicResource(BindableProperty property, string key)
         {
             var s = SlotOf(property);
             s.DynamicKey = key;
             DynamicResources.Register(this);
             ApplyDynamicResource(property, key);
-        }
-
-        public void RemoveDynamicResource(BindableProperty property)
-        {
-            var s = GetSlot(property);
-            if (s != null) s.DynamicKey = null;
         }
 
         internal void ApplyDynamicResources()
@@ -228,8 +203,6 @@ namespace Microsoft.Maui.Controls
         {
             if (ResourceLookup.TryFind(this, key, out var v)) SetValueCore(p, v, SetFlags.FromDynamic);
         }
-
-        internal bool HasDynamicResources => _slots.Values.Any(s => s.DynamicKey != null);
 
         /// <summary>Re-evaluates every binding that reads the binding context or walks the element tree.</summary>
         internal void ApplyBindings(bool contextOnly)
@@ -265,9 +238,6 @@ namespace Microsoft.Maui.Controls
 
         protected virtual void OnPropertyChanged([CallerMemberName] string? propertyName = null)
             => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-
-        protected virtual void OnPropertyChanging([CallerMemberName] string? propertyName = null)
-            => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName!));
 
         public static void SetInheritedBindingContext(BindableObject bindable, object? value) => bindable.SetInheritedBindingContext(value);
 
@@ -362,7 +332,6 @@ namespace Microsoft.Maui.Controls
 
     public sealed class Binding : BindingBase
     {
-        public const string SelfPath = ".";
         public Binding() { }
         public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter? converter = null, object? converterParameter = null,
             string? stringFormat = null, object? source = null)

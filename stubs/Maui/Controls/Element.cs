@@ -11,7 +11,6 @@ namespace Microsoft.Maui.Controls.Internals
     {
         object? FindByName(string name);
         void RegisterName(string name, object scopedElement);
-        void UnregisterName(string name);
     }
 
     public class NameScope : INameScope
@@ -26,7 +25,6 @@ namespace Microsoft.Maui.Controls.Internals
             if (_names.ContainsKey(name)) throw new ArgumentException($"An element with the name \"{name}\" already exists in this NameScope");
             _names[name] = scopedElement;
         }
-        public void UnregisterName(string name) => _names.Remove(name);
         public static INameScope? GetNameScope(BindableObject bindable) => (INameScope?)bindable.GetValue(NameScopeProperty);
         public static void SetNameScope(BindableObject bindable, INameScope? value) => bindable.SetValue(NameScopeProperty, value);
     }
@@ -55,21 +53,17 @@ namespace Microsoft.Maui.Controls
         readonly List<Element> _logicalChildren = new();
 
         public static readonly BindableProperty AutomationIdProperty = BindableProperty.Create(nameof(AutomationId), typeof(string), typeof(Element), null);
-        public static readonly BindableProperty ClassIdProperty = BindableProperty.Create(nameof(ClassId), typeof(string), typeof(Element), null);
 
         public string? AutomationId { get => (string?)GetValue(AutomationIdProperty); set => SetValue(AutomationIdProperty, value); }
-        public string? ClassId { get => (string?)GetValue(ClassIdProperty); set => SetValue(ClassIdProperty, value); }
         public string? StyleId { get; set; }
         public Guid Id { get; } = Guid.NewGuid();
         public IElementHandler? Handler { get; set; }
-        public IList<Effect> Effects { get; } = new List<Effect>();
 
         public event EventHandler<ElementEventArgs>? ChildAdded;
         public event EventHandler<ElementEventArgs>? ChildRemoved;
         public event EventHandler<ElementEventArgs>? DescendantAdded;
         public event EventHandler<ElementEventArgs>? DescendantRemoved;
         public event EventHandler? ParentChanged;
-        public event EventHandler? HandlerChanged;
 
         public Element? Parent
         {
@@ -89,13 +83,11 @@ namespace Microsoft.Maui.Controls
         internal override BindableObject? BindingParent => _parent;
 
         public IReadOnlyList<Element> LogicalChildren => _logicalChildren;
-        internal IEnumerable<Element> LogicalChildrenInternal => _logicalChildren;
 
         protected virtual void OnParentChanging(ParentChangingEventArgs args) { }
         protected virtual void OnParentSet() { }
         protected virtual void OnChildAdded(Element child) { ChildAdded?.Invoke(this, new ElementEventArgs(child)); }
         protected virtual void OnChildRemoved(Element child, int oldLogicalIndex) { ChildRemoved?.Invoke(this, new ElementEventArgs(child)); }
-        protected virtual void OnHandlerChanged() => HandlerChanged?.Invoke(this, EventArgs.Empty);
 
         void OnParentSetCore()
         {
@@ -143,11 +135,6 @@ namespace Microsoft.Maui.Controls
             OnChildAdded(element);
         }
 
-        internal void ReorderLogicalChild(Element element, int index)
-        {
-            if (_logicalChildren.Remove(element)) _logicalChildren.Insert(Math.Min(index, _logicalChildren.Count), element);
-        }
-
         internal override void PropagateBindingContext()
         {
             foreach (var c in _logicalChildren.ToArray()) c.SetInheritedBindingContext(BindingContext);
@@ -159,8 +146,6 @@ namespace Microsoft.Maui.Controls
                 if (NameScope.GetNameScope(e) is { } scope && scope.FindByName(name) is { } found) return found;
             return null;
         }
-
-        public void SetValueFromRenderer(BindableProperty property, object? value) => SetValueCore(property, value, SetFlags.KeepBindings);
     }
 
     public class ParentChangingEventArgs : EventArgs
@@ -169,8 +154,6 @@ namespace Microsoft.Maui.Controls
         public Element? OldParent { get; }
         public Element? NewParent { get; }
     }
-
-    public class Effect { public Element? Element { get; internal set; } }
 
     public abstract class GestureElement : Element { }
 
@@ -273,9 +256,7 @@ namespace Microsoft.Maui.Controls
         public IList<TriggerBase> Triggers { get; } = new List<TriggerBase>();
         public IList<Behavior> Behaviors { get; } = new List<Behavior>();
         public Style? BasedOn { get; set; }
-        public string? BaseResourceKey { get; set; }
         public bool ApplyToDerivedTypes { get; set; }
-        public bool CanCascade { get; set; }
         public string? Class { get; set; }
 
         internal void Apply(BindableObject target)
@@ -438,8 +419,6 @@ namespace Microsoft.Maui.Controls
         protected virtual void OnDetachedFrom(TView bindable, TPlatformView platformView) { }
     }
 
-    public abstract class PlatformBehavior<TView> : PlatformBehavior<TView, object> where TView : Element { }
-
     /// <summary>Collection that runs an action when items come and go (children, triggers, behaviors, gestures).</summary>
     public class ObservingCollection<T> : ObservableCollection<T>
     {
@@ -491,7 +470,6 @@ namespace Microsoft.Maui.Controls
                 defaultValueCreator: b => new VisualStateGroupList());
 
         public static IList<VisualStateGroup> GetVisualStateGroups(VisualElement visualElement) => (IList<VisualStateGroup>)visualElement.GetValue(VisualStateGroupsProperty)!;
-        public static void SetVisualStateGroups(VisualElement visualElement, VisualStateGroupList value) => visualElement.SetValue(VisualStateGroupsProperty, value);
 
         public static bool GoToState(VisualElement visualElement, string name)
         {
@@ -516,7 +494,6 @@ namespace Microsoft.Maui.Controls
             public const string Disabled = "Disabled";
             public const string Focused = "Focused";
             public const string Selected = "Selected";
-            public const string PointerOver = "PointerOver";
         }
     }
 

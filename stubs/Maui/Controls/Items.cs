@@ -13,8 +13,6 @@ namespace Microsoft.Maui.Controls
         internal ElementTemplate(Func<object> load) { _load = load; }
         public Func<object>? LoadTemplate { get; set; }
         readonly List<(BindableProperty p, object? value, bool binding)> _values = new();
-        public void SetBinding(BindableProperty property, BindingBase binding) => _values.Add((property, binding, true));
-        public void SetValue(BindableProperty property, object? value) => _values.Add((property, value, false));
 
         public object CreateContent()
         {
@@ -33,7 +31,6 @@ namespace Microsoft.Maui.Controls
         public DataTemplate(Type type) : base(() => Routing.Create(type)) { TemplateType = type; }
         internal Type? TemplateType { get; }
         public DataTemplate(Func<object> loadTemplate) : base(loadTemplate) { }
-        public IDictionary<BindableProperty, object> Values { get; } = new Dictionary<BindableProperty, object>();
     }
 
     public abstract class DataTemplateSelector : DataTemplate
@@ -57,9 +54,6 @@ namespace Microsoft.Maui.Controls
     public enum ItemsLayoutOrientation { Vertical, Horizontal }
     public enum ItemSizingStrategy { MeasureAllItems, MeasureFirstItem }
     public enum SelectionMode { None, Single, Multiple }
-    public enum ItemsUpdatingScrollMode { KeepItemsInView, KeepScrollOffset, KeepLastItemInView }
-    public enum SnapPointsType { None, Mandatory, MandatorySingle }
-    public enum SnapPointsAlignment { Start, Center, End }
 
     public interface IItemsLayout { }
 
@@ -67,8 +61,6 @@ namespace Microsoft.Maui.Controls
     {
         protected ItemsLayout(ItemsLayoutOrientation orientation) { Orientation = orientation; }
         public ItemsLayoutOrientation Orientation { get; }
-        public SnapPointsType SnapPointsType { get; set; }
-        public SnapPointsAlignment SnapPointsAlignment { get; set; }
     }
 
     public class LinearItemsLayout : ItemsLayout
@@ -76,7 +68,6 @@ namespace Microsoft.Maui.Controls
         public LinearItemsLayout(ItemsLayoutOrientation orientation) : base(orientation) { }
         public static readonly IItemsLayout Vertical = new LinearItemsLayout(ItemsLayoutOrientation.Vertical);
         public static readonly IItemsLayout Horizontal = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal);
-        public static readonly IItemsLayout CarouselVertical = new LinearItemsLayout(ItemsLayoutOrientation.Vertical);
         public static readonly IItemsLayout CarouselDefault = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal);
         public double ItemSpacing { get; set; }
     }
@@ -92,13 +83,8 @@ namespace Microsoft.Maui.Controls
 
     public class ItemsViewScrolledEventArgs : EventArgs
     {
-        public double HorizontalDelta { get; set; }
         public double VerticalDelta { get; set; }
-        public double HorizontalOffset { get; set; }
         public double VerticalOffset { get; set; }
-        public int FirstVisibleItemIndex { get; set; }
-        public int CenterItemIndex { get; set; }
-        public int LastVisibleItemIndex { get; set; }
     }
 
     public class ScrollToRequestEventArgs : EventArgs { }
@@ -113,8 +99,6 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty EmptyViewProperty = BindableProperty.Create(nameof(EmptyView), typeof(object), typeof(ItemsView), null,
             propertyChanged: (b, o, n) => ((ItemsView)b).Realize());
         public static readonly BindableProperty EmptyViewTemplateProperty = BindableProperty.Create(nameof(EmptyViewTemplate), typeof(DataTemplate), typeof(ItemsView), null);
-        public static readonly BindableProperty RemainingItemsThresholdProperty = BindableProperty.Create(nameof(RemainingItemsThreshold), typeof(int), typeof(ItemsView), -1);
-        public static readonly BindableProperty RemainingItemsThresholdReachedCommandProperty = BindableProperty.Create(nameof(RemainingItemsThresholdReachedCommand), typeof(ICommand), typeof(ItemsView), null);
         public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
         public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
 
@@ -122,19 +106,14 @@ namespace Microsoft.Maui.Controls
         public DataTemplate? ItemTemplate { get => (DataTemplate?)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
         public object? EmptyView { get => GetValue(EmptyViewProperty); set => SetValue(EmptyViewProperty, value); }
         public DataTemplate? EmptyViewTemplate { get => (DataTemplate?)GetValue(EmptyViewTemplateProperty); set => SetValue(EmptyViewTemplateProperty, value); }
-        public int RemainingItemsThreshold { get => (int)GetValue(RemainingItemsThresholdProperty)!; set => SetValue(RemainingItemsThresholdProperty, value); }
-        public ICommand? RemainingItemsThresholdReachedCommand { get => (ICommand?)GetValue(RemainingItemsThresholdReachedCommandProperty); set => SetValue(RemainingItemsThresholdReachedCommandProperty, value); }
         public ScrollBarVisibility HorizontalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty)!; set => SetValue(HorizontalScrollBarVisibilityProperty, value); }
         public ScrollBarVisibility VerticalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty)!; set => SetValue(VerticalScrollBarVisibilityProperty, value); }
-        public ItemsUpdatingScrollMode ItemsUpdatingScrollMode { get; set; }
         public event EventHandler<ItemsViewScrolledEventArgs>? Scrolled;
-        public event EventHandler? RemainingItemsThresholdReached;
         public event EventHandler<ScrollToRequestEventArgs>? ScrollToRequested;
 
         readonly List<(object? item, View view)> _realized = new();
         View? _emptyView;
         internal IReadOnlyList<(object? item, View view)> Realized => _realized;
-        internal View? ShownEmptyView => _realized.Count == 0 ? _emptyView : null;
 
         void SourceChanged(IEnumerable? old, IEnumerable? now)
         {
@@ -190,12 +169,6 @@ namespace Microsoft.Maui.Controls
             => ScrollToRequested?.Invoke(this, new ScrollToRequestEventArgs());
         public void ScrollTo(object item, object? group = null, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
             => ScrollToRequested?.Invoke(this, new ScrollToRequestEventArgs());
-        public void SendRemainingItemsThresholdReached()
-        {
-            RemainingItemsThresholdReached?.Invoke(this, EventArgs.Empty);
-            if (RemainingItemsThresholdReachedCommand?.CanExecute(null) ?? false) RemainingItemsThresholdReachedCommand.Execute(null);
-        }
-        protected void SendScrolled(ItemsViewScrolledEventArgs e) => Scrolled?.Invoke(this, e);
     }
 
     public class StructuredItemsView : ItemsView
@@ -269,7 +242,6 @@ namespace Microsoft.Maui.Controls
             propertyChanged: (b, o, n) => ((GroupableItemsView)b).Realize());
         public bool IsGrouped { get => (bool)GetValue(IsGroupedProperty)!; set => SetValue(IsGroupedProperty, value); }
         public DataTemplate? GroupHeaderTemplate { get; set; }
-        public DataTemplate? GroupFooterTemplate { get; set; }
     }
 
     public class CollectionView : GroupableItemsView { }
@@ -302,7 +274,6 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty IsSwipeEnabledProperty = BindableProperty.Create(nameof(IsSwipeEnabled), typeof(bool), typeof(CarouselView), true);
         public static readonly BindableProperty IsBounceEnabledProperty = BindableProperty.Create(nameof(IsBounceEnabled), typeof(bool), typeof(CarouselView), true);
         public static readonly BindableProperty LoopProperty = BindableProperty.Create(nameof(Loop), typeof(bool), typeof(CarouselView), true);
-        public static readonly BindableProperty PeekAreaInsetsProperty = BindableProperty.Create(nameof(PeekAreaInsets), typeof(Thickness), typeof(CarouselView), default(Thickness));
         public static readonly BindableProperty ItemsLayoutProperty = BindableProperty.Create(nameof(ItemsLayout), typeof(IItemsLayout), typeof(CarouselView), LinearItemsLayout.CarouselDefault);
         public int Position { get => (int)GetValue(PositionProperty)!; set => SetValue(PositionProperty, value); }
         public object? CurrentItem { get => GetValue(CurrentItemProperty); set => SetValue(CurrentItemProperty, value); }
@@ -313,9 +284,7 @@ namespace Microsoft.Maui.Controls
         public bool IsSwipeEnabled { get => (bool)GetValue(IsSwipeEnabledProperty)!; set => SetValue(IsSwipeEnabledProperty, value); }
         public bool IsBounceEnabled { get => (bool)GetValue(IsBounceEnabledProperty)!; set => SetValue(IsBounceEnabledProperty, value); }
         public bool Loop { get => (bool)GetValue(LoopProperty)!; set => SetValue(LoopProperty, value); }
-        public Thickness PeekAreaInsets { get => (Thickness)GetValue(PeekAreaInsetsProperty)!; set => SetValue(PeekAreaInsetsProperty, value); }
         public IItemsLayout ItemsLayout { get => (IItemsLayout)GetValue(ItemsLayoutProperty)!; set => SetValue(ItemsLayoutProperty, value); }
-        public IndicatorView? IndicatorView { get; set; }
         public event EventHandler<PositionChangedEventArgs>? PositionChanged;
         public event EventHandler<CurrentItemChangedEventArgs>? CurrentItemChanged;
 
@@ -341,23 +310,11 @@ namespace Microsoft.Maui.Controls
             CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(old, now));
             if (CurrentItemChangedCommand?.CanExecute(now) ?? false) CurrentItemChangedCommand.Execute(now);
         }
-
-        /// <summary>A swipe: the next or previous item (wrapping when Loop is on).</summary>
-        internal void Swipe(int delta)
-        {
-            if (!IsSwipeEnabled || Realized.Count == 0) return;
-            var next = Position + delta;
-            if (Loop) next = (next % Realized.Count + Realized.Count) % Realized.Count;
-            Position = Math.Clamp(next, 0, Realized.Count - 1);
-        }
     }
 
     public class IndicatorView : View
     {
         public int Position { get; set; }
-        public int Count { get; set; }
-        public Microsoft.Maui.Graphics.Color? IndicatorColor { get; set; }
-        public Microsoft.Maui.Graphics.Color? SelectedIndicatorColor { get; set; }
     }
 }
 

@@ -34,11 +34,6 @@ namespace Microsoft.Maui.Controls
             int i = _children.IndexOf(view);
             if (i >= 0) _children.Move(i, _children.Count - 1);
         }
-        public void LowerChild(View view)
-        {
-            int i = _children.IndexOf(view);
-            if (i >= 0) _children.Move(i, 0);
-        }
 
         public IView this[int index] { get => _children[index]; set => _children[index] = value; }
         public int Count => _children.Count;
@@ -105,8 +100,6 @@ namespace Microsoft.Maui.Controls
 
         public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty)!;
         public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty)!;
-        public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty)!;
-        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty)!;
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
@@ -115,12 +108,6 @@ namespace Microsoft.Maui.Controls
         public void Add(IView view, int column = 0, int row = 0)
         {
             if (view is BindableObject b) { SetColumn(b, column); SetRow(b, row); }
-            base.Add(view);
-        }
-
-        public void AddWithSpan(IView view, int row = 0, int column = 0, int rowSpan = 1, int columnSpan = 1)
-        {
-            if (view is BindableObject b) { SetRow(b, row); SetColumn(b, column); SetRowSpan(b, rowSpan); SetColumnSpan(b, columnSpan); }
             base.Add(view);
         }
     }
@@ -146,9 +133,7 @@ namespace Microsoft.Maui.Controls
     {
         public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rect), typeof(AbsoluteLayout), new Rect(0, 0, -1, -1));
         public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
-        public static Rect GetLayoutBounds(BindableObject bindable) => (Rect)bindable.GetValue(LayoutBoundsProperty)!;
         public static void SetLayoutBounds(BindableObject bindable, Rect bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
-        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject bindable) => (AbsoluteLayoutFlags)bindable.GetValue(LayoutFlagsProperty)!;
         public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags) => bindable.SetValue(LayoutFlagsProperty, flags);
     }
 
@@ -157,13 +142,9 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty DirectionProperty = BindableProperty.Create(nameof(Direction), typeof(FlexDirection), typeof(FlexLayout), FlexDirection.Row);
         public static readonly BindableProperty WrapProperty = BindableProperty.Create(nameof(Wrap), typeof(FlexWrap), typeof(FlexLayout), FlexWrap.NoWrap);
         public static readonly BindableProperty JustifyContentProperty = BindableProperty.Create(nameof(JustifyContent), typeof(FlexJustify), typeof(FlexLayout), FlexJustify.Start);
-        public static readonly BindableProperty AlignItemsProperty = BindableProperty.Create(nameof(AlignItems), typeof(FlexAlignItems), typeof(FlexLayout), FlexAlignItems.Stretch);
-        public static readonly BindableProperty AlignContentProperty = BindableProperty.Create(nameof(AlignContent), typeof(FlexAlignContent), typeof(FlexLayout), FlexAlignContent.Stretch);
         public FlexDirection Direction { get => (FlexDirection)GetValue(DirectionProperty)!; set => SetValue(DirectionProperty, value); }
         public FlexWrap Wrap { get => (FlexWrap)GetValue(WrapProperty)!; set => SetValue(WrapProperty, value); }
         public FlexJustify JustifyContent { get => (FlexJustify)GetValue(JustifyContentProperty)!; set => SetValue(JustifyContentProperty, value); }
-        public FlexAlignItems AlignItems { get => (FlexAlignItems)GetValue(AlignItemsProperty)!; set => SetValue(AlignItemsProperty, value); }
-        public FlexAlignContent AlignContent { get => (FlexAlignContent)GetValue(AlignContentProperty)!; set => SetValue(AlignContentProperty, value); }
     }
 
     /// <summary>Views whose single child is their Content.</summary>
@@ -197,7 +178,6 @@ namespace Microsoft.Maui.Controls
         }
 
         protected virtual void OnApplyTemplate() { }
-        protected object? GetTemplateChild(string name) => TemplateRoot?.FindByName(name);
     }
 
     /// <summary>Shows the templated parent's Content inside a ControlTemplate.</summary>
@@ -239,7 +219,6 @@ namespace Microsoft.Maui.Controls
     }
 
     public enum ScrollToPosition { MakeVisible, Start, Center, End }
-    public enum ScrollToMode { Element, Position }
 
     public class ScrolledEventArgs : EventArgs
     {
@@ -298,7 +277,6 @@ namespace Microsoft.Maui.Controls
         public static DataTemplateSelector? GetItemTemplateSelector(BindableObject b) => (DataTemplateSelector?)b.GetValue(ItemTemplateSelectorProperty);
         public static void SetItemTemplateSelector(BindableObject b, DataTemplateSelector? value) => b.SetValue(ItemTemplateSelectorProperty, value);
         public static object? GetEmptyView(BindableObject b) => b.GetValue(EmptyViewProperty);
-        public static void SetEmptyView(BindableObject b, object? value) => b.SetValue(EmptyViewProperty, value);
 
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<BindableObject, NotifyCollectionChangedEventHandler> _handlers = new();
 

@@ -9,17 +9,11 @@ namespace Microsoft.Maui.Controls
     {
         IReadOnlyList<Page> NavigationStack { get; }
         IReadOnlyList<Page> ModalStack { get; }
-        void InsertPageBefore(Page page, Page before);
         Task<Page?> PopAsync();
-        Task<Page?> PopAsync(bool animated);
         Task<Page?> PopModalAsync();
-        Task<Page?> PopModalAsync(bool animated);
         Task PopToRootAsync();
         Task PopToRootAsync(bool animated);
-        Task PushAsync(Page page);
-        Task PushAsync(Page page, bool animated);
         Task PushModalAsync(Page page);
-        Task PushModalAsync(Page page, bool animated);
         void RemovePage(Page page);
     }
 
@@ -35,7 +29,6 @@ namespace Microsoft.Maui.Controls
             Task Push(Page page);
             Task<Page?> Pop();
             Task PopToRoot();
-            void Insert(Page page, Page before);
             void Remove(Page page);
         }
 
@@ -55,19 +48,12 @@ namespace Microsoft.Maui.Controls
 
         public IReadOnlyList<Page> NavigationStack => Host()?.Stack ?? (_owner is Page p ? new[] { p } : Array.Empty<Page>());
         public IReadOnlyList<Page> ModalStack => ModalHost()?.ModalStack ?? Array.Empty<Page>();
-        public void InsertPageBefore(Page page, Page before) => (Host() ?? throw NoHost()).Insert(page, before);
         public Task<Page?> PopAsync() => Host()?.Pop() ?? Task.FromResult<Page?>(null);
-        public Task<Page?> PopAsync(bool animated) => PopAsync();
         public Task<Page?> PopModalAsync() => ModalHost()?.PopModal() ?? Task.FromResult<Page?>(null);
-        public Task<Page?> PopModalAsync(bool animated) => PopModalAsync();
         public Task PopToRootAsync() => Host()?.PopToRoot() ?? Task.CompletedTask;
         public Task PopToRootAsync(bool animated) => PopToRootAsync();
-        public Task PushAsync(Page page) => (Host() ?? throw NoHost()).Push(page);
-        public Task PushAsync(Page page, bool animated) => PushAsync(page);
         public Task PushModalAsync(Page page) => (ModalHost() ?? throw new InvalidOperationException("There is no window to show a modal page in.")).PushModal(page);
-        public Task PushModalAsync(Page page, bool animated) => PushModalAsync(page);
         public void RemovePage(Page page) => Host()?.Remove(page);
-        static Exception NoHost() => new InvalidOperationException("PushAsync is not supported globally on Android, please use a NavigationPage.");
     }
 
     public class Page : VisualElement, IPaddingElement
@@ -76,16 +62,9 @@ namespace Microsoft.Maui.Controls
             => new PlatformConfiguration.PlatformElementConfiguration<T, Page>(this);
 
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Page), null);
-        public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(Page), null);
-        public static readonly BindableProperty BackgroundImageSourceProperty = BindableProperty.Create(nameof(BackgroundImageSource), typeof(ImageSource), typeof(Page), null);
-        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
         public string? Title { get => (string?)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
-        public ImageSource? IconImageSource { get => (ImageSource?)GetValue(IconImageSourceProperty); set => SetValue(IconImageSourceProperty, value); }
-        public ImageSource? BackgroundImageSource { get => (ImageSource?)GetValue(BackgroundImageSourceProperty); set => SetValue(BackgroundImageSourceProperty, value); }
-        public bool IsBusy { get => (bool)GetValue(IsBusyProperty)!; set => SetValue(IsBusyProperty, value); }
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty)!; set => SetValue(PaddingProperty, value); }
-        public IList<ToolbarItem> ToolbarItems { get; } = new List<ToolbarItem>();
         public event EventHandler? Appearing;
         public event EventHandler? Disappearing;
         public event EventHandler<NavigatedToEventArgs>? NavigatedTo;
@@ -99,7 +78,6 @@ namespace Microsoft.Maui.Controls
         protected virtual void OnNavigatedFrom(NavigatedFromEventArgs args) { }
         protected override void OnSizeAllocated(double width, double height) { }
         public bool SendBackButtonPressed() => OnBackButtonPressed();
-        public void ForceLayout() { }
 
         internal void SendAppearing()
         {
@@ -121,16 +99,6 @@ namespace Microsoft.Maui.Controls
             OnNavigatedFrom(new NavigatedFromEventArgs(null));
             NavigatedFrom?.Invoke(this, new NavigatedFromEventArgs(null));
         }
-
-        public Task DisplayAlert(string title, string message, string cancel) => Alerts.Show(title, message, cancel);
-        public async Task<bool> DisplayAlert(string title, string message, string accept, string cancel) => await Alerts.Show(title, message, cancel, accept) == accept;
-        public Task DisplayAlertAsync(string title, string message, string cancel) => DisplayAlert(title, message, cancel);
-        public Task<bool> DisplayAlertAsync(string title, string message, string accept, string cancel) => DisplayAlert(title, message, accept, cancel);
-        public async Task<string?> DisplayActionSheet(string title, string cancel, string? destruction, params string[] buttons)
-            => await Alerts.Show(title, null, new[] { cancel }.Concat(destruction == null ? Array.Empty<string>() : new[] { destruction }).Concat(buttons).ToArray());
-        public Task<string?> DisplayPromptAsync(string title, string message, string accept = "OK", string cancel = "Cancel", string? placeholder = null,
-            int maxLength = -1, Keyboard? keyboard = null, string initialValue = "")
-            => Alerts.Prompt(title, message, accept, cancel, placeholder, initialValue);
     }
 
     public class NavigatedToEventArgs : EventArgs { public NavigatedToEventArgs(Page? previousPage) { PreviousPage = previousPage; } public Page? PreviousPage { get; } }
@@ -167,13 +135,6 @@ namespace Microsoft.Maui.Controls
             return a.Result.Task;
         }
 
-        public static Task<string?> Prompt(string? title, string? message, string accept, string cancel, string? placeholder, string initialValue)
-        {
-            var a = new Alert { Title = title, Message = message, Buttons = new[] { cancel, accept }, IsPrompt = true, Placeholder = placeholder, Text = initialValue ?? "" };
-            lock (_open) _open.Add(a);
-            return a.Result.Task;
-        }
-
         internal static void Reset() { lock (_open) _open.Clear(); }
     }
 
@@ -188,9 +149,7 @@ namespace Microsoft.Maui.Controls
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentPage), null,
             propertyChanged: (b, o, n) => { var p = (ContentPage)b; if (o is View ov) p.RemoveLogicalChild(ov); if (n is View nv) p.AddLogicalChild(nv); });
-        public static readonly BindableProperty HideSoftInputOnTappedProperty = BindableProperty.Create(nameof(HideSoftInputOnTapped), typeof(bool), typeof(ContentPage), false);
         public View? Content { get => (View?)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
-        public bool HideSoftInputOnTapped { get => (bool)GetValue(HideSoftInputOnTappedProperty)!; set => SetValue(HideSoftInputOnTappedProperty, value); }
     }
 
     public class NavigationEventArgs : EventArgs
@@ -201,23 +160,8 @@ namespace Microsoft.Maui.Controls
 
     public class NavigationPage : Page, NavigationProxy.IStackHost
     {
-        public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
         public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool), typeof(NavigationPage), true);
-        public static readonly BindableProperty BackButtonTitleProperty = BindableProperty.CreateAttached("BackButtonTitle", typeof(string), typeof(NavigationPage), null);
-        public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(NavigationPage), null);
         public static readonly BindableProperty IconColorProperty = BindableProperty.CreateAttached("IconColor", typeof(Color), typeof(NavigationPage), null);
-        public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color), typeof(NavigationPage), null);
-        public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create(nameof(BarTextColor), typeof(Color), typeof(NavigationPage), null);
-        public static bool GetHasNavigationBar(BindableObject page) => (bool)page.GetValue(HasNavigationBarProperty)!;
-        public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
-        public static bool GetHasBackButton(Page page) => (bool)page.GetValue(HasBackButtonProperty)!;
-        public static void SetHasBackButton(Page page, bool value) => page.SetValue(HasBackButtonProperty, value);
-        public static void SetBackButtonTitle(BindableObject page, string value) => page.SetValue(BackButtonTitleProperty, value);
-        public static void SetTitleView(BindableObject bindable, View value) => bindable.SetValue(TitleViewProperty, value);
-        public static View? GetTitleView(BindableObject bindable) => (View?)bindable.GetValue(TitleViewProperty);
-        public static void SetIconColor(BindableObject bindable, Color value) => bindable.SetValue(IconColorProperty, value);
-        public Color? BarBackgroundColor { get => (Color?)GetValue(BarBackgroundColorProperty); set => SetValue(BarBackgroundColorProperty, value); }
-        public Color? BarTextColor { get => (Color?)GetValue(BarTextColorProperty); set => SetValue(BarTextColorProperty, value); }
 
         readonly List<Page> _stack = new();
         public NavigationPage() { }
@@ -229,13 +173,6 @@ namespace Microsoft.Maui.Controls
         public event EventHandler<NavigationEventArgs>? PoppedToRoot;
 
         IReadOnlyList<Page> NavigationProxy.IStackHost.Stack => _stack.ToList();
-
-        public Task PushAsync(Page page) => Push(page);
-        public Task PushAsync(Page page, bool animated) => Push(page);
-        public Task<Page?> PopAsync() => Pop();
-        public Task<Page?> PopAsync(bool animated) => Pop();
-        public Task PopToRootAsync() => PopToRoot();
-        public Task PopToRootAsync(bool animated) => PopToRoot();
 
         Task Push(Page page)
         {
@@ -271,14 +208,6 @@ namespace Microsoft.Maui.Controls
         }
 
         Task NavigationProxy.IStackHost.PopToRoot() => PopToRoot();
-
-        void NavigationProxy.IStackHost.Insert(Page page, Page before)
-        {
-            int i = _stack.IndexOf(before);
-            if (i < 0) throw new ArgumentException("before must be in the navigation stack");
-            _stack.Insert(i, page);
-            AddLogicalChild(page);
-        }
 
         void NavigationProxy.IStackHost.Remove(Page page)
         {
@@ -326,10 +255,8 @@ namespace Microsoft.Maui.Controls
         public double Height => 891;
         public event EventHandler? Created;
         public event EventHandler? Activated;
-        public event EventHandler? Deactivated;
         public event EventHandler? Stopped;
         public event EventHandler? Resumed;
-        public event EventHandler? Destroying;
         public event EventHandler<ModalPushedEventArgs>? ModalPushed;
         public event EventHandler<ModalPoppedEventArgs>? ModalPopped;
 
@@ -443,14 +370,6 @@ namespace Microsoft.Maui.Controls
             set { _mainPage = value; if (_windows.FirstOrDefault() is { } w) w.Page = value; }
         }
 
-        public AppTheme UserAppTheme { get; set; }
-        public AppTheme RequestedTheme => UserAppTheme == AppTheme.Unspecified ? AppTheme.Light : UserAppTheme;
-        public event EventHandler<AppThemeChangedEventArgs>? RequestedThemeChanged;
-        public event EventHandler<Page>? PageAppearing;
-        public event EventHandler<Page>? PageDisappearing;
-        public event EventHandler<ModalPushedEventArgs>? ModalPushed;
-        public event EventHandler<ModalPoppedEventArgs>? ModalPopped;
-
         protected virtual Window CreateWindow(IActivationState? activationState)
             => new Window(_mainPage ?? throw new NotImplementedException("Either set MainPage or override CreateWindow."));
         protected virtual void OnStart() { }
@@ -458,10 +377,6 @@ namespace Microsoft.Maui.Controls
         protected virtual void OnResume() { }
         protected virtual void OnAppLinkRequestReceived(Uri uri) { }
         public void SendOnAppLinkRequestReceived(Uri uri) => OnAppLinkRequestReceived(uri);
-        public void Quit() => Quitting?.Invoke(this, EventArgs.Empty);
-        internal event EventHandler? Quitting;
-        public void OpenWindow(Window window) { _windows.Add(window); window.Parent = this; window.Start(); }
-        public void CloseWindow(Window window) { window.Stop(); _windows.Remove(window); }
 
         /// <summary>What the host does when the app starts: the window with its first page, then OnStart.</summary>
         public Window SendStart()

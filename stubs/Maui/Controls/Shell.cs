@@ -18,9 +18,6 @@ namespace Microsoft.Maui.Controls
             if (string.IsNullOrWhiteSpace(route)) throw new ArgumentNullException(nameof(route));
             _routes[route] = () => (Page)Create(type);
         }
-        public static void RegisterRoute(string route, RouteFactory factory) => _routes[route] = () => (Page)factory.GetOrCreate();
-        public static void UnRegisterRoute(string route) => _routes.Remove(route);
-        public static void Clear() => _routes.Clear();
         internal static bool TryCreate(string route, out Page page)
         {
             page = null!;
@@ -36,12 +33,6 @@ namespace Microsoft.Maui.Controls
             var services = Microsoft.Maui.Hosting.MauiApp.Current?.Services;
             return services != null ? ActivatorUtilities.GetServiceOrCreateInstance(services, type) : Activator.CreateInstance(type)!;
         }
-    }
-
-    public abstract class RouteFactory
-    {
-        public abstract Element GetOrCreate();
-        public virtual Element GetOrCreate(IServiceProvider services) => GetOrCreate();
     }
 
     public class ShellNavigationState
@@ -78,8 +69,6 @@ namespace Microsoft.Maui.Controls
         public ShellNavigationSource Source { get; }
     }
 
-    public class ShellNavigationQueryParameters : Dictionary<string, object> { }
-
     public enum FlyoutBehavior { Disabled, Flyout, Locked }
     public enum PresentationMode { NotAnimated = 1, Animated = 2, Modal = 4, ModalAnimated = 6, ModalNotAnimated = 5 }
 
@@ -89,8 +78,6 @@ namespace Microsoft.Maui.Controls
         public object? CommandParameter { get; set; }
         public bool IsVisible { get; set; } = true;
         public bool IsEnabled { get; set; } = true;
-        public string? TextOverride { get; set; }
-        public ImageSource? IconOverride { get; set; }
     }
 
     public class BaseShellItem : NavigableElement
@@ -102,7 +89,6 @@ namespace Microsoft.Maui.Controls
         public ImageSource? Icon { get => (ImageSource?)GetValue(IconProperty); set => SetValue(IconProperty, value); }
         public bool IsVisible { get => (bool)GetValue(IsVisibleProperty)!; set => SetValue(IsVisibleProperty, value); }
         public string Route { get => Routing.GetRoute(this) ?? ""; set => Routing.SetRoute(this, value); }
-        public ImageSource? FlyoutIcon { get; set; }
     }
 
     [ContentProperty(nameof(Content))]
@@ -135,8 +121,6 @@ namespace Microsoft.Maui.Controls
         public static implicit operator ShellSection(TemplatedPage page) => (ShellSection)(ShellContent)page;
     }
 
-    public class Tab : ShellSection { }
-
     [ContentProperty(nameof(Items))]
     public class ShellItem : BaseShellItem
     {
@@ -148,35 +132,14 @@ namespace Microsoft.Maui.Controls
         public static implicit operator ShellItem(TemplatedPage page) => (ShellSection)(ShellContent)page;
     }
 
-    public class FlyoutItem : ShellItem { }
-    public class TabBar : ShellItem { }
-
     [ContentProperty(nameof(Items))]
     public class Shell : Page, NavigationProxy.IStackHost
     {
         public static readonly BindableProperty NavBarIsVisibleProperty = BindableProperty.CreateAttached("NavBarIsVisible", typeof(bool), typeof(Shell), true);
-        public static readonly BindableProperty TabBarIsVisibleProperty = BindableProperty.CreateAttached("TabBarIsVisible", typeof(bool), typeof(Shell), true);
-        public static readonly BindableProperty NavBarHasShadowProperty = BindableProperty.CreateAttached("NavBarHasShadow", typeof(bool), typeof(Shell), false);
         public static readonly BindableProperty PresentationModeProperty = BindableProperty.CreateAttached("PresentationMode", typeof(PresentationMode), typeof(Shell), PresentationMode.Animated);
-        public static readonly BindableProperty BackButtonBehaviorProperty = BindableProperty.CreateAttached("BackButtonBehavior", typeof(BackButtonBehavior), typeof(Shell), null);
-        public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(Shell), null);
         public static readonly BindableProperty FlyoutBehaviorProperty = BindableProperty.CreateAttached("FlyoutBehavior", typeof(FlyoutBehavior), typeof(Shell), FlyoutBehavior.Flyout);
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.CreateAttached("BackgroundColor", typeof(Microsoft.Maui.Graphics.Color), typeof(Shell), null);
-        public static readonly BindableProperty ForegroundColorProperty = BindableProperty.CreateAttached("ForegroundColor", typeof(Microsoft.Maui.Graphics.Color), typeof(Shell), null);
-        public static readonly BindableProperty TitleColorProperty = BindableProperty.CreateAttached("TitleColor", typeof(Microsoft.Maui.Graphics.Color), typeof(Shell), null);
-        public static bool GetNavBarIsVisible(BindableObject obj) => (bool)obj.GetValue(NavBarIsVisibleProperty)!;
-        public static void SetNavBarIsVisible(BindableObject obj, bool value) => obj.SetValue(NavBarIsVisibleProperty, value);
-        public static bool GetTabBarIsVisible(BindableObject obj) => (bool)obj.GetValue(TabBarIsVisibleProperty)!;
-        public static void SetTabBarIsVisible(BindableObject obj, bool value) => obj.SetValue(TabBarIsVisibleProperty, value);
-        public static void SetNavBarHasShadow(BindableObject obj, bool value) => obj.SetValue(NavBarHasShadowProperty, value);
-        public static void SetPresentationMode(BindableObject obj, PresentationMode value) => obj.SetValue(PresentationModeProperty, value);
-        public static BackButtonBehavior? GetBackButtonBehavior(BindableObject obj) => (BackButtonBehavior?)obj.GetValue(BackButtonBehaviorProperty);
-        public static void SetBackButtonBehavior(BindableObject obj, BackButtonBehavior value) => obj.SetValue(BackButtonBehaviorProperty, value);
-        public static void SetTitleView(BindableObject obj, View value) => obj.SetValue(TitleViewProperty, value);
-        public static void SetFlyoutBehavior(BindableObject obj, FlyoutBehavior value) => obj.SetValue(FlyoutBehaviorProperty, value);
-        public static void SetBackgroundColor(BindableObject obj, Microsoft.Maui.Graphics.Color value) => obj.SetValue(BackgroundColorProperty, value);
         public FlyoutBehavior FlyoutBehavior { get => (FlyoutBehavior)GetValue(FlyoutBehaviorProperty)!; set => SetValue(FlyoutBehaviorProperty, value); }
-        public bool FlyoutIsPresented { get; set; }
 
         public static Shell? Current => Application.Current?.Windows.FirstOrDefault()?.Page as Shell ?? Application.Current?.MainPage as Shell;
 
@@ -220,13 +183,6 @@ namespace Microsoft.Maui.Controls
         Task NavigationProxy.IStackHost.Push(Page page) { PushPage(page); Window?.UpdateVisible(); return Task.CompletedTask; }
         async Task<Page?> NavigationProxy.IStackHost.Pop() { var p = Section?.Pushed.LastOrDefault(); await GoToAsync(".."); return p; }
         Task NavigationProxy.IStackHost.PopToRoot() { PopAll(); return Task.CompletedTask; }
-        void NavigationProxy.IStackHost.Insert(Page page, Page before)
-        {
-            var s = Section!;
-            int i = s.Pushed.IndexOf(before);
-            s.Pushed.Insert(Math.Max(i, 0), page);
-            s.AddLogicalChild(page);
-        }
         void NavigationProxy.IStackHost.Remove(Page page)
         {
             var s = Section;
@@ -251,11 +207,7 @@ namespace Microsoft.Maui.Controls
         }
 
         public Task GoToAsync(ShellNavigationState state) => GoTo(state, null);
-        public Task GoToAsync(ShellNavigationState state, bool animate) => GoTo(state, null);
-        public Task GoToAsync(ShellNavigationState state, IDictionary<string, object> parameters) => GoTo(state, parameters);
         public Task GoToAsync(ShellNavigationState state, bool animate, IDictionary<string, object> parameters) => GoTo(state, parameters);
-        public Task GoToAsync(ShellNavigationState state, ShellNavigationQueryParameters shellNavigationQueryParameters) => GoTo(state, shellNavigationQueryParameters);
-        public Task GoToAsync(ShellNavigationState state, bool animate, ShellNavigationQueryParameters shellNavigationQueryParameters) => GoTo(state, shellNavigationQueryParameters);
 
         Task GoTo(ShellNavigationState state, IDictionary<string, object>? parameters)
         {

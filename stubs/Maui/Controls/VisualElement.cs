@@ -12,14 +12,13 @@ namespace Microsoft.Maui.Controls
         public bool IsFocused { get; }
     }
 
-    public interface IAnimatable { void BatchBegin(); void BatchCommit(); }
+    public interface IAnimatable { }
 
     public abstract class NavigableElement : Element
     {
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(NavigableElement), null,
             propertyChanged: (b, o, n) => ((NavigableElement)b).StyleChanged((Style?)o, (Style?)n));
         public Style? Style { get => (Style?)GetValue(StyleProperty); set => SetValue(StyleProperty, value); }
-        public IList<string> StyleClass { get; set; } = new List<string>();
         public INavigation Navigation => new NavigationProxy(this);
 
         Style? _implicit;
@@ -80,7 +79,6 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty ScaleXProperty = BindableProperty.Create(nameof(ScaleX), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty ScaleYProperty = BindableProperty.Create(nameof(ScaleY), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty RotationProperty = BindableProperty.Create(nameof(Rotation), typeof(double), typeof(VisualElement), 0d);
-        public static readonly BindableProperty RotationXProperty = BindableProperty.Create(nameof(RotationX), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty RotationYProperty = BindableProperty.Create(nameof(RotationY), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty AnchorXProperty = BindableProperty.Create(nameof(AnchorX), typeof(double), typeof(VisualElement), .5d);
         public static readonly BindableProperty AnchorYProperty = BindableProperty.Create(nameof(AnchorY), typeof(double), typeof(VisualElement), .5d);
@@ -88,8 +86,6 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty ShadowProperty = BindableProperty.Create(nameof(Shadow), typeof(Shadow), typeof(VisualElement), null,
             propertyChanged: (b, o, n) => ((VisualElement)b).Adopt(o as Element, n as Element));
         public static readonly BindableProperty ClipProperty = BindableProperty.Create(nameof(Clip), typeof(Microsoft.Maui.Controls.Shapes.Geometry), typeof(VisualElement), null);
-        public static readonly BindableProperty FlowDirectionProperty = BindableProperty.Create(nameof(FlowDirection), typeof(FlowDirection), typeof(VisualElement), FlowDirection.MatchParent);
-        public static readonly BindableProperty ZIndexProperty = BindableProperty.Create(nameof(ZIndex), typeof(int), typeof(VisualElement), 0);
         public static readonly BindableProperty IsFocusedProperty = BindableProperty.Create(nameof(IsFocused), typeof(bool), typeof(VisualElement), false);
 
         public bool IsVisible { get => (bool)GetValue(IsVisibleProperty)!; set => SetValue(IsVisibleProperty, value); }
@@ -106,26 +102,20 @@ namespace Microsoft.Maui.Controls
         public double Width => (double)GetValue(WidthProperty)!;
         public double Height => (double)GetValue(HeightProperty)!;
         public double X => 0;
-        public double Y => 0;
         public Rect Frame => new(0, 0, Width, Height);
-        public Rect Bounds => Frame;
         public double TranslationX { get => (double)GetValue(TranslationXProperty)!; set => SetValue(TranslationXProperty, value); }
         public double TranslationY { get => (double)GetValue(TranslationYProperty)!; set => SetValue(TranslationYProperty, value); }
         public double Scale { get => (double)GetValue(ScaleProperty)!; set => SetValue(ScaleProperty, value); }
         public double ScaleX { get => (double)GetValue(ScaleXProperty)!; set => SetValue(ScaleXProperty, value); }
         public double ScaleY { get => (double)GetValue(ScaleYProperty)!; set => SetValue(ScaleYProperty, value); }
         public double Rotation { get => (double)GetValue(RotationProperty)!; set => SetValue(RotationProperty, value); }
-        public double RotationX { get => (double)GetValue(RotationXProperty)!; set => SetValue(RotationXProperty, value); }
         public double RotationY { get => (double)GetValue(RotationYProperty)!; set => SetValue(RotationYProperty, value); }
         public double AnchorX { get => (double)GetValue(AnchorXProperty)!; set => SetValue(AnchorXProperty, value); }
         public double AnchorY { get => (double)GetValue(AnchorYProperty)!; set => SetValue(AnchorYProperty, value); }
         public bool InputTransparent { get => (bool)GetValue(InputTransparentProperty)!; set => SetValue(InputTransparentProperty, value); }
         public Shadow? Shadow { get => (Shadow?)GetValue(ShadowProperty); set => SetValue(ShadowProperty, value); }
         public Microsoft.Maui.Controls.Shapes.Geometry? Clip { get => (Microsoft.Maui.Controls.Shapes.Geometry?)GetValue(ClipProperty); set => SetValue(ClipProperty, value); }
-        public FlowDirection FlowDirection { get => (FlowDirection)GetValue(FlowDirectionProperty)!; set => SetValue(FlowDirectionProperty, value); }
-        public int ZIndex { get => (int)GetValue(ZIndexProperty)!; set => SetValue(ZIndexProperty, value); }
         public bool IsFocused => (bool)GetValue(IsFocusedProperty)!;
-        public bool IsLoaded => Window != null;
         public Window? Window => this.FindAncestorOrSelf<Window>();
 
         ResourceDictionary? _resources;
@@ -166,14 +156,11 @@ namespace Microsoft.Maui.Controls
         protected virtual void OnSizeAllocated(double width, double height) { }
         protected virtual void OnChildrenReordered() { }
         public void InvalidateMeasure() => MeasureInvalidated?.Invoke(this, EventArgs.Empty);
-        protected virtual void InvalidateMeasureOverride() => InvalidateMeasure();
         public virtual SizeRequest Measure(double widthConstraint, double heightConstraint, MeasureFlags flags = MeasureFlags.None)
             => OnMeasure(widthConstraint, heightConstraint);
         protected virtual SizeRequest OnMeasure(double widthConstraint, double heightConstraint)
             => new(new Size(Math.Max(WidthRequest, 0), Math.Max(HeightRequest, 0)));
         public void Layout(Rect bounds) { }
-        public void BatchBegin() { }
-        public void BatchCommit() { }
 
         public bool Focus()
         {
@@ -255,19 +242,7 @@ namespace Microsoft.Maui.Controls
         public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing? easing = null) { view.Opacity = opacity; return Done; }
         public static Task<bool> TranslateTo(this VisualElement view, double x, double y, uint length = 250, Easing? easing = null) { view.TranslationX = x; view.TranslationY = y; return Done; }
         public static Task<bool> ScaleTo(this VisualElement view, double scale, uint length = 250, Easing? easing = null) { view.Scale = scale; return Done; }
-        public static Task<bool> RelScaleTo(this VisualElement view, double dscale, uint length = 250, Easing? easing = null) { view.Scale += dscale; return Done; }
-        public static Task<bool> ScaleXTo(this VisualElement view, double scale, uint length = 250, Easing? easing = null) { view.ScaleX = scale; return Done; }
-        public static Task<bool> ScaleYTo(this VisualElement view, double scale, uint length = 250, Easing? easing = null) { view.ScaleY = scale; return Done; }
         public static Task<bool> RotateTo(this VisualElement view, double rotation, uint length = 250, Easing? easing = null) { view.Rotation = rotation; return Done; }
-        public static Task<bool> RelRotateTo(this VisualElement view, double drotation, uint length = 250, Easing? easing = null) { view.Rotation += drotation; return Done; }
-        public static Task<bool> RotateXTo(this VisualElement view, double rotation, uint length = 250, Easing? easing = null) { view.RotationX = rotation; return Done; }
-        public static Task<bool> RotateYTo(this VisualElement view, double rotation, uint length = 250, Easing? easing = null) { view.RotationY = rotation; return Done; }
-        public static Task<bool> LayoutTo(this VisualElement view, Rect bounds, uint length = 250, Easing? easing = null) => Done;
-        public static Task<bool> FadeToAsync(this VisualElement view, double opacity, uint length = 250, Easing? easing = null) => view.FadeTo(opacity, length, easing);
-        public static Task<bool> TranslateToAsync(this VisualElement view, double x, double y, uint length = 250, Easing? easing = null) => view.TranslateTo(x, y, length, easing);
-        public static Task<bool> ScaleToAsync(this VisualElement view, double scale, uint length = 250, Easing? easing = null) => view.ScaleTo(scale, length, easing);
-        public static Task<bool> RotateToAsync(this VisualElement view, double rotation, uint length = 250, Easing? easing = null) => view.RotateTo(rotation, length, easing);
-        public static void CancelAnimations(this VisualElement view) { }
     }
 
     public class Animation : IEnumerable<Animation>
@@ -280,10 +255,6 @@ namespace Microsoft.Maui.Controls
         public Animation(Action<double> callback, double start = 0.0, double end = 1.0, Easing? easing = null, Action? finished = null)
         { _callback = callback; _start = start; _end = end; _finished = finished; }
         public void Add(double beginAt, double finishAt, Animation animation) => _children.Add((beginAt, finishAt, animation));
-        public Animation Insert(double beginAt, double finishAt, Animation animation) { Add(beginAt, finishAt, animation); return this; }
-        public Animation WithConcurrent(Animation animation, double beginAt = 0.0, double finishAt = 1.0) { Add(beginAt, finishAt, animation); return this; }
-        public Animation WithConcurrent(Action<double> callback, double start = 0.0, double end = 1.0, Easing? easing = null, double beginAt = 0.0, double finishAt = 1.0)
-        { Add(beginAt, finishAt, new Animation(callback, start, end, easing)); return this; }
         public IEnumerator<Animation> GetEnumerator() => _children.Select(c => c.a).GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
         internal void RunToEnd()
@@ -292,7 +263,6 @@ namespace Microsoft.Maui.Controls
             foreach (var c in _children) c.a.RunToEnd();
             _finished?.Invoke();
         }
-        internal double EndValue => _end;
         public void Commit(IAnimatable owner, string name, uint rate = 16, uint length = 250, Easing? easing = null,
             Action<double, bool>? finished = null, Func<bool>? repeat = null)
         {
@@ -303,24 +273,7 @@ namespace Microsoft.Maui.Controls
 
     public static class AnimationExtensions
     {
-        public static void Animate(this IAnimatable self, string name, Animation animation, uint rate = 16, uint length = 250, Easing? easing = null,
-            Action<double, bool>? finished = null, Func<bool>? repeat = null)
-            => animation.Commit(self, name, rate, length, easing, finished, repeat);
-        public static void Animate(this IAnimatable self, string name, Action<double> callback, double start, double end, uint rate = 16, uint length = 250,
-            Easing? easing = null, Action<double, bool>? finished = null, Func<bool>? repeat = null)
-            => new Animation(callback, start, end, easing).Commit(self, name, rate, length, easing, finished, repeat);
-        public static void Animate(this IAnimatable self, string name, Action<double> callback, uint rate = 16, uint length = 250, Easing? easing = null,
-            Action<double, bool>? finished = null, Func<bool>? repeat = null)
-            => new Animation(callback).Commit(self, name, rate, length, easing, finished, repeat);
-        public static void Animate<T>(this IAnimatable self, string name, Func<double, T> transform, Action<T> callback, uint rate = 16, uint length = 250,
-            Easing? easing = null, Action<T, bool>? finished = null, Func<bool>? repeat = null)
-        {
-            var v = transform(1.0);
-            callback(v);
-            finished?.Invoke(v, false);
-        }
         public static bool AbortAnimation(this IAnimatable self, string handle) => false;
-        public static bool AnimationIsRunning(this IAnimatable self, string handle) => false;
     }
 
     public interface IGestureRecognizer { }
@@ -371,14 +324,6 @@ namespace Microsoft.Maui.Controls
         public ICommand? Command { get => (ICommand?)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object? CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
         public SwipeDirection Direction { get => (SwipeDirection)GetValue(DirectionProperty)!; set => SetValue(DirectionProperty, value); }
-        public uint Threshold { get; set; } = 100;
-        public event EventHandler<SwipedEventArgs>? Swiped;
-        internal void SendSwiped(View sender, SwipeDirection direction)
-        {
-            if (!Direction.HasFlag(direction)) return;
-            if (Command?.CanExecute(CommandParameter) ?? true) Command?.Execute(CommandParameter);
-            Swiped?.Invoke(sender, new SwipedEventArgs(CommandParameter, direction));
-        }
     }
 
     public class PanUpdatedEventArgs : EventArgs
@@ -393,9 +338,7 @@ namespace Microsoft.Maui.Controls
 
     public sealed class PanGestureRecognizer : GestureRecognizer
     {
-        public int TouchPoints { get; set; } = 1;
         public event EventHandler<PanUpdatedEventArgs>? PanUpdated;
-        internal void SendPan(View sender, GestureStatus status, double x, double y) => PanUpdated?.Invoke(sender, new PanUpdatedEventArgs(status, 1, x, y));
     }
 
     public class PinchGestureUpdatedEventArgs : EventArgs
@@ -410,7 +353,6 @@ namespace Microsoft.Maui.Controls
     public sealed class PinchGestureRecognizer : GestureRecognizer
     {
         public event EventHandler<PinchGestureUpdatedEventArgs>? PinchUpdated;
-        internal void SendPinch(View sender, GestureStatus status, double scale) => PinchUpdated?.Invoke(sender, new PinchGestureUpdatedEventArgs(status, scale, new Point(.5, .5)));
     }
 
     public class Command : ICommand
@@ -424,7 +366,6 @@ namespace Microsoft.Maui.Controls
         public event EventHandler? CanExecuteChanged;
         public bool CanExecute(object? parameter) => _canExecute?.Invoke(parameter) ?? true;
         public void Execute(object? parameter) => _execute(parameter);
-        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public sealed class Command<T> : Command

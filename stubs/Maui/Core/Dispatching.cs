@@ -7,9 +7,6 @@ namespace Microsoft.Maui.Dispatching
 {
     public interface IDispatcher
     {
-        bool IsDispatchRequired { get; }
-        bool Dispatch(Action action);
-        bool DispatchDelayed(TimeSpan delay, Action action);
         IDispatcherTimer CreateTimer();
     }
 
@@ -105,13 +102,6 @@ namespace Microsoft.Maui.Dispatching
     {
         public static IDispatcher Main { get; } = new Dispatcher();
         public static IDispatcher? GetForCurrentThread() => Main;
-        public bool IsDispatchRequired => !MainThread.IsMainThread;
-        public bool Dispatch(Action action) { MainThread.BeginInvokeOnMainThread(action); return true; }
-        public bool DispatchDelayed(TimeSpan delay, Action action)
-        {
-            Task.Delay(delay).ContinueWith(_ => MainThread.BeginInvokeOnMainThread(action));
-            return true;
-        }
         public IDispatcherTimer CreateTimer() => new DispatcherTimer();
     }
 
@@ -139,10 +129,6 @@ namespace Microsoft.Maui.Dispatching
 
     public static class DispatcherExtensions
     {
-        public static Task DispatchAsync(this IDispatcher dispatcher, Action action) => MainThread.InvokeOnMainThreadAsync(action);
-        public static Task<T> DispatchAsync<T>(this IDispatcher dispatcher, Func<T> func) => MainThread.InvokeOnMainThreadAsync(func);
-        public static Task DispatchAsync(this IDispatcher dispatcher, Func<Task> func) => MainThread.InvokeOnMainThreadAsync(func);
-        public static Task<T> DispatchAsync<T>(this IDispatcher dispatcher, Func<Task<T>> func) => MainThread.InvokeOnMainThreadAsync(func);
         public static void StartTimer(this IDispatcher dispatcher, TimeSpan interval, Func<bool> callback)
         {
             var timer = dispatcher.CreateTimer();
@@ -175,14 +161,6 @@ namespace Microsoft.Maui.ApplicationModel
             return tcs.Task;
         }
 
-        public static Task<T> InvokeOnMainThreadAsync<T>(Func<T> func)
-        {
-            if (IsMainThread) return Task.FromResult(func());
-            var tcs = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
-            BeginInvokeOnMainThread(() => { try { tcs.SetResult(func()); } catch (Exception ex) { tcs.SetException(ex); } });
-            return tcs.Task;
-        }
-
         public static Task InvokeOnMainThreadAsync(Func<Task> funcTask)
         {
             if (IsMainThread) return funcTask();
@@ -190,16 +168,5 @@ namespace Microsoft.Maui.ApplicationModel
             BeginInvokeOnMainThread(async () => { try { await funcTask(); tcs.SetResult(); } catch (Exception ex) { tcs.SetException(ex); } });
             return tcs.Task;
         }
-
-        public static Task<T> InvokeOnMainThreadAsync<T>(Func<Task<T>> funcTask)
-        {
-            if (IsMainThread) return funcTask();
-            var tcs = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
-            BeginInvokeOnMainThread(async () => { try { tcs.SetResult(await funcTask()); } catch (Exception ex) { tcs.SetException(ex); } });
-            return tcs.Task;
-        }
-
-        public static Task<SynchronizationContext> GetMainThreadSynchronizationContextAsync()
-            => Task.FromResult<SynchronizationContext>(MainLoop.Current ?? SynchronizationContext.Current ?? new SynchronizationContext());
     }
 }

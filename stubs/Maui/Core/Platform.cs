@@ -29,11 +29,9 @@ namespace Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific
     public static class Page
     {
         public static readonly BindableProperty UseSafeAreaProperty = BindableProperty.Create("UseSafeArea", typeof(bool), typeof(Page), false);
-        public static bool GetUseSafeArea(BindableObject element) => (bool)element.GetValue(UseSafeAreaProperty)!;
         public static void SetUseSafeArea(BindableObject element, bool value) => element.SetValue(UseSafeAreaProperty, value);
         public static IPlatformElementConfiguration<iOS, FormsPage> SetUseSafeArea(this IPlatformElementConfiguration<iOS, FormsPage> config, bool value)
         { SetUseSafeArea(config.Element, value); return config; }
-        public static bool UsingSafeArea(this IPlatformElementConfiguration<iOS, FormsPage> config) => GetUseSafeArea(config.Element);
     }
 }
 
@@ -56,28 +54,6 @@ namespace Microsoft.Maui.LifecycleEvents
 {
     public interface ILifecycleBuilder
     {
-        void AddEvent<TDelegate>(string eventName, TDelegate action) where TDelegate : Delegate;
-    }
-
-    public static class LifecycleEventsExtensions
-    {
-        sealed class Builder : ILifecycleBuilder
-        {
-            public readonly Dictionary<string, List<Delegate>> Events = new();
-            public void AddEvent<TDelegate>(string eventName, TDelegate action) where TDelegate : Delegate
-            {
-                if (!Events.TryGetValue(eventName, out var list)) Events[eventName] = list = new();
-                list.Add(action);
-            }
-        }
-
-        /// <summary>Keeps the app's lifecycle hooks; the host (the example or a test) raises the platform events it plays.</summary>
-        public static MauiAppBuilder ConfigureLifecycleEvents(this MauiAppBuilder builder, Action<ILifecycleBuilder>? configureDelegate)
-        {
-            var b = new Builder();
-            configureDelegate?.Invoke(b);
-            return builder;
-        }
     }
 }
 
@@ -88,5 +64,5 @@ namespace Microsoft.Maui.Animations
 
 namespace Microsoft.Maui.Controls.Xaml.Internals
 {
-    public class NameScopeProvider { public Microsoft.Maui.Controls.Internals.INameScope? NameScope { get; set; } }
+    public class NameScopeProvider { }
 }

@@ -14,8 +14,6 @@ namespace Microsoft.Maui
         public Thickness(double uniformSize) : this(uniformSize, uniformSize, uniformSize, uniformSize) { }
         public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize) { }
         public Thickness(double left, double top, double right, double bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public double HorizontalThickness => Left + Right;
-        public double VerticalThickness => Top + Bottom;
         public bool IsEmpty => Left == 0 && Top == 0 && Right == 0 && Bottom == 0;
         public static Thickness Zero => new Thickness(0);
         public static implicit operator Thickness(double uniformSize) => new Thickness(uniformSize);
@@ -55,7 +53,6 @@ namespace Microsoft.Maui
         public GridLength(double value, GridUnitType type) { Value = value; GridUnitType = type; }
         public static GridLength Auto => new GridLength(1, GridUnitType.Auto);
         public static GridLength Star => new GridLength(1, GridUnitType.Star);
-        public bool IsAbsolute => GridUnitType == GridUnitType.Absolute;
         public bool IsAuto => GridUnitType == GridUnitType.Auto;
         public bool IsStar => GridUnitType == GridUnitType.Star;
         public static implicit operator GridLength(double absoluteValue) => new GridLength(absoluteValue);
@@ -72,10 +69,7 @@ namespace Microsoft.Maui
     public enum SwipeDirection { Right = 1, Left = 2, Up = 4, Down = 8 }
     [Flags] public enum TextDecorations { None = 0, Underline = 1, Strikethrough = 2 }
     public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
-    public enum TextTransform { None, Default, Lowercase, Uppercase }
     public enum TextType { Text, Html }
-    public enum ClearButtonVisibility { Never, WhileEditing }
-    public enum FlowDirection { MatchParent, LeftToRight, RightToLeft }
     public enum ScrollOrientation { Vertical, Horizontal, Both, Neither }
 
     public class Keyboard
@@ -88,8 +82,6 @@ namespace Microsoft.Maui
         public static Keyboard Telephone { get; } = new("Telephone");
         public static Keyboard Text { get; } = new("Text");
         public static Keyboard Url { get; } = new("Url");
-        public static Keyboard Chat { get; } = new("Chat");
-        public static Keyboard Plain { get; } = new("Plain");
         public override string ToString() => _name;
     }
 
@@ -97,17 +89,11 @@ namespace Microsoft.Maui
     {
         readonly Func<double, double> _f;
         public Easing(Func<double, double> easingFunc) { _f = easingFunc; }
-        public double Ease(double v) => _f(v);
         public static readonly Easing Linear = new(x => x);
         public static readonly Easing SinOut = new(x => Math.Sin(x * Math.PI * 0.5));
         public static readonly Easing SinIn = new(x => 1.0 - Math.Cos(x * Math.PI * 0.5));
-        public static readonly Easing SinInOut = new(x => -Math.Cos(Math.PI * x) / 2.0 + 0.5);
-        public static readonly Easing CubicIn = new(x => x * x * x);
         public static readonly Easing CubicOut = new(x => Math.Pow(x - 1.0, 3.0) + 1.0);
-        public static readonly Easing CubicInOut = new(x => x < 0.5 ? Math.Pow(x * 2.0, 3.0) / 2.0 : (Math.Pow((x - 1) * 2.0, 3.0) + 2.0) / 2.0);
         public static readonly Easing BounceOut = new(x => x);
-        public static readonly Easing BounceIn = new(x => x);
-        public static readonly Easing SpringIn = new(x => x * x * ((1.70158 + 1) * x - 1.70158));
         public static readonly Easing SpringOut = new(x => (x - 1) * (x - 1) * ((1.70158 + 1) * (x - 1) + 1.70158) + 1);
         public static implicit operator Easing(Func<double, double> func) => new(func);
     }
@@ -116,12 +102,6 @@ namespace Microsoft.Maui
     public class WeakEventManager
     {
         readonly Dictionary<string, List<(WeakReference? target, MethodInfo method)>> _handlers = new();
-        public void AddEventHandler<TEventArgs>(EventHandler<TEventArgs> handler, [System.Runtime.CompilerServices.CallerMemberName] string eventName = "") where TEventArgs : EventArgs
-            => Add(eventName, handler);
-        public void AddEventHandler(Delegate? handler, [System.Runtime.CompilerServices.CallerMemberName] string eventName = "") => Add(eventName, handler);
-        public void RemoveEventHandler<TEventArgs>(EventHandler<TEventArgs> handler, [System.Runtime.CompilerServices.CallerMemberName] string eventName = "") where TEventArgs : EventArgs
-            => Remove(eventName, handler);
-        public void RemoveEventHandler(Delegate? handler, [System.Runtime.CompilerServices.CallerMemberName] string eventName = "") => Remove(eventName, handler);
         void Add(string name, Delegate? d)
         {
             if (d == null) return;
@@ -133,16 +113,6 @@ namespace Microsoft.Maui
             if (d == null || !_handlers.TryGetValue(name, out var list)) return;
             var i = list.FindIndex(h => h.method == d.Method && (h.target?.Target ?? null) == d.Target);
             if (i >= 0) list.RemoveAt(i);
-        }
-        public void HandleEvent(object? sender, object? args, string eventName)
-        {
-            if (!_handlers.TryGetValue(eventName, out var list)) return;
-            foreach (var (target, method) in list.ToArray())
-            {
-                if (target == null) method.Invoke(null, new[] { sender, args });
-                else if (target.Target is { } t) method.Invoke(t, new[] { sender, args });
-                else list.Remove((target, method));
-            }
         }
     }
 
@@ -174,8 +144,6 @@ namespace Microsoft.Maui.Layouts
     public enum FlexWrap { NoWrap, Wrap, Reverse }
     public enum FlexDirection { Row, RowReverse, Column, ColumnReverse }
     public enum FlexJustify { Start = 1, Center, End, SpaceBetween, SpaceAround, SpaceEvenly }
-    public enum FlexAlignItems { Stretch, Center, Start, End }
-    public enum FlexAlignContent { Stretch, Center, Start, End, SpaceBetween, SpaceAround, SpaceEvenly }
     [Flags]
     public enum AbsoluteLayoutFlags
     {

@@ -14,10 +14,6 @@ namespace Microsoft.Maui.Devices
         DevicePlatform(string name) { _name = name; }
         public static DevicePlatform Android { get; } = new("Android");
         public static DevicePlatform iOS { get; } = new("iOS");
-        public static DevicePlatform MacCatalyst { get; } = new("MacCatalyst");
-        public static DevicePlatform WinUI { get; } = new("WinUI");
-        public static DevicePlatform Tizen { get; } = new("Tizen");
-        public static DevicePlatform Unknown { get; } = new("Unknown");
         public static DevicePlatform Create(string devicePlatform) => new(devicePlatform);
         public bool Equals(DevicePlatform other) => string.Equals(_name, other._name, StringComparison.Ordinal);
         public override bool Equals(object? obj) => obj is DevicePlatform p && Equals(p);
@@ -32,11 +28,6 @@ namespace Microsoft.Maui.Devices
         readonly string _name;
         DeviceIdiom(string name) { _name = name; }
         public static DeviceIdiom Phone { get; } = new("Phone");
-        public static DeviceIdiom Tablet { get; } = new("Tablet");
-        public static DeviceIdiom Desktop { get; } = new("Desktop");
-        public static DeviceIdiom TV { get; } = new("TV");
-        public static DeviceIdiom Watch { get; } = new("Watch");
-        public static DeviceIdiom Unknown { get; } = new("Unknown");
         public bool Equals(DeviceIdiom other) => string.Equals(_name, other._name, StringComparison.Ordinal);
         public override bool Equals(object? obj) => obj is DeviceIdiom p && Equals(p);
         public override int GetHashCode() => _name?.GetHashCode() ?? 0;
@@ -45,18 +36,13 @@ namespace Microsoft.Maui.Devices
         public static bool operator !=(DeviceIdiom a, DeviceIdiom b) => !a.Equals(b);
     }
 
-    public enum DeviceType { Unknown, Physical, Virtual }
-
     public interface IDeviceInfo
     {
         string Model { get; }
-        string Manufacturer { get; }
         string Name { get; }
         string VersionString { get; }
         Version Version { get; }
         DevicePlatform Platform { get; }
-        DeviceIdiom Idiom { get; }
-        DeviceType DeviceType { get; }
     }
 
     /// <summary>An Android phone.</summary>
@@ -65,23 +51,17 @@ namespace Microsoft.Maui.Devices
         sealed class Phone : IDeviceInfo
         {
             public string Model => "Pixel 7";
-            public string Manufacturer => "Google";
             public string Name => "Pixel 7";
             public string VersionString => "14";
             public Version Version => new(14, 0);
             public DevicePlatform Platform => DevicePlatform.Android;
-            public DeviceIdiom Idiom => DeviceIdiom.Phone;
-            public DeviceType DeviceType => DeviceType.Physical;
         }
         public static IDeviceInfo Current { get; } = new Phone();
         public static string Model => Current.Model;
-        public static string Manufacturer => Current.Manufacturer;
         public static string Name => Current.Name;
         public static string VersionString => Current.VersionString;
         public static Version Version => Current.Version;
         public static DevicePlatform Platform => Current.Platform;
-        public static DeviceIdiom Idiom => Current.Idiom;
-        public static DeviceType DeviceType => Current.DeviceType;
     }
 
     public enum DisplayOrientation { Unknown, Portrait, Landscape }
@@ -96,7 +76,6 @@ namespace Microsoft.Maui.Devices
         public double Density { get; }
         public DisplayOrientation Orientation { get; }
         public DisplayRotation Rotation { get; }
-        public float RefreshRate => 60;
     }
 
     public class DisplayInfoChangedEventArgs : EventArgs
@@ -109,7 +88,6 @@ namespace Microsoft.Maui.Devices
     {
         bool KeepScreenOn { get; set; }
         DisplayInfo MainDisplayInfo { get; }
-        event EventHandler<DisplayInfoChangedEventArgs> MainDisplayInfoChanged;
     }
 
     public static class DeviceDisplay
@@ -118,11 +96,9 @@ namespace Microsoft.Maui.Devices
         {
             public bool KeepScreenOn { get; set; }
             public DisplayInfo MainDisplayInfo => new(1080, 2400, 2.625, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
-            public event EventHandler<DisplayInfoChangedEventArgs>? MainDisplayInfoChanged { add { } remove { } }
         }
         public static IDeviceDisplay Current { get; } = new Display();
         public static DisplayInfo MainDisplayInfo => Current.MainDisplayInfo;
-        public static bool KeepScreenOn { get => Current.KeepScreenOn; set => Current.KeepScreenOn = value; }
     }
 }
 
@@ -130,7 +106,6 @@ namespace Microsoft.Maui.Storage
 {
     public interface IPreferences
     {
-        bool ContainsKey(string key, string? sharedName = null);
         void Remove(string key, string? sharedName = null);
         void Clear(string? sharedName = null);
         void Set<T>(string key, T value, string? sharedName = null);
@@ -143,7 +118,6 @@ namespace Microsoft.Maui.Storage
         sealed class Store : IPreferences
         {
             readonly ConcurrentDictionary<(string shared, string key), object?> _values = new();
-            public bool ContainsKey(string key, string? sharedName = null) => _values.ContainsKey((sharedName ?? "", key));
             public void Remove(string key, string? sharedName = null) => _values.TryRemove((sharedName ?? "", key), out _);
             public void Clear(string? sharedName = null) { foreach (var k in _values.Keys.Where(k => sharedName == null || k.shared == sharedName)) _values.TryRemove(k, out _); }
             public void Set<T>(string key, T value, string? sharedName = null)
@@ -154,7 +128,6 @@ namespace Microsoft.Maui.Storage
                 => _values.TryGetValue((sharedName ?? "", key), out var v) ? (v is T t ? t : (T)Convert.ChangeType(v, typeof(T))!) : defaultValue;
         }
         public static IPreferences Default { get; } = new Store();
-        public static bool ContainsKey(string key, string? sharedName = null) => Default.ContainsKey(key, sharedName);
         public static void Remove(string key, string? sharedName = null) => Default.Remove(key, sharedName);
         public static void Clear(string? sharedName = null) => Default.Clear(sharedName);
         public static string Get(string key, string defaultValue, string? sharedName = null) => Default.Get(key, defaultValue, sharedName);
@@ -190,8 +163,6 @@ namespace Microsoft.Maui.Storage
             public void RemoveAll() => _values.Clear();
         }
         public static ISecureStorage Default { get; } = new Store();
-        public static Task<string?> GetAsync(string key) => Default.GetAsync(key);
-        public static Task SetAsync(string key, string value) => Default.SetAsync(key, value);
         public static bool Remove(string key) => Default.Remove(key);
         public static void RemoveAll() => Default.RemoveAll();
     }
@@ -213,7 +184,6 @@ namespace Microsoft.Maui.Storage
         string CacheDirectory { get; }
         string AppDataDirectory { get; }
         Task<Stream> OpenAppPackageFileAsync(string filename);
-        Task<bool> AppPackageFileExistsAsync(string filename);
     }
 
     /// <summary>App data and cache under a temp folder per process; package files from the app's output folder.</summary>
@@ -236,13 +206,11 @@ namespace Microsoft.Maui.Storage
             }
             public Task<Stream> OpenAppPackageFileAsync(string filename)
                 => Task.FromResult<Stream>(File.OpenRead(Find(filename) ?? throw new FileNotFoundException($"App package file not found: {filename}", filename)));
-            public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(Find(filename) != null);
         }
         public static IFileSystem Current { get; } = new Fs();
         public static string CacheDirectory => Current.CacheDirectory;
         public static string AppDataDirectory => Current.AppDataDirectory;
         public static Task<Stream> OpenAppPackageFileAsync(string filename) => Current.OpenAppPackageFileAsync(filename);
-        public static Task<bool> AppPackageFileExistsAsync(string filename) => Current.AppPackageFileExistsAsync(filename);
     }
 }
 
@@ -279,7 +247,6 @@ namespace Microsoft.Maui.Networking
         static readonly State _state = new();
         public static IConnectivity Current => _state;
         public static NetworkAccess NetworkAccess => _state.NetworkAccess;
-        public static IEnumerable<ConnectionProfile> ConnectionProfiles => _state.ConnectionProfiles;
         public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
         {
             add => _state.ConnectivityChanged += value;
@@ -298,8 +265,6 @@ namespace Microsoft.Maui.Networking
 
 namespace Microsoft.Maui.ApplicationModel
 {
-    public enum AppPackagingModel { Packaged, Unpackaged }
-    public enum LayoutDirection { Unknown, LeftToRight, RightToLeft }
 
     public interface IAppInfo
     {
@@ -324,30 +289,19 @@ namespace Microsoft.Maui.ApplicationModel
             public void ShowSettingsUI() => Microsoft.Maui.TextDevice.Print("[settings] app settings");
         }
         public static IAppInfo Current { get; } = new Info();
-        public static string PackageName => Current.PackageName;
         public static string Name => Current.Name;
         public static string VersionString => Current.VersionString;
         public static Version Version => Current.Version;
-        public static string BuildString => Current.BuildString;
         public static void ShowSettingsUI() => Current.ShowSettingsUI();
     }
 
     public static class VersionTracking
     {
         public static string CurrentVersion => AppInfo.VersionString;
-        public static string CurrentBuild => AppInfo.BuildString;
-        public static bool IsFirstLaunchEver => true;
-        public static bool IsFirstLaunchForCurrentVersion => true;
         public static void Track() { }
     }
-
-    public enum BrowserLaunchMode { SystemPreferred, External }
-    public enum BrowserTitleMode { Default, Show, Hide }
     public class BrowserLaunchOptions
     {
-        public BrowserLaunchMode LaunchMode { get; set; }
-        public BrowserTitleMode TitleMode { get; set; }
-        public Microsoft.Maui.Graphics.Color? PreferredToolbarColor { get; set; }
     }
 
     public interface IBrowser { Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options); }
@@ -361,15 +315,11 @@ namespace Microsoft.Maui.ApplicationModel
         }
         public static IBrowser Default { get; } = new Impl();
         public static Task OpenAsync(string uri) => Default.OpenAsync(new Uri(uri), new BrowserLaunchOptions());
-        public static Task OpenAsync(string uri, BrowserLaunchMode launchMode) => Default.OpenAsync(new Uri(uri), new BrowserLaunchOptions { LaunchMode = launchMode });
         public static Task OpenAsync(Uri uri) => Default.OpenAsync(uri, new BrowserLaunchOptions());
-        public static Task<bool> OpenAsync(Uri uri, BrowserLaunchMode launchMode) => Default.OpenAsync(uri, new BrowserLaunchOptions { LaunchMode = launchMode });
-        public static Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options) => Default.OpenAsync(uri, options);
     }
 
     public interface ILauncher
     {
-        Task<bool> CanOpenAsync(Uri uri);
         Task<bool> OpenAsync(Uri uri);
     }
 
@@ -377,13 +327,9 @@ namespace Microsoft.Maui.ApplicationModel
     {
         sealed class Impl : ILauncher
         {
-            public Task<bool> CanOpenAsync(Uri uri) => Task.FromResult(true);
             public Task<bool> OpenAsync(Uri uri) { Microsoft.Maui.TextDevice.Print("[browser] " + uri.OriginalString); return Task.FromResult(true); }
         }
         public static ILauncher Default { get; } = new Impl();
-        public static Task<bool> CanOpenAsync(string uri) => Default.CanOpenAsync(new Uri(uri));
-        public static Task<bool> CanOpenAsync(Uri uri) => Default.CanOpenAsync(uri);
-        public static Task<bool> OpenAsync(string uri) => Default.OpenAsync(new Uri(uri));
         public static Task<bool> OpenAsync(Uri uri) => Default.OpenAsync(uri);
     }
 
@@ -426,8 +372,6 @@ namespace Microsoft.Maui.ApplicationModel
                 lock (_status) _status[Key(GetType())] = status;
                 return status;
             }
-            public virtual bool ShouldShowRationale() => false;
-            public virtual void EnsureDeclared() { }
         }
         public class BasePlatformPermission : BasePermission
         {
@@ -435,16 +379,12 @@ namespace Microsoft.Maui.ApplicationModel
         }
         public class Camera : BasePlatformPermission { }
         public class Microphone : BasePlatformPermission { }
-        public class Photos : BasePlatformPermission { }
         public class Media : BasePlatformPermission { }
         public class StorageRead : BasePlatformPermission { }
         public class StorageWrite : BasePlatformPermission { }
         public class PostNotifications : BasePlatformPermission { }
-        public class LocationWhenInUse : BasePlatformPermission { }
         public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new() => new TPermission().CheckStatusAsync();
         public static Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new() => new TPermission().RequestAsync();
-        public static Task<PermissionStatus> RequestAsync<TPermission>(TPermission permission) where TPermission : BasePermission => permission.RequestAsync();
-        public static bool ShouldShowRationale<TPermission>() where TPermission : BasePermission, new() => false;
     }
 }
 
@@ -463,9 +403,8 @@ namespace Microsoft.Maui.ApplicationModel.DataTransfer
     }
 
     public class ShareFile : Microsoft.Maui.Storage.FileBase { public ShareFile(string fullPath) : base(fullPath) { } }
-    public class ShareFileRequest : ShareRequestBase { public ShareFile? File { get; set; } }
 
-    public interface IShare { Task RequestAsync(ShareTextRequest request); Task RequestAsync(ShareFileRequest request); }
+    public interface IShare { Task RequestAsync(ShareTextRequest request); }
 
     /// <summary>Sharing prints "[share] ..." through the device.</summary>
     public static class Share
@@ -478,13 +417,9 @@ namespace Microsoft.Maui.ApplicationModel.DataTransfer
                 Microsoft.Maui.TextDevice.Print("[share] " + string.Join(" | ", parts));
                 return Task.CompletedTask;
             }
-            public Task RequestAsync(ShareFileRequest request) { Microsoft.Maui.TextDevice.Print("[share] " + request.File?.FileName); return Task.CompletedTask; }
         }
         public static IShare Default { get; } = new Impl();
-        public static Task RequestAsync(string text) => Default.RequestAsync(new ShareTextRequest(text));
-        public static Task RequestAsync(string text, string title) => Default.RequestAsync(new ShareTextRequest(text, title));
         public static Task RequestAsync(ShareTextRequest request) => Default.RequestAsync(request);
-        public static Task RequestAsync(ShareFileRequest request) => Default.RequestAsync(request);
     }
 }
 
@@ -494,10 +429,7 @@ namespace Microsoft.Maui.Media
 
     public interface IMediaPicker
     {
-        bool IsCaptureSupported { get; }
-        Task<FileResult?> PickPhotoAsync(MediaPickerOptions? options = null);
         Task<FileResult?> CapturePhotoAsync(MediaPickerOptions? options = null);
-        Task<FileResult?> PickVideoAsync(MediaPickerOptions? options = null);
         Task<FileResult?> CaptureVideoAsync(MediaPickerOptions? options = null);
     }
 
@@ -507,7 +439,6 @@ namespace Microsoft.Maui.Media
         sealed class Impl : IMediaPicker
         {
             static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
-            public bool IsCaptureSupported => true;
             static Task<FileResult?> Make(string ext, string type, byte[] content)
             {
                 var path = Path.Combine(FileSystem.CacheDirectory, $"{Guid.NewGuid():N}.{ext}");
@@ -515,15 +446,9 @@ namespace Microsoft.Maui.Media
                 Microsoft.Maui.TextDevice.Print("[camera] " + Path.GetFileName(path));
                 return Task.FromResult<FileResult?>(new FileResult(path, type));
             }
-            public Task<FileResult?> PickPhotoAsync(MediaPickerOptions? options = null) => Make("png", "image/png", Png);
             public Task<FileResult?> CapturePhotoAsync(MediaPickerOptions? options = null) => Make("png", "image/png", Png);
-            public Task<FileResult?> PickVideoAsync(MediaPickerOptions? options = null) => Make("mp4", "video/mp4", new byte[16]);
             public Task<FileResult?> CaptureVideoAsync(MediaPickerOptions? options = null) => Make("mp4", "video/mp4", new byte[16]);
         }
         public static IMediaPicker Default { get; } = new Impl();
-        public static bool IsCaptureSupported => Default.IsCaptureSupported;
-        public static Task<FileResult?> PickPhotoAsync(MediaPickerOptions? options = null) => Default.PickPhotoAsync(options);
-        public static Task<FileResult?> CapturePhotoAsync(MediaPickerOptions? options = null) => Default.CapturePhotoAsync(options);
-        public static Task<FileResult?> CaptureVideoAsync(MediaPickerOptions? options = null) => Default.CaptureVideoAsync(options);
     }
 }

@@ -82,8 +82,6 @@ namespace Microsoft.Maui.Hosting
         public static IMauiHandlersCollection AddHandler<TType, TTypeRender>(this IMauiHandlersCollection handlersCollection)
             where TType : IElement where TTypeRender : IElementHandler
         { handlersCollection.AddTransient(typeof(TType), typeof(TTypeRender)); return handlersCollection; }
-        public static IMauiHandlersCollection AddHandler(this IMauiHandlersCollection handlersCollection, Type viewType, Type handlerType)
-        { handlersCollection.AddTransient(viewType, handlerType); return handlersCollection; }
     }
 
     public static class HostingExtensions
@@ -105,13 +103,6 @@ namespace Microsoft.Maui.Controls.Hosting
             builder.Services.AddSingleton<IApplication>(sp => sp.GetRequiredService<TApp>());
             return builder;
         }
-
-        public static MauiAppBuilder UseMauiApp<TApp>(this MauiAppBuilder builder, Func<IServiceProvider, TApp> implementationFactory) where TApp : class, IApplication
-        {
-            builder.Services.AddSingleton(implementationFactory);
-            builder.Services.AddSingleton<IApplication>(sp => sp.GetRequiredService<TApp>());
-            return builder;
-        }
     }
 }
 
@@ -124,13 +115,8 @@ namespace Microsoft.Maui.Handlers
         public PropertyMapper() { }
         public PropertyMapper(params object[] chained) { }
         public Action<TViewHandler, TVirtualView> this[string key] { get => _map[key]; set => _map[key] = value; }
-        public IEnumerable<string> GetKeys() => _map.Keys;
         public void AppendToMapping(string key, Action<TViewHandler, TVirtualView> method)
             => _map[key] = _map.TryGetValue(key, out var prev) ? (h, v) => { prev(h, v); method(h, v); } : method;
-        public void PrependToMapping(string key, Action<TViewHandler, TVirtualView> method)
-            => _map[key] = _map.TryGetValue(key, out var prev) ? (h, v) => { method(h, v); prev(h, v); } : method;
-        public void ModifyMapping(string key, Action<TViewHandler, TVirtualView, Action<IElementHandler, IElement>?> method)
-            => _map[key] = (h, v) => method(h, v, null);
     }
 
     public class CommandMapper<TVirtualView, TViewHandler> { }
@@ -138,10 +124,8 @@ namespace Microsoft.Maui.Handlers
     public abstract partial class ViewHandler : IViewHandler
     {
         public static readonly PropertyMapper<IView, IViewHandler> ViewMapper = new();
-        public static readonly CommandMapper<IView, IViewHandler> ViewCommandMapper = new();
         public object? PlatformView { get; protected set; }
         public IElement? VirtualView { get; protected set; }
-        public IMauiContext? MauiContext { get; protected set; }
         public virtual void DisconnectHandler() { }
         public virtual void SetVirtualView(IElement view) => VirtualView = view;
     }
