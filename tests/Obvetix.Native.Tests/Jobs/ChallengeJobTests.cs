@@ -28,11 +28,7 @@ public class ChallengeJobTests
     {
         using var device = Host.LogInAsDemo();
         device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(3));
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
 
         device.Tap("DashboardPage_ChallengesPill");
         var screen = device.Screen();
@@ -50,11 +46,7 @@ public class ChallengeJobTests
         var five = Demo.Challenges.Single(c => c.track_challenge.track_challenge_config.mission?.required_mission_count == 5);
         five.progress.mission.mission_count = 4;
         device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(3));
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
         // the instant redemption challenge's first milestone (1/3) is queued with it
         Host.CloseChallengesMilestone(device, until: "5/5 #ChallengesMilestonePopup_ProgressLabel");
 
@@ -78,11 +70,7 @@ public class ChallengeJobTests
         var instant = Demo.Challenges.Single(c => c.track_challenge.track_challenge_config.mission?.instant_redemption_challenge == true);
         instant.progress.mission.mission_count = 2;
         device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(3));
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
         Host.CloseChallengesMilestone(device, until: "Challenge Complete!");
 
         var screen = device.Screen();
@@ -130,11 +118,7 @@ public class ChallengeJobTests
         device = Host.Restart(device);
         Host.CloseChallengesIntro(device, comesWithin: 30);
         device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(3));
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
         Host.CloseChallengesMilestone(device);
         device.Tap("DashboardPage_SettingsTab");
         device.Tap("SettingsFragment_SignoutMenu");

@@ -48,12 +48,7 @@ public class GameboardJobTests
     public void A_single_choice_answer_is_stored_and_earns_the_missions_points()
     {
         using var device = Host.LogInAsDemo();
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(3));
-
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
         Assert.Equal(2505, SuzyBackend.For(AppAssumptions.API_URL).FindMember("demo@obvetix.example").User.total_points);
         var screen = device.Screen();
         Assert.Contains("2505", screen);
@@ -177,11 +172,7 @@ public class BoardClearedJobTests
         });
         Assert.Equal(2, device.Screen().Split('\n').Count(l => l.EndsWith("#PointsOnTile_Label")));
 
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(2));
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
         Host.CloseChallengesMilestone(device);
         device.Tap("+15");
         device.Wait(TimeSpan.FromSeconds(2));

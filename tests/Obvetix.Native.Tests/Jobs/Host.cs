@@ -82,6 +82,16 @@ internal static class Host
         CloseChallengesIntro(device, comesWithin: 30);
     }
 
+    // The +5 mission on the board (Quick check-in: "How are you feeling today?") answered "Great".
+    public static void AnswerFeelingMission(TextDevice device)
+    {
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("Great");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+    }
+
     // The challenges' intro, queued with the other popups, is closed if it is on top (comesWithin: seconds to wait for it).
     public static void CloseChallengesIntro(TextDevice device, int comesWithin = 0)
     {

@@ -331,11 +331,7 @@ public class PlatformJobTests
             foreach (var mission in SuzyBackend.For(AppAssumptions.API_URL).Seed.missions.Where(m => m.mission_id != QuickCheckIn))
                 member.SkippedMissions.Add(mission.mission_id);
         });
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(2));
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
         Host.CloseChallengesMilestone(device); // the instant redemption challenge's first milestone (1/3)
         device.Tap("Keep going");
         device.Wait(TimeSpan.FromSeconds(3));

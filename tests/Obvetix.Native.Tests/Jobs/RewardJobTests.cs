@@ -161,11 +161,7 @@ public class RewardJobTests
     static void AnswerFeelingMission(TextDevice device)
     {
         device.Tap("Actions");
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(3));
-        device.Tap("Great");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        Host.AnswerFeelingMission(device);
         Host.CloseChallengesMilestone(device); // the instant redemption challenge's first milestone (1/3)
     }
 
