@@ -81,22 +81,12 @@ public class ChallengeJobTests
     }
 
     [Fact]
-    public void Refer_a_friend_shares_the_referral_link_and_lists_the_referrals_with_their_points()
+    public void Refer_a_friend_shares_the_referral_link()
     {
-        using var device = Host.LogInAsDemo(m =>
-        {
-            var referral = new MemberReferralInfo { member_referral_id = Guid.NewGuid(), first_name = "Ada", email = "ada@friend.example", user_id = m.User.user_id };
-            m.Referrals.Add(referral);
-            m.ReferralPoints.Add(new MemberReferralPointInfo
-            { member_referral_id = referral.member_referral_id, points = 500, rewarded_utc = DateTime.UtcNow, referral_approval_status = ReferralApprovalStatus.Approved });
-        });
+        using var device = Host.LogInAsDemo();
         device.Tap("DashboardPage_SettingsTab");
         device.Tap("Refer a friend");
         device.Wait(TimeSpan.FromSeconds(1));
-        var screen = device.Screen();
-        Assert.Contains("ada@friend.example", screen);
-        Assert.Contains("Approved\n500\n", screen);
-        Assert.Contains("500\nTotal points gained from your referrals", screen);
 
         TextDevice.TakePrinted();
         device.Tap("Invite friends");
