@@ -371,7 +371,8 @@ namespace Suzy.SDK.Backend
                 };
                 referrer.Referrals.Add(referral);
                 referrer.ReferralPoints.Add(new MemberReferralPointInfo
-                { member_referral_id = referral.member_referral_id, points = Seed.referral_points, referral_approval_status = ReferralApprovalStatus.Joined });
+                { member_referral_id = referral.member_referral_id, referral_approval_status = ReferralApprovalStatus.Joined });
+                m.User.total_points += Seed.referral_points; // the friend's sign-up bonus
             }
             result.item = m.User;
             result.detail = Detail(m);
@@ -953,16 +954,6 @@ namespace Suzy.SDK.Backend
                     m.User.total_points += tc.award_points ?? 0;
                 }
             }
-            // A referee's first mission approves the referral and pays the referrer.
-            if (m.CompletedMissions.Count(id => Seed.missions.Any(x => x.mission_id == id)) == 1)
-                foreach (var referrer in Members)
-                    foreach (var r in referrer.Referrals.Where(x => x.user_id_referee == m.User.user_id))
-                        foreach (var p in referrer.ReferralPoints.Where(x => x.member_referral_id == r.member_referral_id && x.rewarded_utc == null))
-                        {
-                            p.referral_approval_status = ReferralApprovalStatus.Approved;
-                            p.rewarded_utc = Now;
-                            referrer.User.total_points += p.points;
-                        }
         }
 
         // Counts today in a streak once; a missed day breaks it. True when the count grew.
@@ -1154,6 +1145,17 @@ namespace Suzy.SDK.Backend
                 reward_status = verify ? RewardStatus.PendingVerification : reward.reward_category == RewardCategory.charity ? RewardStatus.Donated : RewardStatus.Pending
             };
             m.Redemptions.Add(utr);
+            // A referee's first redemption approves the referral and pays the referrer.
+            if (m.Redemptions.Count == 1)
+                foreach (var referrer in Members)
+                    foreach (var r in referrer.Referrals.Where(x => x.user_id_referee == m.User.user_id))
+                        foreach (var p in referrer.ReferralPoints.Where(x => x.member_referral_id == r.member_referral_id && x.rewarded_utc == null))
+                        {
+                            p.referral_approval_status = ReferralApprovalStatus.Approved;
+                            p.points = Seed.referral_points;
+                            p.rewarded_utc = Now;
+                            referrer.User.total_points += p.points;
+                        }
             if (verify) SendRedemptionCode(m, utr);
             if (m.Goal?.track_reward_id == reward.track_reward_id)
                 m.Goal.user_reward_goal_status = UserRewardGoalStatus.complete;

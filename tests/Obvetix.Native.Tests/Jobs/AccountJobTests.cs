@@ -25,6 +25,23 @@ public class AccountJobTests
         device.Wait(TimeSpan.FromSeconds(1));
     }
 
+    // The tutorial board's two missions answered: the zip code, then the birthday.
+    internal static void AnswerTutorialMissions(TextDevice device)
+    {
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Type("OpenEndedFragment_Editor", "97201");
+        device.Tap("Submit");
+        device.Wait(TimeSpan.FromSeconds(3));
+        device.Tap("+5");
+        device.Wait(TimeSpan.FromSeconds(2));
+        device.Type("MM", "05");
+        device.Type("DD", "17");
+        device.Type("YYYY", "1990");
+        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
+        device.Wait(TimeSpan.FromSeconds(3));
+    }
+
     // The new member's e-mail link opened and phone code entered: the app goes on to the registration wizard.
     static void VerifyEmailAndPhone(TextDevice device)
     {
@@ -199,18 +216,7 @@ public class AccountJobTests
         Host.CloseChallengesIntro(device);
         Assert.StartsWith("== DashboardPage ==", device.Screen());
         // the tutorial board's two missions (5 points each) answered: the cleared board shows the 10 points earned
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(2));
-        device.Type("OpenEndedFragment_Editor", "97201");
-        device.Tap("Submit");
-        device.Wait(TimeSpan.FromSeconds(3));
-        device.Tap("+5");
-        device.Wait(TimeSpan.FromSeconds(2));
-        device.Type("MM", "05");
-        device.Type("DD", "17");
-        device.Type("YYYY", "1990");
-        device.Tap("MultipleChoiceQuestionPage_SubmitButton");
-        device.Wait(TimeSpan.FromSeconds(3));
+        AnswerTutorialMissions(device);
         Assert.Contains("Points earned this board: 10", device.Screen());
         device = Host.Restart(device);
         device.Wait(TimeSpan.FromSeconds(2));

@@ -95,21 +95,32 @@ public class ChallengeJobTests
     }
 
     [Fact]
-    public void A_friend_who_signs_up_from_the_invite_link_and_answers_a_mission_is_listed_with_the_points_it_earned()
+    public void A_friend_who_signs_up_from_the_invite_link_gets_its_points_and_its_first_reward_pays_the_referrer()
     {
         var device = Host.Start();
         device.Open($"https://obvetix.onelink.example/invite?pid=af_app_invites&deep_link_value=referral&deep_link_sub1={Demo.ReferralCode}");
         AccountJobTests.SignUp(device, "ana@obvetix.example");
-        // the friend's e-mail, phone and profile (jobs 7 to 9) are done in the backend
         var ana = SuzyBackend.For(AppAssumptions.API_URL).FindMember("ana@obvetix.example").User;
+        Assert.Equal(100, ana.total_points);
+        // the friend's e-mail, phone and profile (jobs 7 to 9) are done in the backend; the friend clears the tutorial
         ana.email_verified_utc = ana.phone_verified_utc = DateTime.UtcNow;
-        (ana.verification_status, ana.onboarding_status, ana.tutorial_status) = (VerificationStatus.verified, OnboardingStatus.complete, TutorialStatus.complete);
+        (ana.verification_status, ana.onboarding_status) = (VerificationStatus.verified, OnboardingStatus.complete);
         ana.profile.profile_state = ProfileState.Complete;
         device = Host.Restart(device);
+        device.Wait(TimeSpan.FromSeconds(3)); // the tutorial board comes once the member is read
+        AccountJobTests.AnswerTutorialMissions(device);
+        Assert.Contains("Points earned this board: 10", device.Screen());
         Host.CloseChallengesIntro(device, comesWithin: 30);
+        device.Tap("Keep going");
         device.Wait(TimeSpan.FromSeconds(6)); // the app keeps the challenges it read for 5 seconds
         Host.AnswerFeelingMission(device);
         Host.CloseChallengesMilestone(device);
+        Assert.Equal(115, ana.total_points);
+        var referral = Assert.Single(Demo.ReferralPoints);
+        Assert.Equal((ReferralApprovalStatus.Joined, 0, 2500), (referral.referral_approval_status, referral.points, Demo.User.total_points));
+
+        RewardJobTests.Redeem(device, "Visa Gift Card"); // its $5, for 100 points
+        device.Tap("RedeemDetailModal_RedeemButton"); // Okay
         device.Tap("DashboardPage_SettingsTab");
         device.Tap("SettingsFragment_SignoutMenu");
         device.Wait(TimeSpan.FromSeconds(2));
@@ -120,9 +131,9 @@ public class ChallengeJobTests
         device.Wait(TimeSpan.FromSeconds(1));
         var screen = device.Screen();
         Assert.Contains("ana@obvetix.example", screen);
-        Assert.Contains("Approved\n500\n", screen);
-        Assert.Contains("500\nTotal points gained from your referrals", screen);
-        Assert.Equal(2500 + 500, Demo.User.total_points);
+        Assert.Contains("Approved\n100\n", screen);
+        Assert.Contains("100\nTotal points gained from your referrals", screen);
+        Assert.Equal(2500 + 100, Demo.User.total_points);
         Assert.Empty(device.Crashes);
         device.Dispose();
     }

@@ -149,7 +149,7 @@ public class RewardJobTests
         Assert.Empty(device.Crashes);
     }
 
-    static void Redeem(TextDevice device, string reward)
+    internal static void Redeem(TextDevice device, string reward)
     {
         device.Tap("Rewards");
         device.Tap(reward);

@@ -347,9 +347,9 @@ namespace Obvetix.Native.Core.Protocols
         public int PeekPointsDifferential() => _pointsFromLastMission;
 
         /// <summary>
-        /// The member's points in the count a mission adds to: the tutorial's points while in the tutorial, else the total.
+        /// The member's points in both counts a mission adds to (the tutorial's end moves the tutorial's points to the total).
         /// </summary>
-        private static int PointsOf(UserSlim user) => user == null ? 0 : IsInTutorial(user) ? user.tutorial_points : user.total_points;
+        private static int PointsOf(UserSlim user) => user == null ? 0 : user.total_points + user.tutorial_points;
 
         #endregion
 
