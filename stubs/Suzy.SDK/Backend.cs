@@ -371,7 +371,7 @@ namespace Suzy.SDK.Backend
                 };
                 referrer.Referrals.Add(referral);
                 referrer.ReferralPoints.Add(new MemberReferralPointInfo
-                { member_referral_id = referral.member_referral_id, referral_approval_status = ReferralApprovalStatus.Joined });
+                { member_referral_id = referral.member_referral_id, referral_approval_status = ReferralApprovalStatus.Joined, rewarded_utc = Now }); // the page's joined date
                 m.User.total_points += Seed.referral_points; // the friend's sign-up bonus
             }
             result.item = m.User;
@@ -1149,7 +1149,7 @@ namespace Suzy.SDK.Backend
             if (m.Redemptions.Count == 1)
                 foreach (var referrer in Members)
                     foreach (var r in referrer.Referrals.Where(x => x.user_id_referee == m.User.user_id))
-                        foreach (var p in referrer.ReferralPoints.Where(x => x.member_referral_id == r.member_referral_id && x.rewarded_utc == null))
+                        foreach (var p in referrer.ReferralPoints.Where(x => x.member_referral_id == r.member_referral_id && x.referral_approval_status == ReferralApprovalStatus.Joined))
                         {
                             p.referral_approval_status = ReferralApprovalStatus.Approved;
                             p.points = Seed.referral_points;
@@ -1251,7 +1251,7 @@ namespace Suzy.SDK.Backend
             Page(RequireMember(c).ReferralPoints.Where(x => x.member_referral_id == memberReferralId).ToList(), skip, take);
 
         internal ItemResult<int> GetReferralPoints(Caller c) =>
-            new ItemResult<int>(RequireMember(c).ReferralPoints.Where(x => x.rewarded_utc != null).Sum(x => x.points), null);
+            new ItemResult<int>(RequireMember(c).ReferralPoints.Sum(x => x.points), null);
 
         #endregion
     }
