@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Microsoft.Maui.Controls;
 using Obvetix.Native.Controls.Editors;
+using Obvetix.Native.Tests.Jobs;
 
 namespace Obvetix.Native.Tests.Views;
 
@@ -40,6 +41,7 @@ public class TextEditorTests
     [Fact]
     public void A_field_tells_its_form_whether_what_was_typed_meets_its_rules()
     {
+        using var device = Host.Start(); // the field's messages come from the running app's language
         var (_, email, emailForm) = Field(e => { e.IsEmail = true; e.IsRequired = true; });
         Assert.False(emailForm.IsValid);
         Assert.False(Typed(email, emailForm, "member@example"));
@@ -60,9 +62,11 @@ public class TextEditorTests
     [Fact]
     public void The_forms_error_shows_under_the_field_until_the_member_types_again()
     {
+        using var device = Host.Start();
         var (editor, password, form) = Field(e => { e.IsPassword = true; e.IsRequired = true; });
         editor.CustomErrorMessage = "Wrong password";
         form.HasError = true;
+        device.WaitIdle(); // the binding hands it on on the app's main thread
         var error = ((Layout)editor.Content!).Children.OfType<Label>().Last();
         Assert.True(error.IsVisible);
         Assert.Equal("Wrong password", error.Text);
