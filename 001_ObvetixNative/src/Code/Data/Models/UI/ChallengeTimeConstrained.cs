@@ -50,6 +50,7 @@ namespace Obvetix.Native.Data.Models.UI
                     return;
                 }
 
+                _shouldContinueTimer = true;
                 ApplyCountdownText();
 
                 StartTimer(TimeSpan.FromSeconds(1), () =>
