@@ -104,8 +104,17 @@ public class MultiView : BaseContentView
 					var view = ((IEnumerable<object>)Views.GetList()).FirstOrDefault((v) => v == CurrentView) as View;
 					if (Content != view)
 					{
-						await ApplyViewAsync(view);
-						RaisePositionChanged();
+						var index = Views.GetList().IndexOf(view);
+						if (index >= 0 && index != CurrentPosition)
+						{
+							CurrentPosition = index;
+						}
+						else
+						{
+							_previousPosition = Views.GetList().IndexOf(Content);
+							await ApplyViewAsync(view);
+							RaisePositionChanged();
+						}
 					}
 				}
 			}
