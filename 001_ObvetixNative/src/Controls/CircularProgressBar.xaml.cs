@@ -91,6 +91,7 @@ public partial class CircularProgressBar : BaseContentView
                   propertyName == ProgressStrokeWidthProperty.PropertyName)
               {
                   if (propertyName == ProgressColorProperty.PropertyName ||
+                  propertyName == StrokeColorProperty.PropertyName ||
                   propertyName == ProgressStrokeWidthProperty.PropertyName ||
                    propertyName == StrokeWidthProperty.PropertyName)
                   {
