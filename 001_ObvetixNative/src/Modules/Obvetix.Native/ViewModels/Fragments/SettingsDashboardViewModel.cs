@@ -73,7 +73,7 @@ public class SettingsDashboardViewModel : BaseViewModel
         nameof(GetFragmentFromBackStack),
         () =>
         {
-            var existingFragment = _previousDashboardFragments.FirstOrDefault(f => f != null && f.TrackPrefix == nameof(TFragment)) as TFragment;
+            var existingFragment = _previousDashboardFragments.FirstOrDefault(f => f != null && f.TrackPrefix == typeof(TFragment).Name) as TFragment;
 
             if (existingFragment != null)
             {
