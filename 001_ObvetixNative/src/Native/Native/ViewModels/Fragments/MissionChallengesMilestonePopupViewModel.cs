@@ -311,7 +311,7 @@ namespace Obvetix.Native.ViewModels.Fragments
                 };
                 
                 TimeSpan timeLeft = endDateAt - DateTime.UtcNow;
-                SubtitleText = string.Format(Text_TimeLeftTextFormat, timeLeft.ToString(format: @"hh\h\ mm\m"));
+                SubtitleText = string.Format(Text_TimeLeftTextFormat, timeLeft.ToString(format: timeLeft.Days > 0 ? @"d\d\ hh\h\ mm\m" : @"hh\h\ mm\m"));
             });
         }
 
