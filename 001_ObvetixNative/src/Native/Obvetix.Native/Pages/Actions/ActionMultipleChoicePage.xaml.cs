@@ -15,6 +15,7 @@ public partial class ActionMultipleChoicePage : BaseContentPage<ActionMultipleCh
     private double maxOptionsInARowHeight;
     private double maxOptionsInARowWidth;
     private readonly IFileHelper fileHelper;
+    private bool customTitleInserted;
 
     public ActionMultipleChoicePage(ActionMultipleChoiceViewModel model) : base(model)
     {
@@ -65,6 +66,8 @@ public partial class ActionMultipleChoicePage : BaseContentPage<ActionMultipleCh
 
                             var answers = new List<ChooseAnswersViewProgressItem>();
 
+                            var distinctChoices = model.ActionItem.Payload.Choices.Select(c => args == ImageChooseImages ? c.Image : c.Text).Distinct().Count();
+
                             for (int i = 0; i < 3; i++)
                             {
                                 var item = new ChooseAnswersViewProgressItem { Animates = true };
@@ -75,7 +78,7 @@ public partial class ActionMultipleChoicePage : BaseContentPage<ActionMultipleCh
                                 {
                                     choice = model.ActionItem.Payload.Choices.ElementAt((new Random()).Next(0, model.ActionItem.Payload.Choices.Count));
                                 }
-                                while (answers.Any(answer => choice.Text == (string)answer.Text));
+                                while (answers.Count < distinctChoices && answers.Any(answer => Equals(args == ImageChooseImages ? choice.Image : choice.Text, answer.Text)));
 
                                 answers.Add(item);
 
@@ -136,7 +139,11 @@ public partial class ActionMultipleChoicePage : BaseContentPage<ActionMultipleCh
                     Margin = new Thickness(model.InnerPadding.Left, 30, model.InnerPadding.Right, 0),
                 };
 
-                InteractionView.Children.Insert(0, title);
+                if (!customTitleInserted)
+                {
+                    InteractionView.Children.Insert(0, title);
+                    customTitleInserted = true;
+                }
 
                 InteractionView.Margin = new Thickness(InteractionView.Margin.Left, -11, InteractionView.Margin.Right, InteractionView.Margin.Bottom);
 
