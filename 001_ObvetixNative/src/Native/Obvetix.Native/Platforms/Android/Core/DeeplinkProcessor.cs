@@ -365,7 +365,7 @@ public class DeeplinkProcessor : BaseClass
                     }
                 }
             }
-            else if (intent.Action == Intent.ActionView && intent.Data != null && !string.IsNullOrWhiteSpace(intent.Data.Host))
+            if (intent.Action == Intent.ActionView && intent.Data != null && !string.IsNullOrWhiteSpace(intent.Data.Host))
             {
                 DeepLinkResult deepLinkResult = new DeepLinkResult() { DeepLinkValue = intent.Data.Host };
 
