@@ -186,6 +186,7 @@ public partial class RewardGoalProgressBar : BaseContentView
                 };
 
                 circleCanvasView.PaintSurface += OnSurfacePaint;
+                _circleCanvasView = circleCanvasView;
 
                 tickContainer.Children.Add(circleCanvasView);
                 tickContainer.WidthRequest = this.Width;
