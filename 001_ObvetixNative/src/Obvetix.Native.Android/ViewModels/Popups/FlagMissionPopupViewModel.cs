@@ -271,7 +271,7 @@ namespace Obvetix.Native.ViewModels
 
                 bool hasAllowSkip = !mission.first_action.prevent_skip;
                 bool isOnboardingUser = mission.tutorial_map_kind != Suzy.SDK.Models.TutorialMapKind.none || user.onboarding_status == Suzy.SDK.Models.OnboardingStatus.none || user.onboarding_status == Suzy.SDK.Models.OnboardingStatus.start;
-                bool isSurvey = !mission.prevent_skip && mission.mission_kind != Suzy.SDK.Models.MissionKind.Survey;
+                bool isSurvey = !mission.prevent_skip && mission.mission_kind == Suzy.SDK.Models.MissionKind.Survey;
 
                 AllowSkip = (hasAllowSkip || !isOnboardingUser) || isSurvey;
 
