@@ -1007,7 +1007,10 @@ namespace Obvetix.Native.Core.Protocols
                         {
                             //The challenge was missing the required props so get the challenge info again.
                             var updatedChallenge = await GetChallengeStatusAsync(challenge);
-                            updatedChallenges.Add(updatedChallenge);
+                            if (updatedChallenge is not null)
+                            {
+                                updatedChallenges.Add(updatedChallenge);
+                            }
                         }
                     }
 
