@@ -2,8 +2,10 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+#if ANDROID
 using Android.Content.Res;
 using Android.Views;
+#endif
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.Elements;
 using Obvetix.Native.Core.Utilities;
@@ -145,6 +147,9 @@ namespace Obvetix.Native.Pages.Actions
 
             while (BindingContext.ActionGridColumns.Count < 4)
                 BindingContext.ActionGridColumns.Add(new ObservableCollection<ActionGridRankItem>());
+
+            foreach (var column in BindingContext.ActionGridColumns)
+                column?.Clear();
 
             var j = 0;
             foreach (ActionGridRankItem itm in items)
