@@ -292,9 +292,9 @@ public class ChallengesIntroPopupViewModel : BaseViewModel<ChallengesIntroPopupP
 					.ContinueWith(t =>
 					{
 						if (t.IsFaulted == true ||
-					        t.Result.IsSuccessResult() == false)
+					        t.Result?.IsSuccessResult() != true)
 						{
-							failedResults.Add(t.Result);
+							failedResults.Add(t.IsFaulted ? null : t.Result);
 							return;
 						}
 
@@ -329,14 +329,14 @@ public class ChallengesIntroPopupViewModel : BaseViewModel<ChallengesIntroPopupP
 					// just display the first error
 					ItemResult<UserTrackChallenge> result = failedResults.FirstOrDefault();
 					
-					if (result.error_code.HasValue)
+					if (result?.error_code.HasValue == true)
 					{
 						string errorMessage = GetErrorTextFromResult(result);
 						await DisplaySnackbarAsync(errorMessage);
 					}
 					else
 					{
-						string messageText = result.message;
+						string messageText = result?.message;
 						if (string.IsNullOrWhiteSpace(messageText))
 						{
 							messageText = Text_Generic_ErrorProcessing;
