@@ -1505,7 +1505,7 @@ namespace Obvetix.Native.ViewModels
                 rewardGoalData.FormattedBottomText.Spans.Last().GestureRecognizers.Add(new TapGestureRecognizer
                 {
                     Command = SwitchTabCommand,
-                    CommandParameter = (int)DashboardItemKind.Rewards
+                    CommandParameter = DashboardItemKind.Rewards
                 });
 
                 var user = CurrentUser;
