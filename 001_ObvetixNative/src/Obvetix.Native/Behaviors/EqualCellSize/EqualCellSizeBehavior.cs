@@ -17,6 +17,7 @@ public class EqualCellSizeBehavior : Behavior<CollectionView>
     private List<View> _itemsView;
     private CollectionView _control;
     private int _count;
+    private readonly HashSet<View> _measuredViews = new HashSet<View>();
     private double _maxHeight;
 
     protected override void OnAttachedTo(CollectionView bindable)
@@ -60,7 +61,8 @@ public class EqualCellSizeBehavior : Behavior<CollectionView>
     {
         CoreUtility.ExecuteMethod($"{nameof(EqualCellSizeBehavior)}.{nameof(ChildSizeChanged)}", () =>
                                                             {
-                                                                _count++;
+                                                                _measuredViews.Add((View)sender);
+                                                                _count = _measuredViews.Count;
 
                                                                 // This logic is a stab because we don't have a type we can set the
                                                                 // height on of type view. iterating and testing against controls was considered,
@@ -84,7 +86,7 @@ public class EqualCellSizeBehavior : Behavior<CollectionView>
                                                                     itemsCount += 1;
                                                                 }
 
-                                                                if (_count == itemsCount)
+                                                                if (_count >= itemsCount)
                                                                 {
                                                                     foreach (View? item in _itemsView)
                                                                     {
