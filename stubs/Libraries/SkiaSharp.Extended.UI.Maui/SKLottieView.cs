@@ -33,6 +33,9 @@ namespace SkiaSharp.Extended.UI.Controls
         public SKLottieRepeatMode RepeatMode { get => (SKLottieRepeatMode)GetValue(RepeatModeProperty)!; set => SetValue(RepeatModeProperty, value); }
 
         public bool IsAnimationEnabled { get => (bool)GetValue(IsAnimationEnabledProperty)!; set => SetValue(IsAnimationEnabledProperty, value); }
+
+        /// <summary>The length of one play of the loaded animation: none is loaded, as nothing is drawn.</summary>
+        public TimeSpan Duration => TimeSpan.Zero;
     }
 }
 

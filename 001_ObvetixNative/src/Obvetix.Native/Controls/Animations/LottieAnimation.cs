@@ -29,6 +29,7 @@ public class LottieAnimation : SKLottieView
 			return;
 		_playing = true;
 		await Task.Yield();
+		await Task.Delay(TimeSpan.FromTicks(Duration.Ticks * (RepeatCount + 1)));
 		_playing = false;
 		if (!IsVisible || Source == null || RepeatCount < 0 || IsComplete)
 			return;
