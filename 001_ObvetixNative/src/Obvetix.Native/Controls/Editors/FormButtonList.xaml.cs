@@ -99,6 +99,9 @@ public partial class FormButtonList : BaseContentView
     {
         ExecuteMethod(nameof(BindStackLayoutItems), () =>
         {
+            foreach (var oldFrame in parentStackLayout.Children.OfType<Frame>().ToList())
+                parentStackLayout.Children.Remove(oldFrame);
+
             if (ItemsSource == null)
                 return;
             
