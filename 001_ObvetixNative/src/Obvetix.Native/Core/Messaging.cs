@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Obvetix.Native.Core.Utilities;
 using System;
+using System.Runtime.ExceptionServices;
 
 namespace Obvetix.Native.Core
 {
@@ -57,9 +58,19 @@ namespace Obvetix.Native.Core
                     {
                         WeakReferenceMessenger.Default.Unregister<TMessage>(recipient);
                     }
-                    if (callback is not null)
+                    try
                     {
-                        await callback.Invoke(message);
+                        if (callback is not null)
+                        {
+                            await callback.Invoke(message);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        CoreUtility.ExecuteMethod("Messaging.Register", delegate
+                        {
+                            ExceptionDispatchInfo.Capture(ex).Throw();
+                        });
                     }
                 });
             });
