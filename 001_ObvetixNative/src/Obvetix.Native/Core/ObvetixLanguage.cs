@@ -96,7 +96,7 @@ namespace Obvetix.Native.Core
                     return;
 
                 //then attempt to find the localization file for the present culture
-                var localizationFileName = string.Format(AppAssumptions.LOCALIZATION_FILE_PATH_FORMAT, API.Application.CurrentCultureName);
+                var localizationFileName = Path.Combine(FileSystem.AppDataDirectory, string.Format(AppAssumptions.LOCALIZATION_FILE_PATH_FORMAT, API.Application.CurrentCultureName));
                 if (File.Exists(localizationFileName))
                 {
                     LoadTokensFromFile(localizationFileName, internalSections);
@@ -126,9 +126,9 @@ namespace Obvetix.Native.Core
                 while (textReader.Read())
                 {
                     I18NTokenSection section;
-                    Enum.TryParse<I18NTokenSection>(textReader.Value?.ToString(), out section);
+                    var isSection = Enum.TryParse<I18NTokenSection>(textReader.Value?.ToString(), out section);
 
-                    if (textReader.TokenType == JsonToken.PropertyName && internalSections.Contains(section))
+                    if (textReader.TokenType == JsonToken.PropertyName && isSection && internalSections.Contains(section))
                     {
                         while (textReader.Read())
                         {
