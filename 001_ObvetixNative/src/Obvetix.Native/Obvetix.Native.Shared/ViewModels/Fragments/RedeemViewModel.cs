@@ -1346,6 +1346,12 @@ public sealed class RedeemViewModel : BaseSearchViewModel<RedeemCardItemGroup>, 
             {
                 var learnCard = AllItems?.FirstOrDefault(item => item.Kind == RewardItemKind.learn);
 
+                if (learnCard is RewardLearnCardItem existingLearnCard && existingLearnCard.LearnCardItem != LearnCard)
+                {
+                    AllItems?.Remove(learnCard);
+                    learnCard = null;
+                }
+
                 if (LearnCard.IsCardVisible && learnCard == null)
                 {
                     learnCard = new RewardLearnCardItem
