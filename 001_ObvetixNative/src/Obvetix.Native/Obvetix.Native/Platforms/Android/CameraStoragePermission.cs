@@ -6,12 +6,19 @@ namespace Obvetix.Native.Platforms.Android
     {
         public override (string androidPermission, bool isRuntime)[] RequiredPermissions
         {
-            get => new List<(string androidPermission, bool isRuntime)>
+            get
             {
-                (global::Android.Manifest.Permission.Camera, true),
-                (global::Android.Manifest.Permission.ReadExternalStorage, true),
-                (global::Android.Manifest.Permission.WriteExternalStorage, true)
-            }.ToArray();
+                var permissions = new List<(string androidPermission, bool isRuntime)>
+                {
+                    (global::Android.Manifest.Permission.Camera, true)
+                };
+                if (!System.OperatingSystem.IsAndroidVersionAtLeast(33))
+                {
+                    permissions.Add((global::Android.Manifest.Permission.ReadExternalStorage, true));
+                    permissions.Add((global::Android.Manifest.Permission.WriteExternalStorage, true));
+                }
+                return permissions.ToArray();
+            }
         }
     }
 }
