@@ -113,6 +113,7 @@ namespace Obvetix.Native.Pages.Actions
 
             var verticalEntry = new Entry { Keyboard = Keyboard.Numeric };
             verticalEntry.SetBinding(Entry.PlaceholderProperty, "Action.open_ended.placeholder");
+            verticalEntry.SetBinding(Entry.TextProperty, nameof(ActionOpenEndedViewModel.Response));
 
             verticalLayout.Add(verticalLeadingLabel);
             verticalLayout.Add(verticalEntry);
