@@ -78,7 +78,7 @@ public partial class SettingsFriendReferralsFragment : SettingsDashboardFragment
 			grid.HeightRequest = headerHeight +
 			                     tableHeader.Margin.Top +
 			                     tableHeader.Margin.Bottom +
-			                     (ViewModel.ReferralInfoList?.Count * referralCellHeight) ??
+			                     (ViewModel.ReferralInfoList?.Count * referralCellHeight ?? 0) +
 			                     collectionView.Margin.Top + collectionView.Margin.Bottom + grid.Margin.Top + grid.Margin.Bottom;
 		}
 	});
