@@ -49,6 +49,7 @@ namespace Android.Content
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent PutExtras(Bundle? extras) { if (extras != null) (_extras ??= new Bundle()).PutAll(extras); return this; }
         public Intent PutExtra(string name, string? value) { (_extras ??= new Bundle()).PutString(name, value); return this; }
+        public bool HasExtra(string name) => _extras?.ContainsKey(name) == true;
         public string? GetStringExtra(string name) => _extras?.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => _extras == null ? defaultValue : _extras.GetInt(name, defaultValue);
     }

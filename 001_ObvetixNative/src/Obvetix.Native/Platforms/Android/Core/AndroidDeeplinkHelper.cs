@@ -16,7 +16,7 @@ public static class AndroidDeeplinkHelper
         {
             if (intent != null)
             {
-                if (intent.Extras != null) {
+                if (intent.Extras != null && (intent.Action != Intent.ActionView || intent.Data == null || intent.HasExtra("uri"))) {
                     _ = bool.TryParse(intent.GetStringExtra("ab_use_webview"), out bool useWebView);
                     var uriString = intent.GetStringExtra("uri");
                     var id = intent.GetIntExtra("nid", -1);
