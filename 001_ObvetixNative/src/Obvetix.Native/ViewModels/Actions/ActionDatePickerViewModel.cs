@@ -1,3 +1,4 @@
+using System.Globalization;
 using Obvetix.Native.Core;
 using Enums = Obvetix.Native.Core.Enums;
 using Suzy.SDK.Models;
@@ -99,6 +100,7 @@ public class ActionDatePickerViewModel : ActionViewModel<ActionRouteInfo>
             if (Route.Mission.tutorial_map_kind == TutorialMapKind.Birthday)
             {
                 DateMin = DateTime.Now.AddYears(-AppAssumptions.MAX_YEARS_FOR_BIRTHDAY);
+                DateMax = DateTime.Now.AddYears(-AppAssumptions.MIN_YEARS_FOR_BIRTHDAY);
                 CustomErrorMessage = Text_Birthday_MinAge_ErrorMessage;
             }
             QuestionText = TextProcessor.ParseMarkDown(20, Action.open_ended.question, Core.Utilities.ResourcesUtility.GetStyleResource("Header2Medium"));
@@ -131,7 +133,7 @@ public class ActionDatePickerViewModel : ActionViewModel<ActionRouteInfo>
             {
                 action_id = Action.action_id,
                 correlation_data = Action.correlation_data,
-                response_value = Date.ToString(),
+                response_value = Date.HasValue ? Date.Value.ToString(CultureInfo.InvariantCulture) : string.Empty,
                 answer_id = Action.open_ended.answer_id
             };
             await ProcessSubmitAsync(input);
