@@ -256,6 +256,7 @@ public class SMSVerificationViewModel : BaseViewModel<SMSVerificationPageParamet
                     var formattedPhoneNumber = PhoneCountryCode + " " + PhoneNumber.Replace(" ", "");
                     PageTwoBodyText = string.Format(Text_PageTwo_Body, formattedPhoneNumber);
                     CurrentPosition = 1;
+                    IsVerificationStarted = true;
                     var sentVerificationDate = AppPreferencesUtility.GetVerificationCodeSentDate();
                     StartResendCodeTimer(sentVerificationDate);
                     IsBackAllowed = true;
