@@ -108,6 +108,26 @@ namespace Obvetix.Native.Controls
                         _tapGesture.Tapped -= OnTapped;
                     }
                 }
+                else
+                {
+                    if (_pinchGesture != null)
+                    {
+                        _pinchGesture.PinchUpdated -= OnPinchUpdated;
+                        _pinchGesture.PinchUpdated += OnPinchUpdated;
+                    }
+
+                    if (_panGesture != null)
+                    {
+                        _panGesture.PanUpdated -= OnPanUpdated;
+                        _panGesture.PanUpdated += OnPanUpdated;
+                    }
+
+                    if (_tapGesture != null)
+                    {
+                        _tapGesture.Tapped -= OnTapped;
+                        _tapGesture.Tapped += OnTapped;
+                    }
+                }
             });
         }
 
