@@ -435,7 +435,9 @@ public class ProfileParentViewModel : BaseProfileViewModel, IProfileContentViewM
                         userChildren.Add(new UserChild
                         {
                             birth_year_utc = new DateTime(child.BirthYear!.Value,1,1,0,0,0,DateTimeKind.Utc),
-                            gender = (Gender)Enum.Parse(typeof(Gender), child.SelectedGender, true)
+                            gender = child.SelectedGender == Text_Female
+                                ? Gender.FEMALE
+                                : (Gender)Enum.Parse(typeof(Gender), child.SelectedGender == Text_Male ? "Male" : child.SelectedGender, true)
                         });
                     }
                     
