@@ -796,9 +796,10 @@ namespace Obvetix.Native.Data
         {
             return ExecuteFunction(nameof(UpdateDataCacheDate), () =>
             {
-                DataCache existing = GetDataCache(cacheType);
+                DataCache existing;
                 using (var realm = GenerateRealm())
                 {
+                    existing = realm.All<DataCache>().FirstOrDefault(t => t.cache_type == cacheType);
                     realm.Write(() =>
                     {
                         if (existing != null)
