@@ -9,6 +9,9 @@ namespace Obvetix.Native.Core.Utilities
         /// </summary>
         public static string ReviewPromptFileName = "ReviewPromptFile";
 
+        private static string ReviewPromptFilePath =>
+            Path.Combine(FileSystem.AppDataDirectory, ReviewPromptFileName);
+
         /// <summary>
         /// Updates the last review prompt date.
         /// </summary>
@@ -19,7 +22,7 @@ namespace Obvetix.Native.Core.Utilities
                 $"{nameof(ReviewPromptUtility)}.{nameof(UpdateLastReviewPromptDate)}",
                 () =>
                 {
-                    File.WriteAllText(ReviewPromptFileName, promptTimeOffsetUtc.ToString());
+                    File.WriteAllText(ReviewPromptFilePath, promptTimeOffsetUtc.ToString());
                 }
             );
         }
@@ -34,9 +37,9 @@ namespace Obvetix.Native.Core.Utilities
                 $"{nameof(ReviewPromptUtility)}.{nameof(RetrieveLastReviewPromptDTO)}",
                 () =>
                 {
-                    if (File.Exists(ReviewPromptFileName))
+                    if (File.Exists(ReviewPromptFilePath))
                     {
-                        var fileLines = File.ReadAllLines(ReviewPromptFileName);
+                        var fileLines = File.ReadAllLines(ReviewPromptFilePath);
                         var count = fileLines.Length;
 
                         var lastLineValue = fileLines[count - 1];
