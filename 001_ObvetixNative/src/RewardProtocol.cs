@@ -175,7 +175,7 @@ public class RewardProtocol : BaseProtocol, IRewardProtocol
 
 				var lastPercentCrossedIdx = AppAssumptions.REWARD_GOAL_MILESTONE_PERCENTS_TO_CROSS.IndexOf(lastPercentCrossed);
 				int nextPercentCrossedIdx = AppAssumptions.REWARD_GOAL_MILESTONE_PERCENTS_TO_CROSS.IndexOf(percentToCross);
-				if (lastPercentCrossedIdx == nextPercentCrossedIdx - 1)
+				if (nextPercentCrossedIdx == 0 || lastPercentCrossedIdx == nextPercentCrossedIdx - 1)
 				{
 					return null;
 				}
