@@ -86,7 +86,7 @@ public class LaunchDarklyAppFeatureFlagService : BaseClass, IAppFeatureFlagServi
                 ?.GetCustomAttributes(false)
                 .FirstOrDefault((object t) => t is AppFeatureLaunchDarklyAttribute) as AppFeatureLaunchDarklyAttribute;
 
-            if(attribute is null)
+            if(attribute is null || _ldClient is null)
             {
                 return 0;
             }
@@ -114,6 +114,11 @@ public class LaunchDarklyAppFeatureFlagService : BaseClass, IAppFeatureFlagServi
             AppFeatureLaunchDarklyAttribute attribute = typeof(AppFeature).GetField(appFeature.ToString())
                 ?.GetCustomAttributes(false)
                 .FirstOrDefault((object t) => t is AppFeatureLaunchDarklyAttribute) as AppFeatureLaunchDarklyAttribute;
+
+            if (attribute is null)
+            {
+                return isEnabledByDefault;
+            }
 
             bool isLDEnabled = _ldClient.BoolVariation(attribute.MobileKeyName, isEnabledByDefault);
             if (attribute.IsMobileOnly)
