@@ -90,10 +90,9 @@ namespace Obvetix.Native.Core.Collections.Observables
         {
             var isExist = base.Count > 0;
             base.InsertItem(index, item);
-            if (isExist)
-                _sourceList?.Add(item);
-            else
+            if (!isExist)
                 ObservableCache.Connect().Bind(this);
+            _sourceList?.Add(item);
         }
 
         /// <inheritdoc />
