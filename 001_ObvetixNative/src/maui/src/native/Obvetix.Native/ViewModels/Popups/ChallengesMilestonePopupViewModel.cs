@@ -267,7 +267,7 @@ public class ChallengesMilestonePopupViewModel : BaseViewModel
             }
 
             var timeSpanUntilReset = resetDateTime.Value - DateTime.UtcNow;
-            SubtitleText = string.Format(Text_TimeLeftTextFormat, timeSpanUntilReset.ToString(@"hh\h\ mm\m"));
+            SubtitleText = string.Format(Text_TimeLeftTextFormat, timeSpanUntilReset.ToString(timeSpanUntilReset.Days > 0 ? @"d\d\ hh\h\ mm\m" : @"hh\h\ mm\m"));
         });
     }
 
