@@ -1,4 +1,5 @@
 using Microsoft.Maui;
+using Microsoft.Maui.ApplicationModel;
 using Obvetix.Native.Core;
 using Obvetix.Native.Core.AppPreferences;
 using Obvetix.Native.Tests.Jobs;
@@ -41,6 +42,11 @@ public class DeepLinkRulesTests
         var screen = device.Screen();
         Assert.Contains("Update required", screen);
         Assert.DoesNotContain("Which of these do you drink most often?", screen);
+
+        // the board's next refresh tries the deferred link again: it still waits for the update
+        MainThread.InvokeOnMainThreadAsync(API.DeepLinkManager.ProcessDeferredDeeplinkResultIfNecessaryAsync).Wait();
+        device.WaitIdle();
+        Assert.NotNull(AppPreferencesUtility.GetDeepLinkRouteData());
         Assert.Empty(device.Crashes);
     }
 

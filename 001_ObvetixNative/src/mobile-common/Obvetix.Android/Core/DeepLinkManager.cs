@@ -101,8 +101,12 @@ namespace Obvetix.Native.Core
 
                 API.Logger.LogDebug("Processing deferred deeplink", nameof(ProcessDeferredDeeplinkResultIfNecessaryAsync));
                 await ProcessDeepLinkAsync(DeepLinkResult);
-                API.Logger.LogDebug("Resetting deeplink data", nameof(ProcessDeferredDeeplinkResultIfNecessaryAsync));
-                ResetDeeplinkData();
+                // Still set when deferred again or held by the leave-page prompt
+                if (DeepLinkResult is null)
+                {
+                    API.Logger.LogDebug("Resetting deeplink data", nameof(ProcessDeferredDeeplinkResultIfNecessaryAsync));
+                    ResetDeeplinkData();
+                }
             });
         }
 
