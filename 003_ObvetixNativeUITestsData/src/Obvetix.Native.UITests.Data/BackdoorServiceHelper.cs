@@ -58,7 +58,7 @@ namespace Obvetix.Native.UITests.Data
 
             foreach (var field in typeof(BackdoorMethodNames).GetFields())
             {
-                 MqttClient.SubscribeAsync(field.Name, MqttQualityOfServiceLevel.AtMostOnce);    
+                 await MqttClient.SubscribeAsync(field.Name, MqttQualityOfServiceLevel.AtMostOnce);    
             }
 
            
