@@ -7,7 +7,7 @@ using Obvetix.Native.ViewModels.Actions;
 
 namespace Obvetix.Native.Tests;
 
-// The answering screens' own rules (jobs 20-29): how many choices a multiple selection keeps, what a rank given twice
+// The answering screens' own rules: how many choices a multiple selection keeps, what a rank given twice
 // does, one most and one least per max-diff set. Each screen is opened as the member would; its view model is asked.
 public class ActionRulesTests
 {

@@ -7,7 +7,7 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests;
 
-// Deep links and pushes (jobs 61, 62) rest on what DeeplinkProcessor reads from a link and on when DeepLinkManager
+// Deep links and pushes rest on what DeeplinkProcessor reads from a link and on when DeepLinkManager
 // lets a route run: a member is needed, an update is required, or the link lacks the route's data.
 public class DeepLinkRulesTests
 {

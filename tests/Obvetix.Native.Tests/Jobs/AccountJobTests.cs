@@ -6,9 +6,9 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 3, 4, 8 and 9: create an account, verify its e-mail by the link sent and the phone by the code sent;
+// Create an account, verify its e-mail by the link sent and the phone by the code sent;
 // log in with e-mail and password (5: no Apple sign-in on Android; 6: the password reset page; 14: suspended).
-// Job 7: the registration wizard saves the profile (16: the new member is welcomed once); 12: reCAPTCHA verification.
+// The registration wizard saves the profile (the new member is welcomed once); reCAPTCHA verification.
 public class AccountJobTests
 {
     internal static void SignUp(TextDevice device, string email, string password = "Secret123!")
@@ -209,7 +209,7 @@ public class AccountJobTests
         Assert.Equal(("Asian", "Some college", "Self-employed", "Married", "3", "I have children at home"),
             (profile.ethnicity_name, profile.education_name, profile.employment_name, profile.relationship_name, profile.household_name, profile.parenting_name));
         Assert.Equal(("$60,000 - $74,999", "Portland", "OR", "97201"), (profile.income_level_name, profile.city, profile.state_short, profile.zip_code));
-        // job 16: the new member is welcomed once, before or after the challenges' intro
+        // the new member is welcomed once, before or after the challenges' intro
         Host.CloseChallengesIntro(device);
         Assert.StartsWith("== WelcomePopup ==\nWelcome to Obvetix", device.Screen());
         device.Tap("SKIP");

@@ -5,7 +5,7 @@ using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 20-29: the demo member opens a mission holding each kind of action from the dashboard, answers it by typing and
+// The demo member opens a mission holding each kind of action from the dashboard, answers it by typing and
 // tapping and submits; the backend keeps the answer and the points follow; invalid input shows the app's message and
 // submits nothing.
 public class ActionJobTests

@@ -5,7 +5,7 @@ using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 40 to 42: the demo member starts the challenges the intro popup offers and follows their progress in the
+// The demo member starts the challenges the intro popup offers and follows their progress in the
 // challenges pill's modal, computed from the missions completed; invites friends and sees the referrals they made
 // (a friend signs up from the invite link).
 public class ChallengeJobTests
@@ -102,7 +102,7 @@ public class ChallengeJobTests
         AccountJobTests.SignUp(device, "ana@obvetix.example");
         var ana = SuzyBackend.For(AppAssumptions.API_URL).FindMember("ana@obvetix.example").User;
         Assert.Equal(100, ana.total_points);
-        // the friend's e-mail, phone and profile (jobs 7 to 9) are done in the backend; the friend clears the tutorial
+        // the friend's e-mail, phone and profile are done in the backend; the friend clears the tutorial
         ana.email_verified_utc = ana.phone_verified_utc = DateTime.UtcNow;
         (ana.verification_status, ana.onboarding_status) = (VerificationStatus.verified, OnboardingStatus.complete);
         ana.profile.profile_state = ProfileState.Complete;

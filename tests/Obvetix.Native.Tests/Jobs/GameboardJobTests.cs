@@ -4,9 +4,9 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Job 15: the demo member plays the gameboard: the points and a tile per mission; a tapped tile opens its mission;
+// The demo member plays the gameboard: the points and a tile per mission; a tapped tile opens its mission;
 // jamie's first board shows the tile tooltip of its special mission, which closes and does not come again.
-// Job 20: a single-choice question answered and submitted earns the mission's points.
+// A single-choice question answered and submitted earns the mission's points.
 public class GameboardJobTests
 {
     [Fact]
@@ -57,9 +57,9 @@ public class GameboardJobTests
     }
 }
 
-// Job 18: a multi-question survey: started, left half-way, resumed at the question where it stopped, finished with its points.
-// Job 31: a question skipped in a started survey: the backend records the skip and the tile goes.
-// Job 33: the In Progress tab lists the survey left half-way; "Not now" keeps it there, "Resume" opens it where it stopped.
+// A multi-question survey: started, left half-way, resumed at the question where it stopped, finished with its points.
+// A question skipped in a started survey: the backend records the skip and the tile goes.
+// The In Progress tab lists the survey left half-way; "Not now" keeps it there, "Resume" opens it where it stopped.
 public class SurveyJobTests
 {
     static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");
@@ -154,7 +154,7 @@ public class SurveyJobTests
     }
 }
 
-// Job 17: the board's last mission done, the cleared board (summer theme) shows the points it earned (a skipped mission adds
+// The board's last mission done, the cleared board (summer theme) shows the points it earned (a skipped mission adds
 // none); "Keep going" fetches the new missions.
 public class BoardClearedJobTests
 {
@@ -200,9 +200,9 @@ public class BoardClearedJobTests
     }
 }
 
-// Job 19: a question's image pre-roll is looked at before the question, then the member continues to the question.
-// Job 30: the photo or the link attached to a question opens from the question and closes back to it.
-// Job 32: a question is flagged with a reason: the feedback is taken and the mission skipped at the backend (the first question).
+// A question's image pre-roll is looked at before the question, then the member continues to the question.
+// The photo or the link attached to a question opens from the question and closes back to it.
+// A question is flagged with a reason: the feedback is taken and the mission skipped at the backend (the first question).
 public class QuestionMediaAndFlagJobTests
 {
     static readonly Guid BreakfastSurvey = Guid.Parse("605b7b26-1d2a-52da-9816-e44d6822eed1");

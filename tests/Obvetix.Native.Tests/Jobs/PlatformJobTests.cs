@@ -5,7 +5,7 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 60, 61, 62, 63, 65, 66 and 68: an outdated app, deep links, push notifications, Verisoul, offline, the
+// An outdated app, deep links, push notifications, Verisoul, offline, the
 // background refresh and the API environment switch; 67: the UI-test mode on mock data that the backdoor sets; 10 and
 // 11: the push and SMS prompts on the reCAPTCHA result page (10 also on the empty board).
 public class PlatformJobTests
@@ -176,7 +176,7 @@ public class PlatformJobTests
         device.Wait(TimeSpan.FromSeconds(1));
 
         Assert.Contains("<web https://obvetix.example/privacy>", device.Screen());
-        // job 63: Verisoul's page (at the config's address) made a session, which the next call (the rewards) carries
+        // Verisoul's page (at the config's address) made a session, which the next call (the rewards) carries
         device.Tap("Rewards");
         device.Wait(TimeSpan.FromSeconds(1));
         Assert.Equal("verisoul:" + Android.Webkit.VerisoulService.Sessions.Last(), SuzyBackend.For(AppAssumptions.API_URL).DeviceSessionId);
@@ -321,7 +321,7 @@ public class PlatformJobTests
 
     static readonly Guid QuickCheckIn = Guid.Parse("ad1127b0-da32-5d3a-b360-455c0139fa6a");
 
-    // Job 10 on the board: with no new missions the refilled board is empty, and its empty state asks for push
+    // Push notifications on the board: with no new missions the refilled board is empty, and its empty state asks for push
     [Fact]
     public void An_empty_board_asks_a_member_not_asked_for_push_to_turn_it_on_and_then_offers_the_rewards()
     {

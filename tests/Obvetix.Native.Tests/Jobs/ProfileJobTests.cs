@@ -5,7 +5,7 @@ using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 43 to 51: the demo member completes or edits the profile from Settings → Profile, a section a step of the
+// The demo member completes or edits the profile from Settings → Profile, a section a step of the
 // form shell; the save step uploads it (UploadUserProfileAsync) and the program started again shows what was saved.
 public class ProfileJobTests
 {

@@ -5,7 +5,7 @@ using Suzy.SDK.Models;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 34-39: the demo member (2500 points) browses and searches the rewards, redeems one (and one it can not
+// The demo member (2500 points) browses and searches the rewards, redeems one (and one it can not
 // afford), sets, changes and removes the reward goal, follows its progress and sees the redemptions' statuses.
 public class RewardJobTests
 {

@@ -5,7 +5,7 @@ using Suzy.SDK.Backend;
 
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 52 to 58 from the demo member's Settings tab ("Profile"): the account name, notifications, device permissions,
+// From the demo member's Settings tab ("Profile"): the account name, notifications, device permissions,
 // privacy choices, about (privacy policy, terms, credits), support and sign out.
 public class SettingsJobTests
 {

@@ -1,6 +1,6 @@
 namespace Obvetix.Native.Tests.Jobs;
 
-// Jobs 1 and 2: a new member swipes through the intro and chooses to sign up or log in.
+// A new member swipes through the intro and chooses to sign up or log in.
 public class StartJobTests
 {
     [Fact]

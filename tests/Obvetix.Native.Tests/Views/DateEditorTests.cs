@@ -5,7 +5,7 @@ using Obvetix.Native.ViewModels.Actions;
 
 namespace Obvetix.Native.Tests.Views;
 
-// The date field of the date-picker action (job 28): the page offers to submit only a date the field hands on,
+// The date field of the date-picker action: the page offers to submit only a date the field hands on,
 // and the field hands on only a whole date inside the range the view model allows.
 public class DateEditorTests
 {
