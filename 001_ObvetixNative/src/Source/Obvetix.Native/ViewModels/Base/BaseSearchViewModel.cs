@@ -208,8 +208,8 @@ public abstract class BaseSearchViewModel<TSearchItem> : BaseViewModel
             //New Token Source for next Search
             _cancellationTokenSource = new CancellationTokenSource();
 
-            var searchCompleted = await SearchAsync(_cancellationTokenSource.Token);
-            if (searchCompleted)
+            var searchCancelled = await SearchAsync(_cancellationTokenSource.Token);
+            if (searchCancelled)
             {
                 return;
             }
