@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Obvetix.Native.Core.Utilities;
 using System;
-using System.Runtime.ExceptionServices;
 
 namespace Obvetix.Native.Core
 {
@@ -58,20 +57,13 @@ namespace Obvetix.Native.Core
                     {
                         WeakReferenceMessenger.Default.Unregister<TMessage>(recipient);
                     }
-                    try
+                    await CoreUtility.ExecuteMethodAsync("Messaging.Register", async delegate
                     {
                         if (callback is not null)
                         {
                             await callback.Invoke(message);
                         }
-                    }
-                    catch (Exception ex)
-                    {
-                        CoreUtility.ExecuteMethod("Messaging.Register", delegate
-                        {
-                            ExceptionDispatchInfo.Capture(ex).Throw();
-                        });
-                    }
+                    });
                 });
             });
 
