@@ -58,6 +58,7 @@ public class ActionJobTests
 
         device.Type("0", "900");
         device.Tap("Submit");
+        // the backend localizes the response-required text (seed); the range message is not that text
         Assert.Contains("Response must be between 0 and 500", device.Screen());
         Assert.DoesNotContain("900", Answered());
 

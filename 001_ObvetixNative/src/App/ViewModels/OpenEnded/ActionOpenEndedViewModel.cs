@@ -63,11 +63,11 @@ namespace Obvetix.Native.ViewModels.Actions
 
         public string Text_Mission_OpenEnd_Title => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_Title, "Open Ended");
 
-        public string Text_Mission_NumericOpenEnd_InvalidMinFormat => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_ResponseRequired, "Response must be greater than {0}");
+        public string Text_Mission_NumericOpenEnd_InvalidMinFormat => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_InvalidMinFormat, "Response must be greater than {0}");
 
-        public string Text_Mission_NumericOpenEnd_InvalidMaxFormat => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_ResponseRequired, "Response must be less than {0}");
+        public string Text_Mission_NumericOpenEnd_InvalidMaxFormat => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_InvalidMaxFormat, "Response must be less than {0}");
 
-        public string Text_Mission_NumericOpenEnd_InvalidRangeFormat => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_ResponseRequired, "Response must be between {0} and {1}");
+        public string Text_Mission_NumericOpenEnd_InvalidRangeFormat => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_InvalidRangeFormat, "Response must be between {0} and {1}");
 
         public string Text_Mission_NumericOpenEnd_EnterWholeNumber => API.Language.Localize(I18NTokenSection.mission, I18NToken.Mission_OpenEnd_EnterWholeNumber, "Enter a whole number");
 

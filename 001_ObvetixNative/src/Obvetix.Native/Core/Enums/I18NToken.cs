@@ -400,6 +400,9 @@ public enum I18NToken
 	Mission_OpenEnd_EnterUpperBoundWithOneDecimalFormat,
 	Mission_OpenEnd_TooShort,
 	Mission_OpenEnd_TooLong,
+	Mission_OpenEnd_InvalidMinFormat,
+	Mission_OpenEnd_InvalidMaxFormat,
+	Mission_OpenEnd_InvalidRangeFormat,
 
 	Mission_OpenEnd_Video_Additional_Instructions,
 	Mission_OpenEnd_Video_Response_Prompt_Format,
