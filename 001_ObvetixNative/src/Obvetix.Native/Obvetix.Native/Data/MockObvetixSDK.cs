@@ -715,6 +715,11 @@ namespace Obvetix.Native.Data
 			}
 
 			var missionResult = Newtonsoft.Json.JsonConvert.DeserializeObject<ItemResult<MissionAvailableResponse, string, InteractionResultDetail>>(missionData);
+			if (missionResult == null)
+			{
+				return null;
+			}
+
 			missionResult.item.available.paging.total_items = _totalAvailableMissionCount;
 
 			//Assuming after checking for null possibility that the returned missions data will always have at least a single mission.
